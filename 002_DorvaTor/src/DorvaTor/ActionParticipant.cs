@@ -32,6 +32,12 @@ namespace DorvaTor
 
 
 
+        /// <summary>
+        /// Leaves the defaults above; the serializer builds the object this way and fills it in.
+        /// </summary>
+        public ActionParticipant()
+        { }
+
         //For callback actions
         public ActionParticipant(Action callback)
         {

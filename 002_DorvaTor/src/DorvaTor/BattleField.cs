@@ -41,6 +41,12 @@ namespace DorvaTor
 
 
         /// <summary>
+        /// Leaves the list null; used when a serializer builds the object.
+        /// </summary>
+        public BattlefieldZone()
+        { }
+
+        /// <summary>
         /// Creates a battlefield zone.
         /// </summary>
         /// <param name="ownerID">Owner.</param>

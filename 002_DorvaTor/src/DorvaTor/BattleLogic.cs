@@ -46,6 +46,10 @@ namespace DorvaTor
                     {
                         newAction = new UserAction(ActionTypes.Skill, new ActionParticipant(action.origin.skillCallback, skill), cardAttacker.cardOwnerID);
                     }
+                    else
+                    {
+                        newAction = new UserAction(ActionTypes.Skill, new ActionParticipant(skill), cardAttacker.cardOwnerID);
+                    }
                     newAction.matchState = new LatestMatchState(FieldController.controller.GetBattlefieldState(), PlayerController.controller.GetPlayerList()[0], PlayerController.controller.GetPlayerList()[1]);
                     extraActions.Add(newAction);
                 }
@@ -77,6 +81,10 @@ namespace DorvaTor
                 else if (action.origin.skillCallback != null)
                 {
                     newAction = new UserAction(ActionTypes.Skill, new ActionParticipant(action.origin.skillCallback, skill), cardAttacker.cardOwnerID);
+                }
+                else
+                {
+                    newAction = new UserAction(ActionTypes.Skill, new ActionParticipant(skill), cardAttacker.cardOwnerID);
                 }
                 newAction.matchState = new LatestMatchState(FieldController.controller.GetBattlefieldState(), PlayerController.controller.GetPlayerList()[0], PlayerController.controller.GetPlayerList()[1]);
                 extraActions.Add(newAction);
@@ -164,6 +172,10 @@ namespace DorvaTor
                     {
                         newAction = new UserAction(ActionTypes.Skill, new ActionParticipant(action.origin.skillCallback, skill), cardAttacker.cardOwnerID);
                     }
+                    else
+                    {
+                        newAction = new UserAction(ActionTypes.Skill, new ActionParticipant(skill), cardAttacker.cardOwnerID);
+                    }
                     newAction.matchState = new LatestMatchState(FieldController.controller.GetBattlefieldState(), PlayerController.controller.GetPlayerList()[0], PlayerController.controller.GetPlayerList()[1]);
                     extraActions.Add(newAction);
 
@@ -194,6 +206,10 @@ namespace DorvaTor
                 else if (action.origin.skillCallback != null)
                 {
                     newAction = new UserAction(ActionTypes.Skill, new ActionParticipant(action.origin.skillCallback, skill), cardAttacker.cardOwnerID);
+                }
+                else
+                {
+                    newAction = new UserAction(ActionTypes.Skill, new ActionParticipant(skill), cardAttacker.cardOwnerID);
                 }
                 newAction.matchState = new LatestMatchState(FieldController.controller.GetBattlefieldState(), PlayerController.controller.GetPlayerList()[0], PlayerController.controller.GetPlayerList()[1]);
                 extraActions.Add(newAction);
@@ -374,10 +390,13 @@ namespace DorvaTor
                 Debug.Log("Deal damage to player: " + skillPlayerTarget.GetUsername());
                 skillPlayerTarget.GetSession().DecreasePlayerHealth(skill.skillValue);
             }
-            // A zone target is only logged here; no card in that zone loses health.
             if (skillFieldTarget != null)
             {
                 Debug.Log("Deal damage to everything in zone: " + skillFieldTarget.zoneType + " of " + skillFieldTarget.ownerID);
+                foreach (Card zoneCard in new List<Card>(skillFieldTarget.GetCards()))
+                {
+                    zoneCard.DecreaseHealth(skill.skillValue);
+                }
             }
 
             Debug.Log("----------- Deal direct damage done -----------");

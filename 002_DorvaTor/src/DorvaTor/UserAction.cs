@@ -49,6 +49,12 @@ namespace DorvaTor
         public LatestMatchState matchState = null;
 
         /// <summary>
+        /// Leaves the defaults above; the serializer builds the object this way and fills it in.
+        /// </summary>
+        public UserAction()
+        { }
+
+        /// <summary>
         /// Default constructor used by endturn as well as container for EndTurn,StartTurn,DrawCard,RevealCard,SacrificeCard,ShatterCard,DestroyCard.
         /// </summary>
         /// <param name="actionType">Action type.</param>

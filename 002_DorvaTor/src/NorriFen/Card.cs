@@ -412,7 +412,7 @@ namespace NorriFen
                 this.currentHealth = originHealth;
             }
 
-            if (cardInfo.TryGetValue("skill_meter", out value))
+            if (cardInfo.TryGetValue("gauge_meter", out value))
             {
                 this.originGaugeMeterMax = Convert.ToInt32(value);
                 this.currentGaugeMeterMax = originGaugeMeterMax;
@@ -586,8 +586,7 @@ namespace NorriFen
         }
 
         /// <summary>
-        /// Same as the other overload but with a different parameter order. It also reads the gauge
-        /// maximum from the "gauge_meter" key instead of "skill_meter".
+        /// Same as the other overload but with a different parameter order.
         /// </summary>
         public void SetupCard(Dictionary<string, object> cardInfo, string cardOwnerID, PlacedType placedType, CardType cardType, bool hasCost = true)
         {
@@ -1374,11 +1373,11 @@ namespace NorriFen
 
         public void AttackDebuff(int value, int currentTurn, int duration)
         {
-            // The amount is negated before it is stored and before DecreaseValue is called with
-            // it.
+            // The amount is negated before it is stored, and the negated amount is added to the
+            // attack.
             value *= -1;
             AddCardModification(CardModification.AttackDown, currentTurn, duration, value);
-            DecreaseValue(FilterTypes.DMG, value);
+            IncreaseValue(FilterTypes.DMG, value);
         }
 
         public void OwnerChange(string newOwnerID, int currentTurn, int duration)
@@ -1414,7 +1413,7 @@ namespace NorriFen
 
         public void RevertSetHpToOne()
         {
-            this.currentHealth -= hpDifference;
+            this.currentHealth += hpDifference;
         }
 
         public void SetCardDeadVisuals(bool showing)

@@ -4,7 +4,7 @@ namespace TezukaProtocol.Request
 {
     public class GameOver : Request<GameOver.Response>
     {
-        private TezukaEvents.GameOver Reason;
+        public TezukaEvents.GameOver Reason;
 
         public GameOver()
         {
