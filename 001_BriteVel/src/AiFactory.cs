@@ -1,8 +1,4 @@
 using System.Collections.Generic;
-using all_GameSaveController;
-using all_CardManager;
-using all_PlayerController;
-using match_AI;
 
 /// <summary>
 /// Enemy factory class. Creates Enemy objects based on the enemy ID.
@@ -21,7 +17,7 @@ public class AiFactory
         // Check if there's any data available
         if (aiData.Count == 0)
         {
-            aiData = GameSaveController.LoadAIData();
+            aiData = all_GameSaveController.LoadAIData();
         }
         // If there's no data available, throw an error.
         if (aiData.Count == 0)
@@ -33,9 +29,9 @@ public class AiFactory
 		{
 			if(aiData[i].aiID == enemyID)
 			{
-				PlayerController.CreateNewPlayer(CreateAiDictionary(aiData[i]), false);
-				PlayerController.opponentPlayer.GetComponent<AI>().AiSetup(aiData[i]);
-                CardManager.LoadAiDeck(aiData[i]);
+				all_PlayerController.PlayerController.CreateNewPlayer(CreateAiDictionary(aiData[i]), false);
+				all_PlayerController.opponentPlayer.GetComponent<match_AI>().AiSetup(aiData[i]);
+                all_CardManager.Cardmanager.LoadAiDeck(aiData[i]);
             }
 		}
     }

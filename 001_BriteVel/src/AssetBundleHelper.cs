@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using System;
 using UnityEngine.UI;
-using all_ConnectionController;
 
 public class AssetBundleHelper : MonoBehaviour
 {

@@ -1,17 +1,15 @@
 using UnityEngine;
 using System.IO;
-using all_GameSaveController;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using LitJson;
-using all_ConnectionController;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 using System.Net;
 using System.ComponentModel;
 using Ionic.Zip;
-using Tezuka.ErrorList;
-using Tezuka.Json;
+using WelriBex;
 
 public class AssetBundleManager : MonoBehaviour
 {
@@ -87,7 +85,7 @@ public class AssetBundleManager : MonoBehaviour
 
         //carica manualmente la lista delle versioni. Volendo può diventare un sistema di salvataggio ad-hoc con un json per velocizzare.
         //Se non dovessero esistere bundle scaricati allora la lista delle versioni è vuota e i bundle verranno riscaricati tutti
-        versionList = GameSaveController.manager.LoadAssetVersions();
+        versionList = all_GameSaveController.GameSavemanager.LoadAssetVersions();
 
         if (versionList.assetBundleVersions == null)
         {
@@ -146,7 +144,7 @@ public class AssetBundleManager : MonoBehaviour
                     }
                     else
                     {
-                        ConnectionController.manager.ShowError(Errors.GetError(ErrorCodes.ErrorDownloadAssetBundle), Errors.GetError(ErrorCodes.ErrorUnknown), onClosed: null, closeMatch: true);
+                        all_ConnectionController.Connectioncontroller.ShowError(Errors.GetError(ErrorCodes.ErrorDownloadAssetBundle), Errors.GetError(ErrorCodes.ErrorUnknown));
                     }
                 }
             }
@@ -176,7 +174,7 @@ public class AssetBundleManager : MonoBehaviour
             switch (request.bundleType)
             {
                 case "Sprite":
-                    SpriteLoader.manager.CreateSpriteListFromBundle(bundle, request.assetBundleName);
+                    all_SpriteLoader.SpriteLoader.CreateSpriteListFromBundle(bundle, request.assetBundleName);
                     break;
                 case "Prefab":
                     PrefabManager.manager.CreatePrefabListFromBundle(bundle, request.assetBundleName);
@@ -184,10 +182,10 @@ public class AssetBundleManager : MonoBehaviour
                 case "Loca":
                     break;
                 case "SFX":
-                    all_SoundController.SoundController.manager.LoadSfxFromBundle(bundle, request.assetBundleName);
+                    all_SoundController.SoundController.LoadSfxFromBundle(bundle, request.assetBundleName);
                     break;
                 case "Music":
-                    all_SoundController.SoundController.manager.LoadMusicFromBundle(bundle, request.assetBundleName);
+                    all_SoundController.SoundController.LoadMusicFromBundle(bundle, request.assetBundleName);
                     break;
             }
         }
@@ -224,7 +222,7 @@ public class AssetBundleManager : MonoBehaviour
         {
             Debug.Log("###");
             Debug.Log(dlCompleteArg.Error.Message);
-            ConnectionController.manager.ShowDecision("Error while downloading > " + dlCompleteArg.Error.Message + "\n\n Would you like to try again?", Application.Quit, ConnectionController.manager.CheckAssetBundleInformation);
+            all_ConnectionController.Connectioncontroller.ShowDecision("Error while downloading > " + dlCompleteArg.Error.Message + "\n\n Would you like to try again?", Application.Quit, all_ConnectionController.Connectioncontroller.CheckAssetBundleInformation);
         }
         else if (dlCompleteArg.Cancelled)
         {
@@ -315,7 +313,7 @@ public class AssetBundleManager : MonoBehaviour
         catch (Exception ex)
         {
             Debug.Log("Error while trying to extract file: " + ex.Message);
-            ConnectionController.manager.ShowDecision("Error while downloading > " + ex.Message + "\n\n Would you like to try again?", Application.Quit, ConnectionController.manager.CheckAssetBundleInformation);
+            all_ConnectionController.Connectioncontroller.ShowDecision("Error while downloading > " + ex.Message + "\n\n Would you like to try again?", Application.Quit, all_ConnectionController.Connectioncontroller.CheckAssetBundleInformation);
         }
        
     }
@@ -324,7 +322,7 @@ public class AssetBundleManager : MonoBehaviour
     {
         versionList.assetBundleVersions.Add(new KeyValuePair<string, int>(currentDownloadingBundle.assetBundleName, currentDownloadingBundle.version));
         LoadAssetBundleFromFile(currentDownloadingBundle);
-        GameSaveController.manager.SaveAssetBundleVersions(versionList);
+        all_GameSaveController.GameSavemanager.SaveAssetBundleVersions(versionList);
         AssetBundleHelper.helper.isExtracting = false;
         if (downloadRequests.Count > 0)
         {

@@ -126,7 +126,7 @@ public class AttackCardAnim : MonoBehaviour
 
 		all_SoundController.SoundController.PlaySfx(SFX.Juggernaut);
 		//Throw a shockwave on hit
-		if (action.origin.cardObj.card.GetCurrentValue(NorriFen.Card.FilterTypes.ATTACK) > 5)
+		if (action.origin.cardObj.card.GetCurrentValue(NorriFen.Card.FilterTypes.DMG) > 5)
 			ShockwaveController.manager.CreateShockwave(WaveSize.Big,
 				new Vector3(Enemycard.localPosition.x, Enemycard.localPosition.y, -2f), 0.5f, 1f, 0.1f, 3);
 		else
@@ -145,7 +145,7 @@ public class AttackCardAnim : MonoBehaviour
 		all_SoundController.SoundController.PlaySfx(SFX.AttackPlayer2);
 		// The hit is reported at the moment of impact on the avatar, not after the card returns.
 		match_GameLogic.GameLogic.AttackVisual(ref action);
-		if (action.origin.cardObj.card.GetCurrentValue(NorriFen.Card.FilterTypes.ATTACK) > 5)
+		if (action.origin.cardObj.card.GetCurrentValue(NorriFen.Card.FilterTypes.DMG) > 5)
 			ShockwaveController.manager.CreateShockwave(WaveSize.Big,
 				new Vector3(targetPos.x, targetPos.y), 0.5f, 1f, 0.1f, 3);
 		else
@@ -378,15 +378,15 @@ public class AttackCardAnim : MonoBehaviour
 			Debug.Log("DIRECT DAMAGE:" + directDamage);
 
 		// Camouflaged attackers reveal first, then wait one second before moving.
-		if (origin.card.HasCardSkill(NorriFen.Card.CardSkillType.CAMOUFLAGE))
+		if (origin.card.HasCardSkill(NorriFen.Card.CardSkillType.Camouflage))
 		{
 			GetComponent<match_CardBattlefield>().CamoAttackAnimOnOff(true);
 			yield return new WaitForSeconds(1f);
 		}
 
 		//if directDamage greater than 0 then it's a Juggernaut attack
-		if (directDamage > 0 && origin.card.HasCardSkill(NorriFen.Card.CardSkillType.UNSTOPPABLE) &&
-		    target.card.cardType == NorriFen.Card.CardType.GLETHOR)
+		if (directDamage > 0 && origin.card.HasCardSkill(NorriFen.Card.CardSkillType.Juggernaut) &&
+		    target.card.cardType == NorriFen.Card.CardType.Supporter)
 			AnimUnstoppable(action, enemyCard.gameObject.transform, enemyCard);
 
 		//This is for other cards (no Juggernaut)
@@ -462,8 +462,8 @@ public class AttackCardAnim : MonoBehaviour
 		if (gameObject == action.origin.cardObj.gameObject)
 		{
 			//Attack sound Composition, the higher the attack compare to the lower attack change the sound
-			if (action.origin.cardObj.card.GetCurrentValue(NorriFen.Card.FilterTypes.ATTACK) > 5 ||
-			    targetCard.cardObj.card.GetCurrentValue(NorriFen.Card.FilterTypes.ATTACK) > 5)
+			if (action.origin.cardObj.card.GetCurrentValue(NorriFen.Card.FilterTypes.DMG) > 5 ||
+			    targetCard.cardObj.card.GetCurrentValue(NorriFen.Card.FilterTypes.DMG) > 5)
 				all_SoundController.SoundController.PlaySfx(SFX.AttackCard2);
 			else
 				all_SoundController.SoundController.PlaySfx(SFX.AttackCard1);
@@ -483,7 +483,7 @@ public class AttackCardAnim : MonoBehaviour
 		//if the animation is going to be showed, throw a shockwave and shake the camera for the origin card
 		if (gameObject == action.origin.cardObj.gameObject)
 		{
-			if (action.origin.cardObj.card.GetCurrentValue(NorriFen.Card.FilterTypes.ATTACK) > 5)
+			if (action.origin.cardObj.card.GetCurrentValue(NorriFen.Card.FilterTypes.DMG) > 5)
 				ShockwaveController.manager.CreateShockwave(WaveSize.Big,
 					new Vector3(midposition.x, midposition.y, -2f), 0.5f, 1, 0.1f, 3);
 			else
@@ -503,7 +503,7 @@ public class AttackCardAnim : MonoBehaviour
 		attackTween = transform.DOLocalMove(origposition, 0.18f).SetEase(Ease.InOutSine);
 		//if the animation is going to be showed, turn camouflage off for origin card
 		if (gameObject == action.origin.cardObj.gameObject)
-			if (action.origin.cardObj.card.HasCardSkill(NorriFen.Card.CardSkillType.CAMOUFLAGE))
+			if (action.origin.cardObj.card.HasCardSkill(NorriFen.Card.CardSkillType.Camouflage))
 				GetComponent<match_CardBattlefield>().CamoAttackAnimOnOff(false);
 
 		yield return attackTween.WaitForCompletion();
@@ -639,7 +639,7 @@ public class AttackCardAnim : MonoBehaviour
 
 	private IEnumerator AttackCardPlayerIE(bool enemy, Transform enemyPlayer, int damage, UserAction action)
 	{
-		if (action.origin.cardObj.card.HasCardSkill(NorriFen.Card.CardSkillType.CAMOUFLAGE))
+		if (action.origin.cardObj.card.HasCardSkill(NorriFen.Card.CardSkillType.Camouflage))
 		{
 			GetComponent<match_CardBattlefield>().CamoAttackAnimOnOff(true);
 			yield return new WaitForSeconds(0.5f);
@@ -694,15 +694,15 @@ public class AttackCardAnim : MonoBehaviour
 
 		// Health drops at impact, before the card moves back.
 		if (enemy)
-			match_GameLogic.GameLogic.DecreaseEnemyHealth(damage);
+			match_GameLogic.GameLogic.DecreaseEnemyHealth(damage, true);
 		else
-			match_GameLogic.GameLogic.DecreaseLocalPlayerHealth(damage);
+			match_GameLogic.GameLogic.DecreaseLocalPlayerHealth(damage, true);
 
 		yield return attackTween.WaitForCompletion();
 
 		attackTween = transform.DOLocalMove(origposition, 0.3f).SetEase(Ease.OutBack);
 
-		if (action.origin.cardObj.card.HasCardSkill(NorriFen.Card.CardSkillType.CAMOUFLAGE))
+		if (action.origin.cardObj.card.HasCardSkill(NorriFen.Card.CardSkillType.Camouflage))
 			GetComponent<match_CardBattlefield>().CamoAttackAnimOnOff(false);
 		yield return attackTween.WaitForCompletion();
 		yield return new WaitForSeconds(0.15f);

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.EventSystems;
-using NorriFen.Card;
+using static NorriFen.Card;
 
 // class for attacker and supporter line
 public class BfCardContainer : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler{
@@ -195,7 +195,7 @@ public class BfCardContainer : MonoBehaviour, IPointerEnterHandler, IPointerExit
                
                 // Placement goes through the field controller, which in turn queues the action;
                 // the container does not add the card itself here.
-                match_FieldController.fieldController.PlaceBattlefieldCard(hit.point, this, PlacedType.manually);
+                match_FieldController.fieldController.PlaceBattlefieldCard(hit.point, this, PlacedType.Summoned);
             
             }
            
@@ -321,7 +321,7 @@ public class BfCardContainer : MonoBehaviour, IPointerEnterHandler, IPointerExit
             }
 
             // stop scrolling of backfield, while activating small skill
-            if(cards[0].GetComponent<match_CardBattlefield>().card.HasCardSkill(CardSkillType.WhenCommingOnBattleField) && all_SkillController.Skillcontroller.GetSkill(cards[0].GetComponent<match_CardBattlefield>().summon_id).targetType != TargetType.None && all_SkillController.Skillcontroller.GetSkill(cards[0].GetComponent<match_CardBattlefield>().summon_id).targetType != TargetType.Himself)
+            if(cards[0].GetComponent<match_CardBattlefield>().card.HasCardSkill(CardSkillType.Summon) && all_SkillController.Skillcontroller.GetSkill(cards[0].GetComponent<match_CardBattlefield>().summon_id).targetType != TargetType.Anywhere && all_SkillController.Skillcontroller.GetSkill(cards[0].GetComponent<match_CardBattlefield>().summon_id).targetType != TargetType.Himself)
             {
                 // Stop scrolling card while event is going on
                 all_TouchController.TouchController.dragAllowed = false;

@@ -8,7 +8,7 @@ public class ButtonSound : MonoBehaviour {
 
     public void PlaySound()
     {
-        all_SoundController.SoundController.manager.PlaySfx(sound);
+        all_SoundController.SoundController.PlaySfx(sound);
     }
 
 	public void ChangeSound()

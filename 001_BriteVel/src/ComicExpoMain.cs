@@ -1,8 +1,6 @@
 using UnityEngine;
-using Synetro;
 using System.Collections.Generic;
 using System;
-using RXMessage;
 
 public partial class ComicExpoMain : MonoBehaviour {
   

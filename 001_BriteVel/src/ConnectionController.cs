@@ -7,36 +7,35 @@ using System.IO;
 using MiniJSON;
 using System.Collections.Generic;
 using WelriBex;
-using SynetroFriendlist;
 
 /// <summary>
 /// This class is used for transmitting post and get requests to the backend of the server. Can be later changed up to suffice for the needs of a new game.
 /// </summary>
 
 
-public partial class ConnectionController : MonoBehaviour {
+public partial class all_ConnectionController : MonoBehaviour {
 
 	private IEnumerator AcceptFriendRequestRoutine(int requestID, Action<bool> callback, bool update){
 		WWWForm acceptRequestForm = new WWWForm();
         
-        acceptRequestForm.AddField("user_id", PlayerController.localPlayer.GetUserID());
+        acceptRequestForm.AddField("user_id", all_PlayerController.localPlayer.GetUserID());
 	    acceptRequestForm.AddField("id", requestID);
 		acceptRequestForm.AddField("function", "acceptFriendshipRequest");
 		IsRunning();
 		float startTime = Time.time;
 		WWW acceptFriendShipRequest = new WWW(serverURL + "FriendController.php", acceptRequestForm);
 		while(!acceptFriendShipRequest.isDone && Time.time < (startTime + timeOut)) yield return null;
-		if(GameSettings.GameSettings.debug){Debug.Log("Accept response: " + acceptFriendShipRequest.text);}
+		if(all_GameSettings.GameSettings.debug){Debug.Log("Accept response: " + acceptFriendShipRequest.text);}
 		if(!acceptFriendShipRequest.isDone && Time.time > (startTime + timeOut)){
-			if(GameSettings.GameSettings.debug){Debug.Log("timeOut");}
+			if(all_GameSettings.GameSettings.debug){Debug.Log("timeOut");}
 			ShowError(Errors.GetError(ErrorCodes.ErrorTimeOut), Errors.GetError(ErrorCodes.ErrorAcceptFriendRequest), "Please try again.");
 		} else {
 			String response = Regex.Replace(acceptFriendShipRequest.text, @"\s+", String.Empty);
 			if(response == String.Empty){
-				if(GameSettings.GameSettings.debug){Debug.Log("Server empty error");}
+				if(all_GameSettings.GameSettings.debug){Debug.Log("Server empty error");}
 				ShowError(Errors.GetError(ErrorCodes.ErrorServerUnknown), Errors.GetError(ErrorCodes.ErrorAcceptFriendRequest));
 			} else if(response == "error") {
-				if(GameSettings.GameSettings.debug){Debug.Log("Server error");}
+				if(all_GameSettings.GameSettings.debug){Debug.Log("Server error");}
 				ShowError(Errors.GetError(ErrorCodes.ErrorServer), Errors.GetError(ErrorCodes.ErrorAcceptFriendRequest));
 			} else if(response == "accepted"){
 				ShowMessage("Friend request accepted.");
@@ -53,24 +52,24 @@ public partial class ConnectionController : MonoBehaviour {
 	private IEnumerator RefuseFriendRequestRoutine(int requestID, Action<bool> callback, bool update){
 		WWWForm refuseRequestForm = new WWWForm();
         
-        refuseRequestForm.AddField("user_id", PlayerController.localPlayer.GetUserID());
+        refuseRequestForm.AddField("user_id", all_PlayerController.localPlayer.GetUserID());
 	    refuseRequestForm.AddField("id", requestID);
 		refuseRequestForm.AddField("function", "cancelFriendshipRequest");
 		IsRunning();
 		float startTime = Time.time;
 		WWW refuseFriendShipRequest = new WWW(serverURL + "FriendController.php", refuseRequestForm);
 		while(!refuseFriendShipRequest.isDone && Time.time < (startTime + timeOut)) yield return null;
-		if(GameSettings.GameSettings.debug){Debug.Log("Refuse response: " + refuseFriendShipRequest.text);}
+		if(all_GameSettings.GameSettings.debug){Debug.Log("Refuse response: " + refuseFriendShipRequest.text);}
 		if(!refuseFriendShipRequest.isDone && Time.time > (startTime + timeOut)){
-			if(GameSettings.GameSettings.debug){Debug.Log("timeOut");}
+			if(all_GameSettings.GameSettings.debug){Debug.Log("timeOut");}
 			ShowError(Errors.GetError(ErrorCodes.ErrorTimeOut), Errors.GetError(ErrorCodes.ErrorRefuseFriendRequest), "Please try again.");
 		} else {
 			String response = Regex.Replace(refuseFriendShipRequest.text, @"\s+", String.Empty);
 			if(response == string.Empty){
-				if(GameSettings.GameSettings.debug){Debug.Log("Server empty error");}
+				if(all_GameSettings.GameSettings.debug){Debug.Log("Server empty error");}
 				ShowError(Errors.GetError(ErrorCodes.ErrorServerUnknown), Errors.GetError(ErrorCodes.ErrorRefuseFriendRequest));
 			} else if(response == "error") {
-				if(GameSettings.GameSettings.debug){Debug.Log("Server error");}
+				if(all_GameSettings.GameSettings.debug){Debug.Log("Server error");}
 				ShowError(Errors.GetError(ErrorCodes.ErrorServer), Errors.GetError(ErrorCodes.ErrorRefuseFriendRequest));
 			} else if(response == "canceled"){
 				ShowMessage("Friend request successfully canceled.");
@@ -88,22 +87,22 @@ public partial class ConnectionController : MonoBehaviour {
 	private IEnumerator CheckFriendRequestRoutine(){
 		WWWForm checkFriendRequestForm = new WWWForm();
         
-        checkFriendRequestForm.AddField("user_id", PlayerController.localPlayer.GetUserID());
+        checkFriendRequestForm.AddField("user_id", all_PlayerController.localPlayer.GetUserID());
         checkFriendRequestForm.AddField("function", "checkFriendRequest");
 		IsRunning();
 		float startTime = Time.time;
 		WWW checkFriendRequest = new WWW(serverURL + "FriendController.php", checkFriendRequestForm);
 		while(!checkFriendRequest.isDone && Time.time < (startTime + timeOut)) yield return null;
 		if(!checkFriendRequest.isDone && Time.time > (startTime + timeOut)){
-			if(GameSettings.GameSettings.debug){Debug.Log("timeOut");}
+			if(all_GameSettings.GameSettings.debug){Debug.Log("timeOut");}
 			ShowError(Errors.GetError(ErrorCodes.ErrorTimeOut), Errors.GetError(ErrorCodes.ErrorCheckFriendRequest), "Please try again.");
 		} else {
 			String response = Regex.Replace(checkFriendRequest.text, @"\s+", String.Empty);
 			if(response == string.Empty){
-				if(GameSettings.GameSettings.debug){Debug.Log("Server empty error");}
+				if(all_GameSettings.GameSettings.debug){Debug.Log("Server empty error");}
 				ShowError(Errors.GetError(ErrorCodes.ErrorServerUnknown), Errors.GetError(ErrorCodes.ErrorCheckFriendRequest));
 			} else if(response == "error") {
-				if(GameSettings.GameSettings.debug){Debug.Log("Server error");}
+				if(all_GameSettings.GameSettings.debug){Debug.Log("Server error");}
 				ShowError(Errors.GetError(ErrorCodes.ErrorServer), Errors.GetError(ErrorCodes.ErrorCheckFriendRequest));
 			} else {
 				object responseObject = Json.Deserialize(response);
@@ -123,7 +122,7 @@ public partial class ConnectionController : MonoBehaviour {
 	private IEnumerator BlockUserRoutine(String targetID, Action<bool> callback, bool update){
 		WWWForm blockUserForm = new WWWForm();
         
-        blockUserForm.AddField("user_id", PlayerController.localPlayer.GetUserID());
+        blockUserForm.AddField("user_id", all_PlayerController.localPlayer.GetUserID());
 		blockUserForm.AddField("blocked_id", targetID);
 		blockUserForm.AddField("function", "blockUser");
 		IsRunning();
@@ -131,12 +130,12 @@ public partial class ConnectionController : MonoBehaviour {
 		WWW blockUserRequest = new WWW(serverURL + "FriendController.php", blockUserForm);
 		while(!blockUserRequest.isDone && Time.time < (startTime + timeOut)) yield return null;
 		if(!blockUserRequest.isDone && Time.time > (startTime + timeOut)){
-			if(GameSettings.GameSettings.debug){Debug.Log("timeOut");}
+			if(all_GameSettings.GameSettings.debug){Debug.Log("timeOut");}
 			ShowError(Errors.GetError(ErrorCodes.ErrorTimeOut), Errors.GetError(ErrorCodes.ErrorBlockFriend), "Please try again.");
 		} else if(blockUserRequest.isDone){
 			String response = Regex.Replace(blockUserRequest.text, @"\s+", String.Empty);
 			if(response == "error" || response == "error[]"){
-				if(GameSettings.GameSettings.debug){Debug.Log("Server error");}
+				if(all_GameSettings.GameSettings.debug){Debug.Log("Server error");}
 				ShowError(Errors.GetError(ErrorCodes.ErrorServer), Errors.GetError(ErrorCodes.ErrorBlockFriend));
 			} else if(response == "blocked") {
 				ShowMessage("User successfully blocked.");
@@ -144,7 +143,7 @@ public partial class ConnectionController : MonoBehaviour {
 					callback(update);
 				}
 			} else {
-				if(GameSettings.GameSettings.debug){Debug.Log("Unknown server error");}
+				if(all_GameSettings.GameSettings.debug){Debug.Log("Unknown server error");}
 				ShowError(Errors.GetError(ErrorCodes.ErrorServerUnknown), Errors.GetError(ErrorCodes.ErrorBlockFriend));
 			}
 		} else {
@@ -155,7 +154,7 @@ public partial class ConnectionController : MonoBehaviour {
 
 	private IEnumerator GetDailyRewardRoutine(){
         WWWForm dailyRequestForm = new WWWForm();
-        dailyRequestForm.AddField("user_id", PlayerController.localPlayer.GetUserID());
+        dailyRequestForm.AddField("user_id", all_PlayerController.localPlayer.GetUserID());
         dailyRequestForm.AddField("function", "getReward");
         IsRunning();
         float startTime = Time.time;
@@ -163,12 +162,12 @@ public partial class ConnectionController : MonoBehaviour {
         while (!dailyRequest.isDone && Time.time < (startTime + timeOut)) yield return null;
         if (!dailyRequest.isDone && Time.time > (startTime + timeOut))
         {
-			if(GameSettings.GameSettings.debug){Debug.Log("timeOut");}
+			if(all_GameSettings.GameSettings.debug){Debug.Log("timeOut");}
 			ShowError(Errors.GetError(ErrorCodes.ErrorTimeOut), Errors.GetError(ErrorCodes.ErrorDaily) + "\nPlease try again.");
         }
         else if (dailyRequest.text == string.Empty || dailyRequest.text == "error")
         {
-            if (GameSettings.GameSettings.debug) { Debug.Log("error from server"); }
+            if (all_GameSettings.GameSettings.debug) { Debug.Log("error from server"); }
             ShowError(Errors.GetError(ErrorCodes.ErrorServer), Errors.GetError(ErrorCodes.ErrorDaily));
         }
         else
@@ -195,9 +194,9 @@ public partial class ConnectionController : MonoBehaviour {
         	description += "\n(No userID available but tryed with following login > "+GetLoginCredentials().Key;
         	description += "\n DeviceID: "+SystemInfo.deviceUniqueIdentifier;
         }
-        if (GameSettings.GameSettings.debug && loggedIn) { Debug.Log("Description sent: " + description); }
+        if (all_GameSettings.GameSettings.debug && loggedIn) { Debug.Log("Description sent: " + description); }
         WWWForm SendTicketRequestForm = new WWWForm();
-        SendTicketRequestForm.AddField("user_id", PlayerController.PlayerController.GetLocalPlayer().GetUserID());
+        SendTicketRequestForm.AddField("user_id", all_PlayerController.PlayerController.GetLocalPlayer().GetUserID());
         SendTicketRequestForm.AddField("title", title);
         SendTicketRequestForm.AddField("category", category);
         SendTicketRequestForm.AddField("description", description);
@@ -207,10 +206,10 @@ public partial class ConnectionController : MonoBehaviour {
         IsRunning();
         WWW SendTicketRequest = new WWW(serverURL + "SupportController.php", SendTicketRequestForm);
         while (!SendTicketRequest.isDone && Time.time < (startTime + timeOut)) yield return null;
-        if (GameSettings.GameSettings.debug) { Debug.Log("Send ticket response: " + SendTicketRequest.text); }
+        if (all_GameSettings.GameSettings.debug) { Debug.Log("Send ticket response: " + SendTicketRequest.text); }
         if(!SendTicketRequest.isDone && Time.time > (startTime + timeOut))
         {
-            if (GameSettings.GameSettings.debug) { Debug.Log("Timeout: Couldn't reach server."); }
+            if (all_GameSettings.GameSettings.debug) { Debug.Log("Timeout: Couldn't reach server."); }
 			ShowError(Errors.GetError(ErrorCodes.ErrorTimeOut), Errors.GetError(ErrorCodes.ErrorTicket) + "\nPlease try again.");
         }
         GetTickets();
@@ -224,15 +223,15 @@ public partial class ConnectionController : MonoBehaviour {
     private IEnumerator GetTicketsRoutine()
     {
         WWWForm getTicketsForm = new WWWForm();
-        getTicketsForm.AddField("user_id", PlayerController.PlayerController.GetLocalPlayer().GetUserID());
+        getTicketsForm.AddField("user_id", all_PlayerController.PlayerController.GetLocalPlayer().GetUserID());
         getTicketsForm.AddField("function", "getTickets");
         float startTime = Time.time;
         WWW getTicketsRequest = new WWW(serverURL + "SupportController.php", getTicketsForm);
         while (!getTicketsRequest.isDone && Time.time < (startTime + timeOut)) yield return null;
-        if (GameSettings.GameSettings.debug) { Debug.Log(getTicketsRequest.text); }
+        if (all_GameSettings.GameSettings.debug) { Debug.Log(getTicketsRequest.text); }
         if (!getTicketsRequest.isDone && Time.time > (startTime + timeOut))
         {
-			if(GameSettings.GameSettings.debug){Debug.Log("Timeout: Couldn't reach server.");}
+			if(all_GameSettings.GameSettings.debug){Debug.Log("Timeout: Couldn't reach server.");}
 			ShowError(Errors.GetError(ErrorCodes.ErrorTimeOut), Errors.GetError(ErrorCodes.ErrorTicket) + "\nPlease try again.");
         }
 		if(getTicketsRequest.text == string.Empty){
@@ -243,7 +242,7 @@ public partial class ConnectionController : MonoBehaviour {
 
     public void GetAndManageVersions()
     {
-        if (GameSettings.GameSettings.debug) { Debug.Log("CHECK VERSIONS"); }
+        if (all_GameSettings.GameSettings.debug) { Debug.Log("CHECK VERSIONS"); }
         StartCoroutine(GetVersionsRoutine());
     }
 
@@ -257,14 +256,14 @@ public partial class ConnectionController : MonoBehaviour {
         while (!versionsRequest.isDone && Time.time < (startTime + timeOut)) yield return null;
         if (!versionsRequest.isDone && Time.time > (startTime + timeOut))
         {
-            if (GameSettings.GameSettings.debug) { Debug.Log("Timeout: Couldn't reach server."); }
+            if (all_GameSettings.GameSettings.debug) { Debug.Log("Timeout: Couldn't reach server."); }
 			ShowError(Errors.GetError(ErrorCodes.ErrorTimeOut), Errors.GetError(ErrorCodes.ErrorVersion) + "\nPlease try again.");
         }
         else if (versionsRequest.text != string.Empty)
         {
             object versions = Json.Deserialize(versionsRequest.text);
             List<object> versionList = (List<object>)versions;
-        	GameConstants.GameConstants.SetVersions(versionList);
+        	all_GameConstants.GameConstants.SetVersions(versionList);
             foreach (object version in versionList)
             {
                 Dictionary<string, object> versionDict = (Dictionary<string, object>)version;
@@ -286,7 +285,7 @@ public partial class ConnectionController : MonoBehaviour {
 				ShowDecision("Seems you have no connection to the internet. Try again?", null, new System.Action(GetAndManageVersions));
 			}
         } else {
-            if(GameSettings.GameSettings.debug){Debug.Log("Unknown error.");}
+            if(all_GameSettings.GameSettings.debug){Debug.Log("Unknown error.");}
 			ShowError(Errors.GetError(ErrorCodes.ErrorServerUnknown), Errors.GetError(ErrorCodes.ErrorVersion));
         }
         DoneRunning();
@@ -303,11 +302,11 @@ public partial class ConnectionController : MonoBehaviour {
 					PlayerPrefs.SetString(datatype, (string.Empty + float.Parse(controlParam)));
 				}
 				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
-					if(GameSettings.GameSettings.debug){Debug.Log("Application is not the latest version. Please update the application via GooglePlaystore or Github!!!");}
-					ShowDecision("Please update the application. (Will update automatically later, we promise!)", QuitGame);
+					if(all_GameSettings.GameSettings.debug){Debug.Log("Application is not the latest version. Please update the application via GooglePlaystore or Github!!!");}
+					ShowDecision("Please update the application. (Will update automatically later, we promise!)", null, QuitGame);
 					PlayerPrefs.SetString(datatype, (string.Empty + float.Parse(controlParam)));
 				}else{
-					if(GameSettings.GameSettings.debug){Debug.Log("Application is the latest version.");}
+					if(all_GameSettings.GameSettings.debug){Debug.Log("Application is the latest version.");}
 				}
 			break;}
 			case "cards":{
@@ -317,13 +316,13 @@ public partial class ConnectionController : MonoBehaviour {
 				Debug.Log("<color=#ff0000>Cards version: v"+float.Parse(PlayerPrefs.GetString(datatype))+"</color>");
 				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
 						GetAllCardLibrary();
-						if(GameSettings.GameSettings.debug){Debug.Log("card version not right, download again");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("card version not right, download again");}
 					}else if(!PlayerPrefs.HasKey(datatype)){
 						GetAllCardLibrary();
-						if(GameSettings.GameSettings.debug){Debug.Log("No card information found, download info now.");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("No card information found, download info now.");}
 					}else{
 						SaveAllCardsFromString(PlayerPrefs.GetString(datatype+"Data"));
-						if(GameSettings.GameSettings.debug){Debug.Log("card version right, getting from playerprefs");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("card version right, getting from playerprefs");}
 					}
 				break;}
 			case "skills":{
@@ -332,13 +331,13 @@ public partial class ConnectionController : MonoBehaviour {
 				}
 				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
 						GetAllSkills();
-						if(GameSettings.GameSettings.debug){Debug.Log("skill version not right, download again");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("skill version not right, download again");}
 					}else if(!PlayerPrefs.HasKey(datatype)){
 						GetAllSkills();
-						if(GameSettings.GameSettings.debug){Debug.Log("No skills found in playerprefs, download skill info now.");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("No skills found in playerprefs, download skill info now.");}
 					}else{
 						SaveAllSkillsFromString(PlayerPrefs.GetString(datatype+"Data"));
-						if(GameSettings.GameSettings.debug){Debug.Log("skill version right, getting from playerprefs");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("skill version right, getting from playerprefs");}
 					}
 				break;}
 			case "ai":{
@@ -347,13 +346,13 @@ public partial class ConnectionController : MonoBehaviour {
 				}
 				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
 						GetAllAI();
-						if(GameSettings.GameSettings.debug){Debug.Log("AI version not right, download again");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("AI version not right, download again");}
 					}else if(!File.Exists(Application.persistentDataPath + "/AI.agm")){
 						GetAllAI();
-						if(GameSettings.GameSettings.debug){Debug.Log("No ai file found, download file now.");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("No ai file found, download file now.");}
 					}else{
-						GameSaveController.LoadAIData();
-						if(GameSettings.GameSettings.debug){Debug.Log("AI version right, getting from file");}
+						all_GameSaveController.LoadAIData();
+						if(all_GameSettings.GameSettings.debug){Debug.Log("AI version right, getting from file");}
 					}
 				break;}
 			case "location":{
@@ -363,7 +362,7 @@ public partial class ConnectionController : MonoBehaviour {
 				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
 						GetLocationData();
 					}else{
-						GameSaveController.GameSavemanager.GetLocationData();
+						all_GameSaveController.GameSavemanager.GetLocationData();
 					}
 				break;}
 			case "stage":{
@@ -372,12 +371,12 @@ public partial class ConnectionController : MonoBehaviour {
 				}
 				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
 						GetStageData();
-						if(GameSettings.GameSettings.debug){Debug.Log("Stage version not right, download again");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("Stage version not right, download again");}
 					}else if(!File.Exists(Application.persistentDataPath + "/Stage.agm")){
 						GetStageData();
-						if(GameSettings.GameSettings.debug){Debug.Log("No stage data file found, download file now.");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("No stage data file found, download file now.");}
 					}else{
-						GameSaveController.GameSavemanager.GetStageData();
+						all_GameSaveController.GameSavemanager.GetStageData();
 					}
 				break;}
 			case "conv":{
@@ -386,33 +385,33 @@ public partial class ConnectionController : MonoBehaviour {
 				}
 				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
 						GetStageDialogues();
-						if(GameSettings.GameSettings.debug){Debug.Log("Dialogues version not right, download again");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("Dialogues version not right, download again");}
 					}else if(!File.Exists(Application.persistentDataPath + "/Dialogues.agm")){
 						GetStageDialogues();
-						if(GameSettings.GameSettings.debug){Debug.Log("No dialogues file found, download file now.");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("No dialogues file found, download file now.");}
 					}else{
-						GameSaveController.LoadDialogues();
+						all_GameSaveController.LoadDialogues();
 					}
 				break;}
 			case "shop":{
 				string localEndDate = "2015-07-29 00:00:00";
 				if(!PlayerPrefs.HasKey(datatype)){
-					if(GameSettings.GameSettings.debug){Debug.Log("!!! NO SHOP FOUND");}
+					if(all_GameSettings.GameSettings.debug){Debug.Log("!!! NO SHOP FOUND");}
 						PlayerPrefs.SetString(datatype, "2015-07-29 00:00:00");
 						PlayerPrefs.Save();
 				}else{
 					localEndDate = PlayerPrefs.GetString(datatype);
 					if(localEndDate == string.Empty){
-						if(GameSettings.GameSettings.debug){Debug.Log("!!! localEndDate was empty");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("!!! localEndDate was empty");}
 						localEndDate = "1900-01-01 12:59:59";
 					}
 
 				}
 				if((DateTime.Parse(localEndDate) < DateTime.Now)){
-					if(GameSettings.GameSettings.debug){Debug.Log("shop version not up to date, download again");}
+					if(all_GameSettings.GameSettings.debug){Debug.Log("shop version not up to date, download again");}
 					GetShopFromServer(callback, openshopcard);
 				}else{
-					if(GameSettings.GameSettings.debug){Debug.Log("shop version up to date, getting from playerprefs");}
+					if(all_GameSettings.GameSettings.debug){Debug.Log("shop version up to date, getting from playerprefs");}
 					GetShopFromString(PlayerPrefs.GetString(datatype+"Data"), callback, openshopcard);
 				}
 				break;
@@ -423,12 +422,12 @@ public partial class ConnectionController : MonoBehaviour {
 				}
 				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
 						GetAllNews();
-						if(GameSettings.GameSettings.debug){Debug.Log("Dialogues version not right, download again");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("Dialogues version not right, download again");}
 					}else if(!File.Exists(Application.persistentDataPath + "/News.agm")){
 						GetAllNews();
-						if(GameSettings.GameSettings.debug){Debug.Log("No dialogues file found, download file now.");}
+						if(all_GameSettings.GameSettings.debug){Debug.Log("No dialogues file found, download file now.");}
 					}else{
-						GameSaveController.GameSavemanager.GetAllNewsLocal();
+						all_GameSaveController.GameSavemanager.GetAllNewsLocal();
 					}
 				break;}
     	}
@@ -436,7 +435,7 @@ public partial class ConnectionController : MonoBehaviour {
         
     }
     private void SetVersionOfDatatypeToLastVersion(string datatype){
-    	List<object> versionList = GameConstants.GameConstants.GetVersions();
+    	List<object> versionList = all_GameConstants.GameConstants.GetVersions();
     	foreach (object version in versionList){
             Dictionary<string, object> versionDict = (Dictionary<string, object>)version;
             object versionObject;

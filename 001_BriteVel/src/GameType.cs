@@ -8,5 +8,6 @@ public enum GameType
 	Ranked,
 	Unranked,
 	Tournament,
-	Event
+	Event,
+	Replay
 }

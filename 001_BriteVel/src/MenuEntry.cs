@@ -1,18 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum Menus {
-	MainMenu,
-	Settings,
-	Profile,
-	Deck,
-    SinglePlayer,
-    Arena,
-    Match,
-    PausePanel,
-    Invalid
-}
-
 public class MenuEntry : MonoBehaviour {
 
     /// <summary>

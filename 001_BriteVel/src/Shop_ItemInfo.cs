@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using NorriFen.Gameplay;
 using System.Collections.Generic;
 
 /// <summary>

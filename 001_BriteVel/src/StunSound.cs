@@ -1,5 +1,5 @@
 using UnityEngine;
-using all_SoundController;
+using static all_SoundController;
 
 public class StunSound : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NorriFen.Gameplay;
 
 /// <summary>
 /// Keeps references to the lists and arrays passed in, so later changes to them show up in the

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using DG.Tweening.Plugins;
 
 public class Tutorial_BattleManager : MonoBehaviour
 {

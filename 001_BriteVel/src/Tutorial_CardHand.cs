@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using NorriFen.Card;
 using System.Linq;
 
 /// <summary>
@@ -39,7 +38,7 @@ public class Tutorial_CardHand : match_Card
 	// Use this for initialization
 	public void Start ()
 	{
-		card.cardType = NorriFen.Card.CardType.Unit;
+		card.cardType = NorriFen.Card.CardType.HandCard;
 
 		matchUiController = Camera.main.GetComponent<match_UiController> ();
 

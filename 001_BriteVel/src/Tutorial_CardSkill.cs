@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using all_SpriteLoader;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using DG.Tweening;
-using GameCenterWebservice;
 using System.Linq;
 
 /// <summary>

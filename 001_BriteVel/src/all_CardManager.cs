@@ -339,38 +339,38 @@ public class all_CardManager : MonoBehaviour {
 		// An Equality or FilterTypes value not handled here leaves cardQuery null and the foreach
 		// throws.
 		switch(equality) {
-		case Card.Equality.Equal:
-			if(filterType == Card.FilterTypes.hp) {
+		case Card.Equality.Equals:
+			if(filterType == Card.FilterTypes.HP) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("race_type", out info) && info.ToString() == race.ToString() && 
 				                              card.TryGetValue("hp_value",out info) && Convert.ToInt32(info) == value);
-			}else if (filterType == Card.FilterTypes.attack) {
+			}else if (filterType == Card.FilterTypes.DMG) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("race_type", out info) && info.ToString() == race.ToString() &&
 				                              card.TryGetValue("attack_value",out info) && Convert.ToInt32(info) == value);
-			}else if (filterType == Card.FilterTypes.cost) {
+			}else if (filterType == Card.FilterTypes.COST) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("race_type", out info) && info.ToString() == race.ToString() &&
 				                              card.TryGetValue("cost",out info) && Convert.ToInt32(info) == value);
 			}
 			break;
-		case Card.Equality.GreaterThan:
-			if(filterType == Card.FilterTypes.hp) {
+		case Card.Equality.Greater:
+			if(filterType == Card.FilterTypes.HP) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("race_type", out info) && info.ToString() == race.ToString() &&
 				                              card.TryGetValue("hp_value",out info) && Convert.ToInt32(info) > value);
-			}else if (filterType == Card.FilterTypes.attack) {
+			}else if (filterType == Card.FilterTypes.DMG) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("race_type", out info) && info.ToString() == race.ToString() &&
 				                              card.TryGetValue("attack_value",out info) && Convert.ToInt32(info) > value);
-			}else if (filterType == Card.FilterTypes.cost) {
+			}else if (filterType == Card.FilterTypes.COST) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("race_type", out info) && info.ToString() == race.ToString() &&
 				                              card.TryGetValue("cost",out info) && Convert.ToInt32(info) > value);
 			}
 			break;
-		case Card.Equality.LessThan:
-			if(filterType == Card.FilterTypes.hp) {
+		case Card.Equality.Less:
+			if(filterType == Card.FilterTypes.HP) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("race_type", out info) && info.ToString() == race.ToString() &&
 				                              card.TryGetValue("hp_value",out info) && Convert.ToInt32(info) < value);
-			}else if (filterType == Card.FilterTypes.attack) {
+			}else if (filterType == Card.FilterTypes.DMG) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("race_type", out info) && info.ToString() == race.ToString() &&
 				                              card.TryGetValue("attack_value",out info) && Convert.ToInt32(info) < value);
-			}else if (filterType == Card.FilterTypes.cost) {
+			}else if (filterType == Card.FilterTypes.COST) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("race_type", out info) && info.ToString() == race.ToString() &&
 				                              card.TryGetValue("cost",out info) && Convert.ToInt32(info) < value);
 			}
@@ -390,30 +390,30 @@ public class all_CardManager : MonoBehaviour {
 		IEnumerable<Dictionary<string,object>> cardQuery = null;
 		
 		switch(equality) {
-		case Card.Equality.Equal:
-			if(filterType == Card.FilterTypes.hp) {
+		case Card.Equality.Equals:
+			if(filterType == Card.FilterTypes.HP) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("hp_value",out info) && Convert.ToInt32(info) == value);
-			}else if (filterType == Card.FilterTypes.attack) {
+			}else if (filterType == Card.FilterTypes.DMG) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("attack_value",out info) && Convert.ToInt32(info) == value);
-			}else if (filterType == Card.FilterTypes.cost) {
+			}else if (filterType == Card.FilterTypes.COST) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("cost",out info) && Convert.ToInt32(info) == value);
 			}
 			break;
-		case Card.Equality.GreaterThan:
-			if(filterType == Card.FilterTypes.hp) {
+		case Card.Equality.Greater:
+			if(filterType == Card.FilterTypes.HP) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("hp_value",out info) && Convert.ToInt32(info) > value);
-			}else if (filterType == Card.FilterTypes.attack) {
+			}else if (filterType == Card.FilterTypes.DMG) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("attack_value",out info) && Convert.ToInt32(info) > value);
-			}else if (filterType == Card.FilterTypes.cost) {
+			}else if (filterType == Card.FilterTypes.COST) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("cost",out info) && Convert.ToInt32(info) > value);
 			}
 			break;
-		case Card.Equality.LessThan:
-			if(filterType == Card.FilterTypes.hp) {
+		case Card.Equality.Less:
+			if(filterType == Card.FilterTypes.HP) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("hp_value",out info) && Convert.ToInt32(info) < value);
-			}else if (filterType == Card.FilterTypes.attack) {
+			}else if (filterType == Card.FilterTypes.DMG) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("attack_value",out info) && Convert.ToInt32(info) < value);
-			}else if (filterType == Card.FilterTypes.cost) {
+			}else if (filterType == Card.FilterTypes.COST) {
 				cardQuery = listOfCards.Where(card => card.TryGetValue("cost",out info) && Convert.ToInt32(info) < value);
 			}
 			break;
@@ -491,9 +491,9 @@ public class all_CardManager : MonoBehaviour {
 	{
 		switch (areaType) {
 		case AreaType.AttackerArea:
-			return GetCard (userID, cardID, Card.CardType.Attack, placeType, originCard, hasCost, cardmod);
+			return GetCard (userID, cardID, Card.CardType.Attacker, placeType, originCard, hasCost, cardmod);
 		case AreaType.SupporterArea:
-			return GetCard (userID, cardID, Card.CardType.Defense, placeType, originCard, hasCost, cardmod);
+			return GetCard (userID, cardID, Card.CardType.Supporter, placeType, originCard, hasCost, cardmod);
 		}
 		return null;
 	}
@@ -507,12 +507,12 @@ public class all_CardManager : MonoBehaviour {
 		GameObject card = null;
 		int rarity = 0;
 		switch (cardType) {
-		case Card.CardType.Normal:
+		case Card.CardType.HandCard:
 			card = Instantiate(handCardPrefab,new Vector3(500,500,0),Quaternion.identity) as GameObject;
 			cardMaster.Add(card.GetInstanceID(),card);
 			card.GetComponent<match_CardHand>().SetupCard(userID, GetCardInformation(cardID));
 			break;
-		case Card.CardType.Defense:
+		case Card.CardType.Supporter:
 			// Rarity 0 to 3 maps to normal, silver, golden and platinum; any other value leaves
 			// card null and the next line throws.
 			rarity = GetRarity(cardID);
@@ -546,7 +546,7 @@ public class all_CardManager : MonoBehaviour {
 			if(userID == all_PlayerController.localPlayer.GetUserID()) {
 				match_FieldController.fieldController.SetLastPlacedCard(BField);
 				if(hasCost) {
-					Debug.Log("want to pay " + BField.GetCurrentValue(Card.FilterTypes.cost) + " for " + BField.gameObject.name);
+					Debug.Log("want to pay " + BField.GetCurrentValue(Card.FilterTypes.COST) + " for " + BField.gameObject.name);
 				} else {
 					Debug.Log("No quantum paid");
 				}
@@ -559,7 +559,7 @@ public class all_CardManager : MonoBehaviour {
 				}
 			}
 			break;
-		case Card.CardType.Attack:
+		case Card.CardType.Attacker:
 			rarity = GetRarity(cardID);
 			if(rarity == 3) {
 				card = Instantiate(battlefieldCardAttackPlatinum, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;

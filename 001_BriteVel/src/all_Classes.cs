@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Tezuka;
 
 /// <summary>
 /// connected_to holds location ids as integer strings; getBiggest and getSmallest parse every

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using all_GameSettings;
+using static all_GameSettings;
 
 public partial class all_ConnectionController : MonoBehaviour {
 

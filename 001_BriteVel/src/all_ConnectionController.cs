@@ -8,7 +8,6 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Text.RegularExpressions;
-using Ionic.Zip;
 
 public partial class all_ConnectionController : MonoBehaviour {
 
@@ -98,8 +97,6 @@ public partial class all_ConnectionController : MonoBehaviour {
     private UpdateIntent update;
     //friendlist
     private FriendListManager<FriendShip> friendListManager;
-    //present handler
-    private PresentHandler<Present> presentHandler;
     //tutorial manager
     private TutorialManager tutorialManager;
 

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class all_DestroyFinishedParticles : MonoBehaviour
 {
-    public ObjectType ParticleInPool = ObjectType.None;
+    public ObjectType ParticleInPool = ObjectType.Invalid;
 
     void OnEnable()
     {
-        if (ParticleInPool == ObjectType.None)
+        if (ParticleInPool == ObjectType.Invalid)
             Destroy(this.gameObject, this.GetComponent<ParticleSystem>().duration);
         else
             Invoke("ReturnToPool", this.GetComponent<ParticleSystem>().duration);

@@ -257,33 +257,33 @@ public class all_GameConstants : MonoBehaviour
 
         switch (number)
         {
-            case NumbersSprite.RedS:
+            case NumbersSprite.Red_S:
                 return "RedS_";
-            case NumbersSprite.RedL:
+            case NumbersSprite.Red_L:
                 return "RedL_";
-            case NumbersSprite.BlueS:
+            case NumbersSprite.Blue_S:
                 return "BlueS_";
-            case NumbersSprite.BlueL:
+            case NumbersSprite.Blue_L:
                 return "BlueL_";
-            case NumbersSprite.PurpleS:
+            case NumbersSprite.Purple_S:
                 return "PurpleS_";
-            case NumbersSprite.PurpleL:
+            case NumbersSprite.Purple_L:
                 return "PurpleL_";
-            case NumbersSprite.GreenS:
+            case NumbersSprite.Green_S:
                 return "GreenS_";
-            case NumbersSprite.GreenL:
+            case NumbersSprite.Green_L:
                 return "GreenL_";
-            case NumbersSprite.PinkS:
+            case NumbersSprite.Pink_S:
                 return "PinkS_";
-            case NumbersSprite.PinkL:
+            case NumbersSprite.Pink_L:
                 return "PinkL_";
-            case NumbersSprite.BlackS:
+            case NumbersSprite.Black_S:
                 return "BlackS_";
             case NumbersSprite.Stage:
                 return "Stage_";
             case NumbersSprite.Silver:
                 return "Silver_";
-            case NumbersSprite.Digi:
+            case NumbersSprite.DigitalNum:
                 return "Digi_";
             case NumbersSprite.Cards:
                 return "Cards_";
@@ -305,13 +305,13 @@ public class all_GameConstants : MonoBehaviour
 
         switch (icon)
         {
-            case IconSprite.StatusIcon:
+            case IconSprite.Status_Icon:
                 return "Status_Icon_";
-            case IconSprite.RankIcon:
+            case IconSprite.Rank_Icon:
                 return "Rank_Icon_";
             case IconSprite.Cost:
                 return "Cost_";
-            case IconSprite.Hp:
+            case IconSprite.HP:
                 return "HP_";
             case IconSprite.Skill:
                 return "Skill_";

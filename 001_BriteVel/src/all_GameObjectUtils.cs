@@ -5,14 +5,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using System;
 
-public enum RotationDirection
-{
-    Forward,
-    Backward,
-    Left,
-    Right
-}
-
 public class all_GameObjectUtils : MonoBehaviour
 {
     /// <summary>

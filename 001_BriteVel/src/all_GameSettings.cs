@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using RenvoVex.CasualGames;
 using UnityEngine.UI;
 
 [System.Serializable]

@@ -180,7 +180,7 @@ public class all_LocalizationController : MonoBehaviour
         switch (currentLang)
 		{
 		case Language.English:
-			if (Type == TextType.Standard) {
+			if (Type == TextType.Default) {
 				key = englishText [value];
 			} else if (Type == TextType.BattleTutorial) {
 				key = englishTutText [value];
@@ -189,7 +189,7 @@ public class all_LocalizationController : MonoBehaviour
             }
 			return key;
 		case Language.Japanese:
-			if (Type == TextType.Standard) {
+			if (Type == TextType.Default) {
 				key = japaneseText [value];
 			} else if (Type == TextType.BattleTutorial) {
 				key = japaneseTutText [value];
@@ -198,7 +198,7 @@ public class all_LocalizationController : MonoBehaviour
             }
 			return key;
 			case Language.German:
-			if (Type == TextType.Standard) {
+			if (Type == TextType.Default) {
 				key = germanText [value];
 			} else if (Type == TextType.BattleTutorial) {
 				key = germanTutText [value];

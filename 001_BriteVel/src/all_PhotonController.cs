@@ -148,7 +148,7 @@ public class all_PhotonController : LoadBalancingClient
     /// Public overloads all funnel into the private SendCommand; arguments a command does not use
     /// are passed as null.
     /// </summary>
-    public bool SendCommand(Photon_Command command) { return SendCommand(command, null); }
+    public bool SendCommand(Photon_Command command) { return SendCommand(command, null, null); }
     public bool SendCommand(Photon_Command command, UserAction action) { return SendCommand(command, action, null); }
     public bool SendCommand(Photon_Command command, Dictionary<string, object> informationToSend) { return SendCommand(command, null, informationToSend); }
     public bool SendCommand(Photon_Command command, List<NorriFen.Card> cards) { return SendCommand(command, null, null, cards); }
@@ -336,7 +336,7 @@ public class all_PhotonController : LoadBalancingClient
 
             // Server-pushed events go to the handler registered for their payload type; user
             // requests are matched by request id instead.
-            if (deserialized.evOrigin == TezukaEvents.EventOrigin.ServerEvent)
+            if (deserialized.evOrigin == TezukaEvents.EventOrigin.Server)
             {
                 if (all_GameSettings.GameSettings.debug)
                     UnityEngine.Debug.Log("Received event from server without request");
@@ -346,7 +346,7 @@ public class all_PhotonController : LoadBalancingClient
                 // be added there.
                 this.serverEvents[deserialized.type].Handle(deserialized.data);
             }
-            else if (deserialized.evOrigin == TezukaEvents.EventOrigin.UserRequest)
+            else if (deserialized.evOrigin == TezukaEvents.EventOrigin.Client)
             {
                 TezukaProtocol.Request.IRequest a;
 
@@ -602,7 +602,7 @@ public class all_PhotonController : LoadBalancingClient
         else if (attackRequest.action.target.directTarget != null)
             UnityEngine.Debug.Log("action.target: " + attackRequest.action.target.directTarget.GetUsername());
 
-        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.UserRequest, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), attackRequest);
+        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), attackRequest);
 
         // The request is stored before the event is raised so it is already pending if the
         // response arrives; it stays pending even when OpRaiseEvent returns false.
@@ -620,7 +620,7 @@ public class all_PhotonController : LoadBalancingClient
         TezukaProtocol.Request.PhaseDone phaseDone = new TezukaProtocol.Request.PhaseDone();
         phaseDone.SetSubscriber(OnPhaseDoneResponse);
 
-        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.UserRequest, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), phaseDone);
+        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), phaseDone);
 
         userRequests.Add(requestID, phaseDone);
         return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
@@ -633,7 +633,7 @@ public class all_PhotonController : LoadBalancingClient
 
         TezukaProtocol.Request.SetUser setUser = new TezukaProtocol.Request.SetUser();
         setUser.SetSubscriber(OnUserDataResponse);
-        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.UserRequest, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), setUser);
+        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), setUser);
 
         userRequests.Add(requestID, setUser);
         return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
@@ -649,7 +649,7 @@ public class all_PhotonController : LoadBalancingClient
         TezukaProtocol.Request.OpponentDataEvent oppInfo = new TezukaProtocol.Request.OpponentDataEvent();
         oppInfo.SetSubscriber(OnOpponentInfoResponse);
         oppInfo.UserID = all_PlayerController.localPlayer.GetUserID();
-        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.UserRequest, requestID, all_PlayerController.localPlayer.GetUserID(), oppInfo);
+        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID(), oppInfo);
 
         userRequests.Add(requestID, oppInfo);
         return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
@@ -662,7 +662,7 @@ public class all_PhotonController : LoadBalancingClient
 
         TezukaProtocol.Request.PhaseDone endTurn = new TezukaProtocol.Request.PhaseDone();
         endTurn.SetSubscriber(OnEndTurnResponse);
-        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.UserRequest, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), endTurn);
+        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), endTurn);
 
         UnityEngine.Debug.Log("Return end turn request");
 
@@ -687,7 +687,7 @@ public class all_PhotonController : LoadBalancingClient
         }
         mull.mulliganCardObjectIDs = mulliganIDs;
 
-        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.UserRequest, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), mull);
+        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), mull);
 
         userRequests.Add(requestID, mull);
         return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
@@ -700,7 +700,7 @@ public class all_PhotonController : LoadBalancingClient
 
         TezukaProtocol.Request.PlaceACard placeCard = new TezukaProtocol.Request.PlaceACard();
         placeCard.SetSubscriber(OnPlaceCardResponse);
-        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.UserRequest, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), placeCard);
+        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), placeCard);
 
         userRequests.Add(requestID, placeCard);
         return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
@@ -718,7 +718,7 @@ public class all_PhotonController : LoadBalancingClient
         UnityEngine.Debug.Log("Skill originID: " + action.target.skillStruct.originObjectID);
         UnityEngine.Debug.Log("Skill objectiveObjectID: " + action.target.skillStruct.objectiveObjectID);
 
-        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.UserRequest, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), useSkill);
+        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), useSkill);
 
         userRequests.Add(requestID, useSkill);
         return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
@@ -732,7 +732,7 @@ public class all_PhotonController : LoadBalancingClient
         TezukaProtocol.Request.DrawCard card = new TezukaProtocol.Request.DrawCard();
         card.SetSubscriber(OnDrawCardResponse);
         card.playerID = all_PlayerController.localPlayer.GetUserID();
-        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.UserRequest, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), card);
+        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), card);
 
         userRequests.Add(requestID, card);
         return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
@@ -748,7 +748,7 @@ public class all_PhotonController : LoadBalancingClient
         TezukaProtocol.Request.StartGame startGame = new TezukaProtocol.Request.StartGame();
         startGame.SetSubscriber(OnStartGameResponse);
         startGame.userID = all_PlayerController.localPlayer.GetUserID();
-        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.UserRequest, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), startGame);
+        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), startGame);
 
         userRequests.Add(requestID, startGame);
         return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
@@ -764,7 +764,7 @@ public class all_PhotonController : LoadBalancingClient
 
         UnityEngine.Debug.Log("prepare match request ID: " + requestID);
 
-        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.UserRequest, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), prepareMatch);
+        SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), prepareMatch);
         // Logs every key and value of the outgoing payload for this request.
         foreach (var item in serialized.dictionary)
         {
@@ -989,7 +989,7 @@ public class all_PhotonController : LoadBalancingClient
                 {
                     ActionTypes actionTypeForTarget = ActionTypes.Invalid;
 
-                    if (targetCard.card.cardType == NorriFen.Card.CardType.attacker)
+                    if (targetCard.card.cardType == NorriFen.Card.CardType.Attacker)
                     {
                         actionTypeForTarget = ActionTypes.AttackCardAttacker;
                     }
@@ -1071,7 +1071,7 @@ public class all_PhotonController : LoadBalancingClient
                 // attacker line and any other zone the supporter line.
                 if (requestData.originalAction.playerID == all_PlayerController.localPlayer.GetUserID())
                 {
-                    if (requestData.originalAction.bfContainer == BattlefieldZoneType.defendingLine)
+                    if (requestData.originalAction.bfContainer == BattlefieldZoneType.Attacker)
                     {
                         UnityEngine.Debug.Log("playerAttackerLine.PlaceCards");
                     }
@@ -1083,7 +1083,7 @@ public class all_PhotonController : LoadBalancingClient
                 }
                 else
                 {
-                    if (requestData.originalAction.bfContainer == BattlefieldZoneType.defendingLine)
+                    if (requestData.originalAction.bfContainer == BattlefieldZoneType.Attacker)
                     {
                         UnityEngine.Debug.Log("enemyAttackerLine.PlaceCards");
                     }

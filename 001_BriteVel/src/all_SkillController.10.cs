@@ -23,8 +23,8 @@ public partial class all_SkillController : MonoBehaviour {
 
             // The skill is set on the card and also recorded as temporary, so it can later be told
             // apart from printed skills.
-            targetGO.GetComponent<match_CardBattlefield>().card.SetCardSkill(Card.CardSkillType.Attackguardian);
-            targetGO.GetComponent<match_CardBattlefield>().AddTempSkill(Card.CardSkillType.Attackguardian);
+            targetGO.GetComponent<match_CardBattlefield>().card.SetCardSkill(Card.CardSkillType.Flash);
+            targetGO.GetComponent<match_CardBattlefield>().AddTempSkill(Card.CardSkillType.Flash);
 
             // A summon-sick target becomes ready at once: its lights blink, it is marked ready,
             // and the sickness flag is cleared.
@@ -63,7 +63,7 @@ public partial class all_SkillController : MonoBehaviour {
     void Skill_96Two(SkillStruct skillStruct)
     {
         // Outside a Match game type the incoming skill struct is ignored and nothing is cast.
-        if (all_PhotonController.PhotonController.currentGameType != GameType.Match)
+        if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
         {
             return;
         }
@@ -87,8 +87,8 @@ public partial class all_SkillController : MonoBehaviour {
             selectedSkillGameObject = originGO;
 
 
-            targetGO.GetComponent<match_CardBattlefield>().card.SetCardSkill(Card.CardSkillType.Feather_Follower);
-            targetGO.GetComponent<match_CardBattlefield>().AddTempSkill(Card.CardSkillType.Feather_Follower);
+            targetGO.GetComponent<match_CardBattlefield>().card.SetCardSkill(Card.CardSkillType.Halo);
+            targetGO.GetComponent<match_CardBattlefield>().AddTempSkill(Card.CardSkillType.Halo);
             InstantiateEffectOnCard(targetGO, ObjectType.FX_FeatherFollower);
             // The two one-second waits let the first effect play out before the persistent halo is
             // attached to the card.
@@ -120,7 +120,7 @@ public partial class all_SkillController : MonoBehaviour {
 
     void Skill_97Two(SkillStruct skillStruct)
     {
-        if (all_PhotonController.PhotonController.currentGameType != GameType.Match)
+        if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
         {
             return;
         }
@@ -229,7 +229,7 @@ public partial class all_SkillController : MonoBehaviour {
 
     void Skill_98Two(SkillStruct skillStruct)
     {
-        if (all_PhotonController.PhotonController.currentGameType != GameType.Match)
+        if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
         {
             return;
         }
@@ -261,12 +261,12 @@ public partial class all_SkillController : MonoBehaviour {
             {
                 // Artefacts in hand are skipped here; only non-artefact AlphaCorp cards are made
                 // cheaper.
-                if (cardHand.isArtefact == false && cardHand.card.race == Card.RaceType.AlphaCorp)
+                if (cardHand.isArtefact == false && cardHand.card.race == Card.RaceType.Soldier)
                 {
                     // The cost modifier is stored with value -2 and tagged with the origin card's
                     // id. The visible cost is then computed on top of the current cost and
                     // clamped, so a card costing 1 shows 0, not -1.
-                    CardMod cardMod = new CardMod(Card.CardModification.CurrentCost, 99, 1);
+                    CardMod cardMod = new CardMod(Card.CardModification.Cost, 99, 1);
 
                     cardMod.modID = originCardID;
 
@@ -274,7 +274,7 @@ public partial class all_SkillController : MonoBehaviour {
 
                     cardHand.card.AddCardModification(cardMod);
 
-                    int newCost = cardHand.card.GetCurrentValue(Card.FilterTypes.CardCost) + cardMod.value;
+                    int newCost = cardHand.card.GetCurrentValue(Card.FilterTypes.COST) + cardMod.value;
 
                     if (newCost < 0)
                     {
@@ -316,7 +316,7 @@ public partial class all_SkillController : MonoBehaviour {
 
     void Skill_99Two(SkillStruct skillStruct)
     {
-        if (all_PhotonController.PhotonController.currentGameType != GameType.Match)
+        if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
         {
             return;
         }
@@ -348,10 +348,10 @@ public partial class all_SkillController : MonoBehaviour {
             {
                 // Unlike skill 98, this has no artefact check, so any AlphaCorp card in hand,
                 // artefacts included, gets +1 attack and +1 health.
-                if (cardHand.card.race == Card.RaceType.AlphaCorp)
+                if (cardHand.card.race == Card.RaceType.Soldier)
                 {
-                    CardMod cardMod = new CardMod(Card.CardModification.CurrentAttack, 99, 1);
-                    CardMod cardMod2 = new CardMod(Card.CardModification.CurrentHealth, 99, 1);
+                    CardMod cardMod = new CardMod(Card.CardModification.AttackUp, 99, 1);
+                    CardMod cardMod2 = new CardMod(Card.CardModification.Hp, 99, 1);
 
                     cardMod.modID = originCardID;
                     cardMod.value = 1;
@@ -364,11 +364,11 @@ public partial class all_SkillController : MonoBehaviour {
 
                     // The +1 is added again to the value read after the modifier was registered.
                     // The shown stat is therefore whatever GetCurrentValue returns plus 1.
-                    cardHand.attack = cardHand.card.GetCurrentValue(Card.FilterTypes.CardAttack) + cardMod.value;
-                    cardHand.card.currentAttack = cardHand.card.GetCurrentValue(Card.FilterTypes.CardAttack) + cardMod.value;
+                    cardHand.attack = cardHand.card.GetCurrentValue(Card.FilterTypes.DMG) + cardMod.value;
+                    cardHand.card.currentAttack = cardHand.card.GetCurrentValue(Card.FilterTypes.DMG) + cardMod.value;
 
-                    cardHand.health = cardHand.card.GetCurrentValue(Card.FilterTypes.CardHealth) + cardMod2.value;
-                    cardHand.card.currentMaxHealth = cardHand.card.GetCurrentValue(Card.FilterTypes.CardHealth) + cardMod2.value;
+                    cardHand.health = cardHand.card.GetCurrentValue(Card.FilterTypes.HP) + cardMod2.value;
+                    cardHand.card.currentMaxHealth = cardHand.card.GetCurrentValue(Card.FilterTypes.HP) + cardMod2.value;
 
                     cardHand.UpdateCostVisual();
 
@@ -407,7 +407,7 @@ public partial class all_SkillController : MonoBehaviour {
 
     void Skill_100Two(SkillStruct skillStruct)
     {
-        if (all_PhotonController.PhotonController.currentGameType != GameType.Match)
+        if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
         {
             return;
         }
@@ -436,7 +436,7 @@ public partial class all_SkillController : MonoBehaviour {
 
             yield return waitQuarterSecond;
 
-            if (targetGO.GetComponent<match_CardBattlefield>().card.race == Card.RaceType.AlphaCorp)
+            if (targetGO.GetComponent<match_CardBattlefield>().card.race == Card.RaceType.Soldier)
             {
                 InstantiateEffectOnCard(targetGO, ObjectType.FX_UransHolyCross, true);
             }
@@ -445,8 +445,8 @@ public partial class all_SkillController : MonoBehaviour {
 
             yield return waitQuarterSecond;
 
-            CardMod cardMod = new CardMod(Card.CardModification.CurrentAttack, 99, 2);
-            CardMod cardMod2 = new CardMod(Card.CardModification.CurrentHealth, 99, 2);
+            CardMod cardMod = new CardMod(Card.CardModification.AttackUp, 99, 2);
+            CardMod cardMod2 = new CardMod(Card.CardModification.Hp, 99, 2);
 
             cardMod.modID = originGOCardObjectID;
             cardMod.value = 2;
@@ -456,7 +456,7 @@ public partial class all_SkillController : MonoBehaviour {
 
             // The race check runs after the quarter-second waits. Non-AlphaCorp targets still
             // finish the skill, just with no buff and no cross effect.
-            if (targetGO.GetComponent<match_CardBattlefield>().card.race == Card.RaceType.AlphaCorp)
+            if (targetGO.GetComponent<match_CardBattlefield>().card.race == Card.RaceType.Soldier)
             {
                 targetGO.GetComponent<match_CardBattlefield>().card.AddCardModification(cardMod);
                 targetGO.GetComponent<match_CardBattlefield>().card.AddCardModification(cardMod2);
@@ -505,7 +505,7 @@ public partial class all_SkillController : MonoBehaviour {
 
     void Skill_101Two(SkillStruct skillStruct)
     {
-        if (all_PhotonController.PhotonController.currentGameType != GameType.Match)
+        if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
         {
             return;
         }

@@ -8,7 +8,6 @@ using UnityEngine.UI;
 
 public partial class all_SkillController : MonoBehaviour
 {
-    public delegate void onEvent(SkillEventType eventType, UserAction userAction);
     public delegate void onSkillEvent(EventSkill evetSkill);
 
     /// <summary>
@@ -237,7 +236,7 @@ public partial class all_SkillController : MonoBehaviour
             Debug.Log("selectedSkillGameObjectToExecute"+selectedSkillGameObjectToExecute.name);
             if (selectedSkillGameObjectToExecute.GetComponent<match_CardBattlefield>() != null)
             {
-                if (selectedSkillGameObjectToExecute.GetComponent<match_CardBattlefield>().card.HasCardSkill(Card.CardSkillType.Ex_Skill))
+                if (selectedSkillGameObjectToExecute.GetComponent<match_CardBattlefield>().card.HasCardSkill(Card.CardSkillType.Support))
                 {
                     if (all_GameSettings.GameSettings.debug)
                     {
@@ -247,7 +246,7 @@ public partial class all_SkillController : MonoBehaviour
                     {
                         // Only when the finished skill is this unit's own Ex skill is its gauge
                         // reset.
-                        if (selectedSkillGameObjectToExecute.GetComponent<match_CardBattlefield>().card.GetCardSkill(Card.CardSkillType.Ex_Skill).skillID == selectedSkillToExecute.GetSkillID())
+                        if (selectedSkillGameObjectToExecute.GetComponent<match_CardBattlefield>().card.GetCardSkill(Card.CardSkillType.Support).skillID == selectedSkillToExecute.GetSkillID())
                         {
                             selectedSkillGameObjectToExecute.GetComponent<match_CardBattlefield>().ResetGauge();
                             // The action is released here and again at the end of this method, so
@@ -344,7 +343,7 @@ public partial class all_SkillController : MonoBehaviour
                 getCardFaction = all_PlayerController.localPlayer.currentFaction;
             }
 
-            List<string> cardPool = all_CardManager.Cardmanager.GetGearCardsByFaction(getCardFaction);
+            List<string> cardPool = all_CardManager.Cardmanager.GetGearCardsByFaction((Card.Faction)getCardFaction);
             // The two picks are independent, so both draws can be the same card. Random.Range with
             // ints excludes the upper bound, so the index stays below cardPool.Count. An empty
             // pool throws here.
@@ -358,7 +357,7 @@ public partial class all_SkillController : MonoBehaviour
                 // is drawn.
                 if (ownerSession.listOfCardsInHand.Count < ownerSession.maxCardsInHand)
                 {
-                    GameObject card = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), drawCardID, Card.CardType.Skill, Card.PlacedType.InHand);
+                    GameObject card = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), drawCardID, Card.CardType.HandCard, Card.PlacedType.Invalid, null);
                     ownerSession.listOfCardsInHand.Add(card.GetComponent<match_CardHand>());
                     card.GetComponent<match_CardHand>().SetDraw();
                     card.GetComponent<DrawCardAnim>().PlayerGetNewCard(false);
@@ -372,12 +371,12 @@ public partial class all_SkillController : MonoBehaviour
                         card.SetActive(false);
                         card.SetActive(true);
                         yield return waitQuarterSecond;
-                        ownerSession.ReorderHandFromLogic(false);
+                        ownerSession.ReorderHandFromLogic(false, "SkillCtl");
                     }
                 }
                 if (ownerSession.listOfCardsInHand.Count < ownerSession.maxCardsInHand)
                 {
-                    GameObject card = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), drawCardID2, Card.CardType.Skill, Card.PlacedType.InHand);
+                    GameObject card = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), drawCardID2, Card.CardType.HandCard, Card.PlacedType.Invalid, null);
                     ownerSession.listOfCardsInHand.Add(card.GetComponent<match_CardHand>());
                     card.GetComponent<match_CardHand>().SetDraw();
                     card.GetComponent<DrawCardAnim>().PlayerGetNewCard(true);
@@ -385,7 +384,7 @@ public partial class all_SkillController : MonoBehaviour
                     card.SetActive(false);
                     card.SetActive(true);
                     yield return waitQuarterSecond;
-                    ownerSession.ReorderHandFromLogic(false);
+                    ownerSession.ReorderHandFromLogic(false, "SkillCtl");
                 }
             }
             else
@@ -394,7 +393,7 @@ public partial class all_SkillController : MonoBehaviour
                 // hand count.
                 if (ownerSession.listOfCardsInHand.Count < ownerSession.maxCardsInHand)
                 {
-                    GameObject card = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), drawCardID, Card.CardType.Skill, Card.PlacedType.InHand);
+                    GameObject card = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), drawCardID, Card.CardType.HandCard, Card.PlacedType.Invalid, null);
                     card.GetComponent<match_CardHand>().SetDraw();
                     card.GetComponent<DrawCardAnim>().EnemyGetNewCard(true);
                     yield return waitQuarterSecond;
@@ -402,7 +401,7 @@ public partial class all_SkillController : MonoBehaviour
                 }
                 if (ownerSession.listOfCardsInHand.Count < ownerSession.maxCardsInHand)
                 {
-                    GameObject card = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), drawCardID2, Card.CardType.Skill, Card.PlacedType.InHand);
+                    GameObject card = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), drawCardID2, Card.CardType.HandCard, Card.PlacedType.Invalid, null);
                     card.GetComponent<match_CardHand>().SetDraw();
                     card.GetComponent<DrawCardAnim>().EnemyGetNewCard(false);
                     yield return waitFor1Second;
@@ -509,7 +508,7 @@ public partial class all_SkillController : MonoBehaviour
         og_bf.cardObjectID = -9999;
         og_bf.card.cardObjectID = -9999;
 
-        GameObject newCard = all_CardManager.Cardmanager.GetCard(og_bf.cardOwner.GetUserID(), og_bf.cardID, initialContainer.areaType, Card.PlacedType.Battlefield, null, false);
+        GameObject newCard = all_CardManager.Cardmanager.GetCard(og_bf.cardOwner.GetUserID(), og_bf.cardID, initialContainer.areaType, Card.PlacedType.Moved, null, false);
         match_CardBattlefield newbfcard = newCard.GetComponent<match_CardBattlefield>();
 
         newCard.GetComponent<match_CardBattlefield>().bfContainer = initialContainer;
@@ -562,13 +561,13 @@ public partial class all_SkillController : MonoBehaviour
         destiny.card = origin.card;
         // Flip the type between Unit and WoUnit when the card changes line. Any type other than
         // Unit becomes Unit.
-        if (origin.card.cardType == Card.CardType.Unit)
+        if (origin.card.cardType == Card.CardType.Attacker)
         {
-            destiny.card.cardType = Card.CardType.WoUnit;
+            destiny.card.cardType = Card.CardType.Supporter;
         }
         else
         {
-            destiny.card.cardType = Card.CardType.Unit;
+            destiny.card.cardType = Card.CardType.Attacker;
         }
 
         int recoveredObjectCardID2 = destiny.cardObjectID;
@@ -628,7 +627,7 @@ public partial class all_SkillController : MonoBehaviour
             origin.effectsOnCard.RemoveAt(originEffectCount - 1);
         }
         destiny.onBf = true;
-        destiny.card.placedType = Card.PlacedType.Battlefield;
+        destiny.card.placedType = Card.PlacedType.Moved;
         match_FieldController.fieldController.PlacedCardOnBattlefield(destiny, destiny.cardOwner);
     }
 
@@ -751,7 +750,7 @@ public partial class all_SkillController : MonoBehaviour
         {
             foreach (match_CardBattlefield card in match_FieldController.fieldController.GetUserCards())
             {
-                if (card.card.GetCurrentValue(Card.FilterTypes.Health) > 0)
+                if (card.card.GetCurrentValue(Card.FilterTypes.HP) > 0)
                 {
                     bfCards.Add(card);
                 }
@@ -761,8 +760,8 @@ public partial class all_SkillController : MonoBehaviour
         {
             foreach (match_CardBattlefield card in match_FieldController.fieldController.GetEnemyCards())
             {
-                Debug.Log("bfcard name " + card.gameObject.name + " with health " + card.card.GetCurrentValue(Card.FilterTypes.Health));
-                if (card.card.GetCurrentValue(Card.FilterTypes.Health) > 0)
+                Debug.Log("bfcard name " + card.gameObject.name + " with health " + card.card.GetCurrentValue(Card.FilterTypes.HP));
+                if (card.card.GetCurrentValue(Card.FilterTypes.HP) > 0)
                 {
                     bfCards.Add(card);
                 }

@@ -146,7 +146,7 @@ public partial class all_SkillController : MonoBehaviour {
 												// it can later be reverted by that ID; the cost is
 												// raised by 1 both in the mod value and directly in
 												// currentCost.
-												cardMod = new CardMod(Card.CardModification.SetCost, 99, 1);
+												cardMod = new CardMod(Card.CardModification.Cost, 99, 1);
 												cardMod.modID = eventS.card.card.GetCardObjectID();
 												cardMod.value = 1;
 												cardHand.card.AddCardModification(cardMod);
@@ -165,7 +165,7 @@ public partial class all_SkillController : MonoBehaviour {
 												
 													if(triggerCard.card.race == Card.RaceType.Machine){
 														match_CardHand cardHand = triggerCard.GetComponent<match_CardHand>();
-														cardMod = new CardMod(Card.CardModification.SetCost, 99, 1);
+														cardMod = new CardMod(Card.CardModification.Cost, 99, 1);
 														cardMod.modID = eventS.card.card.GetCardObjectID();
 														
 														// The cost never drops below zero: at 0 the mod is
@@ -278,7 +278,7 @@ public partial class all_SkillController : MonoBehaviour {
 								// card, keyed by the dying card's object ID; cost visuals are then
 								// refreshed for units.
 								eventS.card.card.RevertMod(triggerCard.card.GetCardObjectID());
-								if(eventS.card.card.cardType == Card.CardType.Unit){
+								if(eventS.card.card.cardType == Card.CardType.HandCard){
 									eventS.card.GetComponent<match_CardHand>().UpdateCostVisual ();
 								}
 								
@@ -457,7 +457,7 @@ public partial class all_SkillController : MonoBehaviour {
 					break;
 
 				case TargetType.MachineUnit:
-					match_FieldController.fieldController.EnableTargetInUnitOfRace (Card.RaceType.Machine);
+					match_FieldController.fieldController.EnableTargetInUnitOfRace (Card.RaceType.Machine, null);
 					break;
 				case TargetType.AnyZone:
 					match_UiController.controller.showTargetEnemyAttack = true;

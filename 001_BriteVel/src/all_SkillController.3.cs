@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using NorriFen;
-using UnityEngine.SocialPlatforms;
-using Tutorial;
 using List = System.Collections.Generic.List<object>;
 using Hashtable = System.Collections.Hashtable;
 using System;
@@ -1176,7 +1174,7 @@ public partial class all_SkillController : MonoBehaviour {
 	{
 		// The effect is only played locally when the game is not PvP. In PvP, Skill_0Cast is not
 		// called from here.
-		if (all_PhotonController.PhotonController.currentGameType != GameType.PvP)
+		if (all_PhotonController.PhotonController.currentGameType != GameType.Ranked)
 		{
 			Skill_0Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
 		}

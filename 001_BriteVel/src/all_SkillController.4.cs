@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using DG.Tweening;
-using NorriFen.Card;
+using static NorriFen.Card;
 using TezukaProtocol;
 using UnityEngine.UI;
 
@@ -79,7 +79,7 @@ public partial class all_SkillController : MonoBehaviour {
 				}
 
 				// In any game type other than offline, this method returns without casting.
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 				
 				Skill_1Cast( match_FieldController.fieldController.GetObjectByObjectID( tempStruct.originObjectID ) , match_FieldController.fieldController.GetObjectByObjectID( tempStruct.objectiveObjectID ) );
@@ -110,7 +110,7 @@ public partial class all_SkillController : MonoBehaviour {
 
 					Vector3 originPos = GetOriginPosIfArtefact(originGO);
 
-					GameObject grenade = ObjPoolManager.Manager.objectPool.GetInstance((int)ObjectType.MachineGrenade);
+					GameObject grenade = ObjPoolManager.Manager.objectPool.GetInstance((int)ObjectType.FX_Grenade);
 					grenade.transform.position = originPos;
 
 					float distanceToEnemy = 15f;
@@ -168,7 +168,7 @@ public partial class all_SkillController : MonoBehaviour {
 
 			void Skill_2Two(SkillStruct skillStruct)
 			{
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 				
 				Skill_2Cast( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ) , match_FieldController.fieldController.GetObjectByObjectID( skillStruct.objectiveObjectID ) );
@@ -239,7 +239,7 @@ public partial class all_SkillController : MonoBehaviour {
 
 			void Skill_3Two(SkillStruct skillStruct)
 			{
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 				
 				Skill_3Cast( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ) , match_FieldController.fieldController.GetObjectByObjectID( skillStruct.objectiveObjectID ) );
@@ -294,7 +294,7 @@ public partial class all_SkillController : MonoBehaviour {
 
 			void Skill_4Two(SkillStruct skillStruct)
 			{	
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 				
 				Skill_4Cast( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ) , match_FieldController.fieldController.GetObjectByObjectID( skillStruct.objectiveObjectID ) );
@@ -348,7 +348,7 @@ public partial class all_SkillController : MonoBehaviour {
 
 			void Skill_5Two(SkillStruct skillStruct)
 			{
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 				
 				Skill_5Cast( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ) , match_FieldController.fieldController.GetObjectByObjectID( skillStruct.objectiveObjectID ) );
@@ -402,7 +402,7 @@ public partial class all_SkillController : MonoBehaviour {
 
 			void Skill_6Two(SkillStruct skillStruct)
 			{	
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 				
 				Skill_6Cast(skillStruct);
@@ -472,7 +472,7 @@ public partial class all_SkillController : MonoBehaviour {
 				// this lookup runs in every game type.
 				match_Session session = GetGameObjectOwner( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ) ).GetSessionInfo();
 
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 				
 				Skill_7Cast( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ) , session);
@@ -639,7 +639,7 @@ public partial class all_SkillController : MonoBehaviour {
 				// origin ID, and it is read before the game-type check.
 				all_Player owner = selectedSkillGameObjectToExecute.GetComponent<match_Card>().cardOwner;
 				
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;
 				
 				Skill_9Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), owner);
@@ -701,7 +701,7 @@ public partial class all_SkillController : MonoBehaviour {
 				// The session belongs to the owner of selectedSkillGameObjectToExecute.
 				match_Session session = GetGameObjectOwner( selectedSkillGameObjectToExecute ).GetSessionInfo();
 				
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;
 				
 				Skill_10Cast( match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID) , session);
@@ -761,7 +761,7 @@ public partial class all_SkillController : MonoBehaviour {
 			
 			void Skill_11Two(SkillStruct skillStruct)
 			{	
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 				
 				// The origin ID is passed twice, so the caster buffs itself.
@@ -836,7 +836,7 @@ public partial class all_SkillController : MonoBehaviour {
 			
 			void Skill_12Two(SkillStruct skillStruct)
 			{	
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 				
 				Skill_12Cast( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ) );
@@ -910,7 +910,7 @@ public partial class all_SkillController : MonoBehaviour {
 	
 			void Skill_13Two(SkillStruct skillStruct)
 			{
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 				
 				Skill_13Cast( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ) );
@@ -963,7 +963,7 @@ public partial class all_SkillController : MonoBehaviour {
 			
 			void Skill_14Two(SkillStruct skillStruct)
 			{
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 				
 				Skill_14Cast( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ) );
@@ -1036,7 +1036,7 @@ public partial class all_SkillController : MonoBehaviour {
 			
 			void Skill_15Two(SkillStruct skillStruct)
 			{
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 				
 				Skill_15Cast( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ), match_FieldController.fieldController.GetObjectByObjectID( skillStruct.objectiveObjectID ) );
@@ -1110,7 +1110,7 @@ public partial class all_SkillController : MonoBehaviour {
 			
 			void Skill_16Two(SkillStruct skillStruct)
 			{
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 
 				Skill_16Cast( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ) , match_FieldController.fieldController.GetObjectByObjectID( skillStruct.objectiveObjectID ) );
@@ -1197,7 +1197,7 @@ public partial class all_SkillController : MonoBehaviour {
 
 						// The target is picked before the game-type check, so the random pick is
 						// drawn in every game type but only cast offline.
-						if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+						if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 							return;	
 						
 						Skill_17Cast( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ) , targetCard );
@@ -1249,7 +1249,7 @@ public partial class all_SkillController : MonoBehaviour {
 
 			void Skill_18Two(SkillStruct skillStruct)
 			{
-				if(all_PhotonController.PhotonController.currentGameType != all_PhotonController.PhotonController.GameType.OFFLINE_GAME)
+				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 	
 				Skill_18Cast( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ) );

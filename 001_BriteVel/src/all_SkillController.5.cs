@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using NorriFen.Card;
+using static NorriFen.Card;
 using DG.Tweening;
 using NorriFen;
 using UnityEngine;
@@ -19,7 +19,7 @@ public partial class all_SkillController : MonoBehaviour {
         match_Session session = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID).GetComponent<match_Card>().cardOwner.GetSessionInfo();
 
         // Only non-AI games cast from here. In PLAYER_VS_AI games this method does nothing.
-        if (all_PhotonController.PhotonController.currentGameType == all_PhotonController.GameType.PLAYER_VS_AI) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
         } else {
             Skill_19Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), session);
         }
@@ -82,7 +82,7 @@ public partial class all_SkillController : MonoBehaviour {
         if (all_GameSettings.GameSettings.debugSkillController) {
             Debug.Log("summon beast with ID: " + beastID);
         }
-        if (all_PhotonController.PhotonController.currentGameType == all_PhotonController.GameType.PLAYER_VS_AI) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
         } else {
             Skill_20Cast(selectedSkillGameObjectToExecute.transform.position, beastID, player);
         }
@@ -121,7 +121,7 @@ public partial class all_SkillController : MonoBehaviour {
     
     private void Skill_21Two(SkillStruct skillStruct) { //Called from ExecuteSkill
         
-        if (all_PhotonController.PhotonController.currentGameType == all_PhotonController.GameType.PLAYER_VS_AI) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
         } else {
             Skill_21Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
         }
@@ -176,7 +176,7 @@ public partial class all_SkillController : MonoBehaviour {
 
     
     private void Skill_22Two() { //Called from ExecuteSkill
-        if (all_PhotonController.PhotonController.currentGameType == all_PhotonController.GameType.PLAYER_VS_AI) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
         } else {
             Skill_22Cast(selectedSkillGameObjectToExecute, selectedSkillTargetToExecute);
         }
@@ -240,7 +240,7 @@ public partial class all_SkillController : MonoBehaviour {
     
     private void Skill_23Two(SkillStruct skillStruct) { //Called from ExecuteSkill
         
-        if (all_PhotonController.PhotonController.currentGameType == all_PhotonController.GameType.PLAYER_VS_AI) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
         } else {
             Skill_23Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
         }
@@ -262,7 +262,7 @@ public partial class all_SkillController : MonoBehaviour {
             // A card with the SaveAll skill stays registered and on the battlefield. A card
             // without it is unregistered, removed, hidden and sent to the graveyard before the
             // animation starts, so the damage loops below no longer include it.
-            if (!baroCard.card.HasCardSkill(CardSkillType.SaveAll)) {
+            if (!baroCard.card.HasCardSkill(CardSkillType.Halo)) {
                 baroCard.UnregisterEventHandler();
          
                 match_FieldController.fieldController.RemoveCardFromBattlefield(baroCard);
@@ -372,7 +372,7 @@ public partial class all_SkillController : MonoBehaviour {
         BfCardContainer target = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID).GetComponent<BfCardContainer>();
 
 
-        if (all_PhotonController.PhotonController.currentGameType == all_PhotonController.GameType.PLAYER_VS_AI) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
         } else {
             // The summon animation starts at a fixed point six units to the right of the field
             // centre, not at the casting card.
@@ -409,7 +409,7 @@ public partial class all_SkillController : MonoBehaviour {
             // Each summoned card belongs to the active player and is placed in the container's own
             // area type. The card is moved to originPos before placing, so it animates in from
             // that point.
-            GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), "FE0200", container.areaType, PlacedType.Battlefield);
+            GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), "FE0200", container.areaType, PlacedType.Placed, null, false);
             match_CardBattlefield cardBF = newCard.GetComponent<match_CardBattlefield>();
 
             newCard.transform.position = originPos;
@@ -494,7 +494,7 @@ public partial class all_SkillController : MonoBehaviour {
     private void Skill_27Two(SkillStruct skillStruck) { //Called from ExecuteSkill
         isPasive = true;
 
-        if (all_PhotonController.PhotonController.currentGameType == all_PhotonController.GameType.PLAYER_VS_AI) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
         } else {
             Skill_27Cast(skillStruck);
         }
@@ -524,7 +524,7 @@ public partial class all_SkillController : MonoBehaviour {
                     match_CardHand robitaCard = targetGO.GetComponent<match_CardHand>();
                     
                     if (all_GameSettings.GameSettings.debugSkillController) { 
-                        Debug.Log("baseCostValue of Robita " + robitaCard.card.GetBaseValue(FilterTypes.Cost));
+                        Debug.Log("baseCostValue of Robita " + robitaCard.card.GetBaseValue(FilterTypes.COST));
                     }
                     
                     if (all_GameSettings.GameSettings.debugSkillController) { 
@@ -534,7 +534,7 @@ public partial class all_SkillController : MonoBehaviour {
                     // The new cost is the base cost minus the owner's current max quantum, floored
                     // at zero. For example, a base cost of 7 with a max quantum of 4 gives 3, and
                     // with a max quantum of 9 it gives 0.
-                    int quantumValue = Mathf.Max(robitaCard.card.GetBaseValue(FilterTypes.Cost) - robitaCard.cardOwner.GetSessionInfo().GetMaxQuantum(), 0);
+                    int quantumValue = Mathf.Max(robitaCard.card.GetBaseValue(FilterTypes.COST) - robitaCard.cardOwner.GetSessionInfo().GetMaxQuantum(), 0);
                     robitaCard.card.currentCost = quantumValue;
          
                     //now check if it has robita mods
@@ -579,7 +579,7 @@ public partial class all_SkillController : MonoBehaviour {
         match_Session session = GetGameObjectOwner(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID)).GetSessionInfo();
         
 
-        if (all_PhotonController.PhotonController.currentGameType == all_PhotonController.GameType.PLAYER_VS_AI) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
         } else {
             Skill_28Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), session);
         }
@@ -632,7 +632,7 @@ public partial class all_SkillController : MonoBehaviour {
     
     private void Skill_29Two(SkillStruct skillStruct) { //Called from ExecuteSkill
         
-        if (all_PhotonController.PhotonController.currentGameType == all_PhotonController.GameType.PLAYER_VS_AI) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
         } else {
             Skill_29Cast(skillStruct);
         }
@@ -740,7 +740,7 @@ public partial class all_SkillController : MonoBehaviour {
         match_Card card = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID).GetComponent<match_Card>();
         match_Session session = card.cardOwner.GetSessionInfo();
 
-        if (all_PhotonController.PhotonController.currentGameType == all_PhotonController.GameType.PLAYER_VS_AI) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
         } else {
             Skill_30Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), session);
         }
@@ -786,7 +786,7 @@ public partial class all_SkillController : MonoBehaviour {
     
     private void Skill_31Two(SkillStruct skillStruct) { //Called from ExecuteSkill
         
-        if (all_PhotonController.PhotonController.currentGameType == all_PhotonController.GameType.PLAYER_VS_AI) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
         } else {
             Skill_31Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
         }
@@ -828,7 +828,7 @@ public partial class all_SkillController : MonoBehaviour {
     
     private void Skill_32Two(SkillStruct skillStruct) { //Called from ExecuteSkill
         
-        if (all_PhotonController.PhotonController.currentGameType == all_PhotonController.GameType.PLAYER_VS_AI) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
         } else {
             Skill_32Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
         }

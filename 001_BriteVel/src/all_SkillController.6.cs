@@ -43,7 +43,7 @@ public partial class all_SkillController : MonoBehaviour {
     private void Skill_33Two(SkillStruct skillStruct) {
         // The remote replay of this cast only runs in RandomRoomAI games; in every other game type
         // this method does nothing.
-        if(all_PhotonController.PhotonController.currentGameType != GameType.RandomRoomAI) return;
+        if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer) return;
         Skill_33Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
     }
 
@@ -64,9 +64,9 @@ public partial class all_SkillController : MonoBehaviour {
 
             // The constructor is given 99, but value is set to 1 below before the mod is applied
             // anywhere, so each affected card carries a mod of value 1.
-            CardMod cardMod = new CardMod(Card.CardModification.MANA_COST_MINUS, 99, 1);
+            CardMod cardMod = new CardMod(Card.CardModification.Cost, 99, 1);
             cardMod.modID = originGO.GetComponent<match_Card>().card.GetCardObjectID();
-            originGO.GetComponent<match_CardBattlefield>().AddEffectOnGameObject(InstantiateEffectOnCard(originGO, ObjectType.FX_ActiveSkill, showOnTopField: true), ObjectType.FX_ActiveSkill);
+            originGO.GetComponent<match_CardBattlefield>().AddEffectOnGameObject(InstantiateEffectOnCard(originGO, ObjectType.FX_ActiveSkill, makeParent: true), ObjectType.FX_ActiveSkill);
             if(all_GameSettings.GameSettings.debugSkillController) Debug.Log("add mod with this ID: " + cardMod.modID);
             cardMod.value = 1;
 
@@ -77,7 +77,7 @@ public partial class all_SkillController : MonoBehaviour {
                     handCard.card.AddCardModification(cardMod);
                     // currentCost is recomputed from the modified mana cost plus 1. For example, a
                     // card whose MANA_COST value is 3 after the mod is shown as 4.
-                    handCard.card.currentCost = handCard.card.GetCurrentValue(Card.FilterTypes.MANA_COST) + 1;
+                    handCard.card.currentCost = handCard.card.GetCurrentValue(Card.FilterTypes.COST) + 1;
                     handCard.UpdateCostVisual();
                 }
             }
@@ -87,7 +87,7 @@ public partial class all_SkillController : MonoBehaviour {
             foreach(match_CardHand handCard in all_PlayerController.opponentPlayer.GetSessionInfo().GetCardsInHand()) {
                 if(!handCard.card.isArtefact && !handCard.card.HasCardMod(cardMod.modID)) {
                     handCard.card.AddCardModification(cardMod);
-                    handCard.card.currentCost = handCard.card.GetCurrentValue(Card.FilterTypes.MANA_COST) + 1;
+                    handCard.card.currentCost = handCard.card.GetCurrentValue(Card.FilterTypes.COST) + 1;
                     handCard.UpdateCostVisual();
                 }
             }
@@ -110,7 +110,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_34Two(SkillStruct skillStruct) {
-        if(all_PhotonController.PhotonController.currentGameType != GameType.RandomRoomAI) return;
+        if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer) return;
         Skill_34Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
     }
 
@@ -128,16 +128,16 @@ public partial class all_SkillController : MonoBehaviour {
             SubstrackQuantumIfArtefact();
             // Stores the caster, as later skill handling reads selectedSkillGameObject.
             selectedSkillGameObject = originGO;
-            EventSkill eventskill = new EventSkill(SkillEventType.EndTurnDestroyCard, targetGO.GetComponent<match_CardBattlefield>());
+            EventSkill eventskill = new EventSkill(SkillEventType.EndTurnDestroyCard, targetGO.GetComponent<match_CardBattlefield>(), 34);
             AddEventSkill(eventskill);
             targetGO.GetComponent<match_CardBattlefield>().AttackBuffPermanent(3);
-            targetGO.GetComponent<match_CardBattlefield>().AddEffectOnGameObject(InstantiateEffectOnCard(targetGO, ObjectType.FX_UnstableAccelerant, showOnTopField: true), ObjectType.FX_UnstableAccelerant);
+            targetGO.GetComponent<match_CardBattlefield>().AddEffectOnGameObject(InstantiateEffectOnCard(targetGO, ObjectType.FX_UnstableAccelerant, makeParent: true), ObjectType.FX_UnstableAccelerant);
             // The attack label is written from currentAttack only after AttackBuffPermanent, so it
             // already shows the raised value.
             targetGO.GetComponent<match_CardBattlefield>().attackValue.text = targetGO.GetComponent<match_CardBattlefield>().card.currentAttack + "";
             targetGO.GetComponent<match_CardBattlefield>().UpdateAttackValueVisual();
-            targetGO.GetComponent<match_CardBattlefield>().card.SetCardSkill(Card.CardSkillType.BLINK);
-            targetGO.GetComponent<match_CardBattlefield>().AddTempSkill(Card.CardSkillType.BLINK);
+            targetGO.GetComponent<match_CardBattlefield>().card.SetCardSkill(Card.CardSkillType.Flash);
+            targetGO.GetComponent<match_CardBattlefield>().AddTempSkill(Card.CardSkillType.Flash);
             // A card with summon sickness is cleared and set ready, so it can attack in the same
             // turn it got the buff.
             if(targetGO.GetComponent<match_CardBattlefield>().card.summonSickness) {
@@ -147,7 +147,7 @@ public partial class all_SkillController : MonoBehaviour {
             }
             yield return waitHalfQuarterSecond;
 
-            InstantiateEffectOnCard(targetGO, ObjectType.FX_Flash, showOnTopField: true);
+            InstantiateEffectOnCard(targetGO, ObjectType.FX_Flash, makeParent: true);
             yield return waitHalfQuarterSecond;
             FinishCurrentSkill();
         } else {
@@ -166,7 +166,7 @@ public partial class all_SkillController : MonoBehaviour {
     private void Skill_35Two(SkillStruct skillStruct) {
         if(all_GameSettings.GameSettings.debugSkillController) Debug.Log("obj ID: " + skillStruct.objectiveObjectID);
         if(all_GameSettings.GameSettings.debugSkillController) Debug.Log(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID).name + " objetiveName");
-        if(all_PhotonController.PhotonController.currentGameType != GameType.RandomRoomAI) return;
+        if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer) return;
         Skill_35Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
     }
 
@@ -187,19 +187,19 @@ public partial class all_SkillController : MonoBehaviour {
             // call after the wait would then fail.
             if(targetGO.GetComponent<BfCardContainer>() == match_FieldController.fieldController.enemyAttackerLine) {
                 target = match_FieldController.fieldController.enemyAttackerLine;
-                InstantiateEffect(ObjectType.FX_Laserbeam_Attackline, showOnTopField: true);
+                InstantiateEffect(ObjectType.FX_Laserbeam_Attackline, playsound: true);
             } else if(targetGO.GetComponent<BfCardContainer>() == match_FieldController.fieldController.enemySupporterLine) {
                 target = match_FieldController.fieldController.enemySupporterLine;
-                InstantiateEffect(ObjectType.FX_Laserbeam_Supportline, showOnTopField: true);
+                InstantiateEffect(ObjectType.FX_Laserbeam_Supportline, playsound: true);
             } else if(targetGO.GetComponent<BfCardContainer>() == match_FieldController.fieldController.playerAttackerLine) {
                 target = match_FieldController.fieldController.playerAttackerLine;
-                GameObject fx = InstantiateEffect(ObjectType.FX_Laserbeam_Attackline, showOnTopField: true);
+                GameObject fx = InstantiateEffect(ObjectType.FX_Laserbeam_Attackline, playsound: true);
                 // Player-side lines use the same effect as the enemy lines, rotated 180 degrees
                 // about Z so the beam points the other way.
                 fx.transform.localRotation = Quaternion.Euler(Vector3.forward * 180);
             } else if(targetGO.GetComponent<BfCardContainer>() == match_FieldController.fieldController.playerSupporterLine) {
                 target = match_FieldController.fieldController.playerSupporterLine;
-                GameObject fx = InstantiateEffect(ObjectType.FX_Laserbeam_Supportline, showOnTopField: true);
+                GameObject fx = InstantiateEffect(ObjectType.FX_Laserbeam_Supportline, playsound: true);
                 fx.transform.localRotation = Quaternion.Euler(Vector3.forward * 180);
             }
             yield return waitFor1Second;
@@ -223,7 +223,7 @@ public partial class all_SkillController : MonoBehaviour {
     private void Skill_36Two(SkillStruct skillStruct) {
         if(all_GameSettings.GameSettings.debugSkillController) Debug.Log("obj ID: " + skillStruct.objectiveObjectID);
         if(all_GameSettings.GameSettings.debugSkillController) Debug.Log(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID).name + " objetiveName");
-        if(all_PhotonController.PhotonController.currentGameType != GameType.RandomRoomAI) return;
+        if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer) return;
         Skill_36Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
     }
 
@@ -251,7 +251,7 @@ public partial class all_SkillController : MonoBehaviour {
                 originPos += new Vector3(0.7f, 0.7f);
             }
             all_SoundController.SoundController.PlaySfx(SFX.MountedRailgunSkill, false);
-            GameObject railgun = InstantiateEffect(ObjectType.FX_Railgun, showOnTopField: true);
+            GameObject railgun = InstantiateEffect(ObjectType.FX_Railgun, playsound: true);
             railgun.transform.position = originPos;
 
             float angleInDegrees = GetAngleBetweenGameObjects(originPos, targetGO.transform.position);
@@ -263,9 +263,9 @@ public partial class all_SkillController : MonoBehaviour {
             railgun.GetComponent<all_ControlParticleTransform>().ResizeTargetChildren(distance / constantdistanceratio);
             railgun.transform.rotation = Quaternion.Euler(0, 0, angleInDegrees);
             yield return waitHalfSecond;
-            InstantiateEffectOnCard(targetGO, ObjectType.FX_Railgun_Damage, showOnTopField: true);
+            InstantiateEffectOnCard(targetGO, ObjectType.FX_Railgun_Damage, makeParent: true);
             DealDamageToObjective(targetGO, GetSkill(36).GetSkillValue(), true);
-            GameObject fx = InstantiateEffect(ObjectType.FX_Railgun, showOnTopField: true);
+            GameObject fx = InstantiateEffect(ObjectType.FX_Railgun, playsound: true);
             if(ownerSession.GetSessionOwner() == all_PlayerController.localPlayer) {
                 // The profile aim point is pushed 2.5 units on X and Y past the profile object, in
                 // opposite directions for each player. The profiles are found by name with
@@ -307,7 +307,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_37Two(SkillStruct skillStruct) {
-        if(all_PhotonController.PhotonController.currentGameType != GameType.RandomRoomAI) return;
+        if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer) return;
         Skill_37Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
     }
 
@@ -322,7 +322,7 @@ public partial class all_SkillController : MonoBehaviour {
     private IEnumerator Skill_37CastIE(GameObject originGO, GameObject targetGO) {
         if(originGO != null && targetGO != null) {
             SubstrackQuantumIfArtefact();
-            InstantiateEffectOnCard(targetGO, ObjectType.FX_DororoDagger, showOnTopField: true);
+            InstantiateEffectOnCard(targetGO, ObjectType.FX_DororoDagger, makeParent: true);
             yield return waitFor1Second;
 
             DealDamageToObjective(targetGO, 1);
@@ -343,7 +343,7 @@ public partial class all_SkillController : MonoBehaviour {
                     card.GetComponent<DrawCardAnim>().AnimDrawFromEnemy();
                     // The enemy deck count and scale are kept in step with the draw, because the
                     // opponent's deck is only tracked locally.
-                    all_PlayerController.opponentPlayer.GetComponent<match_OpponentInfo>().ReduceNumberOfCardsInDeck();
+                    all_PlayerController.opponentPlayer.GetComponent<match_OpponentInfo>().ReduceNumberOfCardsInDeck(1);
                     objSession.ScaleEnemyDeck();
                 } else {
                     card.GetComponent<DrawCardAnim>().AnimDrawFromPlayer();
@@ -402,7 +402,7 @@ public partial class all_SkillController : MonoBehaviour {
                 SetDetonateLights(targetGO.GetComponent<match_CardBattlefield>());
                 yield return waitFor1Second;
                 yield return waitQuarterSecond;
-                InstantiateEffectOnCard(targetGO, ObjectType.FX_LandMine, showOnTopField: true);
+                InstantiateEffectOnCard(targetGO, ObjectType.FX_LandMine, makeParent: true);
                 yield return waitQuarterSecond;
                 yield return waitHalfSecond;
                 // 99 damage is used as a kill.
@@ -440,7 +440,7 @@ public partial class all_SkillController : MonoBehaviour {
         if(originGO != null && targetGO != null) {
             SubstrackQuantumIfArtefact();
             yield return waitHalfSecond;
-            InstantiateEffectOnCard(targetGO, ObjectType.FX_CyborgAssassin, showOnTopField: true);
+            InstantiateEffectOnCard(targetGO, ObjectType.FX_CyborgAssassin, makeParent: true);
             yield return waitFor1Second;
             yield return waitHalfSecond;
             // 99 damage is used as a kill.
@@ -483,7 +483,7 @@ public partial class all_SkillController : MonoBehaviour {
     private IEnumerator Skill_40CastIE(SkillStruct skillStruct) {
         SubstrackQuantumIfArtefact();
         yield return waitHalfQuarterSecond;
-        GameObject Nailbomb = InstantiateEffect(ObjectType.FX_NailBomb, showOnTopField: true);
+        GameObject Nailbomb = InstantiateEffect(ObjectType.FX_NailBomb, playsound: true);
         // The nail bomb is placed at the world origin, one unit back along Z.
         Nailbomb.transform.position = Vector3.zero - Vector3.forward;
         yield return waitHalfSecond;
@@ -502,7 +502,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_41Two(SkillStruct tempStruct) {
-        if(all_PhotonController.PhotonController.currentGameType != GameType.RandomRoomAI) return;
+        if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer) return;
         Skill_41Cast(match_FieldController.fieldController.GetObjectByObjectID(tempStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(tempStruct.objectiveObjectID));
     }
 
@@ -523,11 +523,11 @@ public partial class all_SkillController : MonoBehaviour {
             float angleInDegrees = GetAngleBetweenGameObjects(originPos, targetGO.transform.position);
             // originGO must have a match_CardHand component, or this line throws.
             if(originGO.GetComponent<match_CardHand>().cardOwner == all_PlayerController.localPlayer) {
-                InstantiateEffectOnCard(originGO, ObjectType.FX_Arrow_ArrowShot, angle: angleInDegrees).transform.position = originPos;
+                InstantiateEffectOnCard(originGO, ObjectType.FX_Arrow_ArrowShot, rotationZ: angleInDegrees).transform.position = originPos;
             } else {
-                InstantiateEffectOnCard(originGO, ObjectType.FX_Arrow_ArrowShot, angle: angleInDegrees).transform.position = originPos;
+                InstantiateEffectOnCard(originGO, ObjectType.FX_Arrow_ArrowShot, rotationZ: angleInDegrees).transform.position = originPos;
             }
-            GameObject knife = InstantiateEffect(ObjectType.FX_ThrowingKnife_sprite, showOnTopField: true);
+            GameObject knife = InstantiateEffect(ObjectType.FX_ThrowingKnife_sprite, playsound: true);
             knife.transform.position = originPos;
             Vector3 halfWayPos = GetMidPointRelativeToCam(originPos, targetGO.transform.position, 4.35f);
             // The tween is speed based at 20 units per second, so the flight time grows with
@@ -538,7 +538,7 @@ public partial class all_SkillController : MonoBehaviour {
             ObjPoolManager.Manager.ReturnObject(knife, ObjectType.FX_ThrowingKnife_sprite);
             // The hit effect uses the flight angle plus 90 degrees.
             angleInDegrees += 90;
-            InstantiateEffectOnCard(targetGO, ObjectType.FX_ThrowingKnife_KnifeHit, angle: angleInDegrees);
+            InstantiateEffectOnCard(targetGO, ObjectType.FX_ThrowingKnife_KnifeHit, rotationZ: angleInDegrees);
             DealDamageToObjective(targetGO, GetSkill(41).GetSkillValue(), true);
             yield return waitHalfSecond;
             FinishCurrentSkill();
@@ -589,7 +589,7 @@ public partial class all_SkillController : MonoBehaviour {
         }
         // All explosion effects are spawned first, and damage comes half a second later, in the
         // same order.
-        foreach(match_CardBattlefield card in targetfield) InstantiateEffectOnCard(card.gameObject, ObjectType.FX_Explosion, showOnTopField: true);
+        foreach(match_CardBattlefield card in targetfield) InstantiateEffectOnCard(card.gameObject, ObjectType.FX_Explosion, makeParent: true);
         yield return waitHalfSecond;
         foreach(match_CardBattlefield card in targetfield) DealDamageToObjective(card.gameObject, GetSkill(42).GetSkillValue(), true);
         FinishCurrentSkill();
@@ -604,7 +604,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_43Two(SkillStruct skillStruct) {
-        if(all_PhotonController.PhotonController.currentGameType != GameType.RandomRoomAI) return;
+        if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer) return;
         Skill_43Cast(skillStruct);
     }
 
@@ -642,7 +642,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_44Two(SkillStruct skillStruct) {
-        if(all_PhotonController.PhotonController.currentGameType != GameType.RandomRoomAI) return;
+        if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer) return;
         Skill_44Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
     }
 

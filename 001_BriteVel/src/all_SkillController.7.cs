@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using NorriFen.Card;
+using static NorriFen.Card;
 using DG.Tweening;
 using System.Linq;
 
@@ -25,7 +25,7 @@ public partial class all_SkillController : MonoBehaviour {
 
         // Outside friend-list games this returns without casting, finishing or cancelling the
         // skill.
-        if (all_PhotonController.PhotonController.currentGameType != ConnectionType.FriendList) {
+        if (all_PhotonController.PhotonController.currentGameType != GameType.Unranked) {
             return;
         }
         Skill_46Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), objectiveSession);
@@ -81,7 +81,7 @@ public partial class all_SkillController : MonoBehaviour {
         // match_CardBattlefield.
         match_Session objectiveSession = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID).GetComponent<match_Card>().cardOwner.GetSessionInfo();
 
-        if (all_PhotonController.PhotonController.currentGameType != ConnectionType.FriendList) {
+        if (all_PhotonController.PhotonController.currentGameType != GameType.Unranked) {
             return;
         }
         Skill_47Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), objectiveSession);
@@ -143,7 +143,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_49Two(SkillStruct skillStruct) {
-        if (all_PhotonController.PhotonController.currentGameType != ConnectionType.FriendList) {
+        if (all_PhotonController.PhotonController.currentGameType != GameType.Unranked) {
             return;
         }
         Skill_49Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
@@ -254,7 +254,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_52Two(SkillStruct skillStruct) {        
-        if (all_PhotonController.PhotonController.currentGameType != ConnectionType.FriendList) {
+        if (all_PhotonController.PhotonController.currentGameType != GameType.Unranked) {
             return;
         }
         Skill_52Cast(skillStruct);
@@ -543,7 +543,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_55Two(SkillStruct skillStruct) {
-        if (all_PhotonController.PhotonController.currentGameType != ConnectionType.FriendList) {
+        if (all_PhotonController.PhotonController.currentGameType != GameType.Unranked) {
             return;
         }
         Skill_55Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
@@ -579,28 +579,28 @@ public partial class all_SkillController : MonoBehaviour {
                 // The token is only created when the target line has a free slot. Otherwise
                 // newCard stays null and the skill finishes with no summon.
                 if (objContainer.GetCardObjects().Count < objContainer.maxCardNumber) {
-                    newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0201", AreaType.SupporterArea);
+                    newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0201", AreaType.SupporterArea, PlacedType.Placed, null, false);
                 }
             }
             else if (originGO.GetComponent<match_CardBattlefield>().bfContainer == match_FieldController.fieldController.playerSupporterLine) {               
                 objContainer = match_FieldController.fieldController.playerAttackerLine;
 
                 if (objContainer.GetCardObjects().Count < objContainer.maxCardNumber) {
-                    newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0201", AreaType.AttackerArea);
+                    newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0201", AreaType.AttackerArea, PlacedType.Placed, null, false);
                 }
             }
             else if (originGO.GetComponent<match_CardBattlefield>().bfContainer == match_FieldController.fieldController.enemySupporterLine) {
                 objContainer = match_FieldController.fieldController.enemyAttackerLine;
 
                 if (objContainer.GetCardObjects().Count < objContainer.maxCardNumber) {
-                    newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0201", AreaType.AttackerArea);
+                    newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0201", AreaType.AttackerArea, PlacedType.Placed, null, false);
                 }
             }
             else if (originGO.GetComponent<match_CardBattlefield>().bfContainer == match_FieldController.fieldController.enemyAttackerLine) {
                 objContainer = match_FieldController.fieldController.enemySupporterLine;
 
                 if (objContainer.GetCardObjects().Count < objContainer.maxCardNumber) {
-                    newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0201", AreaType.SupporterArea);
+                    newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0201", AreaType.SupporterArea, PlacedType.Placed, null, false);
                 }
             }
 
@@ -642,7 +642,7 @@ public partial class all_SkillController : MonoBehaviour {
         if (match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID) != null) {
             match_Session objectiveSession = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID).GetComponent<match_Card>().cardOwner.GetSessionInfo();
 
-            if (all_PhotonController.PhotonController.currentGameType != ConnectionType.FriendList) {
+            if (all_PhotonController.PhotonController.currentGameType != GameType.Unranked) {
                 return;
             }
             Skill_56Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), objectiveSession);
@@ -706,14 +706,14 @@ public partial class all_SkillController : MonoBehaviour {
                                 if (all_GameSettings.GameSettings.debugSkillController)
                                     Debug.Log(2);
 
-                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.AttackerArea, PlacedType.Hand_To_Token_Move);
+                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.AttackerArea, PlacedType.Placed, null, false);
                                 objContainer = match_FieldController.fieldController.playerAttackerLine;
                             }
                             else if (match_FieldController.fieldController.playerSupporterLine.IsFull() == false) {
                                 if (all_GameSettings.GameSettings.debugSkillController)
                                     Debug.Log(3);
 
-                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.SupporterArea, PlacedType.Hand_To_Token_Move);
+                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.SupporterArea, PlacedType.Placed, null, false);
                                 objContainer = match_FieldController.fieldController.playerSupporterLine;
                             }
                         }
@@ -722,14 +722,14 @@ public partial class all_SkillController : MonoBehaviour {
                                 if (all_GameSettings.GameSettings.debugSkillController)
                                     Debug.Log(2);
 
-                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.AttackerArea, PlacedType.Hand_To_Token_Move);
+                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.AttackerArea, PlacedType.Placed, null, false);
                                 objContainer = match_FieldController.fieldController.enemyAttackerLine;
                             }
                             else if (match_FieldController.fieldController.enemySupporterLine.IsFull() == false) {
                                 if (all_GameSettings.GameSettings.debugSkillController)
                                     Debug.Log(3);
 
-                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.SupporterArea, PlacedType.Hand_To_Token_Move);
+                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.SupporterArea, PlacedType.Placed, null, false);
                                 objContainer = match_FieldController.fieldController.enemySupporterLine;
                             }
                         }
@@ -742,14 +742,14 @@ public partial class all_SkillController : MonoBehaviour {
                                 if (all_GameSettings.GameSettings.debugSkillController)
                                     Debug.Log(4);
 
-                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.SupporterArea, PlacedType.Hand_To_Token_Move);
+                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.SupporterArea, PlacedType.Placed, null, false);
                                 objContainer = match_FieldController.fieldController.playerSupporterLine;
                             }
                             else if (match_FieldController.fieldController.playerAttackerLine.IsFull() == false) {
                                 if (all_GameSettings.GameSettings.debugSkillController)
                                     Debug.Log(5);
 
-                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.AttackerArea, PlacedType.Hand_To_Token_Move);
+                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.AttackerArea, PlacedType.Placed, null, false);
                                 objContainer = match_FieldController.fieldController.playerAttackerLine;
                             }
                         }
@@ -758,14 +758,14 @@ public partial class all_SkillController : MonoBehaviour {
                                 if (all_GameSettings.GameSettings.debugSkillController)
                                     Debug.Log(3);
 
-                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.SupporterArea, PlacedType.Hand_To_Token_Move);
+                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.SupporterArea, PlacedType.Placed, null, false);
                                 objContainer = match_FieldController.fieldController.enemySupporterLine;
                             }
                             else if (match_FieldController.fieldController.enemyAttackerLine.IsFull() == false) {
                                 if (all_GameSettings.GameSettings.debugSkillController)
                                     Debug.Log(2);
 
-                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.AttackerArea, PlacedType.Hand_To_Token_Move);
+                                newCard = all_CardManager.Cardmanager.GetCard(originGO.GetComponent<match_Card>().cardOwner.GetUserID(), "FE0017", AreaType.AttackerArea, PlacedType.Placed, null, false);
                                 objContainer = match_FieldController.fieldController.enemyAttackerLine;
                             }
 
@@ -830,7 +830,7 @@ public partial class all_SkillController : MonoBehaviour {
     private void Skill_57Two(SkillStruct skillStruct) {
         // Outside friend-list games this returns without casting, finishing or cancelling the
         // skill.
-        if (all_PhotonController.PhotonController.currentGameType != ConnectionType.FriendList) {
+        if (all_PhotonController.PhotonController.currentGameType != GameType.Unranked) {
             return;
         }
         Skill_57Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using NorriFen;
 using System;
 using DG.Tweening;
-using Extensions;
 
 public partial class all_SkillController : MonoBehaviour 
 {
@@ -20,7 +19,7 @@ public partial class all_SkillController : MonoBehaviour
 
 	private void Skill_71Two(SkillStruct skillStruct)
 	{
-		if(all_PhotonController.PhotonController.currentGameType == GameType.Multiplayer)
+		if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 		{
 			return;
 		}
@@ -141,7 +140,7 @@ public partial class all_SkillController : MonoBehaviour
 
 	private void Skill_72Two(SkillStruct skillStruct)
 	{
-		if(all_PhotonController.PhotonController.currentGameType == GameType.Multiplayer)
+		if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 		{
 			return;
 		}
@@ -227,7 +226,7 @@ public partial class all_SkillController : MonoBehaviour
 		// fails here even online.
 		BfCardContainer randomContainer = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID).GetComponent<BfCardContainer>();
 
-		if(all_PhotonController.PhotonController.currentGameType == GameType.Multiplayer)
+		if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 		{
 			return;
 		}
@@ -265,7 +264,7 @@ public partial class all_SkillController : MonoBehaviour
 
 		while(numberOfUnitsToSummon > 0)
 		{
-			GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), "FE0208", container.areaType);
+			GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), "FE0208", container.areaType, Card.PlacedType.Summoned, null);
 			newCard.transform.position = originPos;
 			cardsToPlace.Add(newCard);
 			numberOfUnitsToSummon--;
@@ -296,7 +295,7 @@ public partial class all_SkillController : MonoBehaviour
 
 	private void Skill_74Two(SkillStruct skillStruct)
 	{
-		if(all_PhotonController.PhotonController.currentGameType == GameType.Multiplayer)
+		if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 		{
 			return;
 		}
@@ -371,7 +370,7 @@ public partial class all_SkillController : MonoBehaviour
 
 	private void Skill_75Two(SkillStruct skillStruct)
 	{
-		if(all_PhotonController.PhotonController.currentGameType == GameType.Multiplayer)
+		if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 		{
 			return;
 		}
@@ -382,6 +381,71 @@ public partial class all_SkillController : MonoBehaviour
 	public void Skill_75Cast(SkillStruct skillStruct)
 	{
 		StartCoroutine(Skill_75CastIE(skillStruct));
+	}
+
+	/// <summary>
+	/// Moves the targeted unit to the other line of its own side, Enforcer (attacker) to Guardian
+	/// (supporter) or back, when that line has a free slot. The Alsoan effect plays on the card it
+	/// leaves: the Enforcer one out of an attacker line, the Guardian one out of a supporter line.
+	/// A full line moves nothing but the skill still finishes. A target that is not a battlefield
+	/// card, or a missing origin, cancels the skill.
+	/// </summary>
+	private IEnumerator Skill_75CastIE(SkillStruct skillStruct)
+	{
+		GameObject originGO = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID);
+		GameObject targetGO = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID);
+
+		if(originGO != null && targetGO != null && targetGO.GetComponent<match_CardBattlefield>() != null)
+		{
+			SubstrackQuantumIfArtefact();
+
+			GameObject newAlsoan = null;
+			match_FieldController field = match_FieldController.fieldController;
+			BfCardContainer currentContainer = targetGO.GetComponent<match_CardBattlefield>().bfContainer;
+
+			yield return waitHalfQuarterSecond;
+
+			if(currentContainer == field.playerAttackerLine && field.playerSupporterLine.GetCardObjects().Count < field.playerSupporterLine.maxCardNumber)
+			{
+				newAlsoan = SwapZone(targetGO, 0.4f);
+				InstantiateEffectOnCard(targetGO, ObjectType.FX_AlsoanBoy_Enforcer, false);
+			}
+			else if(currentContainer == field.playerSupporterLine && field.playerAttackerLine.GetCardObjects().Count < field.playerAttackerLine.maxCardNumber)
+			{
+				newAlsoan = SwapZone(targetGO, 0.4f);
+				InstantiateEffectOnCard(targetGO, ObjectType.FX_AlsoanBoy_Guardian, false);
+			}
+			else if(currentContainer == field.enemyAttackerLine && field.enemySupporterLine.GetCardObjects().Count < field.enemySupporterLine.maxCardNumber)
+			{
+				newAlsoan = SwapZone(targetGO, 0.4f);
+				InstantiateEffectOnCard(targetGO, ObjectType.FX_AlsoanBoy_Enforcer, false);
+			}
+			else if(currentContainer == field.enemySupporterLine && field.enemyAttackerLine.GetCardObjects().Count < field.enemyAttackerLine.maxCardNumber)
+			{
+				newAlsoan = SwapZone(targetGO, 0.4f);
+				InstantiateEffectOnCard(targetGO, ObjectType.FX_AlsoanBoy_Guardian, false);
+			}
+
+			if(newAlsoan != null)
+			{
+				// The old card slides aside while it fades out, and the moved copy shows up at
+				// half scale in its new line.
+				targetGO.transform.DOLocalMoveX(targetGO.transform.localPosition.x + 2f, 0.5f);
+				newAlsoan.transform.localScale = Vector3.one * 0.5f;
+				newAlsoan.SetActive(true);
+			}
+
+			yield return waitHalfSecond;
+			yield return waitQuarterSecond;
+
+			FinishCurrentSkill();
+		}
+		else
+		{
+			SkillCanceled(true);
+		}
+
+		isAnimating = false;
 	}
 
 	/* SHADOWSTEP 76 */
@@ -396,7 +460,7 @@ public partial class all_SkillController : MonoBehaviour
 
 	private void Skill_76Two(SkillStruct skillStruct)
 	{
-		if(all_PhotonController.PhotonController.currentGameType == GameType.Multiplayer)
+		if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 		{
 			return;
 		}
@@ -477,7 +541,7 @@ public partial class all_SkillController : MonoBehaviour
 
 	private void Skill_77Two(SkillStruct skillStruct)
 	{
-		if(all_PhotonController.PhotonController.currentGameType == GameType.Multiplayer)
+		if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 		{
 			return;
 		}
@@ -547,7 +611,7 @@ public partial class all_SkillController : MonoBehaviour
 	{
 		if(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID) != null)
 		{
-			if(all_PhotonController.PhotonController.currentGameType == GameType.Multiplayer)
+			if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 			{
 				return;
 			}
@@ -620,7 +684,7 @@ public partial class all_SkillController : MonoBehaviour
 	{
 		if(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID) != null)
 		{
-			if(all_PhotonController.PhotonController.currentGameType == GameType.Multiplayer)
+			if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 			{
 				return;
 			}
@@ -656,7 +720,7 @@ public partial class all_SkillController : MonoBehaviour
 
 			// Each cast summons exactly one token into the origin card's own line; no free-slot
 			// check is made before placing.
-			GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), "FE0207", container.areaType);
+			GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), "FE0207", container.areaType, Card.PlacedType.Summoned, null);
 
 			List<GameObject> cards = new List<GameObject>();
 			cards.Add(newCard);
@@ -764,7 +828,7 @@ public partial class all_SkillController : MonoBehaviour
 
 			List<GameObject> cardsToPlace = new List<GameObject>();
 
-			GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), "FE0207", container.areaType);
+			GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), "FE0207", container.areaType, Card.PlacedType.Summoned, null);
 
 			List<GameObject> cards = new List<GameObject>();
 			cards.Add(newCard);
@@ -812,7 +876,7 @@ public partial class all_SkillController : MonoBehaviour
 			SubstrackQuantumIfArtefact();
 			match_Session ownerSession = originGO.GetComponent<match_Card>().cardOwner.GetSessionInfo();
 
-			List<Card> graveCards = ownerSession.session.GetCardsFromGraveyardByRace(Card.RaceType.Augment);
+			List<Card> graveCards = ownerSession.session.GetCardsFromGraveyardByRace(Card.RaceType.Machine);
 
 			if(graveCards.Count > 0)
 			{
@@ -828,7 +892,7 @@ public partial class all_SkillController : MonoBehaviour
 
 				List<GameObject> cardsToPlace = new List<GameObject>();
 
-				GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), idToSummon, container.areaType);
+				GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), idToSummon, container.areaType, Card.PlacedType.Summoned, null);
 
 				List<GameObject> cards = new List<GameObject>();
 				cards.Add(newCard);
@@ -859,7 +923,7 @@ public partial class all_SkillController : MonoBehaviour
 
 	private void Skill_83Two(SkillStruct skillStruct)
 	{
-		if(all_PhotonController.PhotonController.currentGameType == GameType.Multiplayer)
+		if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 		{
 			return;
 		}

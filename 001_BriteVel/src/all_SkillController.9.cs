@@ -318,7 +318,7 @@ public partial class all_SkillController : MonoBehaviour {
 			// Iterate Graveyard cards and filter the mutants				
 			List<Card> graveCards = new List<Card>();
 			for (int i = 0 ; i < ownerSession.session.graveyard.Count ; i++) {
-				if(ownerSession.session.graveyard[i].race == Card.RaceType.Mutant)
+				if(ownerSession.session.graveyard[i].race == Card.RaceType.Demon)
 				{
 					graveCards.Add(ownerSession.session.graveyard[i]);
 				}
@@ -326,7 +326,7 @@ public partial class all_SkillController : MonoBehaviour {
 
 			// iterate and remove equips/artefacts
 			for (int i = graveCards.Count - 1 ; i > -1 ; i--) {
-				if(graveCards[i].cardType == Card.CardType.Equip || graveCards[i].cardType == Card.CardType.Artefact)
+				if(graveCards[i].cardType == Card.CardType.SpellCard || graveCards[i].cardType == Card.CardType.SpellCard)
 				{
 					graveCards.Remove(graveCards[i]);
 				}
@@ -353,7 +353,7 @@ public partial class all_SkillController : MonoBehaviour {
 					string idToSummon = graveCards[randomPos].cardID;
 
 					// Pop a card
-					GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(),idToSummon,container.areaType);
+					GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(),idToSummon,container.areaType, Card.PlacedType.Placed, null, false);
 
 					cards.Add(newCard);
 
@@ -452,7 +452,7 @@ public partial class all_SkillController : MonoBehaviour {
 			while(maxUnits > 0)
 			{
 				// Pop a card
-				GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(),idToSummon,container.areaType);
+				GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(),idToSummon,container.areaType, Card.PlacedType.Placed, null, false);
 
 				cards.Add(newCard);
 				maxUnits--;
@@ -469,8 +469,8 @@ public partial class all_SkillController : MonoBehaviour {
 					InstantiateEffectOnCard(card,ObjectType.FX_CaptainoftheGuard,true).transform.localScale = Vector3.one * 2;
 					// Parry is set on the card data and also added as a temporary skill on the
 					// battlefield card.
-					card.GetComponent<match_CardBattlefield>().card.SetCardSkill(Card.CardSkillType.Parry);
-					card.GetComponent<match_CardBattlefield>().AddTempSkill(Card.CardSkillType.Parry);
+					card.GetComponent<match_CardBattlefield>().card.SetCardSkill(Card.CardSkillType.Flash);
+					card.GetComponent<match_CardBattlefield>().AddTempSkill(Card.CardSkillType.Flash);
 					card.GetComponent<match_CardBattlefield>().BlinkLights();
 					// Summoned guards are marked ready so they can act at once.
 					card.GetComponent<match_CardBattlefield>().SetAsReady(true);
@@ -653,7 +653,7 @@ public partial class all_SkillController : MonoBehaviour {
 
 			yield return waitQuarterSecond;
 
-			CardMod cardMod = new CardMod(Card.CardModification.Attack,99,value);
+			CardMod cardMod = new CardMod(Card.CardModification.AttackUp,99,value);
 			cardMod.modID = cardModID;
 			cardMod.value = value;
 			targetGO.GetComponent<match_CardBattlefield>().card.AddCardModification(cardMod);
@@ -730,7 +730,7 @@ public partial class all_SkillController : MonoBehaviour {
 			yield return waitHalfQuarterSecond;
 
 			// add the modification
-			CardMod cardMod = new CardMod(Card.CardModification.Attack,99,1);
+			CardMod cardMod = new CardMod(Card.CardModification.AttackUp,99,1);
 			// Both mods share the card's own object ID, one for attack and one for health, each
 			// worth 1.
 			cardMod.modID = bfCard.card.GetCardObjectID();
@@ -738,7 +738,7 @@ public partial class all_SkillController : MonoBehaviour {
 			bfCard.card.AddCardModification(cardMod);
 
 			// Create a mod for the Health of the card
-			CardMod cardMod1 = new CardMod(Card.CardModification.Health,99,1);
+			CardMod cardMod1 = new CardMod(Card.CardModification.Hp,99,1);
 			cardMod1.modID = bfCard.card.GetCardObjectID();
 			cardMod1.value = 1;
 			bfCard.card.AddCardModification(cardMod1);
@@ -883,7 +883,7 @@ public partial class all_SkillController : MonoBehaviour {
 					numberOfRobots += 1;
 
 					// add the modification
-					CardMod cardMod = new CardMod(Card.CardModification.CardCost,99,1);
+					CardMod cardMod = new CardMod(Card.CardModification.Cost,99,1);
 					cardMod.modID = card.card.GetCardObjectID();
 
 					// IF card cost is higher than 0, we know that we can need to reduce the cost of the card when put it on the board

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using NorriFen;
-using TezProtocol;
 
 public partial class all_SkillController : MonoBehaviour {
 
@@ -19,7 +18,7 @@ public partial class all_SkillController : MonoBehaviour {
             originGO.GetComponent<match_CardBattlefield>().AddEffectOnGameObject(InstantiateEffectOnCard(originGO, ObjectType.FX_ActiveSkill, true), ObjectType.FX_ActiveSkill);
             // The mod is tagged with the casting card's object ID, so every Machine in hand shares
             // one mod instance. Its value is then set to -1.
-            CardMod tempMod = new CardMod(Card.CardModification.CostDownMachines, 99, 1);
+            CardMod tempMod = new CardMod(Card.CardModification.Cost, 99, 1);
             tempMod.modID = originGO.GetComponent<match_Card>().card.GetCardObjectID();
             if (all_GameSettings.GameSettings.debugSkillController)
             {
@@ -28,7 +27,7 @@ public partial class all_SkillController : MonoBehaviour {
             tempMod.value = -1;
             foreach (match_CardHand handCard in originGO.GetComponent<match_CardBattlefield>().cardOwner.GetSessionInfo().GetCardsInHand()) {
                 Debug.Log(handCard.card.GetCardname() + " is machine?: " + handCard.card.race);
-                if (handCard.card.race == Card.RaceType.Machine_600) {        
+                if (handCard.card.race == Card.RaceType.Machine) {        
                     handCard.card.AddCardModification(tempMod);
                     // The mod is recorded on every Machine in hand. The shown cost only drops
                     // while it is above zero, so cost never goes negative. A card already at 0
@@ -69,7 +68,7 @@ public partial class all_SkillController : MonoBehaviour {
         }
         // Replays return without casting anything. FinishCurrentSkill and isAnimating are left to
         // whatever drives the replay.
-        if (all_PhotonController.PhotonController.currentGameType == PhotonGameType.ReplayGame) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             Skill_58Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID),
@@ -104,7 +103,7 @@ public partial class all_SkillController : MonoBehaviour {
             }
             for (int i = 0; i < usercards.Count; i++)
             {
-                if (usercards[i].card.race == Card.RaceType.Machine_600)
+                if (usercards[i].card.race == Card.RaceType.Machine)
                 {
                     counter++;
                 }
@@ -112,8 +111,8 @@ public partial class all_SkillController : MonoBehaviour {
             if (counter > 0) {
                 // Only tempMod gets its modID and value set. tempMod2 keeps what the constructor
                 // gave it from counter.
-                CardMod tempMod = new CardMod(Card.CardModification.AddAtk, 99, counter);
-                CardMod tempMod2 = new CardMod(Card.CardModification.AddHp, 99, counter);
+                CardMod tempMod = new CardMod(Card.CardModification.AttackUp, 99, counter);
+                CardMod tempMod2 = new CardMod(Card.CardModification.Hp, 99, counter);
                 tempMod.modID = originGO.GetComponent<match_Card>().card.GetCardObjectID();
                 tempMod.value = counter;
                 originGO.GetComponent<match_CardBattlefield>().card.AddCardModification(tempMod);
@@ -144,7 +143,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_59Two(SkillStruct skillStruct) {
-        if (all_PhotonController.PhotonController.currentGameType == PhotonGameType.ReplayGame) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             Skill_59Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID));
@@ -192,7 +191,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_60Two(SkillStruct skillStruct) {
-        if (all_PhotonController.PhotonController.currentGameType == PhotonGameType.ReplayGame) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             Skill_60Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID),
@@ -230,7 +229,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_61Two(SkillStruct skillStruct) {
-        if (all_PhotonController.PhotonController.currentGameType == PhotonGameType.ReplayGame) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             Skill_61Cast(skillStruct);
@@ -267,7 +266,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
     
     private void Skill_62Two(SkillStruct skillStruct) {
-        if (all_PhotonController.PhotonController.currentGameType == PhotonGameType.ReplayGame) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             Skill_62Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID),
@@ -314,7 +313,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_63Two(SkillStruct skillStruct) {
-        if (all_PhotonController.PhotonController.currentGameType == PhotonGameType.ReplayGame) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             Skill_63Cast(skillStruct);
@@ -405,7 +404,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_64Two(SkillStruct skillStruct) {
-        if (all_PhotonController.PhotonController.currentGameType == PhotonGameType.ReplayGame) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             Skill_64Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID),
@@ -425,21 +424,21 @@ public partial class all_SkillController : MonoBehaviour {
             // The target is a whole battle line (BfCardContainer), not a single card. Every
             // Machine on it gets +2 attack and +2 health.
             foreach (match_CardBattlefield card in targetGO.GetComponent<BfCardContainer>().GetCards()) {
-                if (card.card.race == Card.RaceType.Machine_600) {
+                if (card.card.race == Card.RaceType.Machine) {
                     InstantiateEffectOnCard(card.gameObject, ObjectType.FX_ReinforcedPlating, true);
                 }
             }
             yield return waitQuarterSecond;
             // Unlike the bonus in Skill_58, only current health rises here, and max health is left
             // as it is.
-            CardMod tempMod = new CardMod(Card.CardModification.AddAtk, 99, 2);
-            CardMod tempMod2 = new CardMod(Card.CardModification.AddHp, 99, 2);
+            CardMod tempMod = new CardMod(Card.CardModification.AttackUp, 99, 2);
+            CardMod tempMod2 = new CardMod(Card.CardModification.Hp, 99, 2);
             tempMod.modID = originGOCardObjectID;
             tempMod.value = 2;
             tempMod2.modID = originGOCardObjectID;
             tempMod2.value = 2;
             foreach (match_CardBattlefield card in targetGO.GetComponent<BfCardContainer>().GetCards()) {
-                if (card.card.race == Card.RaceType.Machine_600) {
+                if (card.card.race == Card.RaceType.Machine) {
                     card.GetComponent<match_CardBattlefield>().card.AddCardModification(tempMod);
                     card.GetComponent<match_CardBattlefield>().card.AddCardModification(tempMod2);
                     card.GetComponent<match_CardBattlefield>().card.currentAttack += 2;
@@ -463,7 +462,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_65Two(SkillStruct skillStruct) {
-        if (all_PhotonController.PhotonController.currentGameType == PhotonGameType.ReplayGame) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             Skill_65Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID),
@@ -501,7 +500,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_66Two(SkillStruct skillStruct) {
-        if (all_PhotonController.PhotonController.currentGameType == PhotonGameType.ReplayGame) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             Skill_66Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID),
@@ -523,7 +522,7 @@ public partial class all_SkillController : MonoBehaviour {
             // gains 2 attack.
             DealDamageToObjective(targetGO, 2, true);
             yield return waitHalfQuarterSecond;
-            CardMod tempMod = new CardMod(Card.CardModification.AddAtk, 99, 2);
+            CardMod tempMod = new CardMod(Card.CardModification.AttackUp, 99, 2);
             tempMod.modID = originObjId;
             tempMod.value = 2;
             targetGO.GetComponent<match_CardBattlefield>().card.AddCardModification(tempMod);
@@ -545,7 +544,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_67Two(SkillStruct skillStruct) {
-        if (all_PhotonController.PhotonController.currentGameType == PhotonGameType.ReplayGame) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             Skill_67Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID),
@@ -567,8 +566,8 @@ public partial class all_SkillController : MonoBehaviour {
             yield return waitQuarterSecond;
             // Stealth is set on the card data and also recorded as a temporary skill on the
             // battlefield object. The "Camo" animator trigger then shows it.
-            targetGO.GetComponent<match_CardBattlefield>().card.SetCardSkill(Card.CardSkillType.Stealth_186);
-            targetGO.GetComponent<match_CardBattlefield>().AddTempSkill(Card.CardSkillType.Stealth_186);
+            targetGO.GetComponent<match_CardBattlefield>().card.SetCardSkill(Card.CardSkillType.Camouflage);
+            targetGO.GetComponent<match_CardBattlefield>().AddTempSkill(Card.CardSkillType.Camouflage);
             targetGO.GetComponent<match_CardBattlefield>().GetComponent<Animator>().SetTrigger("Camo");
             FinishCurrentSkill();
         }
@@ -587,7 +586,7 @@ public partial class all_SkillController : MonoBehaviour {
         // The container is looked up before the replay check. A missing objective object throws
         // here, even in a replay game.
         BfCardContainer tempBfContainer = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID).GetComponent<BfCardContainer>();
-        if (all_PhotonController.PhotonController.currentGameType == PhotonGameType.ReplayGame) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             // The new unit starts off-screen to the right. PlaceCardsFromLogic is given its own
@@ -616,7 +615,7 @@ public partial class all_SkillController : MonoBehaviour {
             } else {
                 newCardID = "FE0205";
             }
-            GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), newCardID, container.areaType, Card.PlacedType.Battle);
+            GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), newCardID, container.areaType, Card.PlacedType.Placed, null, false);
 			newCard.transform.position = originPos;
             cardsToPlace.Add(newCard);
             // cardsToPlace always holds the one new card at this point, so this branch always
@@ -636,7 +635,7 @@ public partial class all_SkillController : MonoBehaviour {
         ExecuteSkill(tempSkillStruct.skillStructID);
     }
     private void Skill_69Two(SkillStruct skillStruct) {
-        if (all_PhotonController.PhotonController.currentGameType == PhotonGameType.ReplayGame) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             GameObject tempGO = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID);
@@ -670,7 +669,7 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private void Skill_70Two(SkillStruct skillStruct) {
-        if (all_PhotonController.PhotonController.currentGameType == PhotonGameType.ReplayGame) {
+        if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             Skill_70Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID),

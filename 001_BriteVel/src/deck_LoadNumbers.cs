@@ -1,5 +1,5 @@
-using all_GameConstants;
-using all_SpriteLoader;
+using static all_GameConstants;
+using static all_SpriteLoader;
 using UnityEngine;
 using UnityEngine.UI;
 

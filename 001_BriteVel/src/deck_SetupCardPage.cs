@@ -1,4 +1,3 @@
-using all_GameConstants;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -19,7 +18,7 @@ public class deck_SetupCardPage : MonoBehaviour {
         deckGrid = gameObject.GetComponent<GridLayoutGroup>();
 
         // setup differently depending on the page type
-        if (CardpageType == CardGroups.Cards)
+        if (CardpageType == CardGroups.CardCollection)
         {
             // resize based off screen ratioo
             if (menu_UiController.UIController.GetScreenRatio() < 0.7)

@@ -3,10 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using NorriFen;
-using NorriFen.Card;
+using static NorriFen.Card;
 using TezukaEffects;
 using DorvaTor;
-using TezukaProtocol.PvpMatch.Action.Client.Sub;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -131,15 +130,15 @@ public partial class match_AI : all_Player
                         }
                         else
                         {
-                            match_CardBattlefield attackerTarget = TryFindBestAttackerOpponent(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i], SortingOrder.DESCENDING, FilterTypes.ATTACK);
-                            match_CardBattlefield supporterTarget = TryFindBestSupporterOpponent(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i], SortingOrder.DESCENDING, FilterTypes.ATTACK);
+                            match_CardBattlefield attackerTarget = TryFindBestAttackerOpponent(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i], SortingOrder.DESCENDING, FilterTypes.DMG);
+                            match_CardBattlefield supporterTarget = TryFindBestSupporterOpponent(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i], SortingOrder.DESCENDING, FilterTypes.DMG);
 
                             if (attackerTarget != null && supporterTarget != null)
                             {
                                 // When both candidates are at least RARE, the choice is a coin
                                 // flip, 50/50. Otherwise the one with the higher current attack is
                                 // chosen, and a tie goes to the supporter.
-                                if (attackerTarget.card.rarity >= CardRarityTypes.RARE && supporterTarget.card.rarity >= CardRarityTypes.RARE)
+                                if (attackerTarget.card.rarity >= CardRarityTypes.Rare && supporterTarget.card.rarity >= CardRarityTypes.Rare)
                                 {
                                     if (UnityEngine.Random.Range(0, 100) < 50)
                                     {
@@ -206,7 +205,7 @@ public partial class match_AI : all_Player
 
                     // Ascending by attack, so the weakest qualifying attacker is spent on the
                     // companion.
-                    SortList(ref possibleAttacker, SortingOrder.ASCENDING, FilterTypes.ATTACK);
+                    SortList(ref possibleAttacker, SortingOrder.ASCENDING, FilterTypes.DMG);
 
                     if (possibleAttacker.Count > 0)
                     {
@@ -667,13 +666,13 @@ public partial class match_AI : all_Player
                                         {
                                             switch (listOfHandCards[i].card.rarity)
                                             {
-                                                case CardRarityTypes.COMMON:
+                                                case CardRarityTypes.Common:
                                                     chanceToUse -= 5;
                                                     break;
-                                                case CardRarityTypes.RARE:
+                                                case CardRarityTypes.Rare:
                                                     chanceToUse -= 15;
                                                     break;
-                                                case CardRarityTypes.SUPERHELD:
+                                                case CardRarityTypes.SuperRare:
                                                     chanceToUse -= 30;
                                                     break;
                                             }
@@ -689,9 +688,9 @@ public partial class match_AI : all_Player
                                         }
                                     }
                                     // Karindou
-                                    else if (listOfHandCards[i].card.HasCardSkill(CardSkillType.SUMMON))
+                                    else if (listOfHandCards[i].card.HasCardSkill(CardSkillType.Summon))
                                     {
-                                        if (listOfHandCards[i].card.GetCardSkill(CardSkillType.SUMMON).skillID == 60)
+                                        if (listOfHandCards[i].card.GetCardSkill(CardSkillType.Summon).skillID == 60)
                                         {
                                             // A card with summon skill 60 is only played when the
                                             // hand holds 4 cards or fewer.
@@ -741,8 +740,8 @@ public partial class match_AI : all_Player
 
                     if (artefactToUse != null)
                     {
-                        Debug.Log("AI: trying to get skill with id: " + artefactToUse.card.GetCardSkill(CardSkillType.SUMMON).skillID);
-                        skill = all_SkillController.Skillcontroller.GetSkill(artefactToUse.card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                        Debug.Log("AI: trying to get skill with id: " + artefactToUse.card.GetCardSkill(CardSkillType.Summon).skillID);
+                        skill = all_SkillController.Skillcontroller.GetSkill(artefactToUse.card.GetCardSkill(CardSkillType.Summon).skillID);
                         useArtefact = true;
                     }
                     else
@@ -758,8 +757,8 @@ public partial class match_AI : all_Player
 
                     if (artefactToUse != null)
                     {
-                        Debug.Log("AI: trying to get skill with id: " + artefactToUse.card.GetCardSkill(CardSkillType.SUMMON).skillID);
-                        skill = all_SkillController.Skillcontroller.GetSkill(artefactToUse.card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                        Debug.Log("AI: trying to get skill with id: " + artefactToUse.card.GetCardSkill(CardSkillType.Summon).skillID);
+                        skill = all_SkillController.Skillcontroller.GetSkill(artefactToUse.card.GetCardSkill(CardSkillType.Summon).skillID);
                         useArtefact = true;
                     }
                     else
@@ -809,12 +808,12 @@ public partial class match_AI : all_Player
                             match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
                             // summon skill?
-                            if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                            if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                             {
                                 // The summon flag is taken from useableCards[0], not from the
                                 // FE0101 card that was just placed.
                                 hadSummonEffect = true;
-                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                             }
 
                             placedCard = true;
@@ -864,10 +863,10 @@ public partial class match_AI : all_Player
                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                 {
                                     hadSummonEffect = true;
-                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                 }
 
                                 placedCard = true;
@@ -880,10 +879,10 @@ public partial class match_AI : all_Player
                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                 {
                                     hadSummonEffect = true;
-                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                 }
 
                                 placedCard = true;
@@ -921,16 +920,16 @@ public partial class match_AI : all_Player
 
                         // A camouflage card goes to the attacker line while IsFull(1) is false.
                         // The argument is passed as-is to the line.
-                        if (!match_FieldController.fieldController.enemyAttackerLine.IsFull(1) && useableCards[0].card.HasCardSkill(CardSkillType.CAMOUFLAGE))
+                        if (!match_FieldController.fieldController.enemyAttackerLine.IsFull(1) && useableCards[0].card.HasCardSkill(CardSkillType.Camouflage))
                         {
                             Debug.Log("place Camouflage card in attacker");
                             GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                             match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                            if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                            if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                             {
                                 hadSummonEffect = true;
-                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                             }
 
                             placedCard = true;
@@ -943,17 +942,17 @@ public partial class match_AI : all_Player
                             GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                             match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                            if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                            if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                             {
                                 hadSummonEffect = true;
-                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                             }
 
                             placedCard = true;
 
                             continue;
                         }
-                        else if (useableCards[0].card.allowedZone == Zone.SUPPORTER && !match_FieldController.fieldController.enemySupporterLine.IsFull())
+                        else if (useableCards[0].card.allowedZone == Zone.SupportZone && !match_FieldController.fieldController.enemySupporterLine.IsFull())
                         {
                             Debug.Log("Tries to place bodyguard unit");
 
@@ -963,10 +962,10 @@ public partial class match_AI : all_Player
                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                 {
                                     hadSummonEffect = true;
-                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                 }
 
                                 placedCard = true;
@@ -982,10 +981,10 @@ public partial class match_AI : all_Player
                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                 {
                                     hadSummonEffect = true;
-                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                 }
 
                                 placedCard = true;
@@ -998,10 +997,10 @@ public partial class match_AI : all_Player
                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                 {
                                     hadSummonEffect = true;
-                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                 }
 
                                 placedCard = true;
@@ -1041,10 +1040,10 @@ public partial class match_AI : all_Player
                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                 {
                                     hadSummonEffect = true;
-                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                 }
 
                                 placedCard = true;
@@ -1057,10 +1056,10 @@ public partial class match_AI : all_Player
                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                 {
                                     hadSummonEffect = true;
-                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                 }
 
                                 placedCard = true;
@@ -1073,11 +1072,11 @@ public partial class match_AI : all_Player
                             // Only the first machine card in the graveyard is checked. An attack
                             // above 3, on a card without ARTEFACT, favours the attacker line;
                             // otherwise the supporter line is tried first.
-                            List<NorriFen.Card.Card> machineCardsInGraveyard = GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.MACHINE);
+                            List<NorriFen.Card> machineCardsInGraveyard = GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.Machine);
 
                             if (machineCardsInGraveyard.Count > 0)
                             {
-                                if (machineCardsInGraveyard[0].currentAttack > 3 && !machineCardsInGraveyard[0].HasCardSkill(CardSkillType.ARTEFACT))
+                                if (machineCardsInGraveyard[0].currentAttack > 3 && !machineCardsInGraveyard[0].isArtefact)
                                 {
                                     if (!match_FieldController.fieldController.enemyAttackerLine.IsFull(2))
                                     {
@@ -1085,10 +1084,10 @@ public partial class match_AI : all_Player
                                         GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                         match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                        if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                        if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                         {
                                             hadSummonEffect = true;
-                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                         }
 
                                         placedCard = true;
@@ -1101,10 +1100,10 @@ public partial class match_AI : all_Player
                                         GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                         match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                        if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                        if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                         {
                                             hadSummonEffect = true;
-                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                         }
 
                                         placedCard = true;
@@ -1120,10 +1119,10 @@ public partial class match_AI : all_Player
                                         GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                         match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                        if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                        if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                         {
                                             hadSummonEffect = true;
-                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                         }
 
                                         placedCard = true;
@@ -1136,10 +1135,10 @@ public partial class match_AI : all_Player
                                         GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                         match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                        if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                        if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                         {
                                             hadSummonEffect = true;
-                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                         }
 
                                         placedCard = true;
@@ -1158,10 +1157,10 @@ public partial class match_AI : all_Player
                                     GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                     match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                    if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                    if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                     {
                                         hadSummonEffect = true;
-                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                     }
 
                                     placedCard = true;
@@ -1170,16 +1169,16 @@ public partial class match_AI : all_Player
                                 }
                                 else if (match_FieldController.fieldController.enemyAttackerLine.GetCards().Count == 0 && match_FieldController.fieldController.enemySupporterLine.GetCards().Count == 0)
                                 {
-                                    if (useableCards[0].card.allowedZone == Zone.SUPPORTER)
+                                    if (useableCards[0].card.allowedZone == Zone.SupportZone)
                                     {
                                         Debug.Log("defensive random goes support line cause both zones were empty");
                                         GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                         match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                        if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                        if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                         {
                                             hadSummonEffect = true;
-                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                         }
 
                                         placedCard = true;
@@ -1197,10 +1196,10 @@ public partial class match_AI : all_Player
                                                     GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                                     match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                                     {
                                                         hadSummonEffect = true;
-                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                                     }
 
                                                     placedCard = true;
@@ -1213,10 +1212,10 @@ public partial class match_AI : all_Player
                                                     GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                                     match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                                     {
                                                         hadSummonEffect = true;
-                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                                     }
 
                                                     placedCard = true;
@@ -1231,10 +1230,10 @@ public partial class match_AI : all_Player
                                                     GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                                     match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                                     {
                                                         hadSummonEffect = true;
-                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                                     }
 
                                                     placedCard = true;
@@ -1247,10 +1246,10 @@ public partial class match_AI : all_Player
                                                     GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                                     match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                                     {
                                                         hadSummonEffect = true;
-                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                                     }
 
                                                     placedCard = true;
@@ -1265,10 +1264,10 @@ public partial class match_AI : all_Player
                                                     GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                                     match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                                     {
                                                         hadSummonEffect = true;
-                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                                     }
 
                                                     placedCard = true;
@@ -1281,10 +1280,10 @@ public partial class match_AI : all_Player
                                                     GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                                     match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                                     {
                                                         hadSummonEffect = true;
-                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                                     }
 
                                                     placedCard = true;
@@ -1300,7 +1299,7 @@ public partial class match_AI : all_Player
                         // When the human player has no attackers, units that can attack go to the
                         // AI's attacker line. If that line is full, there is a 40% roll to use
                         // support instead; on a failed roll, the code falls through.
-                        if (match_FieldController.fieldController.playerAttackerLine.GetCards().Count == 0 && useableCards[0].card.allowedZone != Zone.SUPPORTER)
+                        if (match_FieldController.fieldController.playerAttackerLine.GetCards().Count == 0 && useableCards[0].card.allowedZone != Zone.SupportZone)
                         {
                             Debug.Log("Enemy attacker line full? " + match_FieldController.fieldController.enemyAttackerLine.IsFull() + " Count: " + match_FieldController.fieldController.enemyAttackerLine.GetCards().Count);
 
@@ -1310,10 +1309,10 @@ public partial class match_AI : all_Player
                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                 {
                                     hadSummonEffect = true;
-                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                 }
 
                                 placedCard = true;
@@ -1331,10 +1330,10 @@ public partial class match_AI : all_Player
                                     GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                     match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                    if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                    if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                     {
                                         hadSummonEffect = true;
-                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                     }
 
                                     placedCard = true;
@@ -1347,7 +1346,7 @@ public partial class match_AI : all_Player
                         // Do we havwe a full space in supp or atk line?
                         if (!match_FieldController.fieldController.enemySupporterLine.IsFull() || !match_FieldController.fieldController.enemyAttackerLine.IsFull())
                         {
-                            if (useableCards[0].card.allowedZone == Zone.SUPPORTER)
+                            if (useableCards[0].card.allowedZone == Zone.SupportZone)
                             {
                                 Debug.Log("Tries to place bodyguard card in support || attack - statement");
 
@@ -1357,10 +1356,10 @@ public partial class match_AI : all_Player
                                     GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                     match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                    if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                    if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                     {
                                         hadSummonEffect = true;
-                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                     }
 
                                     placedCard = true;
@@ -1379,7 +1378,7 @@ public partial class match_AI : all_Player
                                 }
                             }
 
-                            BattlefieldZoneType foundUraji = BattlefieldZoneType.ERROR;
+                            BattlefieldZoneType foundUraji = BattlefieldZoneType.Invalid;
                             bool foundUrajiInBothZones = false;
 
                             // Finds which of the AI's own lines already holds FE0085, counting
@@ -1391,7 +1390,7 @@ public partial class match_AI : all_Player
                                 {
                                     if (match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.GetCardID() == "FE0085" && useableCards.Count > 1)
                                     {
-                                        foundUraji = BattlefieldZoneType.ATTACKER;
+                                        foundUraji = BattlefieldZoneType.Attacker;
                                     }
                                 }
                             }
@@ -1402,13 +1401,13 @@ public partial class match_AI : all_Player
                                 {
                                     if (match_FieldController.fieldController.enemySupporterLine.GetCards()[i].card.GetCardID() == "FE0085" && useableCards.Count > 1)
                                     {
-                                        if (foundUraji == BattlefieldZoneType.ATTACKER)
+                                        if (foundUraji == BattlefieldZoneType.Attacker)
                                         {
                                             foundUrajiInBothZones = true;
                                         }
                                         else
                                         {
-                                            foundUraji = BattlefieldZoneType.SUPPORTER;
+                                            foundUraji = BattlefieldZoneType.Supporter;
                                         }
                                     }
                                 }
@@ -1425,10 +1424,10 @@ public partial class match_AI : all_Player
                                     GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                     match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                    if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                    if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                     {
                                         hadSummonEffect = true;
-                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                     }
 
                                     placedCard = true;
@@ -1441,10 +1440,10 @@ public partial class match_AI : all_Player
                                     GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                     match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                    if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                    if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                     {
                                         hadSummonEffect = true;
-                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                     }
 
                                     placedCard = true;
@@ -1459,10 +1458,10 @@ public partial class match_AI : all_Player
                                         GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                         match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                        if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                        if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                         {
                                             hadSummonEffect = true;
-                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                         }
 
                                         placedCard = true;
@@ -1475,10 +1474,10 @@ public partial class match_AI : all_Player
                                         GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                         match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                        if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                        if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                         {
                                             hadSummonEffect = true;
-                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                         }
 
                                         placedCard = true;
@@ -1487,32 +1486,32 @@ public partial class match_AI : all_Player
                                     }
                                 }
                             }
-                            else if (foundUraji == BattlefieldZoneType.ATTACKER)
+                            else if (foundUraji == BattlefieldZoneType.Attacker)
                             {
                                 Debug.Log("place card in attacker zone where Uraji is located");
                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                 {
                                     hadSummonEffect = true;
-                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                 }
 
                                 placedCard = true;
 
                                 continue;
                             }
-                            else if (foundUraji == BattlefieldZoneType.SUPPORTER)
+                            else if (foundUraji == BattlefieldZoneType.Supporter)
                             {
                                 Debug.Log("place card in suppporter zone where Uraji is located");
                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                 {
                                     hadSummonEffect = true;
-                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                 }
 
                                 placedCard = true;
@@ -1542,32 +1541,32 @@ public partial class match_AI : all_Player
                                     {
                                         // FLASH cards go to the attacker line unless they are
                                         // supporter-only.
-                                        if (useableCards[0].card.HasCardSkill(CardSkillType.FLASH) && useableCards[0].card.allowedZone != Zone.SUPPORTER)
+                                        if (useableCards[0].card.HasCardSkill(CardSkillType.Flash) && useableCards[0].card.allowedZone != Zone.SupportZone)
                                         {
                                             Debug.Log("place card with flash into enforcer zone");
                                             GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                             match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                            if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                            if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                             {
                                                 hadSummonEffect = true;
-                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                             }
 
                                             placedCard = true;
 
                                             continue;
                                         }
-                                        else if (useableCards[0].card.HasCardSkill(CardSkillType.FLASH) && useableCards[0].card.allowedZone == Zone.SUPPORTER)
+                                        else if (useableCards[0].card.HasCardSkill(CardSkillType.Flash) && useableCards[0].card.allowedZone == Zone.SupportZone)
                                         {
                                             Debug.Log("place card with flash into enforcer zone");
                                             GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                             match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                            if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                            if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                             {
                                                 hadSummonEffect = true;
-                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                             }
 
                                             placedCard = true;
@@ -1579,10 +1578,10 @@ public partial class match_AI : all_Player
                                             GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                             match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                            if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                            if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                             {
                                                 hadSummonEffect = true;
-                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                             }
 
                                             placedCard = true;
@@ -1592,7 +1591,7 @@ public partial class match_AI : all_Player
                                     }
 
                                     // support
-                                    if ((!match_FieldController.fieldController.enemySupporterLine.IsFull() && useableCards[0].card.allowedZone == Zone.SUPPORTER) || useableCards[0].card.allowedZone == Zone.ALL)
+                                    if ((!match_FieldController.fieldController.enemySupporterLine.IsFull() && useableCards[0].card.allowedZone == Zone.SupportZone) || useableCards[0].card.allowedZone == Zone.All)
                                     {
                                         // Defensive play supports on an odd roll, but only while
                                         // the AI has fewer supporters than the player has
@@ -1619,14 +1618,14 @@ public partial class match_AI : all_Player
                                                 // The card with the strongest support is placed
                                                 // first. Without any support-skill card, the
                                                 // highest-health usable card is placed instead.
-                                                SortList(ref cardsWithSupp, SortingOrder.DESCENDING, FilterTypes.SUPPORT);
+                                                SortList(ref cardsWithSupp, SortingOrder.DESCENDING, FilterTypes.GAUGEMETERMAX);
                                                 GetSessionInfo().SetCurrentSelectedCard(cardsWithSupp[0].gameObject);
                                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                                if (cardsWithSupp[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                                if (cardsWithSupp[0].card.HasCardSkill(CardSkillType.Summon))
                                                 {
                                                     hadSummonEffect = true;
-                                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(cardsWithSupp[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(cardsWithSupp[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                                 }
 
                                                 placedCard = true;
@@ -1642,14 +1641,14 @@ public partial class match_AI : all_Player
                                                         Debug.Log("still usable cards");
                                                     }
 
-                                                    SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.HEALTH);
+                                                    SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.HP);
                                                     GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                                     match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                                    if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                                     {
                                                         hadSummonEffect = true;
-                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                        summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                                     }
 
                                                     placedCard = true;
@@ -1674,7 +1673,7 @@ public partial class match_AI : all_Player
                                         {
                                             // Units with no attack and supporter-only units are
                                             // dropped, so that only real attackers are ranked.
-                                            if(useableCards[i].card.currentAttack == 0 || useableCards[i].card.allowedZone == Zone.SUPPORTER)
+                                            if(useableCards[i].card.currentAttack == 0 || useableCards[i].card.allowedZone == Zone.SupportZone)
                                             {
                                                 useableCards.Remove(useableCards[i]);
                                             }
@@ -1687,14 +1686,14 @@ public partial class match_AI : all_Player
                                                 Debug.Log("still usable cards");
                                             }
 
-                                            SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.ATTACK);
+                                            SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.DMG);
                                             GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                             match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                            if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                            if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                             {
                                                 hadSummonEffect = true;
-                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                             }
 
                                             placedCard = true;
@@ -1727,7 +1726,7 @@ public partial class match_AI : all_Player
                                         // Here FLASH is detected through the GIMMICK skill's type,
                                         // not through a FLASH skill as in Defensive. The summon
                                         // flag is not set on this path.
-                                        if (useableCards[0].card.HasCardSkill(CardSkillType.GIMMICK) && useableCards[0].card.GetCardSkill(CardSkillType.GIMMICK).skillType == CardSkillType.FLASH)
+                                        if (useableCards[0].card.HasCardSkill(CardSkillType.Flash) && useableCards[0].card.GetCardSkill(CardSkillType.Flash).skillType == CardSkillType.Flash)
                                         {
                                             Debug.Log("place card with flash into enforcer zone");
                                             GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
@@ -1750,14 +1749,14 @@ public partial class match_AI : all_Player
 
                                         if (cardsWithSupp.Count > 0)
                                         {
-                                            SortList(ref cardsWithSupp, SortingOrder.DESCENDING, FilterTypes.SUPPORT);
+                                            SortList(ref cardsWithSupp, SortingOrder.DESCENDING, FilterTypes.GAUGEMETERMAX);
                                             GetSessionInfo().SetCurrentSelectedCard(cardsWithSupp[0].gameObject);
                                             match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                            if (cardsWithSupp[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                            if (cardsWithSupp[0].card.HasCardSkill(CardSkillType.Summon))
                                             {
                                                 hadSummonEffect = true;
-                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(cardsWithSupp[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(cardsWithSupp[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                             }
 
                                             placedCard = true;
@@ -1768,14 +1767,14 @@ public partial class match_AI : all_Player
                                         {
                                             if (useableCards.Count > 0)
                                             {
-                                                SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.HEALTH);
+                                                SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.HP);
                                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                                 {
                                                     hadSummonEffect = true;
-                                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                                 }
 
                                                 placedCard = true;
@@ -1791,14 +1790,14 @@ public partial class match_AI : all_Player
 
                                         if (cardsWithSupp.Count > 0)
                                         {
-                                            SortList(ref cardsWithSupp, SortingOrder.DESCENDING, FilterTypes.SUPPORT);
+                                            SortList(ref cardsWithSupp, SortingOrder.DESCENDING, FilterTypes.GAUGEMETERMAX);
                                             GetSessionInfo().SetCurrentSelectedCard(cardsWithSupp[0].gameObject);
                                             match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                            if (cardsWithSupp[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                            if (cardsWithSupp[0].card.HasCardSkill(CardSkillType.Summon))
                                             {
                                                 hadSummonEffect = true;
-                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(cardsWithSupp[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(cardsWithSupp[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                             }
 
                                             placedCard = true;
@@ -1809,14 +1808,14 @@ public partial class match_AI : all_Player
                                         {
                                             if (useableCards.Count > 0)
                                             {
-                                                SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.HEALTH);
+                                                SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.HP);
                                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                                 {
                                                     hadSummonEffect = true;
-                                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                                 }
 
                                                 placedCard = true;
@@ -1827,14 +1826,14 @@ public partial class match_AI : all_Player
                                     }
                                     else if (useableCards.Count > 0)
                                     {
-                                        SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.ATTACK);
+                                        SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.DMG);
                                         GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                         match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                        if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                        if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                         {
                                             hadSummonEffect = true;
-                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                         }
 
                                         placedCard = true;
@@ -1861,7 +1860,7 @@ public partial class match_AI : all_Player
 
                                     if (useableCards.Count > 0)
                                     {
-                                        if (useableCards[0].card.HasCardSkill(CardSkillType.GIMMICK) && useableCards[0].card.GetCardSkill(CardSkillType.GIMMICK).skillType == CardSkillType.FLASH)
+                                        if (useableCards[0].card.HasCardSkill(CardSkillType.Flash) && useableCards[0].card.GetCardSkill(CardSkillType.Flash).skillType == CardSkillType.Flash)
                                         {
                                             Debug.Log("place card with flash into enforcer zone");
                                             GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
@@ -1883,14 +1882,14 @@ public partial class match_AI : all_Player
 
                                         if (cardsWithSupp.Count > 0)
                                         {
-                                            SortList(ref cardsWithSupp, SortingOrder.DESCENDING, FilterTypes.SUPPORT);
+                                            SortList(ref cardsWithSupp, SortingOrder.DESCENDING, FilterTypes.GAUGEMETERMAX);
                                             GetSessionInfo().SetCurrentSelectedCard(cardsWithSupp[0].gameObject);
                                             match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                            if (cardsWithSupp[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                            if (cardsWithSupp[0].card.HasCardSkill(CardSkillType.Summon))
                                             {
                                                 hadSummonEffect = true;
-                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(cardsWithSupp[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(cardsWithSupp[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                             }
 
                                             placedCard = true;
@@ -1901,14 +1900,14 @@ public partial class match_AI : all_Player
                                         {
                                             if (useableCards.Count > 0)
                                             {
-                                                SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.HEALTH);
+                                                SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.HP);
                                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                                 {
                                                     hadSummonEffect = true;
-                                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                                 }
 
                                                 placedCard = true;
@@ -1924,16 +1923,16 @@ public partial class match_AI : all_Player
 
                                         if (cardsWithSupp.Count > 0)
                                         {
-                                            SortList(ref cardsWithSupp, SortingOrder.DESCENDING, FilterTypes.SUPPORT);
+                                            SortList(ref cardsWithSupp, SortingOrder.DESCENDING, FilterTypes.GAUGEMETERMAX);
                                             GetSessionInfo().SetCurrentSelectedCard(cardsWithSupp[0].gameObject);
                                             match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
                                             placedCard = true;
 
-                                            if (cardsWithSupp[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                            if (cardsWithSupp[0].card.HasCardSkill(CardSkillType.Summon))
                                             {
                                                 hadSummonEffect = true;
-                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(cardsWithSupp[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                summonSkill = all_SkillController.Skillcontroller.GetSkill(cardsWithSupp[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                             }
 
                                             continue;
@@ -1942,14 +1941,14 @@ public partial class match_AI : all_Player
                                         {
                                             if (useableCards.Count > 0)
                                             {
-                                                SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.HEALTH);
+                                                SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.HP);
                                                 GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                                 match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
-                                                if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                                if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                                 {
                                                     hadSummonEffect = true;
-                                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                                    summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                                 }
 
                                                 placedCard = true;
@@ -1960,14 +1959,14 @@ public partial class match_AI : all_Player
                                     }
                                     else if (useableCards.Count > 0)
                                     {
-                                        SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.ATTACK);
+                                        SortList(ref useableCards, SortingOrder.DESCENDING, FilterTypes.DMG);
                                         GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                         match_FieldController.fieldController.PlaceBattlefieldCard(aiAttackerAreaPos, match_FieldController.fieldController.enemyAttackerLine);
 
-                                        if (useableCards[0].card.HasCardSkill(CardSkillType.SUMMON))
+                                        if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
                                         {
                                             hadSummonEffect = true;
-                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.SUMMON).skillID);
+                                            summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
                                         }
 
                                         placedCard = true;

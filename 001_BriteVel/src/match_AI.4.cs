@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using NorriFen.Card;
+using static NorriFen.Card;
 using DorvaTor;
 using UnityEngine;
 
@@ -14,7 +14,7 @@ public partial class match_AI : all_Player
 
         for (int i = 0; i < cardsInHand.Count; i++)
         {
-            if (cardsInHand[i].card.HasCardSkill(CardSkillType.SUPPORT))
+            if (cardsInHand[i].card.HasCardSkill(CardSkillType.Support))
                 supporterCards.Add(cardsInHand[i]);
         }
 
@@ -324,7 +324,7 @@ public partial class match_AI : all_Player
                             {
                                 // Among the targets this card survives, the one with the highest
                                 // aura-inclusive value is hit first.
-                                SortList(ref targets, SortingOrder.DESCENDING, FilterTypes.WITH_AURA);
+                                SortList(ref targets, SortingOrder.DESCENDING, FilterTypes.DMG);
                                 SetTargetCard(targets[0], attackerCards[i]);
                                 didAnything = true;
                                 continue;
@@ -333,7 +333,7 @@ public partial class match_AI : all_Player
 
                         // A camouflaged card that would not survive a trade hits the player
                         // instead.
-                        if (attackerCards[i].card.HasCardSkill(CardSkillType.CAMOUFLAGE) && !CanAttackWithoutDying(attackerCards[i]))
+                        if (attackerCards[i].card.HasCardSkill(CardSkillType.Camouflage) && !CanAttackWithoutDying(attackerCards[i]))
                         {
                             Debug.Log("Attacking card has camouflage > attack player directly");
 
@@ -344,7 +344,7 @@ public partial class match_AI : all_Player
 
                         // A camouflaged card also hits the player when its attack alone reaches
                         // the player's health.
-                        if (attackerCards[i].card.HasCardSkill(CardSkillType.CAMOUFLAGE) && CanKillPlayer(attackerCards[i].card.currentAttack))
+                        if (attackerCards[i].card.HasCardSkill(CardSkillType.Camouflage) && CanKillPlayer(attackerCards[i].card.currentAttack))
                         {
                             Debug.Log("Attacking card has camouflage and can defeat player");
 
@@ -358,7 +358,7 @@ public partial class match_AI : all_Player
                         // player lines are empty.
                         if (attackerCards[i].card.GetCardID() == "FE0056" && CanAttackWithoutDying(attackerCards[i]))
                         {
-                            match_CardBattlefield target = TryFindPlayerCardWithMatchingValue(attackerCards[i].card.currentHealth, FilterTypes.WITH_AURA, Equality.HIGHER_OR_EQUAL, PreferedZone.Attacker);
+                            match_CardBattlefield target = TryFindPlayerCardWithMatchingValue(attackerCards[i].card.currentHealth, FilterTypes.DMG, Equality.GreaterEquals, PreferedZone.Attacker);
                             if (target != null)
                             {
                                 SetTargetCard(target, attackerCards[i]);
@@ -392,7 +392,7 @@ public partial class match_AI : all_Player
                                 if (all_GameSettings.GameSettings.debugAI)
                                     Debug.Log("player attacker > 3");
 
-                                match_CardBattlefield target = TryFindBestAttackerOpponent(attackerCards[i], SortingOrder.ASCENDING, FilterTypes.HEALTH);
+                                match_CardBattlefield target = TryFindBestAttackerOpponent(attackerCards[i], SortingOrder.ASCENDING, FilterTypes.HP);
                                 if (target != null && target.card.currentHealth - attackerCards[i].card.currentAttack <= 0 && target.card.currentAttack > attackerCards[i].card.currentAttack)
                                 {
                                     SetTargetCard(target, attackerCards[i]);
@@ -431,7 +431,7 @@ public partial class match_AI : all_Player
                                 }
                                 else
                                 {
-                                    match_CardBattlefield target = TryFindBestAttackerOpponent(attackerCards[i], SortingOrder.ASCENDING, FilterTypes.HEALTH);
+                                    match_CardBattlefield target = TryFindBestAttackerOpponent(attackerCards[i], SortingOrder.ASCENDING, FilterTypes.HP);
                                     if (target != null)
                                     {
                                         SetTargetCard(target, attackerCards[i]);
@@ -454,7 +454,7 @@ public partial class match_AI : all_Player
                                     case AiBehavior.Defensive:
                                         if (all_GameSettings.GameSettings.debugAI)
                                             Debug.Log("defensive");
-                                        match_CardBattlefield target = TryFindBestAttackerOpponent(attackerCards[i], SortingOrder.ASCENDING, FilterTypes.HEALTH);
+                                        match_CardBattlefield target = TryFindBestAttackerOpponent(attackerCards[i], SortingOrder.ASCENDING, FilterTypes.HP);
                                         if (target != null)
                                         {
                                             SetTargetCard(target, attackerCards[i]);
@@ -504,7 +504,7 @@ public partial class match_AI : all_Player
                                             // After the loop, the supporter with the lowest health
                                             // is set as the target.
                                             List<match_CardBattlefield> playerSupporterLine = match_FieldController.fieldController.playerSupporterLine.GetCards();
-                                            SortList(ref playerSupporterLine, SortingOrder.ASCENDING, FilterTypes.HEALTH);
+                                            SortList(ref playerSupporterLine, SortingOrder.ASCENDING, FilterTypes.HP);
                                             SetTargetCard(playerSupporterLine[0], attackerCards[i]);
                                             didAnything = true;
                                             continue;
@@ -593,7 +593,7 @@ public partial class match_AI : all_Player
                 if (all_GameSettings.GameSettings.debugAI)
                     Debug.Log("2");
 
-                SortList(ref attackableSupporters, SortingOrder.DESCENDING, FilterTypes.WITH_AURA);
+                SortList(ref attackableSupporters, SortingOrder.DESCENDING, FilterTypes.DMG);
                 SetTargetCard(attackableSupporters[0], attacker);
                 return;
             }
@@ -609,14 +609,14 @@ public partial class match_AI : all_Player
                 if (all_GameSettings.GameSettings.debugAI)
                     Debug.Log("2");
 
-                SortList(ref attackableSupporters, SortingOrder.DESCENDING, FilterTypes.WITH_AURA);
+                SortList(ref attackableSupporters, SortingOrder.DESCENDING, FilterTypes.DMG);
                 SetTargetCard(attackableSupporters[0], attacker);
                 return;
             }
 
             for (int i = 0; i < playerSupporterLines.Count; i++)
             {
-                if (attacker.card.currentHealth > 0 && playerSupporterLines[i].card.HasCardSkill(CardSkillType.SUPPORT) && playerSupporterLines[i].card.currentAttack >= attacker.card.currentHealth && playerSupporterLines[i].card.currentHealth > 0 && playerSupporterLines[i].card.IsReadyToDefend())
+                if (attacker.card.currentHealth > 0 && playerSupporterLines[i].card.HasCardSkill(CardSkillType.Support) && playerSupporterLines[i].card.currentAttack >= attacker.card.currentHealth && playerSupporterLines[i].card.currentHealth > 0 && playerSupporterLines[i].card.IsReadyToDefend())
                 {
                     attackableSupporters.Add(playerSupporterLines[i]);
                 }
@@ -626,14 +626,14 @@ public partial class match_AI : all_Player
                 if (all_GameSettings.GameSettings.debugAI)
                     Debug.Log("3");
 
-                SortList(ref attackableSupporters, SortingOrder.ASCENDING, FilterTypes.HEALTH);
+                SortList(ref attackableSupporters, SortingOrder.ASCENDING, FilterTypes.HP);
                 SetTargetCard(attackableSupporters[0], attacker);
                 return;
             }
 
             for (int i = 0; i < playerSupporterLines.Count; i++)
             {
-                if (playerSupporterLines[i].card.HasCardSkill(CardSkillType.SUPPORT) && playerSupporterLines[i].card.IsReadyToDefend())
+                if (playerSupporterLines[i].card.HasCardSkill(CardSkillType.Support) && playerSupporterLines[i].card.IsReadyToDefend())
                 {
                     attackableSupporters.Add(playerSupporterLines[i]);
                 }
@@ -643,14 +643,14 @@ public partial class match_AI : all_Player
                 if (all_GameSettings.GameSettings.debugAI)
                     Debug.Log("4");
 
-                SortList(ref attackableSupporters, SortingOrder.DESCENDING, FilterTypes.WITH_AURA);
+                SortList(ref attackableSupporters, SortingOrder.DESCENDING, FilterTypes.DMG);
                 SetTargetCard(attackableSupporters[0], attacker);
                 return;
             }
 
             // This is the last resort: the supporter with the highest aura-inclusive value,
             // whether or not it can defend.
-            SortList(ref playerSupporterLines, SortingOrder.DESCENDING, FilterTypes.WITH_AURA);
+            SortList(ref playerSupporterLines, SortingOrder.DESCENDING, FilterTypes.DMG);
             SetTargetCard(playerSupporterLines[0], attacker);
             return;
         }
@@ -677,7 +677,7 @@ public partial class match_AI : all_Player
         switch (aiBehavior)
         {
             case AiBehavior.Defensive:
-                match_CardBattlefield target = TryFindBestAttackerOpponent(attacker, SortingOrder.ASCENDING, FilterTypes.WITH_AURA);
+                match_CardBattlefield target = TryFindBestAttackerOpponent(attacker, SortingOrder.ASCENDING, FilterTypes.DMG);
                 if (target != null)
                 {
                     if (target.currentAttack > attacker.currentHealth && target.currentHealth > 0)
@@ -689,7 +689,7 @@ public partial class match_AI : all_Player
                     return true;
 
             case AiBehavior.Normal:
-                target = TryFindBestAttackerOpponent(attacker, SortingOrder.ASCENDING, FilterTypes.WITH_AURA);
+                target = TryFindBestAttackerOpponent(attacker, SortingOrder.ASCENDING, FilterTypes.DMG);
                 if (target != null)
                 {
                     if (target.currentAttack > attacker.currentHealth && target.currentHealth > 0)
@@ -701,7 +701,7 @@ public partial class match_AI : all_Player
                     return true;
 
             case AiBehavior.Offensive:
-                target = TryFindBestAttackerOpponent(attacker, SortingOrder.ASCENDING, FilterTypes.WITH_AURA);
+                target = TryFindBestAttackerOpponent(attacker, SortingOrder.ASCENDING, FilterTypes.DMG);
                 if (target != null)
                 {
                     if (target.currentAttack > attacker.currentHealth && target.currentHealth > 0)
@@ -801,7 +801,7 @@ public partial class match_AI : all_Player
         int amountOfMachines = 0;
         BfCardContainer container = null;
 
-        if (zoneType == BattlefieldZoneType.ATTACKER)
+        if (zoneType == BattlefieldZoneType.Attacker)
             container = match_FieldController.fieldController.enemyAttackerLine;
         else
             container = match_FieldController.fieldController.enemySupporterLine;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using NorriFen.Card;
+using static NorriFen.Card;
 
 public partial class match_AI : all_Player
 {
@@ -31,9 +31,9 @@ public partial class match_AI : all_Player
 			if(all_GameSettings.GameSettings.debugAI){Debug.Log("Check supporter card " + i);}
 
             all_Skill skill = null;
-            if (supporterCards[i].card.HasCardSkill(CardSkillType.Use))
+            if (supporterCards[i].card.HasCardSkill(CardSkillType.Support))
             {
-                skill = all_SkillController.Skillcontroller.GetSkill(supporterCards[i].card.GetCardSkill(CardSkillType.Use).skillID);
+                skill = all_SkillController.Skillcontroller.GetSkill(supporterCards[i].card.GetCardSkill(CardSkillType.Support).skillID);
             }
 
             if(skill != null)
@@ -189,7 +189,7 @@ public partial class match_AI : all_Player
 							}
                             break;
                         case 24:
-                            match_CardBattlefield targetCard = GetAttackerCardByValue(FilterTypes.Att, SortingOrder.DESCENDING);
+                            match_CardBattlefield targetCard = GetAttackerCardByValue(FilterTypes.DMG, SortingOrder.DESCENDING);
 
                             break;
                         case 6:
@@ -320,13 +320,13 @@ public partial class match_AI : all_Player
         List<match_CardHand> cardsInHand = new List<match_CardHand>();
         for(int i = 0; i < GetSessionInfo().listOfCardsInHand.Count; i++)
         {
-            if (GetSessionInfo().listOfCardsInHand[i].card.rarity < CardRarity.Common && !GetSessionInfo().listOfCardsInHand[i].card.isArtefact && GetSessionInfo().listOfCardsInHand[i].card.currentCost <= 1)
+            if (GetSessionInfo().listOfCardsInHand[i].card.rarity < CardRarityTypes.Common && !GetSessionInfo().listOfCardsInHand[i].card.isArtefact && GetSessionInfo().listOfCardsInHand[i].card.currentCost <= 1)
             {
                 cardsInHand.Add(GetSessionInfo().listOfCardsInHand[i]);
             }
         }
         // Sorting happens before the emptiness check. Sorting an empty list has no effect.
-        SortList(ref cardsInHand, SortingOrder.ASCENDING, FilterTypes.Cost);
+        SortList(ref cardsInHand, SortingOrder.ASCENDING, FilterTypes.COST);
         if(cardsInHand.Count > 0)
         {
             return cardsInHand[0];
@@ -398,7 +398,7 @@ public partial class match_AI : all_Player
     /// </summary>
     private List<match_CardHand> GetAsManyAsPossible(ref List<match_CardHand> cards)
     {
-        SortList(ref cards, SortingOrder.ASCENDING, FilterTypes.Cost);
+        SortList(ref cards, SortingOrder.ASCENDING, FilterTypes.COST);
         List<match_CardHand> returnCards = new List<match_CardHand>();
         int quantum = GetSessionInfo().GetQuantum();
         for(int i = 0; i < cards.Count; i++)
@@ -467,7 +467,7 @@ public partial class match_AI : all_Player
 
 			aInfo.skillID = skill.GetSkillID ();
 			//check if player places card, if so -> add generated action
-			if (!originCard.isArtefact && skill.GetIsSummon () && originCard.card.placedType == PlacedType.HAND) {
+			if (!originCard.isArtefact && skill.GetIsSummon () && originCard.card.placedType == PlacedType.Summoned) {
 				Debug.Log ("(AI) Add generated action first");
 				ActionController.controller.AddGeneratedActionFirst (
 					new UserAction (ActionTypes.Skill, 
@@ -580,31 +580,31 @@ public partial class match_AI : all_Player
                 {
                     switch(matchingType)
                     {
-                        case Equality.EQUAL:
+                        case Equality.Equals:
                             if(container.GetCards()[i].card.GetCurrentValue(filterType) == value)
                             {
                                 return container.GetCards()[i];
                             }
                             break;
-                        case Equality.GREATER_THAN:
+                        case Equality.Greater:
                             if(container.GetCards()[i].card.GetCurrentValue(filterType) > value)
                             {
                                 return container.GetCards()[i];
                             }
                             break;
-                        case Equality.LESS_THAN:
+                        case Equality.Less:
                             if(container.GetCards()[i].card.GetCurrentValue(filterType) < value)
                             {
                                 return container.GetCards()[i];
                             }
                             break;
-                        case Equality.GREATER_THAN_OR_EQUAL:
+                        case Equality.GreaterEquals:
                             if(container.GetCards()[i].card.GetCurrentValue(filterType) >= value)
                             {
                                 return container.GetCards()[i];
                             }
                             break;
-                        case Equality.LESS_THAN_OR_EQUAL:
+                        case Equality.LessEquals:
                             if(container.GetCards()[i].card.GetCurrentValue(filterType) <= value)
                             {
                                 return container.GetCards()[i];
@@ -653,7 +653,7 @@ public partial class match_AI : all_Player
     /// Checks only the AI's own line for the chosen zone, in order, and only living cards. It
     /// returns the first card that passes the main test.
     /// </summary>
-    private match_CardBattlefield TryFindAiCardWithMatchingValue(int value, FilterTypes filterType, Equality matchingType, PreferedZone preferedZone, FilterTypes optFilter = FilterTypes.NONE, int optValue = 0, Equality optEquality = Equality.NONE)
+    private match_CardBattlefield TryFindAiCardWithMatchingValue(int value, FilterTypes filterType, Equality matchingType, PreferedZone preferedZone, FilterTypes optFilter = FilterTypes.Invalid, int optValue = 0, Equality optEquality = Equality.Invalid)
     {
         BfCardContainer container = null;
         if(preferedZone == PreferedZone.Attacker)
@@ -671,41 +671,41 @@ public partial class match_AI : all_Player
             {
                 switch(matchingType)
                 {
-                    case Equality.EQUAL:
+                    case Equality.Equals:
                         if(container.GetCards()[i].card.GetCurrentValue(filterType) == value)
                         {
                             // When a second filter is given, its value is compared against the
                             // same value argument. If optEquality is NONE, the first card that
                             // passes the main test ends the search with null.
-                            if(optFilter != FilterTypes.NONE)
+                            if(optFilter != FilterTypes.Invalid)
                             {
                                 switch(optEquality)
                                 {
-                                    case Equality.EQUAL:
+                                    case Equality.Equals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) == value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.GREATER_THAN:
+                                    case Equality.Greater:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) > value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.GREATER_THAN_OR_EQUAL:
+                                    case Equality.GreaterEquals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.LESS_THAN:
+                                    case Equality.Less:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) < value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.LESS_THAN_OR_EQUAL:
+                                    case Equality.LessEquals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
                                         {
                                             return container.GetCards()[i];
@@ -721,38 +721,38 @@ public partial class match_AI : all_Player
                             }
                         }
                         break;
-                    case Equality.GREATER_THAN:
+                    case Equality.Greater:
                         if(container.GetCards()[i].card.GetCurrentValue(filterType) > value)
                         {
-                            if(optFilter != FilterTypes.NONE)
+                            if(optFilter != FilterTypes.Invalid)
                             {
                                 switch(optEquality)
                                 {
-                                    case Equality.EQUAL:
+                                    case Equality.Equals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) == value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.GREATER_THAN:
+                                    case Equality.Greater:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) > value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.GREATER_THAN_OR_EQUAL:
+                                    case Equality.GreaterEquals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.LESS_THAN:
+                                    case Equality.Less:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) < value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.LESS_THAN_OR_EQUAL:
+                                    case Equality.LessEquals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
                                         {
                                             return container.GetCards()[i];
@@ -768,38 +768,38 @@ public partial class match_AI : all_Player
                             }
                         }
                         break;
-                    case Equality.GREATER_THAN_OR_EQUAL:
+                    case Equality.GreaterEquals:
                         if(container.GetCards()[i].card.GetCurrentValue(filterType) >= value)
                         {
-                            if(optFilter != FilterTypes.NONE)
+                            if(optFilter != FilterTypes.Invalid)
                             {
                                 switch(optEquality)
                                 {
-                                    case Equality.EQUAL:
+                                    case Equality.Equals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) == value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.GREATER_THAN:
+                                    case Equality.Greater:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) > value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.GREATER_THAN_OR_EQUAL:
+                                    case Equality.GreaterEquals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.LESS_THAN:
+                                    case Equality.Less:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) < value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.LESS_THAN_OR_EQUAL:
+                                    case Equality.LessEquals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
                                         {
                                             return container.GetCards()[i];
@@ -815,38 +815,38 @@ public partial class match_AI : all_Player
                             }
                         }
                         break;
-                    case Equality.LESS_THAN:
+                    case Equality.Less:
                         if(container.GetCards()[i].card.GetCurrentValue(filterType) < value)
                         {
-                            if(optFilter != FilterTypes.NONE)
+                            if(optFilter != FilterTypes.Invalid)
                             {
                                 switch(optEquality)
                                 {
-                                    case Equality.EQUAL:
+                                    case Equality.Equals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) == value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.GREATER_THAN:
+                                    case Equality.Greater:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) > value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.GREATER_THAN_OR_EQUAL:
+                                    case Equality.GreaterEquals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.LESS_THAN:
+                                    case Equality.Less:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) < value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.LESS_THAN_OR_EQUAL:
+                                    case Equality.LessEquals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
                                         {
                                             return container.GetCards()[i];
@@ -862,38 +862,38 @@ public partial class match_AI : all_Player
                             }
                         }
                         break;
-                    case Equality.LESS_THAN_OR_EQUAL:
+                    case Equality.LessEquals:
                         if(container.GetCards()[i].card.GetCurrentValue(filterType) <= value)
                         {
-                            if(optFilter != FilterTypes.NONE)
+                            if(optFilter != FilterTypes.Invalid)
                             {
                                 switch(optEquality)
                                 {
-                                    case Equality.EQUAL:
+                                    case Equality.Equals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) == value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.GREATER_THAN:
+                                    case Equality.Greater:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) > value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.GREATER_THAN_OR_EQUAL:
+                                    case Equality.GreaterEquals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.LESS_THAN:
+                                    case Equality.Less:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) < value)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
-                                    case Equality.LESS_THAN_OR_EQUAL:
+                                    case Equality.LessEquals:
                                         if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
                                         {
                                             return container.GetCards()[i];

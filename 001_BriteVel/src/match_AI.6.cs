@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
-using NorriFen.Card;
+using static NorriFen.Card;
 using TezukaProtocol;
 using System;
 
 public partial class match_AI : all_Player
 {
     //General Method for finding a player card with a matching number
-    match_CardBattlefield TryFindPlayerCardWithMatchingValue(int value, FilterTypes filterType, Equality matchingType, PreferedZone preferedZone, FilterTypes optFilter = FilterTypes.NONE, int optValue = 0, Equality optEquality = Equality.NONE)
+    match_CardBattlefield TryFindPlayerCardWithMatchingValue(int value, FilterTypes filterType, Equality matchingType, PreferedZone preferedZone, FilterTypes optFilter = FilterTypes.Invalid, int optValue = 0, Equality optEquality = Equality.Invalid)
     {
         BfCardContainer cardContainer = null;
         if (preferedZone == PreferedZone.Attacker)
@@ -27,15 +27,15 @@ public partial class match_AI : all_Player
             {
                 switch (matchingType)
                 {
-                    case Equality.EQUALTO:
+                    case Equality.Equals:
                         {
                             if (cardContainer.GetCards()[i].card.GetCurrentValue(filterType) == value)
                             {
-                                if (optFilter != FilterTypes.NONE)
+                                if (optFilter != FilterTypes.Invalid)
                                 {
                                     switch (optEquality)
                                     {
-                                        case Equality.EQUALTO:
+                                        case Equality.Equals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == value)
                                                 {
@@ -43,7 +43,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.GREATERTHAN:
+                                        case Equality.Greater:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > value)
                                                 {
@@ -51,7 +51,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.GREATERTHANOREQUAL:
+                                        case Equality.GreaterEquals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
                                                 {
@@ -59,7 +59,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.LESSTHAN:
+                                        case Equality.Less:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < value)
                                                 {
@@ -67,7 +67,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.LESSTHANOREQUAL:
+                                        case Equality.LessEquals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
                                                 {
@@ -88,15 +88,15 @@ public partial class match_AI : all_Player
                             }
                             break;
                         }
-                    case Equality.GREATERTHAN:
+                    case Equality.Greater:
                         {
                             if (cardContainer.GetCards()[i].card.GetCurrentValue(filterType) > value)
                             {
-                                if (optFilter != FilterTypes.NONE)
+                                if (optFilter != FilterTypes.Invalid)
                                 {
                                     switch (optEquality)
                                     {
-                                        case Equality.EQUALTO:
+                                        case Equality.Equals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == value)
                                                 {
@@ -104,7 +104,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.GREATERTHAN:
+                                        case Equality.Greater:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > value)
                                                 {
@@ -112,7 +112,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.GREATERTHANOREQUAL:
+                                        case Equality.GreaterEquals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
                                                 {
@@ -120,7 +120,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.LESSTHAN:
+                                        case Equality.Less:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < value)
                                                 {
@@ -128,7 +128,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.LESSTHANOREQUAL:
+                                        case Equality.LessEquals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
                                                 {
@@ -147,15 +147,15 @@ public partial class match_AI : all_Player
                             }
                             break;
                         }
-                    case Equality.GREATERTHANOREQUAL:
+                    case Equality.GreaterEquals:
                         {
                             if (cardContainer.GetCards()[i].card.GetCurrentValue(filterType) >= value)
                             {
-                                if (optFilter != FilterTypes.NONE)
+                                if (optFilter != FilterTypes.Invalid)
                                 {
                                     switch (optEquality)
                                     {
-                                        case Equality.EQUALTO:
+                                        case Equality.Equals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == value)
                                                 {
@@ -163,7 +163,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.GREATERTHAN:
+                                        case Equality.Greater:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > value)
                                                 {
@@ -171,7 +171,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.GREATERTHANOREQUAL:
+                                        case Equality.GreaterEquals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
                                                 {
@@ -179,7 +179,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.LESSTHAN:
+                                        case Equality.Less:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < value)
                                                 {
@@ -187,7 +187,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.LESSTHANOREQUAL:
+                                        case Equality.LessEquals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
                                                 {
@@ -206,15 +206,15 @@ public partial class match_AI : all_Player
                             }
                             break;
                         }
-                    case Equality.LESSTHAN:
+                    case Equality.Less:
                         {
                             if (cardContainer.GetCards()[i].card.GetCurrentValue(filterType) < value)
                             {
-                                if (optFilter != FilterTypes.NONE)
+                                if (optFilter != FilterTypes.Invalid)
                                 {
                                     switch (optEquality)
                                     {
-                                        case Equality.EQUALTO:
+                                        case Equality.Equals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == value)
                                                 {
@@ -222,7 +222,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.GREATERTHAN:
+                                        case Equality.Greater:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > value)
                                                 {
@@ -230,7 +230,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.GREATERTHANOREQUAL:
+                                        case Equality.GreaterEquals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
                                                 {
@@ -238,7 +238,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.LESSTHAN:
+                                        case Equality.Less:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < value)
                                                 {
@@ -246,7 +246,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.LESSTHANOREQUAL:
+                                        case Equality.LessEquals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
                                                 {
@@ -265,15 +265,15 @@ public partial class match_AI : all_Player
                             }
                             break;
                         }
-                    case Equality.LESSTHANOREQUAL:
+                    case Equality.LessEquals:
                         {
                             if (cardContainer.GetCards()[i].card.GetCurrentValue(filterType) <= value)
                             {
-                                if (optFilter != FilterTypes.NONE)
+                                if (optFilter != FilterTypes.Invalid)
                                 {
                                     switch (optEquality)
                                     {
-                                        case Equality.EQUALTO:
+                                        case Equality.Equals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == value)
                                                 {
@@ -281,7 +281,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.GREATERTHAN:
+                                        case Equality.Greater:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > value)
                                                 {
@@ -289,7 +289,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.GREATERTHANOREQUAL:
+                                        case Equality.GreaterEquals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
                                                 {
@@ -297,7 +297,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.LESSTHAN:
+                                        case Equality.Less:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < value)
                                                 {
@@ -305,7 +305,7 @@ public partial class match_AI : all_Player
                                                 }
                                                 break;
                                             }
-                                        case Equality.LESSTHANOREQUAL:
+                                        case Equality.LessEquals:
                                             {
                                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
                                                 {
@@ -546,7 +546,7 @@ public partial class match_AI : all_Player
                 {
                     switch (matchingType)
                     {
-                        case Equality.EQUALTO:
+                        case Equality.Equals:
                             {
                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(filterType) == value)
                                 {
@@ -554,7 +554,7 @@ public partial class match_AI : all_Player
                                 }
                                 break;
                             }
-                        case Equality.GREATERTHAN:
+                        case Equality.Greater:
                             {
                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(filterType) > value)
                                 {
@@ -562,7 +562,7 @@ public partial class match_AI : all_Player
                                 }
                                 break;
                             }
-                        case Equality.LESSTHAN:
+                        case Equality.Less:
                             {
                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(filterType) < value)
                                 {
@@ -570,7 +570,7 @@ public partial class match_AI : all_Player
                                 }
                                 break;
                             }
-                        case Equality.GREATERTHANOREQUAL:
+                        case Equality.GreaterEquals:
                             {
                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(filterType) >= value)
                                 {
@@ -578,7 +578,7 @@ public partial class match_AI : all_Player
                                 }
                                 break;
                             }
-                        case Equality.LESSTHANOREQUAL:
+                        case Equality.LessEquals:
                             {
                                 if (cardContainer.GetCards()[i].card.GetCurrentValue(filterType) <= value)
                                 {
@@ -652,7 +652,7 @@ public partial class match_AI : all_Player
 
         if (attackerF.Count > 0)
         {
-            SortList(ref attackerF, SortingOrder.DESCENDING, FilterTypes.ATTACK);
+            SortList(ref attackerF, SortingOrder.DESCENDING, FilterTypes.DMG);
             return attackerF[0];
         }
         else
@@ -668,7 +668,7 @@ public partial class match_AI : all_Player
 
         for (int i = 0; i < supporterCards.Count; i++)
         {
-            if ((supporterCards[i].card.GetBaseValue(FilterTypes.HEALTH) - supporterCards[i].card.currentHealth) >= healValue)
+            if ((supporterCards[i].card.GetBaseValue(FilterTypes.HP) - supporterCards[i].card.currentHealth) >= healValue)
             {
                 supporterF.Add(supporterCards[i]);
             }
@@ -676,7 +676,7 @@ public partial class match_AI : all_Player
 
         if (supporterF.Count > 0)
         {
-            SortList(ref supporterF, SortingOrder.DESCENDING, FilterTypes.ATTACK);
+            SortList(ref supporterF, SortingOrder.DESCENDING, FilterTypes.DMG);
             return supporterF[0];
         }
         else
@@ -707,7 +707,7 @@ public partial class match_AI : all_Player
 
         if (deadSandvichCardsList.Count > 0)
         {
-            SortList(ref deadSandvichCardsList, SortingOrder.DESCENDING, FilterTypes.ATTACK);
+            SortList(ref deadSandvichCardsList, SortingOrder.DESCENDING, FilterTypes.DMG);
             return deadSandvichCardsList[0];
         }
         else
@@ -726,9 +726,9 @@ public partial class match_AI : all_Player
                     {
                         // Range(0, 2) returns 0 or 1, so each sort key has an even chance.
                         if (UnityEngine.Random.Range(0, 2) > 0)
-                            SortList(ref attackList, SortingOrder.DESCENDING, FilterTypes.ATTACK);
+                            SortList(ref attackList, SortingOrder.DESCENDING, FilterTypes.DMG);
                         else
-                            SortList(ref attackList, SortingOrder.DESCENDING, FilterTypes.HEALTH);
+                            SortList(ref attackList, SortingOrder.DESCENDING, FilterTypes.HP);
                         return attackList[0];
                     }
                 }
@@ -736,9 +736,9 @@ public partial class match_AI : all_Player
                 if (!filterZeroAttack)
                 {
                     if (UnityEngine.Random.Range(0, 2) > 0)
-                        SortList(ref supporterCards, SortingOrder.DESCENDING, FilterTypes.ATTACK);
+                        SortList(ref supporterCards, SortingOrder.DESCENDING, FilterTypes.DMG);
                     else
-                        SortList(ref supporterCards, SortingOrder.DESCENDING, FilterTypes.HEALTH);
+                        SortList(ref supporterCards, SortingOrder.DESCENDING, FilterTypes.HP);
                     return supporterCards[0];
                 }
                 // Reached only when filterZeroAttack is set and every living card has zero attack.
@@ -776,8 +776,8 @@ public partial class match_AI : all_Player
             }
         }
         Debug.Log(attackerList.Count + " attacker found and " + supporterList.Count + " supporter found");
-        SortList(ref attackerList, SortingOrder.DESCENDING, FilterTypes.ATTACK);
-        SortList(ref supporterList, SortingOrder.DESCENDING, FilterTypes.ATTACK);
+        SortList(ref attackerList, SortingOrder.DESCENDING, FilterTypes.DMG);
+        SortList(ref supporterList, SortingOrder.DESCENDING, FilterTypes.DMG);
 
         if (attackerList.Count == 0 && supporterList.Count == 0)
         {
@@ -833,7 +833,7 @@ public partial class match_AI : all_Player
 
         if (deadSandvichCardsList.Count > 0)
         {
-            SortList(ref deadSandvichCardsList, SortingOrder.DESCENDING, FilterTypes.ATTACK);
+            SortList(ref deadSandvichCardsList, SortingOrder.DESCENDING, FilterTypes.DMG);
             return deadSandvichCardsList[0];
         }
         else
@@ -851,9 +851,9 @@ public partial class match_AI : all_Player
                     if (attackList.Count > 0)
                     {
                         if (UnityEngine.Random.Range(0, 2) > 0)
-                            SortList(ref attackList, SortingOrder.DESCENDING, FilterTypes.ATTACK);
+                            SortList(ref attackList, SortingOrder.DESCENDING, FilterTypes.DMG);
                         else
-                            SortList(ref attackList, SortingOrder.DESCENDING, FilterTypes.HEALTH);
+                            SortList(ref attackList, SortingOrder.DESCENDING, FilterTypes.HP);
                         return attackList[0];
                     }
                 }
@@ -861,9 +861,9 @@ public partial class match_AI : all_Player
                 if (!filterZeroAttack)
                 {
                     if (UnityEngine.Random.Range(0, 2) > 0)
-                        SortList(ref supporterCards, SortingOrder.DESCENDING, FilterTypes.ATTACK);
+                        SortList(ref supporterCards, SortingOrder.DESCENDING, FilterTypes.DMG);
                     else
-                        SortList(ref supporterCards, SortingOrder.DESCENDING, FilterTypes.HEALTH);
+                        SortList(ref supporterCards, SortingOrder.DESCENDING, FilterTypes.HP);
                     return supporterCards[0];
                 }
                 return null;
@@ -887,7 +887,7 @@ public partial class match_AI : all_Player
     //Gets the players attacker on field with the highest damage.
     int GetPlayersHighestAttackerDamage()
     {
-        match_CardBattlefield tempCard = GetAttackerPlayerCardByValue(FilterTypes.ATTACK, SortingOrder.DESCENDING);
+        match_CardBattlefield tempCard = GetAttackerPlayerCardByValue(FilterTypes.DMG, SortingOrder.DESCENDING);
         if (tempCard != null)
         {
             return tempCard.card.currentAttack;
@@ -970,7 +970,7 @@ public partial class match_AI : all_Player
         // exactly one supporter. That supporter, the highest-health one, is the pick.
         if (PossibleDamageToPlayer() >= all_PlayerController.localPlayer.GetSessionInfo().GetHealth() && match_FieldController.fieldController.playerSupporterLine.GetCards().Count == 1)
         {
-            stunChoice = GetSupporterPlayerCardByValue(FilterTypes.HEALTH, SortingOrder.DESCENDING);
+            stunChoice = GetSupporterPlayerCardByValue(FilterTypes.HP, SortingOrder.DESCENDING);
         }
 
         // When the player's attackers can deal at least the AI's health plus its supporter health,
@@ -979,7 +979,7 @@ public partial class match_AI : all_Player
         // with 4 leaves 6, which is under 8, so it is chosen.
         if (GetSessionInfo().GetHealth() + GetSupporterHealth() <= GetPlayerAttackerDamage())
         {
-            match_CardBattlefield card = GetAttackerPlayerCardByValue(FilterTypes.ATTACK, SortingOrder.DESCENDING);
+            match_CardBattlefield card = GetAttackerPlayerCardByValue(FilterTypes.DMG, SortingOrder.DESCENDING);
 
             if (GetSessionInfo().GetHealth() + GetSupporterHealth() > GetPlayerAttackerDamage() - card.currentAttack)
             {
@@ -992,7 +992,7 @@ public partial class match_AI : all_Player
         }
         else
         {
-            stunChoice = GetAttackerPlayerCardByValue(FilterTypes.ATTACK, SortingOrder.DESCENDING);
+            stunChoice = GetAttackerPlayerCardByValue(FilterTypes.DMG, SortingOrder.DESCENDING);
         }
 
         if (aiIsUsingStunArtefact)
@@ -1020,15 +1020,15 @@ public partial class match_AI : all_Player
         {
             match_CardBattlefield supportCard = match_FieldController.fieldController.playerSupporterLine.GetAliveCards()[i];
 
-            if (supportCard.card.IsSkillReadyNextTurn() && supportCard.card.HasCardSkill(CardSkillType.ONACTIVATE_ABILITY))
+            if (supportCard.card.IsSkillReadyNextTurn() && supportCard.card.HasCardSkill(CardSkillType.Support))
             {
-                all_Skill tempSkill = all_SkillController.Skillcontroller.GetSkill(supportCard.card.GetCardSkill(CardSkillType.ONACTIVATE_ABILITY).skillID);
+                all_Skill tempSkill = all_SkillController.Skillcontroller.GetSkill(supportCard.card.GetCardSkill(CardSkillType.Support).skillID);
 
                 if (tempSkill.GetSkillType() == SkillType.DirectDamage)
                 {
                     if (HighestCard != null)
                     {
-                        if (all_SkillController.Skillcontroller.GetSkill(HighestCard.card.GetCardSkill(CardSkillType.ONACTIVATE_ABILITY).skillID).GetSkillValue() < tempSkill.GetSkillValue())
+                        if (all_SkillController.Skillcontroller.GetSkill(HighestCard.card.GetCardSkill(CardSkillType.Support).skillID).GetSkillValue() < tempSkill.GetSkillValue())
                         {
                             HighestCard = supportCard;
                         }
@@ -1054,9 +1054,9 @@ public partial class match_AI : all_Player
         {
             match_CardBattlefield supportCard = match_FieldController.fieldController.playerSupporterLine.GetAliveCards()[i];
 
-            if (supportCard.card.IsSkillReadyNextTurn() && supportCard.card.HasCardSkill(CardSkillType.ONACTIVATE_ABILITY))
+            if (supportCard.card.IsSkillReadyNextTurn() && supportCard.card.HasCardSkill(CardSkillType.Support))
             {
-                all_Skill tempSkill = all_SkillController.Skillcontroller.GetSkill(supportCard.card.GetCardSkill(CardSkillType.ONACTIVATE_ABILITY).skillID);
+                all_Skill tempSkill = all_SkillController.Skillcontroller.GetSkill(supportCard.card.GetCardSkill(CardSkillType.Support).skillID);
 
                 if (tempSkill.GetSkillType() == SkillType.DirectDamage)
                 {
@@ -1076,9 +1076,9 @@ public partial class match_AI : all_Player
         {
             match_CardBattlefield bfCard = match_FieldController.fieldController.playerSupporterLine.GetAliveCards()[i];
 
-            if (bfCard.card.IsSkillReadyNextTurn() && bfCard.card.HasCardSkill(CardSkillType.ONACTIVATE_ABILITY))
+            if (bfCard.card.IsSkillReadyNextTurn() && bfCard.card.HasCardSkill(CardSkillType.Support))
             {
-                all_Skill skill = all_SkillController.Skillcontroller.GetSkill(bfCard.card.GetCardSkill(CardSkillType.ONACTIVATE_ABILITY).skillID);
+                all_Skill skill = all_SkillController.Skillcontroller.GetSkill(bfCard.card.GetCardSkill(CardSkillType.Support).skillID);
                 if (skill.GetSkillType() == SkillType.DirectDamage)
                 {
                     if (highestValue < skill.GetSkillValue())

@@ -1,5 +1,5 @@
 using UnityEngine;
-using NorriFen.Card;
+using static NorriFen.Card;
 using NorriFen;
 
 public partial class match_AI : all_Player
@@ -25,9 +25,9 @@ public partial class match_AI : all_Player
 		{
 			// Only supporters whose skill will be ready next turn and that carry a Combat skill
 			// count toward next turn's direct damage.
-			if (supporterCards[i].card.IsSkillReadyNextTurn() && supporterCards[i].card.HasCardSkill(CardSkillType.Combat))
+			if (supporterCards[i].card.IsSkillReadyNextTurn() && supporterCards[i].card.HasCardSkill(CardSkillType.Support))
 			{
-				all_Skill curSkill = all_SkillController.Skillcontroller.GetSkill(supporterCards[i].card.GetCardSkill(CardSkillType.Combat).skillID);
+				all_Skill curSkill = all_SkillController.Skillcontroller.GetSkill(supporterCards[i].card.GetCardSkill(CardSkillType.Support).skillID);
 				// Other combat skill types add nothing here, so the total is only what
 				// DirectDamage skills can deal next turn.
 				if (curSkill.GetSkillType() == SkillType.DirectDamage)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
-using NorriFen.Card;
+using static NorriFen.Card;
 using DorvaTor;
 
 public partial class match_AI : all_Player
@@ -18,7 +18,7 @@ public partial class match_AI : all_Player
 		// A null skill means the caller did not pick one, so the card's BATTLE skill is looked up
 		// by its ID. Every branch below needs skill to be non-null, for GetSkillID and for
 		// SetTargetCard.
-		if( skill == null ) skill = all_SkillController.Skillcontroller.GetSkill( artefactToUse.card.GetCardSkill(NorriFen.Card.CardSkillType.BATTLE).skillID );
+		if( skill == null ) skill = all_SkillController.Skillcontroller.GetSkill( artefactToUse.card.GetCardSkill(NorriFen.Card.CardSkillType.Summon).skillID );
 
 		// All three behaviour cases run the same per-skill rules; the zone choice for Cross Zone
 		// Belt is the only place aiBehavior is read again. A change to one case's rules must be
@@ -87,7 +87,7 @@ public partial class match_AI : all_Player
 			{
 				for(int i = 0; i < match_FieldController.fieldController.enemyAttackerLine.GetCards().Count; i++) 
 				{
-					if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentAttack >= 3 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.race == RaceType.MACHINE) 
+					if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentAttack >= 3 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.race == RaceType.Machine) 
 					{ 
 						SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].gameObject, artefactToUse, skill );
 						
@@ -103,7 +103,7 @@ public partial class match_AI : all_Player
 					// The health percentage uses integer division, so it truncates. Example: 7 of
 					// 20 gives 35 and qualifies; 8 of 22 gives 36 and does not. Only MACHINE cards
 					// of rarity SR or lower qualify.
-					if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.race == RaceType.MACHINE && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentHealth*100 / match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentMaxHealth <= 35 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.rarity <= NorriFen.CardInfo.CardRarityType.SR) 
+					if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.race == RaceType.Machine && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentHealth*100 / match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentMaxHealth <= 35 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.rarity <= NorriFen.Card.CardRarityTypes.SuperRare) 
 					{
 						// No break here, so when several cards match, the last one in line order
 						// is kept.
@@ -136,9 +136,9 @@ public partial class match_AI : all_Player
 			{
 				// Searched in order: a player attacker with health exactly 2, then a player
 				// supporter with health below 2, then an AI supporter costing less than 2.
-				match_CardBattlefield bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.EQUAL_TO, Equality.BY_HEALTH, PreferedZone.Attacker);
-				if(bestUnitToTarget == null) bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.LOWER_THAN, Equality.BY_HEALTH, PreferedZone.Supporter);
-				if(bestUnitToTarget == null) bestUnitToTarget = TryFindAiCardWithMatchingValue(2, FilterTypes.LOWER_THAN, Equality.BY_COST, PreferedZone.Supporter);
+				match_CardBattlefield bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, PreferedZone.Attacker);
+				if(bestUnitToTarget == null) bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Less, PreferedZone.Supporter);
+				if(bestUnitToTarget == null) bestUnitToTarget = TryFindAiCardWithMatchingValue(2, FilterTypes.COST, Equality.Less, PreferedZone.Supporter);
 				if(bestUnitToTarget != null) { SetTargetCard( bestUnitToTarget.gameObject, artefactToUse, skill ); return true; }
 			}
 			else if( skill.GetSkillID() == 40 )			// skill Teufels Vibe heißt
@@ -152,7 +152,7 @@ public partial class match_AI : all_Player
 			else if( skill.GetSkillID() == 67 )     // skill Purple-Band of Trinity heißt
 			{
 				match_CardBattlefield cardToTarget = null;
-				cardToTarget = TryFindAiCardWithMatchingValue(3, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Attacker);
+				cardToTarget = TryFindAiCardWithMatchingValue(3, FilterTypes.DMG, Equality.Less, PreferedZone.Attacker);
 				// The card is targeted only when IsReadyToUse is true; otherwise false is
 				// returned.
 				if(cardToTarget != null && cardToTarget.card.IsReadyToUse()) { SetTargetCard( cardToTarget.gameObject, artefactToUse, skill ); return true; }
@@ -168,13 +168,13 @@ public partial class match_AI : all_Player
 					List<match_CardBattlefield> possibleCardsToTarget = new List<match_CardBattlefield>();
 					for(int i = 0; i < match_FieldController.fieldController.enemySupporterLine.GetCards().Count; i++)
 					{
-						if(!match_FieldController.fieldController.enemySupporterLine.GetCards()[i].card.HasCardSkill(CardSkillType.PASSIVE))
+						if(!match_FieldController.fieldController.enemySupporterLine.GetCards()[i].card.HasCardSkill(CardSkillType.Support))
 							possibleCardsToTarget.Add(match_FieldController.fieldController.enemySupporterLine.GetCards()[i]);
 					}
 
 					if(possibleCardsToTarget.Count > 0) 
 					{
-						SortList(ref possibleCardsToTarget, SortingOrder.DESCENDING, FilterTypes.LOWER_THAN);
+						SortList(ref possibleCardsToTarget, SortingOrder.DESCENDING, FilterTypes.DMG);
 						SetTargetCard( possibleCardsToTarget[0].gameObject, artefactToUse, skill ); return true;
 					}
 				}
@@ -186,28 +186,28 @@ public partial class match_AI : all_Player
 					{
 						// Attackers with a PASSIVE skill or attack below 4 qualify; they are
 						// sorted ascending and the first is taken.
-						if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.HasCardSkill(CardSkillType.PASSIVE) || match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentAttack < 4 )
+						if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.HasCardSkill(CardSkillType.Support) || match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentAttack < 4 )
 							possibleCardsToTarget.Add(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i]);
 					}
 
 					if(possibleCardsToTarget.Count > 0) 
 					{
-						SortList(ref possibleCardsToTarget, SortingOrder.ASCENDING, FilterTypes.LOWER_THAN);
+						SortList(ref possibleCardsToTarget, SortingOrder.ASCENDING, FilterTypes.DMG);
 						SetTargetCard( possibleCardsToTarget[0].gameObject, artefactToUse, skill ); return true;
 					}
 				}
 			}
 			else if( skill.GetSkillID() == 87 )                   // disassembly machine ray
 			{
-				if(GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.DEVIL).Count >= 3)
+				if(GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.Demon).Count >= 3)
 				{
 					// This branch runs only with at least 3 DEVIL cards in the AI's graveyard. The
 					// test "5 - count" compares a line's remaining room, out of 5, with the devil
 					// count minus one. Example: 2 attackers and 4 devils give 3 >= 3, so the
 					// attacker line is picked.
 					if(match_FieldController.fieldController.enemySupporterLine.GetCards().Count <= 1) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
-					else if((5 - match_FieldController.fieldController.enemyAttackerLine.GetCards().Count) >= GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.DEVIL).Count-1) { SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
-					else if((5 - match_FieldController.fieldController.enemySupporterLine.GetCards().Count) >= GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.DEVIL).Count-1) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
+					else if((5 - match_FieldController.fieldController.enemyAttackerLine.GetCards().Count) >= GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.Demon).Count-1) { SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
+					else if((5 - match_FieldController.fieldController.enemySupporterLine.GetCards().Count) >= GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.Demon).Count-1) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
 				}
 			}	
 			else if( skill.GetSkillID() == 89 )         // Schutzbarriere heißt
@@ -233,7 +233,7 @@ public partial class match_AI : all_Player
 			else if( skill.GetSkillID() == 65 )               // hammer figter heißt
 			{
 				// Find a card that can be killed before regenerating and remove it automatically (or the one with the less regeneracy turns?)
-				match_CardBattlefield selectedCard = null; selectedCard = TryFindAiCardWithMatchingValue(2, FilterTypes.EQUAL_TO, Equality.BY_HEALTH, PreferedZone.Attacker);
+				match_CardBattlefield selectedCard = null; selectedCard = TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, PreferedZone.Attacker);
 				// Same 35% test as for anti body, but in float, so 7 of 20 (35.0) passes and 36 of
 				// 100 fails. The card with this ID is never picked here.
 				if(selectedCard != null && selectedCard.card.currentHealth*100f/selectedCard.card.currentMaxHealth <= 35f && selectedCard.card.GetCardID() != "FE0015") { Debug.Log("found ai card (" + selectedCard.card.cardname + ") as target: HP Max: " + selectedCard.card.currentMaxHealth + " Current HP: " + selectedCard.card.currentHealth + " Difference: " + (selectedCard.card.currentMaxHealth-selectedCard.card.currentHealth)); SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
@@ -260,7 +260,7 @@ public partial class match_AI : all_Player
 				else
 				{
 					// Otherwise, find the highest player attacker and set PB for this machine
-					selectedCard = TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Attacker);
+					selectedCard = TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Attacker);
 					if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 				}
 			} 
@@ -329,12 +329,12 @@ public partial class match_AI : all_Player
 					// above 2.
 					if( globalRnd < 50 )
 					{
-						bestUnitToTarget = TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Supporter);
+						bestUnitToTarget = TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Supporter);
 						if(bestUnitToTarget != null) { SetTargetCard( bestUnitToTarget.gameObject, artefactToUse, skill ); return true; }
 					}
 					else
 					{
-						bestUnitToTarget = TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Supporter);
+						bestUnitToTarget = TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Supporter);
 						if(bestUnitToTarget != null && bestUnitToTarget.card.currentHealth > 2) { SetTargetCard( bestUnitToTarget.gameObject, artefactToUse, skill ); return true; }
 					}
 				}
@@ -342,8 +342,8 @@ public partial class match_AI : all_Player
 				{
 					// Only one of the player's lines is occupied here, so the search zone follows
 					// whichever line has cards.
-					if( match_FieldController.fieldController.playerAttackerLine.GetCards().Count > 0 ) { SetTargetCard( TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Attacker).gameObject, artefactToUse, skill ); return true; }
-					else if( match_FieldController.fieldController.playerSupporterLine.GetCards().Count > 0 ) { SetTargetCard( TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Supporter).gameObject, artefactToUse, skill ); return true; }
+					if( match_FieldController.fieldController.playerAttackerLine.GetCards().Count > 0 ) { SetTargetCard( TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Attacker).gameObject, artefactToUse, skill ); return true; }
+					else if( match_FieldController.fieldController.playerSupporterLine.GetCards().Count > 0 ) { SetTargetCard( TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Supporter).gameObject, artefactToUse, skill ); return true; }
 				}
 			}
 			else if ( skill.GetSkillID() == 60 )         // skill Cross Zone Belt
@@ -368,21 +368,21 @@ public partial class match_AI : all_Player
 				// When the local player's deck has 4 or fewer cards, one of the player's cards is
 				// targeted; otherwise one of the AI's own cards is. This branch always returns
 				// true.
-				if(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount() <= 4) SetTargetCard( TryFindPlayerCardWithMatchingValue(2, FilterTypes.EQUAL_TO, Equality.BY_HEALTH, cardToTarget).gameObject, artefactToUse, skill );
-				else				SetTargetCard( TryFindAiCardWithMatchingValue(2, FilterTypes.EQUAL_TO, Equality.BY_HEALTH, cardToTarget).gameObject, artefactToUse, skill );
+				if(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount() <= 4) SetTargetCard( TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget).gameObject, artefactToUse, skill );
+				else				SetTargetCard( TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget).gameObject, artefactToUse, skill );
 				return true;
 			}
 			else if(skill.GetSkillID() == 64)	// Boiler devastator
 			{
 				// A line counts here only when it holds at least two AI-controlled machines. When
 				// both lines do, a coin flip picks one.
-				if( AiControledMachines(BattlefieldZoneType.ATTACK) >= 2 && AiControledMachines(BattlefieldZoneType.SUPPORT) >= 2 )
+				if( AiControledMachines(BattlefieldZoneType.Attacker) >= 2 && AiControledMachines(BattlefieldZoneType.Supporter) >= 2 )
 				{
 					if(UnityEngine.Random.Range(0,100) < 50) { SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
 					else { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
 				}
-				else if( AiControledMachines(BattlefieldZoneType.ATTACK) >= 2 ) 		{ SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
-				else if( AiControledMachines(BattlefieldZoneType.SUPPORT) >= 2 ) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
+				else if( AiControledMachines(BattlefieldZoneType.Attacker) >= 2 ) 		{ SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
+				else if( AiControledMachines(BattlefieldZoneType.Supporter) >= 2 ) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
 			}
 			else if(skill.GetSkillID() == 47)	// Lithium battery power			
 			{
@@ -407,23 +407,23 @@ public partial class match_AI : all_Player
 					// line is searched.
 					if(GetPlayerAttackerDamage() > GetPlayerSupporterDamage())
 					{
-						selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.EQUAL_TO, Equality.BY_NUMBER, PreferedZone.Attacker, FilterTypes.LOWER_THAN, 2, Equality.BY_NUMBER);
+						selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.Equals, PreferedZone.Attacker, FilterTypes.DMG, 2, Equality.Less);
 						if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 					}
 					else
 					{
-						selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.EQUAL_TO, Equality.BY_NUMBER, PreferedZone.Supporter, FilterTypes.LOWER_THAN, 2, Equality.BY_NUMBER);
+						selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.Equals, PreferedZone.Supporter, FilterTypes.DMG, 2, Equality.Less);
 						if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 					}
 				}
 				else if( match_FieldController.fieldController.playerAttackerLine.GetCards().Count > 0 )
 				{
-					selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.EQUAL_TO, Equality.BY_NUMBER, PreferedZone.Attacker, FilterTypes.LOWER_THAN, 2, Equality.BY_NUMBER);
+					selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.Equals, PreferedZone.Attacker, FilterTypes.DMG, 2, Equality.Less);
 					if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 				}
 				else if( match_FieldController.fieldController.playerSupporterLine.GetCards().Count > 0 )
 				{
-					selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.EQUAL_TO, Equality.BY_NUMBER, PreferedZone.Supporter, FilterTypes.LOWER_THAN, 2, Equality.BY_NUMBER);
+					selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.Equals, PreferedZone.Supporter, FilterTypes.DMG, 2, Equality.Less);
 					if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 				}
 			}
@@ -585,7 +585,7 @@ public partial class match_AI : all_Player
 			{
 				for(int i = 0; i < match_FieldController.fieldController.enemyAttackerLine.GetCards().Count; i++) 
 				{
-					if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentAttack >= 3 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.race == RaceType.MACHINE) 
+					if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentAttack >= 3 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.race == RaceType.Machine) 
 					{ 
 						SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].gameObject, artefactToUse, skill );
 						
@@ -598,7 +598,7 @@ public partial class match_AI : all_Player
 				match_CardBattlefield selectedCard = null;
 				for(int i = 0; i < match_FieldController.fieldController.enemyAttackerLine.GetCards().Count; i++) 
 				{
-					if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.race == RaceType.MACHINE && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentHealth*100 / match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentMaxHealth <= 35 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.rarity <= NorriFen.CardInfo.CardRarityType.SR) 
+					if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.race == RaceType.Machine && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentHealth*100 / match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentMaxHealth <= 35 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.rarity <= NorriFen.Card.CardRarityTypes.SuperRare) 
 					{
 						selectedCard = match_FieldController.fieldController.enemyAttackerLine.GetCards()[i];
 					} 
@@ -624,9 +624,9 @@ public partial class match_AI : all_Player
 			}
 			else if( skill.GetSkillID() == 66 )   // skill Vampire Ressurrection heißt
 			{
-				match_CardBattlefield bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.EQUAL_TO, Equality.BY_HEALTH, PreferedZone.Attacker);
-				if(bestUnitToTarget == null) bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.LOWER_THAN, Equality.BY_HEALTH, PreferedZone.Supporter);
-				if(bestUnitToTarget == null) bestUnitToTarget = TryFindAiCardWithMatchingValue(2, FilterTypes.LOWER_THAN, Equality.BY_COST, PreferedZone.Supporter);
+				match_CardBattlefield bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, PreferedZone.Attacker);
+				if(bestUnitToTarget == null) bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Less, PreferedZone.Supporter);
+				if(bestUnitToTarget == null) bestUnitToTarget = TryFindAiCardWithMatchingValue(2, FilterTypes.COST, Equality.Less, PreferedZone.Supporter);
 				if(bestUnitToTarget != null) { SetTargetCard( bestUnitToTarget.gameObject, artefactToUse, skill ); return true; }
 			}
 			else if( skill.GetSkillID() == 40 )			// skill Teufels Vibe heißt
@@ -640,7 +640,7 @@ public partial class match_AI : all_Player
 			else if( skill.GetSkillID() == 67 )     // skill Purple-Band of Trinity heißt
 			{
 				match_CardBattlefield cardToTarget = null;
-				cardToTarget = TryFindAiCardWithMatchingValue(3, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Attacker);
+				cardToTarget = TryFindAiCardWithMatchingValue(3, FilterTypes.DMG, Equality.Less, PreferedZone.Attacker);
 				if(cardToTarget != null && cardToTarget.card.IsReadyToUse()) { SetTargetCard( cardToTarget.gameObject, artefactToUse, skill ); return true; }
 				
 			}
@@ -651,13 +651,13 @@ public partial class match_AI : all_Player
 					List<match_CardBattlefield> possibleCardsToTarget = new List<match_CardBattlefield>();
 					for(int i = 0; i < match_FieldController.fieldController.enemySupporterLine.GetCards().Count; i++)
 					{
-						if(!match_FieldController.fieldController.enemySupporterLine.GetCards()[i].card.HasCardSkill(CardSkillType.PASSIVE))
+						if(!match_FieldController.fieldController.enemySupporterLine.GetCards()[i].card.HasCardSkill(CardSkillType.Support))
 							possibleCardsToTarget.Add(match_FieldController.fieldController.enemySupporterLine.GetCards()[i]);
 					}
 
 					if(possibleCardsToTarget.Count > 0) 
 					{
-						SortList(ref possibleCardsToTarget, SortingOrder.DESCENDING, FilterTypes.LOWER_THAN);
+						SortList(ref possibleCardsToTarget, SortingOrder.DESCENDING, FilterTypes.DMG);
 						SetTargetCard( possibleCardsToTarget[0].gameObject, artefactToUse, skill ); return true;
 					}
 				}
@@ -667,24 +667,24 @@ public partial class match_AI : all_Player
 					List<match_CardBattlefield> possibleCardsToTarget = new List<match_CardBattlefield>();
 					for(int i = 0; i < match_FieldController.fieldController.enemyAttackerLine.GetCards().Count; i++)
 					{
-						if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.HasCardSkill(CardSkillType.PASSIVE) || match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentAttack < 4 )
+						if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.HasCardSkill(CardSkillType.Support) || match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentAttack < 4 )
 							possibleCardsToTarget.Add(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i]);
 					}
 
 					if(possibleCardsToTarget.Count > 0) 
 					{
-						SortList(ref possibleCardsToTarget, SortingOrder.ASCENDING, FilterTypes.LOWER_THAN);
+						SortList(ref possibleCardsToTarget, SortingOrder.ASCENDING, FilterTypes.DMG);
 						SetTargetCard( possibleCardsToTarget[0].gameObject, artefactToUse, skill ); return true;
 					}
 				}
 			}
 			else if( skill.GetSkillID() == 87 )                   // disassembly machine ray
 			{
-				if(GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.DEVIL).Count >= 3)
+				if(GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.Demon).Count >= 3)
 				{
 					if(match_FieldController.fieldController.enemySupporterLine.GetCards().Count <= 1) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
-					else if((5 - match_FieldController.fieldController.enemyAttackerLine.GetCards().Count) >= GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.DEVIL).Count-1) { SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
-					else if((5 - match_FieldController.fieldController.enemySupporterLine.GetCards().Count) >= GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.DEVIL).Count-1) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
+					else if((5 - match_FieldController.fieldController.enemyAttackerLine.GetCards().Count) >= GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.Demon).Count-1) { SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
+					else if((5 - match_FieldController.fieldController.enemySupporterLine.GetCards().Count) >= GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.Demon).Count-1) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
 				}
 			}	
 			else if( skill.GetSkillID() == 89 )         // Schutzbarriere heißt
@@ -707,7 +707,7 @@ public partial class match_AI : all_Player
 			else if( skill.GetSkillID() == 65 )               // hammer figter heißt
 			{
 				// Find a card that can be killed before regenerating and remove it automatically (or the one with the less regeneracy turns?)
-				match_CardBattlefield selectedCard = null; selectedCard = TryFindAiCardWithMatchingValue(2, FilterTypes.EQUAL_TO, Equality.BY_HEALTH, PreferedZone.Attacker);
+				match_CardBattlefield selectedCard = null; selectedCard = TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, PreferedZone.Attacker);
 				if(selectedCard != null && selectedCard.card.currentHealth*100f/selectedCard.card.currentMaxHealth <= 35f && selectedCard.card.GetCardID() != "FE0015") { Debug.Log("found ai card (" + selectedCard.card.cardname + ") as target: HP Max: " + selectedCard.card.currentMaxHealth + " Current HP: " + selectedCard.card.currentHealth + " Difference: " + (selectedCard.card.currentMaxHealth-selectedCard.card.currentHealth)); SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 				for(int i = 0; i < match_FieldController.fieldController.playerSupporterLine.GetCards().Count; i++) 
 				{
@@ -727,7 +727,7 @@ public partial class match_AI : all_Player
 				else
 				{
 					// Otherwise, find the highest player attacker and set PB for this machine
-					selectedCard = TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Attacker);
+					selectedCard = TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Attacker);
 					if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 				}
 			} 
@@ -785,19 +785,19 @@ public partial class match_AI : all_Player
 					match_CardBattlefield bestUnitToTarget = null;
 					if( globalRnd < 50 )
 					{
-						bestUnitToTarget = TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Supporter);
+						bestUnitToTarget = TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Supporter);
 						if(bestUnitToTarget != null) { SetTargetCard( bestUnitToTarget.gameObject, artefactToUse, skill ); return true; }
 					}
 					else
 					{
-						bestUnitToTarget = TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Supporter);
+						bestUnitToTarget = TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Supporter);
 						if(bestUnitToTarget != null && bestUnitToTarget.card.currentHealth > 2) { SetTargetCard( bestUnitToTarget.gameObject, artefactToUse, skill ); return true; }
 					}
 				}
 				else
 				{
-					if( match_FieldController.fieldController.playerAttackerLine.GetCards().Count > 0 ) { SetTargetCard( TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Attacker).gameObject, artefactToUse, skill ); return true; }
-					else if( match_FieldController.fieldController.playerSupporterLine.GetCards().Count > 0 ) { SetTargetCard( TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Supporter).gameObject, artefactToUse, skill ); return true; }
+					if( match_FieldController.fieldController.playerAttackerLine.GetCards().Count > 0 ) { SetTargetCard( TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Attacker).gameObject, artefactToUse, skill ); return true; }
+					else if( match_FieldController.fieldController.playerSupporterLine.GetCards().Count > 0 ) { SetTargetCard( TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Supporter).gameObject, artefactToUse, skill ); return true; }
 				}
 			}
 			else if ( skill.GetSkillID() == 60 )         // skill Cross Zone Belt
@@ -817,19 +817,19 @@ public partial class match_AI : all_Player
 					break;
 				}
 				
-				if(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount() <= 4) SetTargetCard( TryFindPlayerCardWithMatchingValue(2, FilterTypes.EQUAL_TO, Equality.BY_HEALTH, cardToTarget).gameObject, artefactToUse, skill );
-				else				SetTargetCard( TryFindAiCardWithMatchingValue(2, FilterTypes.EQUAL_TO, Equality.BY_HEALTH, cardToTarget).gameObject, artefactToUse, skill );
+				if(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount() <= 4) SetTargetCard( TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget).gameObject, artefactToUse, skill );
+				else				SetTargetCard( TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget).gameObject, artefactToUse, skill );
 				return true;
 			}
 			else if(skill.GetSkillID() == 64)	// Boiler devastator
 			{
-				if( AiControledMachines(BattlefieldZoneType.ATTACK) >= 2 && AiControledMachines(BattlefieldZoneType.SUPPORT) >= 2 )
+				if( AiControledMachines(BattlefieldZoneType.Attacker) >= 2 && AiControledMachines(BattlefieldZoneType.Supporter) >= 2 )
 				{
 					if(UnityEngine.Random.Range(0,100) < 50) { SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
 					else { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
 				}
-				else if( AiControledMachines(BattlefieldZoneType.ATTACK) >= 2 ) 		{ SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
-				else if( AiControledMachines(BattlefieldZoneType.SUPPORT) >= 2 ) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
+				else if( AiControledMachines(BattlefieldZoneType.Attacker) >= 2 ) 		{ SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
+				else if( AiControledMachines(BattlefieldZoneType.Supporter) >= 2 ) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
 			}
 			else if(skill.GetSkillID() == 47)	// Lithium battery power			
 			{
@@ -850,23 +850,23 @@ public partial class match_AI : all_Player
 				{
 					if(GetPlayerAttackerDamage() > GetPlayerSupporterDamage())
 					{
-						selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.EQUAL_TO, Equality.BY_NUMBER, PreferedZone.Attacker, FilterTypes.LOWER_THAN, 2, Equality.BY_NUMBER);
+						selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.Equals, PreferedZone.Attacker, FilterTypes.DMG, 2, Equality.Less);
 						if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 					}
 					else
 					{
-						selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.EQUAL_TO, Equality.BY_NUMBER, PreferedZone.Supporter, FilterTypes.LOWER_THAN, 2, Equality.BY_NUMBER);
+						selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.Equals, PreferedZone.Supporter, FilterTypes.DMG, 2, Equality.Less);
 						if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 					}
 				}
 				else if( match_FieldController.fieldController.playerAttackerLine.GetCards().Count > 0 )
 				{
-					selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.EQUAL_TO, Equality.BY_NUMBER, PreferedZone.Attacker, FilterTypes.LOWER_THAN, 2, Equality.BY_NUMBER);
+					selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.Equals, PreferedZone.Attacker, FilterTypes.DMG, 2, Equality.Less);
 					if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 				}
 				else if( match_FieldController.fieldController.playerSupporterLine.GetCards().Count > 0 )
 				{
-					selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.EQUAL_TO, Equality.BY_NUMBER, PreferedZone.Supporter, FilterTypes.LOWER_THAN, 2, Equality.BY_NUMBER);
+					selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.Equals, PreferedZone.Supporter, FilterTypes.DMG, 2, Equality.Less);
 					if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 				}
 			}
@@ -1004,7 +1004,7 @@ public partial class match_AI : all_Player
 			{
 				for(int i = 0; i < match_FieldController.fieldController.enemyAttackerLine.GetCards().Count; i++) 
 				{
-					if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentAttack >= 3 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.race == RaceType.MACHINE) 
+					if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentAttack >= 3 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.race == RaceType.Machine) 
 					{ 
 						SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].gameObject, artefactToUse, skill );
 						
@@ -1017,7 +1017,7 @@ public partial class match_AI : all_Player
 				match_CardBattlefield selectedCard = null;
 				for(int i = 0; i < match_FieldController.fieldController.enemyAttackerLine.GetCards().Count; i++) 
 				{
-					if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.race == RaceType.MACHINE && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentHealth*100 / match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentMaxHealth <= 35 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.rarity <= NorriFen.CardInfo.CardRarityType.SR) 
+					if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.race == RaceType.Machine && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentHealth*100 / match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentMaxHealth <= 35 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.rarity <= NorriFen.Card.CardRarityTypes.SuperRare) 
 					{
 						selectedCard = match_FieldController.fieldController.enemyAttackerLine.GetCards()[i];
 					} 
@@ -1043,9 +1043,9 @@ public partial class match_AI : all_Player
 			}
 			else if( skill.GetSkillID() == 66 )   // skill Vampire Ressurrection heißt
 			{
-				match_CardBattlefield bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.EQUAL_TO, Equality.BY_HEALTH, PreferedZone.Attacker);
-				if(bestUnitToTarget == null) bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.LOWER_THAN, Equality.BY_HEALTH, PreferedZone.Supporter);
-				if(bestUnitToTarget == null) bestUnitToTarget = TryFindAiCardWithMatchingValue(2, FilterTypes.LOWER_THAN, Equality.BY_COST, PreferedZone.Supporter);
+				match_CardBattlefield bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, PreferedZone.Attacker);
+				if(bestUnitToTarget == null) bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Less, PreferedZone.Supporter);
+				if(bestUnitToTarget == null) bestUnitToTarget = TryFindAiCardWithMatchingValue(2, FilterTypes.COST, Equality.Less, PreferedZone.Supporter);
 				if(bestUnitToTarget != null) { SetTargetCard( bestUnitToTarget.gameObject, artefactToUse, skill ); return true; }
 			}
 			else if( skill.GetSkillID() == 40 )			// skill Teufels Vibe heißt
@@ -1059,7 +1059,7 @@ public partial class match_AI : all_Player
 			else if( skill.GetSkillID() == 67 )     // skill Purple-Band of Trinity heißt
 			{
 				match_CardBattlefield cardToTarget = null;
-				cardToTarget = TryFindAiCardWithMatchingValue(3, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Attacker);
+				cardToTarget = TryFindAiCardWithMatchingValue(3, FilterTypes.DMG, Equality.Less, PreferedZone.Attacker);
 				if(cardToTarget != null && cardToTarget.card.IsReadyToUse()) { SetTargetCard( cardToTarget.gameObject, artefactToUse, skill ); return true; }
 				
 			}
@@ -1070,13 +1070,13 @@ public partial class match_AI : all_Player
 					List<match_CardBattlefield> possibleCardsToTarget = new List<match_CardBattlefield>();
 					for(int i = 0; i < match_FieldController.fieldController.enemySupporterLine.GetCards().Count; i++)
 					{
-						if(!match_FieldController.fieldController.enemySupporterLine.GetCards()[i].card.HasCardSkill(CardSkillType.PASSIVE))
+						if(!match_FieldController.fieldController.enemySupporterLine.GetCards()[i].card.HasCardSkill(CardSkillType.Support))
 							possibleCardsToTarget.Add(match_FieldController.fieldController.enemySupporterLine.GetCards()[i]);
 					}
 
 					if(possibleCardsToTarget.Count > 0) 
 					{
-						SortList(ref possibleCardsToTarget, SortingOrder.DESCENDING, FilterTypes.LOWER_THAN);
+						SortList(ref possibleCardsToTarget, SortingOrder.DESCENDING, FilterTypes.DMG);
 						SetTargetCard( possibleCardsToTarget[0].gameObject, artefactToUse, skill ); return true;
 					}
 				}
@@ -1086,24 +1086,24 @@ public partial class match_AI : all_Player
 					List<match_CardBattlefield> possibleCardsToTarget = new List<match_CardBattlefield>();
 					for(int i = 0; i < match_FieldController.fieldController.enemyAttackerLine.GetCards().Count; i++)
 					{
-						if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.HasCardSkill(CardSkillType.PASSIVE) || match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentAttack < 4 )
+						if(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.HasCardSkill(CardSkillType.Support) || match_FieldController.fieldController.enemyAttackerLine.GetCards()[i].card.currentAttack < 4 )
 							possibleCardsToTarget.Add(match_FieldController.fieldController.enemyAttackerLine.GetCards()[i]);
 					}
 
 					if(possibleCardsToTarget.Count > 0) 
 					{
-						SortList(ref possibleCardsToTarget, SortingOrder.ASCENDING, FilterTypes.LOWER_THAN);
+						SortList(ref possibleCardsToTarget, SortingOrder.ASCENDING, FilterTypes.DMG);
 						SetTargetCard( possibleCardsToTarget[0].gameObject, artefactToUse, skill ); return true;
 					}
 				}
 			}
 			else if( skill.GetSkillID() == 87 )                   // disassembly machine ray
 			{
-				if(GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.DEVIL).Count >= 3)
+				if(GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.Demon).Count >= 3)
 				{
 					if(match_FieldController.fieldController.enemySupporterLine.GetCards().Count <= 1) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
-					else if((5 - match_FieldController.fieldController.enemyAttackerLine.GetCards().Count) >= GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.DEVIL).Count-1) { SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
-					else if((5 - match_FieldController.fieldController.enemySupporterLine.GetCards().Count) >= GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.DEVIL).Count-1) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
+					else if((5 - match_FieldController.fieldController.enemyAttackerLine.GetCards().Count) >= GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.Demon).Count-1) { SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
+					else if((5 - match_FieldController.fieldController.enemySupporterLine.GetCards().Count) >= GetSessionInfo().session.GetCardsFromGraveyardByRace(NorriFen.Card.RaceType.Demon).Count-1) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
 				}
 			}	
 			else if( skill.GetSkillID() == 89 )         // Schutzbarriere heißt
@@ -1126,7 +1126,7 @@ public partial class match_AI : all_Player
 			else if( skill.GetSkillID() == 65 )               // hammer figter heißt
 			{
 				// Find a card that can be killed before regenerating and remove it automatically (or the one with the less regeneracy turns?)
-				match_CardBattlefield selectedCard = null; selectedCard = TryFindAiCardWithMatchingValue(2, FilterTypes.EQUAL_TO, Equality.BY_HEALTH, PreferedZone.Attacker);
+				match_CardBattlefield selectedCard = null; selectedCard = TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, PreferedZone.Attacker);
 				if(selectedCard != null && selectedCard.card.currentHealth*100f/selectedCard.card.currentMaxHealth <= 35f && selectedCard.card.GetCardID() != "FE0015") { Debug.Log("found ai card (" + selectedCard.card.cardname + ") as target: HP Max: " + selectedCard.card.currentMaxHealth + " Current HP: " + selectedCard.card.currentHealth + " Difference: " + (selectedCard.card.currentMaxHealth-selectedCard.card.currentHealth)); SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 				for(int i = 0; i < match_FieldController.fieldController.playerSupporterLine.GetCards().Count; i++) 
 				{
@@ -1146,7 +1146,7 @@ public partial class match_AI : all_Player
 				else
 				{
 					// Otherwise, find the highest player attacker and set PB for this machine
-					selectedCard = TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Attacker);
+					selectedCard = TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Attacker);
 					if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 				}
 			} 
@@ -1204,19 +1204,19 @@ public partial class match_AI : all_Player
 					match_CardBattlefield bestUnitToTarget = null;
 					if( globalRnd < 50 )
 					{
-						bestUnitToTarget = TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Supporter);
+						bestUnitToTarget = TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Supporter);
 						if(bestUnitToTarget != null) { SetTargetCard( bestUnitToTarget.gameObject, artefactToUse, skill ); return true; }
 					}
 					else
 					{
-						bestUnitToTarget = TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Supporter);
+						bestUnitToTarget = TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Supporter);
 						if(bestUnitToTarget != null && bestUnitToTarget.card.currentHealth > 2) { SetTargetCard( bestUnitToTarget.gameObject, artefactToUse, skill ); return true; }
 					}
 				}
 				else
 				{
-					if( match_FieldController.fieldController.playerAttackerLine.GetCards().Count > 0 ) { SetTargetCard( TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Attacker).gameObject, artefactToUse, skill ); return true; }
-					else if( match_FieldController.fieldController.playerSupporterLine.GetCards().Count > 0 ) { SetTargetCard( TryFindPlayerCardWithMatchingValue(4, FilterTypes.LOWER_THAN, Equality.BY_NUMBER, PreferedZone.Supporter).gameObject, artefactToUse, skill ); return true; }
+					if( match_FieldController.fieldController.playerAttackerLine.GetCards().Count > 0 ) { SetTargetCard( TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Attacker).gameObject, artefactToUse, skill ); return true; }
+					else if( match_FieldController.fieldController.playerSupporterLine.GetCards().Count > 0 ) { SetTargetCard( TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.Less, PreferedZone.Supporter).gameObject, artefactToUse, skill ); return true; }
 				}
 			}
 			else if ( skill.GetSkillID() == 60 )         // skill Cross Zone Belt
@@ -1236,19 +1236,19 @@ public partial class match_AI : all_Player
 					break;
 				}
 				
-				if(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount() <= 4) SetTargetCard( TryFindPlayerCardWithMatchingValue(2, FilterTypes.EQUAL_TO, Equality.BY_HEALTH, cardToTarget).gameObject, artefactToUse, skill );
-				else				SetTargetCard( TryFindAiCardWithMatchingValue(2, FilterTypes.EQUAL_TO, Equality.BY_HEALTH, cardToTarget).gameObject, artefactToUse, skill );
+				if(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount() <= 4) SetTargetCard( TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget).gameObject, artefactToUse, skill );
+				else				SetTargetCard( TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget).gameObject, artefactToUse, skill );
 				return true;
 			}
 			else if(skill.GetSkillID() == 64)	// Boiler devastator
 			{
-				if( AiControledMachines(BattlefieldZoneType.ATTACK) >= 2 && AiControledMachines(BattlefieldZoneType.SUPPORT) >= 2 )
+				if( AiControledMachines(BattlefieldZoneType.Attacker) >= 2 && AiControledMachines(BattlefieldZoneType.Supporter) >= 2 )
 				{
 					if(UnityEngine.Random.Range(0,100) < 50) { SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
 					else { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
 				}
-				else if( AiControledMachines(BattlefieldZoneType.ATTACK) >= 2 ) 		{ SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
-				else if( AiControledMachines(BattlefieldZoneType.SUPPORT) >= 2 ) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
+				else if( AiControledMachines(BattlefieldZoneType.Attacker) >= 2 ) 		{ SetTargetCard( match_FieldController.fieldController.enemyAttackerLine.gameObject, artefactToUse, skill ); return true; }
+				else if( AiControledMachines(BattlefieldZoneType.Supporter) >= 2 ) { SetTargetCard( match_FieldController.fieldController.enemySupporterLine.gameObject, artefactToUse, skill ); return true; }
 			}
 			else if(skill.GetSkillID() == 47)	// Lithium battery power			
 			{
@@ -1269,23 +1269,23 @@ public partial class match_AI : all_Player
 				{
 					if(GetPlayerAttackerDamage() > GetPlayerSupporterDamage())
 					{
-						selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.EQUAL_TO, Equality.BY_NUMBER, PreferedZone.Attacker, FilterTypes.LOWER_THAN, 2, Equality.BY_NUMBER);
+						selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.Equals, PreferedZone.Attacker, FilterTypes.DMG, 2, Equality.Less);
 						if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 					}
 					else
 					{
-						selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.EQUAL_TO, Equality.BY_NUMBER, PreferedZone.Supporter, FilterTypes.LOWER_THAN, 2, Equality.BY_NUMBER);
+						selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.Equals, PreferedZone.Supporter, FilterTypes.DMG, 2, Equality.Less);
 						if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 					}
 				}
 				else if( match_FieldController.fieldController.playerAttackerLine.GetCards().Count > 0 )
 				{
-					selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.EQUAL_TO, Equality.BY_NUMBER, PreferedZone.Attacker, FilterTypes.LOWER_THAN, 2, Equality.BY_NUMBER);
+					selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.Equals, PreferedZone.Attacker, FilterTypes.DMG, 2, Equality.Less);
 					if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 				}
 				else if( match_FieldController.fieldController.playerSupporterLine.GetCards().Count > 0 )
 				{
-					selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.EQUAL_TO, Equality.BY_NUMBER, PreferedZone.Supporter, FilterTypes.LOWER_THAN, 2, Equality.BY_NUMBER);
+					selectedCard = TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.Equals, PreferedZone.Supporter, FilterTypes.DMG, 2, Equality.Less);
 					if(selectedCard != null) { SetTargetCard( selectedCard.gameObject, artefactToUse, skill ); return true; }
 				}
 			}

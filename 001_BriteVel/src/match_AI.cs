@@ -2,8 +2,7 @@ using ExitGames.Client.Photon;
 using System;
 using System.Collections.Generic;
 using NorriFen;
-using NorriFen.Card;
-using NorriFen.Utility;
+using static NorriFen.Card;
 using DorvaTor;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,7 +10,7 @@ using UnityEngine.UI;
 /// <summary>
 /// AI opponent player; shares the player base type and adds the per-turn artefact choice.
 /// </summary>
-public class match_AI : all_Player
+public partial class match_AI : all_Player
 {
 	/// <summary>
 	/// Walks the playable artefacts in list order and returns the first whose own test passes, so
@@ -76,7 +75,7 @@ public class match_AI : all_Player
 			{
 				// Needs at least three PSYCHO_INSECT cards in the graveyard before any of the
 				// checks below apply.
-				if (GetSessionInfo().session.GetCardsFromGraveyardByRace(RaceType.PSYCHO_INSECT).Count >= 3)
+				if (GetSessionInfo().session.GetCardsFromGraveyardByRace(RaceType.Demon).Count >= 3)
 				{
 					if (match_FieldController.fieldController.enemySupporterLine.GetCards().Count <= 1)
 					{
@@ -85,11 +84,11 @@ public class match_AI : all_Player
 					// 5 minus the cards in a line gives its free slots, so 5 is taken as the line
 					// size. Example: 2 AI attackers leave 3 free slots, which is enough for a
 					// graveyard of 4 insects (4 - 1 = 3).
-					if (5 - match_FieldController.fieldController.enemyAttackerLine.GetCards().Count >= GetSessionInfo().session.GetCardsFromGraveyardByRace(RaceType.PSYCHO_INSECT).Count - 1)
+					if (5 - match_FieldController.fieldController.enemyAttackerLine.GetCards().Count >= GetSessionInfo().session.GetCardsFromGraveyardByRace(RaceType.Demon).Count - 1)
 					{
 						return artefactsToUse[i];
 					}
-					if (5 - match_FieldController.fieldController.enemySupporterLine.GetCards().Count >= GetSessionInfo().session.GetCardsFromGraveyardByRace(RaceType.PSYCHO_INSECT).Count - 1)
+					if (5 - match_FieldController.fieldController.enemySupporterLine.GetCards().Count >= GetSessionInfo().session.GetCardsFromGraveyardByRace(RaceType.Demon).Count - 1)
 					{
 						return artefactsToUse[i];
 					}
@@ -130,7 +129,7 @@ public class match_AI : all_Player
 			{
 				for (int n = 0; n < match_FieldController.fieldController.enemyAttackerLine.GetCards().Count; n++)
 				{
-					if (match_FieldController.fieldController.enemyAttackerLine.GetCards()[n].card.currentAttack >= 3 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[n].card.race == RaceType.MACHINE)
+					if (match_FieldController.fieldController.enemyAttackerLine.GetCards()[n].card.currentAttack >= 3 && match_FieldController.fieldController.enemyAttackerLine.GetCards()[n].card.race == RaceType.Machine)
 					{
 						return artefactsToUse[i];
 					}
@@ -144,7 +143,7 @@ public class match_AI : all_Player
 					// Health percentage uses integer division, so it rounds down: 5 of 15 HP gives
 					// 33, which passes the <= 35 test. A currentMaxHealth of 0 would throw here.
 					// The cast compares rarity by its enum value, keeping the lowest two values.
-					if (match_FieldController.fieldController.enemyAttackerLine.GetCards()[attackerIndex].card.race == RaceType.MACHINE && match_FieldController.fieldController.enemyAttackerLine.GetCards()[attackerIndex].card.currentHealth * 100 / match_FieldController.fieldController.enemyAttackerLine.GetCards()[attackerIndex].card.currentMaxHealth <= 35 && (int)match_FieldController.fieldController.enemyAttackerLine.GetCards()[attackerIndex].card.rarity <= 1)
+					if (match_FieldController.fieldController.enemyAttackerLine.GetCards()[attackerIndex].card.race == RaceType.Machine && match_FieldController.fieldController.enemyAttackerLine.GetCards()[attackerIndex].card.currentHealth * 100 / match_FieldController.fieldController.enemyAttackerLine.GetCards()[attackerIndex].card.currentMaxHealth <= 35 && (int)match_FieldController.fieldController.enemyAttackerLine.GetCards()[attackerIndex].card.rarity <= 1)
 					{
 						return artefactsToUse[i];
 					}
@@ -185,7 +184,7 @@ public class match_AI : all_Player
 			}
 			else if (artefactsToUse[i].summon_id == 66)
 			{
-				match_CardBattlefield foundCard = TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.LESS_THAN_OR_EQUAL, match_AI.PreferedZone.Attacker, FilterTypes.DEFAULT, 0, Equality.NONE);
+				match_CardBattlefield foundCard = TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.LessEquals, match_AI.PreferedZone.Attacker, FilterTypes.Invalid, 0, Equality.Invalid);
 				// The finder already limits HP to 2 or less, so the extra <= 3 test never removes
 				// a card it returns.
 				if (foundCard != null && foundCard.card.currentHealth <= 3)
@@ -193,13 +192,13 @@ public class match_AI : all_Player
 					Debug.Log("WHIP found best player attacker for dd");
 					return artefactsToUse[i];
 				}
-				foundCard = TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.LESS_THAN_OR_EQUAL, match_AI.PreferedZone.Supporter, FilterTypes.DEFAULT, 0, Equality.NONE);
+				foundCard = TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.LessEquals, match_AI.PreferedZone.Supporter, FilterTypes.Invalid, 0, Equality.Invalid);
 				if (foundCard != null && foundCard.card.currentHealth <= 3)
 				{
 					Debug.Log("WHIP found best player attacker for dd");
 					return artefactsToUse[i];
 				}
-				foundCard = TryFindAiCardWithMatchingValue(2, FilterTypes.ATK, Equality.GREATER_THAN_OR_EQUAL, match_AI.PreferedZone.Attacker, FilterTypes.DEFAULT, 0, Equality.NONE);
+				foundCard = TryFindAiCardWithMatchingValue(2, FilterTypes.DMG, Equality.GreaterEquals, match_AI.PreferedZone.Attacker, FilterTypes.Invalid, 0, Equality.Invalid);
 				// Used on an AI attacker with 2 or more attack only when its health is above 2, so
 				// the effect does not kill it.
 				if (foundCard != null && foundCard.card.currentHealth > 2)
@@ -210,11 +209,11 @@ public class match_AI : all_Player
 			}
 			else if (artefactsToUse[i].summon_id == 41)
 			{
-				if (TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.LESS_THAN_OR_EQUAL, match_AI.PreferedZone.Attacker, FilterTypes.DEFAULT, 0, Equality.NONE) != null)
+				if (TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.LessEquals, match_AI.PreferedZone.Attacker, FilterTypes.Invalid, 0, Equality.Invalid) != null)
 				{
 					return artefactsToUse[i];
 				}
-				if (TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.LESS_THAN_OR_EQUAL, match_AI.PreferedZone.Supporter, FilterTypes.DEFAULT, 0, Equality.NONE) != null)
+				if (TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.LessEquals, match_AI.PreferedZone.Supporter, FilterTypes.Invalid, 0, Equality.Invalid) != null)
 				{
 					return artefactsToUse[i];
 				}
@@ -235,16 +234,16 @@ public class match_AI : all_Player
 						// Rarity adds 1 to 4 points; a rarity not listed adds nothing.
 						switch (match_FieldController.fieldController.playerAttackerLine.GetCards()[attackerIndex].card.rarity)
 						{
-						case CardRarityTypes.COMMON:
+						case CardRarityTypes.Common:
 							playerDyingValue++;
 							break;
-						case CardRarityTypes.RARE:
+						case CardRarityTypes.Rare:
 							playerDyingValue += 2;
 							break;
-						case CardRarityTypes.SUPER_RARE:
+						case CardRarityTypes.SuperRare:
 							playerDyingValue += 3;
 							break;
-						case CardRarityTypes.LEGEND:
+						case CardRarityTypes.Legend:
 							playerDyingValue += 4;
 							break;
 						}
@@ -271,16 +270,16 @@ public class match_AI : all_Player
 						playerDyingCount++;
 						switch (match_FieldController.fieldController.playerSupporterLine.GetCards()[supporterIndex].card.rarity)
 						{
-						case CardRarityTypes.COMMON:
+						case CardRarityTypes.Common:
 							playerDyingValue++;
 							break;
-						case CardRarityTypes.RARE:
+						case CardRarityTypes.Rare:
 							playerDyingValue += 2;
 							break;
-						case CardRarityTypes.SUPER_RARE:
+						case CardRarityTypes.SuperRare:
 							playerDyingValue += 3;
 							break;
-						case CardRarityTypes.LEGEND:
+						case CardRarityTypes.Legend:
 							playerDyingValue += 4;
 							break;
 						}
@@ -298,7 +297,7 @@ public class match_AI : all_Player
 						}
 						// Supporters with STRATEGY add 2 more. Example: a RARE supporter with 3
 						// attack and STRATEGY scores 2+2+2 = 6.
-						if (match_FieldController.fieldController.playerSupporterLine.GetCards()[supporterIndex].card.HasCardSkill(CardSkillType.STRATEGY))
+						if (match_FieldController.fieldController.playerSupporterLine.GetCards()[supporterIndex].card.HasCardSkill(CardSkillType.Support))
 						{
 							playerDyingValue += 2;
 						}
@@ -311,16 +310,16 @@ public class match_AI : all_Player
 						enemyDyingCount++;
 						switch (match_FieldController.fieldController.enemyAttackerLine.GetCards()[enemyAttackerIndex].card.rarity)
 						{
-						case CardRarityTypes.COMMON:
+						case CardRarityTypes.Common:
 							enemyDyingValue++;
 							break;
-						case CardRarityTypes.RARE:
+						case CardRarityTypes.Rare:
 							enemyDyingValue += 2;
 							break;
-						case CardRarityTypes.SUPER_RARE:
+						case CardRarityTypes.SuperRare:
 							enemyDyingValue += 3;
 							break;
-						case CardRarityTypes.LEGEND:
+						case CardRarityTypes.Legend:
 							enemyDyingValue += 4;
 							break;
 						}
@@ -345,16 +344,16 @@ public class match_AI : all_Player
 						enemyDyingCount++;
 						switch (match_FieldController.fieldController.enemySupporterLine.GetCards()[enemySupporterIndex].card.rarity)
 						{
-						case CardRarityTypes.COMMON:
+						case CardRarityTypes.Common:
 							enemyDyingValue++;
 							break;
-						case CardRarityTypes.RARE:
+						case CardRarityTypes.Rare:
 							enemyDyingValue += 2;
 							break;
-						case CardRarityTypes.SUPER_RARE:
+						case CardRarityTypes.SuperRare:
 							enemyDyingValue += 3;
 							break;
-						case CardRarityTypes.LEGEND:
+						case CardRarityTypes.Legend:
 							enemyDyingValue += 4;
 							break;
 						}
@@ -370,7 +369,7 @@ public class match_AI : all_Player
 						{
 							enemyDyingValue += 3;
 						}
-						if (match_FieldController.fieldController.enemySupporterLine.GetCards()[enemySupporterIndex].card.HasCardSkill(CardSkillType.STRATEGY))
+						if (match_FieldController.fieldController.enemySupporterLine.GetCards()[enemySupporterIndex].card.HasCardSkill(CardSkillType.Support))
 						{
 							enemyDyingValue += 2;
 						}
@@ -388,7 +387,7 @@ public class match_AI : all_Player
 				int pierceDamage = 0;
 				for (int attackerIndex = 0; attackerIndex < match_FieldController.fieldController.playerAttackerLine.GetCards().Count; attackerIndex++)
 				{
-					if (match_FieldController.fieldController.playerAttackerLine.GetCards()[attackerIndex].card.HasCardSkill(CardSkillType.PIERCE))
+					if (match_FieldController.fieldController.playerAttackerLine.GetCards()[attackerIndex].card.HasCardSkill(CardSkillType.Juggernaut))
 					{
 						pierceDamage += match_FieldController.fieldController.playerAttackerLine.GetCards()[attackerIndex].card.currentAttack;
 					}
@@ -407,7 +406,7 @@ public class match_AI : all_Player
 			}
 			else if (artefactsToUse[i].summon_id == 67)
 			{
-				match_CardBattlefield foundCard = TryFindAiCardWithMatchingValue(3, FilterTypes.ATK, Equality.GREATER_THAN_OR_EQUAL, match_AI.PreferedZone.Attacker, FilterTypes.DEFAULT, 0, Equality.NONE);
+				match_CardBattlefield foundCard = TryFindAiCardWithMatchingValue(3, FilterTypes.DMG, Equality.GreaterEquals, match_AI.PreferedZone.Attacker, FilterTypes.Invalid, 0, Equality.Invalid);
 				if (foundCard != null && foundCard.card.IsReadyToUse())
 				{
 					return artefactsToUse[i];
@@ -432,7 +431,7 @@ public class match_AI : all_Player
 					// only that line is tested this turn.
 					if (globalRnd < 50)
 					{
-						foundCard = TryFindPlayerCardWithMatchingValue(4, FilterTypes.ATK, Equality.GREATER_THAN_OR_EQUAL, match_AI.PreferedZone.Attacker, FilterTypes.DEFAULT, 0, Equality.NONE);
+						foundCard = TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.GreaterEquals, match_AI.PreferedZone.Attacker, FilterTypes.Invalid, 0, Equality.Invalid);
 						if (foundCard != null && foundCard.card.currentHealth > 2)
 						{
 							return artefactsToUse[i];
@@ -440,7 +439,7 @@ public class match_AI : all_Player
 					}
 					else
 					{
-						foundCard = TryFindPlayerCardWithMatchingValue(4, FilterTypes.ATK, Equality.GREATER_THAN_OR_EQUAL, match_AI.PreferedZone.Supporter, FilterTypes.DEFAULT, 0, Equality.NONE);
+						foundCard = TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.GreaterEquals, match_AI.PreferedZone.Supporter, FilterTypes.Invalid, 0, Equality.Invalid);
 						if (foundCard != null && foundCard.card.currentHealth > 2)
 						{
 							return artefactsToUse[i];
@@ -449,12 +448,12 @@ public class match_AI : all_Player
 				}
 				else if (match_FieldController.fieldController.playerAttackerLine.GetCards().Count > 0)
 				{
-					if (TryFindPlayerCardWithMatchingValue(4, FilterTypes.ATK, Equality.GREATER_THAN_OR_EQUAL, match_AI.PreferedZone.Attacker, FilterTypes.DEFAULT, 0, Equality.NONE) != null)
+					if (TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.GreaterEquals, match_AI.PreferedZone.Attacker, FilterTypes.Invalid, 0, Equality.Invalid) != null)
 					{
 						return artefactsToUse[i];
 					}
 				}
-				else if (match_FieldController.fieldController.playerSupporterLine.GetCards().Count > 0 && TryFindPlayerCardWithMatchingValue(4, FilterTypes.ATK, Equality.GREATER_THAN_OR_EQUAL, match_AI.PreferedZone.Supporter, FilterTypes.DEFAULT, 0, Equality.NONE) != null)
+				else if (match_FieldController.fieldController.playerSupporterLine.GetCards().Count > 0 && TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.GreaterEquals, match_AI.PreferedZone.Supporter, FilterTypes.Invalid, 0, Equality.Invalid) != null)
 				{
 					return artefactsToUse[i];
 				}
@@ -463,7 +462,7 @@ public class match_AI : all_Player
 			{
 				// Needs two AI-controlled MACHINE cards in one zone; one in each zone does not
 				// qualify.
-				if (AiControledMachines(BattlefieldZoneType.ATTACKER) >= 2 || AiControledMachines(BattlefieldZoneType.SUPPORTER) >= 2)
+				if (AiControledMachines(BattlefieldZoneType.Attacker) >= 2 || AiControledMachines(BattlefieldZoneType.Supporter) >= 2)
 				{
 					return artefactsToUse[i];
 				}
@@ -491,24 +490,24 @@ public class match_AI : all_Player
 					// On a tie the supporter line is the one checked.
 					if (GetPlayerAttackerDamage() > GetPlayerSupporterDamage())
 					{
-						if (TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.GREATER_THAN_OR_EQUAL, match_AI.PreferedZone.Attacker, FilterTypes.ATK, 2, Equality.GREATER_THAN_OR_EQUAL) != null)
+						if (TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.GreaterEquals, match_AI.PreferedZone.Attacker, FilterTypes.DMG, 2, Equality.GreaterEquals) != null)
 						{
 							return artefactsToUse[i];
 						}
 					}
-					else if (TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.GREATER_THAN_OR_EQUAL, match_AI.PreferedZone.Supporter, FilterTypes.ATK, 2, Equality.GREATER_THAN_OR_EQUAL) != null)
+					else if (TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.GreaterEquals, match_AI.PreferedZone.Supporter, FilterTypes.DMG, 2, Equality.GreaterEquals) != null)
 					{
 						return artefactsToUse[i];
 					}
 				}
 				else if (match_FieldController.fieldController.playerAttackerLine.GetCards().Count > 0)
 				{
-					if (TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.GREATER_THAN_OR_EQUAL, match_AI.PreferedZone.Attacker, FilterTypes.ATK, 2, Equality.GREATER_THAN_OR_EQUAL) != null)
+					if (TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.GreaterEquals, match_AI.PreferedZone.Attacker, FilterTypes.DMG, 2, Equality.GreaterEquals) != null)
 					{
 						return artefactsToUse[i];
 					}
 				}
-				else if (match_FieldController.fieldController.playerSupporterLine.GetCards().Count > 0 && TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.GREATER_THAN_OR_EQUAL, match_AI.PreferedZone.Supporter, FilterTypes.ATK, 2, Equality.GREATER_THAN_OR_EQUAL) != null)
+				else if (match_FieldController.fieldController.playerSupporterLine.GetCards().Count > 0 && TryFindPlayerCardWithMatchingValue(3, FilterTypes.HP, Equality.GreaterEquals, match_AI.PreferedZone.Supporter, FilterTypes.DMG, 2, Equality.GreaterEquals) != null)
 				{
 					return artefactsToUse[i];
 				}
@@ -524,7 +523,7 @@ public class match_AI : all_Player
 			}
 			else if (artefactsToUse[i].summon_id == 65)
 			{
-				match_CardBattlefield foundCard = TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.LESS_THAN_OR_EQUAL, match_AI.PreferedZone.Attacker, FilterTypes.DEFAULT, 0, Equality.NONE);
+				match_CardBattlefield foundCard = TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.LessEquals, match_AI.PreferedZone.Attacker, FilterTypes.Invalid, 0, Equality.Invalid);
 				// Float math here, unlike the integer percentage used for id 80. Card "FE0015" is
 				// never chosen as the target.
 				if (foundCard != null && (float)foundCard.card.currentHealth * 100f / (float)foundCard.card.currentMaxHealth <= 35f && foundCard.card.GetCardID() != "FE0015")
@@ -556,7 +555,7 @@ public class match_AI : all_Player
 					}
 					// Only reached when the player has supporters, but the search is in the
 					// attacker zone.
-					foundCard = TryFindPlayerCardWithMatchingValue(4, FilterTypes.ATK, Equality.GREATER_THAN_OR_EQUAL, match_AI.PreferedZone.Attacker, FilterTypes.DEFAULT, 0, Equality.NONE);
+					foundCard = TryFindPlayerCardWithMatchingValue(4, FilterTypes.DMG, Equality.GreaterEquals, match_AI.PreferedZone.Attacker, FilterTypes.Invalid, 0, Equality.Invalid);
 					if (foundCard != null && foundCard.card.GetCardID() != "FE0015")
 					{
 						Debug.Log("Found any player card with 4 or more attack to put back");
@@ -569,7 +568,7 @@ public class match_AI : all_Player
 				int strategyCount = 0;
 				for (int supporterIndex = 0; supporterIndex < match_FieldController.fieldController.playerSupporterLine.GetCards().Count; supporterIndex++)
 				{
-					if (match_FieldController.fieldController.playerSupporterLine.GetCards()[supporterIndex].card.HasCardSkill(CardSkillType.STRATEGY))
+					if (match_FieldController.fieldController.playerSupporterLine.GetCards()[supporterIndex].card.HasCardSkill(CardSkillType.Support))
 					{
 						strategyCount++;
 					}
@@ -638,12 +637,12 @@ public class match_AI : all_Player
 				// looks for a weak AI card in the same zone.
 				if (all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount() <= 4)
 				{
-					if (TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.LESS_THAN_OR_EQUAL, outputZone, FilterTypes.DEFAULT, 0, Equality.NONE) != null)
+					if (TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.LessEquals, outputZone, FilterTypes.Invalid, 0, Equality.Invalid) != null)
 					{
 						return artefactsToUse[i];
 					}
 				}
-				else if (TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.LESS_THAN_OR_EQUAL, outputZone, FilterTypes.DEFAULT, 0, Equality.NONE) != null)
+				else if (TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.LessEquals, outputZone, FilterTypes.Invalid, 0, Equality.Invalid) != null)
 				{
 					return artefactsToUse[i];
 				}
@@ -808,7 +807,7 @@ public class match_AI : all_Player
 					}
 				}
 			}
-			else if ((all_SkillController.Skillcontroller.GetSkill(artefactsToUse[i].card.GetCardSkill(CardSkillType.EFFECT_ACTIVE).skillID).GetSkillType() == SkillType.DirectDamage && all_SkillController.Skillcontroller.GetSkill(artefactsToUse[i].card.GetCardSkill(CardSkillType.EFFECT_ACTIVE).skillID).GetSkillValue() >= all_PlayerController.localPlayer.GetSessionInfo().GetHealth()) || CanDestroyAttackerWithArtefact(all_SkillController.Skillcontroller.GetSkill(artefactsToUse[i].card.GetCardSkill(CardSkillType.EFFECT_ACTIVE).skillID).GetSkillValue()) || CanDestroySupporterWithArtefact(all_SkillController.Skillcontroller.GetSkill(artefactsToUse[i].card.GetCardSkill(CardSkillType.EFFECT_ACTIVE).skillID).GetSkillValue()) || artefactsToUse[i].card.GetCardSkill(CardSkillType.EFFECT_ACTIVE).skillID == 1 || artefactsToUse[i].card.GetCardSkill(CardSkillType.EFFECT_ACTIVE).skillID == 41 || artefactsToUse[i].card.GetCardSkill(CardSkillType.EFFECT_ACTIVE).skillID == 37 || (artefactsToUse[i].card.GetCardSkill(CardSkillType.EFFECT_ACTIVE).skillID == 12 && GetSessionInfo().GetHandCount() < 4))
+			else if ((all_SkillController.Skillcontroller.GetSkill(artefactsToUse[i].card.GetCardSkill(CardSkillType.Summon).skillID).GetSkillType() == SkillType.DirectDamage && all_SkillController.Skillcontroller.GetSkill(artefactsToUse[i].card.GetCardSkill(CardSkillType.Summon).skillID).GetSkillValue() >= all_PlayerController.localPlayer.GetSessionInfo().GetHealth()) || CanDestroyAttackerWithArtefact(all_SkillController.Skillcontroller.GetSkill(artefactsToUse[i].card.GetCardSkill(CardSkillType.Summon).skillID).GetSkillValue()) || CanDestroySupporterWithArtefact(all_SkillController.Skillcontroller.GetSkill(artefactsToUse[i].card.GetCardSkill(CardSkillType.Summon).skillID).GetSkillValue()) || artefactsToUse[i].card.GetCardSkill(CardSkillType.Summon).skillID == 1 || artefactsToUse[i].card.GetCardSkill(CardSkillType.Summon).skillID == 41 || artefactsToUse[i].card.GetCardSkill(CardSkillType.Summon).skillID == 37 || (artefactsToUse[i].card.GetCardSkill(CardSkillType.Summon).skillID == 12 && GetSessionInfo().GetHandCount() < 4))
 			{
 				return artefactsToUse[i];
 			}

@@ -57,10 +57,10 @@ public class match_Card : MonoBehaviour {
     public int GetBaseValue(Card.FilterTypes filterType) {
         if (debugCheat) {
             switch (filterType) {
-                case Card.FilterTypes.Health: return originHealth;
-                case Card.FilterTypes.Cost: return originCost;
-                case Card.FilterTypes.Attack: return originAttack;
-                case Card.FilterTypes.MaxSkillMeter: return originMaxSkillMeter;
+                case Card.FilterTypes.HP: return originHealth;
+                case Card.FilterTypes.COST: return originCost;
+                case Card.FilterTypes.DMG: return originAttack;
+                case Card.FilterTypes.GAUGEMETERMAX: return originMaxSkillMeter;
                 default: return 0;
             }
         }
@@ -74,10 +74,10 @@ public class match_Card : MonoBehaviour {
     public int GetCurrentValue(Card.FilterTypes filterType) {
         if (debugCheat) {
             switch (filterType) {
-                case Card.FilterTypes.Health: return currentHealth;
-                case Card.FilterTypes.Cost: return currentCost;
-                case Card.FilterTypes.Attack: return currentAttack;
-                case Card.FilterTypes.MaxSkillMeter: return currentSkillMeter;
+                case Card.FilterTypes.HP: return currentHealth;
+                case Card.FilterTypes.COST: return currentCost;
+                case Card.FilterTypes.DMG: return currentAttack;
+                case Card.FilterTypes.GAUGEMETERMAX: return currentSkillMeter;
                 default: return 0;
             }
         }
@@ -132,7 +132,7 @@ public class match_Card : MonoBehaviour {
     public void SetAsNotReady() {
 		// Only cards that lack Charge, or that already are not ready, get the overlay; a ready
 		// Charge card keeps its state and shows nothing.
-		if (!card.HasCardSkill(Card.CardSkillType.Charge) || !card.IsReadyToUse()) {
+		if (!card.HasCardSkill(Card.CardSkillType.Flash) || !card.IsReadyToUse()) {
 			// The overlay starts fully transparent and then fades to opaque over 0.6 s after a 2 s
 			// delay, so it appears after other summon animations have had time to play.
 			Color setColor = new Vector4(1, 1, 1, 0);
@@ -293,7 +293,7 @@ public class match_Card : MonoBehaviour {
     /// With removeAll set, the skill argument is ignored and the list is emptied. Otherwise, one
     /// matching entry is removed if present.
     /// </summary>
-    public void RemoveTempSkill(Card.CardSkillType skill = Card.CardSkillType.invalid, bool removeAll = false) {
+    public void RemoveTempSkill(Card.CardSkillType skill = Card.CardSkillType.None, bool removeAll = false) {
         if (!removeAll) {
             bool skillFound = false;
             for (int i = 0; i < tempSkillsAdded.Count; i++) {

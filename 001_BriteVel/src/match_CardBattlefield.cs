@@ -80,11 +80,11 @@ public class match_CardBattlefield : match_Card {
     {
         get
         {
-            return card.GetCurrentValue(Card.FilterTypes.CurrentSkillMeter);
+            return card.GetCurrentValue(Card.FilterTypes.GAUGEMETER);
         }
         set
         {
-            card.SetValueTo(value, filterType: Card.FilterTypes.CurrentSkillMeter);
+            card.SetValueTo(value, filterType: Card.FilterTypes.GAUGEMETER);
         }
     }
 
@@ -160,7 +160,7 @@ public class match_CardBattlefield : match_Card {
         }
         // Cards put down from the hand type skip all placement events and event-skill
         // registration.
-        if (this.card.placedType != Card.PlacedType.InHand)
+        if (this.card.placedType != Card.PlacedType.Invalid)
         {
             if (match_FieldController.fieldController.playerSupporterLine == this.bfContainer)
             {
@@ -172,7 +172,7 @@ public class match_CardBattlefield : match_Card {
                 all_SkillController.Skillcontroller.CheckSkillEventType(SkillEventType.CardPlacedInOwnSupport, card, -999, null);
             }
 
-            if (this.card.placedType == Card.PlacedType.Normal)
+            if (this.card.placedType == Card.PlacedType.Summoned)
             {
                 all_SkillController.Skillcontroller.CheckSkillEventType(SkillEventType.UnitSummoned, this, -999, null);
                 Debug.Log("<b><color=#ff0000>" + this.card.cardname + " has been summoned </color></b>");
@@ -222,13 +222,13 @@ public class match_CardBattlefield : match_Card {
         {
             switch (cardMod)
             {
-                case Card.CardModification.AttackModification:
+                case Card.CardModification.AttackDown:
                     {
 
                         break;
 
                     }
-                case Card.CardModification.HealthModification:
+                case Card.CardModification.Hp:
                     {
 
                         break;
@@ -243,12 +243,12 @@ public class match_CardBattlefield : match_Card {
                         }
                         break;
                     }
-                case Card.CardModification.AttackBuffPermanent:
+                case Card.CardModification.AttackUp:
                     {
 
                         break;
                     }
-                case Card.CardModification.DrawStatusModThisCardDrawn:
+                case Card.CardModification.Cost:
                     {
 
                         break;
@@ -328,7 +328,7 @@ public class match_CardBattlefield : match_Card {
                         {
                             match_UiController.controller.SetNotifyText((int)match_UiController.NotifyMessId.IsStunned);
                         }
-                        else if (card.cardType == Card.CardType.TacCard)
+                        else if (card.cardType == Card.CardType.Supporter)
                         {
                             match_UiController.controller.SetNotifyText((int)match_UiController.NotifyMessId.IsNotSupporter);
                         }
@@ -530,12 +530,12 @@ public class match_CardBattlefield : match_Card {
             // A Reincarnate skill is used up here: the card stays on the field with 1 health,
             // loses the halo and the skill, and clears its dead flag so a later lethal hit can
             // kill it.
-            if (card.HasCardSkill(Card.CardSkillType.Reincarnate))
+            if (card.HasCardSkill(Card.CardSkillType.Halo))
             {
                 this.RemoveEffectOnGameObject(ObjectType.FX_FeatherFollower_Halo);
                 Debug.Log("has halo");
                 card.isCardDeadVisuals = false;
-                card.RemoveCardSkill(Card.CardSkillType.Reincarnate);
+                card.RemoveCardSkill(Card.CardSkillType.Halo);
                 card.currentHealth = 1;
                 HealthValue.text = this.card.currentHealth.ToString();
             }
@@ -833,7 +833,7 @@ public class match_CardBattlefield : match_Card {
     public void AddCardToGraveyard()
     {
         Card temp = new Card();
-        temp.SetupCard(all_CardManager.Cardmanager.GetCardInformation(card.GetCardID()), card.cardOwnerID, card.placedType, cardType: card.cardType, isGraveYardCard: true);
+        temp.SetupCard(all_CardManager.Cardmanager.GetCardInformation(card.GetCardID()), card.cardOwnerID, card.placedType, cardType: card.cardType);
         temp.cardType = card.cardType;
         temp.SetCardObjectID(card.GetCardObjectID());
         cardOwner.GetSessionInfo().PutToGraveyard(temp);
@@ -842,7 +842,7 @@ public class match_CardBattlefield : match_Card {
     IEnumerator ReviveRoutine()
     {
         transform.GetChild(0).gameObject.SetActive(false);
-        HealCard(card.GetBaseValue(Card.FilterTypes.CurrentHealth));
+        HealCard(card.GetBaseValue(Card.FilterTypes.HP));
         UpdateHealthValueVisual();
         yield return new WaitForSeconds(0.7f);
         GameObject healExplosion = (GameObject)Instantiate(Resources.Load("SkillAnimations/card_Reviving", typeof(GameObject)));
@@ -876,7 +876,7 @@ public class match_CardBattlefield : match_Card {
 
             switch (cardmod.modType)
             {
-                case Card.CardModification.CostModification:
+                case Card.CardModification.Cost:
                     {
                         // The cost mod is applied only when the cost field is above zero, so cards
                         // at zero cost are never lowered further.
@@ -886,12 +886,12 @@ public class match_CardBattlefield : match_Card {
                         }
                         break;
                     }
-                case Card.CardModification.AttackModification:
+                case Card.CardModification.AttackUp:
                     {
                         card.currentAttack += cardmod.value;
                         break;
                     }
-                case Card.CardModification.HealthModification:
+                case Card.CardModification.Hp:
                     {
                         card.currentMaxHealth += cardmod.value;
                         break;
@@ -912,7 +912,7 @@ public class match_CardBattlefield : match_Card {
 
         cardExplosion = (GameObject)Resources.Load("CardExplosion", typeof(GameObject));
 
-        if (card.placedType != Card.PlacedType.InHand)
+        if (card.placedType != Card.PlacedType.Invalid)
         {
             SetAsNotReady();
         }
@@ -942,7 +942,7 @@ public class match_CardBattlefield : match_Card {
         }
         // Only support cards with a support skill get a gauge; their regular lights are hidden
         // because the gauge shows their readiness instead.
-        if (cardType == Card.CardType.TacCard && support_id != -1)
+        if (cardType == Card.CardType.Supporter && support_id != -1)
         {
             Debug.Log("is support");
             SetUpGaugeMeter();
@@ -1081,8 +1081,8 @@ public class match_CardBattlefield : match_Card {
         card.SetupCard(cardReference, card.cardOwnerID, placedType, cardType, true);
         card.SetGameObjectInstanceID(this.gameObject.GetInstanceID());
 
-        currentAttack = card.GetCurrentValue(Card.FilterTypes.CurrentAttack);
-        currentHealth = card.GetCurrentValue(Card.FilterTypes.CurrentHealth);
+        currentAttack = card.GetCurrentValue(Card.FilterTypes.DMG);
+        currentHealth = card.GetCurrentValue(Card.FilterTypes.HP);
 
         cardPictureRenderer.sprite = Resources.Load<Sprite>("BfCardPics/bf_" + card.GetCardID());
 
@@ -1130,15 +1130,15 @@ public class match_CardBattlefield : match_Card {
             special_id = -1;
         }
 
-        originAttack = card.GetBaseValue(Card.FilterTypes.CurrentAttack);
-        currentAttack = card.GetCurrentValue(Card.FilterTypes.CurrentAttack);
-        originCost = card.GetBaseValue(Card.FilterTypes.CurrentCost);
-        currentCost = card.GetCurrentValue(Card.FilterTypes.CurrentCost);
-        originHealth = card.GetBaseValue(Card.FilterTypes.CurrentHealth);
-        currentHealth = card.GetCurrentValue(Card.FilterTypes.CurrentHealth);
+        originAttack = card.GetBaseValue(Card.FilterTypes.DMG);
+        currentAttack = card.GetCurrentValue(Card.FilterTypes.DMG);
+        originCost = card.GetBaseValue(Card.FilterTypes.COST);
+        currentCost = card.GetCurrentValue(Card.FilterTypes.COST);
+        originHealth = card.GetBaseValue(Card.FilterTypes.HP);
+        currentHealth = card.GetCurrentValue(Card.FilterTypes.HP);
 
-        originMaxSkillMeter = card.GetBaseValue(Card.FilterTypes.BaseMaxSkillMeter);
-        currentSkillMeter = card.GetCurrentValue(Card.FilterTypes.CurrentSkillMeter);
+        originMaxSkillMeter = card.GetBaseValue(Card.FilterTypes.GAUGEMETERMAXorigin);
+        currentSkillMeter = card.GetCurrentValue(Card.FilterTypes.GAUGEMETER);
 
         UpdateAttackValueVisual();
         UpdateHealthValueVisual();
@@ -1147,11 +1147,11 @@ public class match_CardBattlefield : match_Card {
 
         switch (placedType)
         {
-            case Card.PlacedType.Revived:
+            case Card.PlacedType.Placed:
                 {
                     break;
                 }
-            case Card.PlacedType.Normal:
+            case Card.PlacedType.Summoned:
                 {
 
                     break;
@@ -1165,9 +1165,9 @@ public class match_CardBattlefield : match_Card {
         attackValue.text = card.currentAttack.ToString();
         // Attack text is blue above the base value, red below it and white when equal; health does
         // the same below.
-        if (card.GetCurrentValue(Card.FilterTypes.CurrentAttack) < card.GetBaseValue(Card.FilterTypes.BaseAttack))
+        if (card.GetCurrentValue(Card.FilterTypes.DMG) < card.GetBaseValue(Card.FilterTypes.DMGorigin))
             attackValue.color = debufColor;
-        else if (card.GetCurrentValue(Card.FilterTypes.CurrentAttack) > card.GetBaseValue(Card.FilterTypes.BaseAttack))
+        else if (card.GetCurrentValue(Card.FilterTypes.DMG) > card.GetBaseValue(Card.FilterTypes.DMGorigin))
             attackValue.color = bufColor;
         else 
             attackValue.color = Color.white;
@@ -1176,9 +1176,9 @@ public class match_CardBattlefield : match_Card {
     public void UpdateHealthValueVisual()
     {
         HealthValue.text = card.currentHealth.ToString();
-        if (card.currentHealth < card.GetBaseValue(Card.FilterTypes.BaseHealth))
+        if (card.currentHealth < card.GetBaseValue(Card.FilterTypes.HPorigin))
             HealthValue.color = debufColor;
-        else if (card.GetCurrentValue(Card.FilterTypes.CurrentHealth) > card.GetBaseValue(Card.FilterTypes.BaseHealth))
+        else if (card.GetCurrentValue(Card.FilterTypes.HP) > card.GetBaseValue(Card.FilterTypes.HPorigin))
             HealthValue.color = bufColor;
         else
             HealthValue.color = Color.white;
@@ -1229,7 +1229,7 @@ public class match_CardBattlefield : match_Card {
         DestroyEffectsOnCard();
 
         GameObject tempInstance = all_CardManager.Cardmanager.GetCard(cardOwner.GetUserID(),
-                            card.GetCardID(), Card.CardType.Unit, Card.PlacedType.Normal, this);
+                            card.GetCardID(), Card.CardType.HandCard, Card.PlacedType.Summoned, this);
 
         tempInstance.GetComponent<LayerOrderer>().FadeOutAllLayers(0f);
 
@@ -1269,7 +1269,7 @@ public class match_CardBattlefield : match_Card {
             {
                 if (!tempInstance.GetComponent<match_CardHand>().card.isArtefact)
                 {
-                    CardMod temp = new CardMod(Card.CardModification.CostModification, 99, 1);
+                    CardMod temp = new CardMod(Card.CardModification.Cost, 99, 1);
                     temp.modID = card.GetComponent<match_Card>().card.GetCardObjectID();
                     if (!tempInstance.GetComponent<match_CardHand>().card.HasCardMod(temp.modID))
                     {
@@ -1277,18 +1277,18 @@ public class match_CardBattlefield : match_Card {
 
                         temp.value = 1;
                         tempInstance.GetComponent<match_CardHand>().card.AddCardModification(temp);
-                        tempInstance.GetComponent<match_CardHand>().cost = tempInstance.GetComponent<match_CardHand>().card.GetCurrentValue(Card.FilterTypes.CurrentCost) + 1;
+                        tempInstance.GetComponent<match_CardHand>().cost = tempInstance.GetComponent<match_CardHand>().card.GetCurrentValue(Card.FilterTypes.COST) + 1;
                         tempInstance.GetComponent<match_CardHand>().UpdateCostVisual();
                     }
                 }
             }
-            else if ((card.cardID == "FE0044") && (tempInstance.GetComponent<match_CardHand>().card.race == Card.RaceType.Mechanoid))
+            else if ((card.cardID == "FE0044") && (tempInstance.GetComponent<match_CardHand>().card.race == Card.RaceType.Machine))
             {
-                CardMod temp = new CardMod(Card.CardModification.CostModification, 99, 1);
+                CardMod temp = new CardMod(Card.CardModification.Cost, 99, 1);
                 temp.modID = card.GetComponent<match_Card>().card.GetCardObjectID();
                 temp.value = -1;
                 tempInstance.GetComponent<match_CardHand>().card.AddCardModification(temp);
-                tempInstance.GetComponent<match_CardHand>().cost = tempInstance.GetComponent<match_CardHand>().card.GetCurrentValue(Card.FilterTypes.CurrentCost) - 1;
+                tempInstance.GetComponent<match_CardHand>().cost = tempInstance.GetComponent<match_CardHand>().card.GetCurrentValue(Card.FilterTypes.COST) - 1;
                 tempInstance.GetComponent<match_CardHand>().UpdateCostVisual();
             }
         }
@@ -1312,7 +1312,7 @@ public class match_CardBattlefield : match_Card {
             {
                 Debug.Log("clicked supporter ready and with skill");
                 TargetType tType = all_SkillController.Skillcontroller.GetSkill(card.GetCardSkill(Card.CardSkillType.Support).skillID).targetType;
-                if (tType == TargetType.Unbound || tType == TargetType.Himself)
+                if (tType == TargetType.Anywhere || tType == TargetType.Himself)
                 {
                     Debug.Log("clicked supporter launch skill");
                     all_SkillController.Skillcontroller.SkillSelected(card.GetCardSkill(Card.CardSkillType.Support).skillID, this, null, -999, null);
@@ -1352,7 +1352,7 @@ public class match_CardBattlefield : match_Card {
             BoxPosition boxSide = BoxPosition.Invalid;
             // Details are shown only when they are not switched off by a drag and the game state
             // is past GameEnded in enum order.
-            if (ShowDetails && match_GameStateMachine.currentGameState > GameStates.GameEnded)
+            if (ShowDetails && match_GameStateMachine.currentGameState > GameStates.EndGame)
             {
 
                 // Boxes are created only while fewer are open than the card has skills, so
@@ -1456,7 +1456,7 @@ public class match_CardBattlefield : match_Card {
     /// </summary>
     public void PlayFlashSound()
     {
-        if (card.HasCardSkill(Card.CardSkillType.Stealth) && !delayFlash)
+        if (card.HasCardSkill(Card.CardSkillType.Flash) && !delayFlash)
         {
             all_SkillController.Skillcontroller.InstantiateEffectOnCard(this.gameObject, ObjectType.FX_Flash, true);
             all_SoundController.SoundController.PlaySfx(SFX.FlashSkill);
@@ -1470,7 +1470,7 @@ public class match_CardBattlefield : match_Card {
     
     public void PlayCamoSound()
     {
-        if (card.HasCardSkill(Card.CardSkillType.Camo))
+        if (card.HasCardSkill(Card.CardSkillType.Camouflage))
         {
             all_SoundController.SoundController.PlaySfx(SFX.CamoSkill);
         }
@@ -1649,7 +1649,7 @@ public class match_CardBattlefield : match_Card {
     /// </summary>
     void HasSummon()
     {
-        if (card.GetCardSkill(Card.CardSkillType.Summon) != null && card.placedType == Card.PlacedType.Normal)
+        if (card.GetCardSkill(Card.CardSkillType.Summon) != null && card.placedType == Card.PlacedType.Summoned)
         {
             cardOwner.GetSessionInfo().SetCurrentSelectedCard(this.gameObject);
             SkillStruct tempSummonSkill = new SkillStruct();
@@ -1670,7 +1670,7 @@ public class match_CardBattlefield : match_Card {
     void HasFlash()
     {
         TurnLightsOff();
-        if (card.HasCardSkill(Card.CardSkillType.Stealth) && card.placedType != Card.PlacedType.InHand)
+        if (card.HasCardSkill(Card.CardSkillType.Flash) && card.placedType != Card.PlacedType.Invalid)
         {
             card.SetCardReady(true);
             card.SetCardReadyToDefend(true);
@@ -1689,7 +1689,7 @@ public class match_CardBattlefield : match_Card {
 
     void HasHalo()
     {
-        if (card.HasCardSkill(Card.CardSkillType.Reincarnate))
+        if (card.HasCardSkill(Card.CardSkillType.Halo))
         {
             all_SkillController.Skillcontroller.InstantiateEffectOnCard(this.gameObject, ObjectType.FX_FeatherFollower, true);
             this.Invoke("AddHaloEffect", 2f);
@@ -1700,7 +1700,7 @@ public class match_CardBattlefield : match_Card {
     {
         if (GetComponent<Animator>() != null)
         {
-            if (card.HasCardSkill(Card.CardSkillType.Camo) && ((match_FieldController.fieldController.playerAttackerLine == this.bfContainer) || (match_FieldController.fieldController.enemyAttackerLine == this.bfContainer)))
+            if (card.HasCardSkill(Card.CardSkillType.Camouflage) && ((match_FieldController.fieldController.playerAttackerLine == this.bfContainer) || (match_FieldController.fieldController.enemyAttackerLine == this.bfContainer)))
             {
                 GetComponent<Animator>().SetTrigger("Camo");
             }
@@ -1716,18 +1716,18 @@ public class match_CardBattlefield : match_Card {
     /// </summary>
     void HasMoved()
     {
-        if (card.placedType != Card.PlacedType.InHand)
+        if (card.placedType != Card.PlacedType.Invalid)
         {
             this.transform.DOScale(Vector3.one * 0.8f, 0);
             this.transform.DOScale(Vector3.one * 0.5f, 0.25f);
         }
         
-        if (card.placedType != Card.PlacedType.InHand || notReadyToUseRenderer.gameObject.activeInHierarchy)
+        if (card.placedType != Card.PlacedType.Invalid || notReadyToUseRenderer.gameObject.activeInHierarchy)
         {
             LaunchNotReadyPingPong();
             StartInGameIdleAnim();
         }
-        if (card.placedType == Card.PlacedType.InHand && card.IsReadyToUse())
+        if (card.placedType == Card.PlacedType.Invalid && card.IsReadyToUse())
         {
             BlinkLights();
         }

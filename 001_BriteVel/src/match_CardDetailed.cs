@@ -34,9 +34,9 @@ public class match_CardDetailed : match_Card
     /// </summary>
     public void SetupCard(Dictionary<string, object> cardReference)
     {
-        card.SetupCard(cardReference);
+        card.SetupCard(cardReference, string.Empty, NorriFen.Card.PlacedType.Invalid, NorriFen.Card.CardType.Detailed);
         object elementRef;
-        card.cardType = NorriFen.Card.CardType.MONSTER;
+        card.cardType = NorriFen.Card.CardType.Detailed;
         cardOwner = all_PlayerController.PlayerController.GetLocalPlayer();
 
         if (cardReference.TryGetValue("sec_card_id", out elementRef))
@@ -58,7 +58,7 @@ public class match_CardDetailed : match_Card
         if (cardReference.TryGetValue("health", out elementRef))
         {
 
-            cardHealthValue.sprite = (Sprite)Resources.Load("Number1/Number" + card.GetBaseValue(NorriFen.Card.FilterTypes.HEALTH), typeof(Sprite));
+            cardHealthValue.sprite = (Sprite)Resources.Load("Number1/Number" + card.GetBaseValue(NorriFen.Card.FilterTypes.HP), typeof(Sprite));
         }
 
         if (cardReference.TryGetValue("cost", out elementRef))
@@ -85,7 +85,7 @@ public class match_CardDetailed : match_Card
 
         }
 
-        skillMeterValue.sprite = all_SpriteLoader.SpriteLoader.GetSprite(SpriteBundleName.numbers, "GreenL_" + card.GetBaseValue(NorriFen.Card.FilterTypes.REQPOWER));
+        skillMeterValue.sprite = all_SpriteLoader.SpriteLoader.GetSprite(SpriteBundleName.numbers, "GreenL_" + card.GetBaseValue(NorriFen.Card.FilterTypes.COST));
 
     }
 

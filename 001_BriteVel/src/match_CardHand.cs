@@ -1,4 +1,3 @@
-using DG;
 using DG.Tweening;
 using System;
 using System.Collections;
@@ -129,12 +128,12 @@ public class match_CardHand : match_Card
 	{
 		get
 		{
-			return this.card.GetCurrentValue(Card.FilterTypes.Health);
+			return this.card.GetCurrentValue(Card.FilterTypes.HP);
 		}
 		set
 		{
-			this.card.SetValueTo(value, Card.FilterTypes.Health);
-			this.healthValueText.text = this.card.GetCurrentValue(Card.FilterTypes.Health).ToString();
+			this.card.SetValueTo(value, Card.FilterTypes.HP);
+			this.healthValueText.text = this.card.GetCurrentValue(Card.FilterTypes.HP).ToString();
 		}
 	}
 
@@ -142,12 +141,12 @@ public class match_CardHand : match_Card
 	{
 		get
 		{
-			return this.card.GetCurrentValue(Card.FilterTypes.Attack);
+			return this.card.GetCurrentValue(Card.FilterTypes.DMG);
 		}
 		set
 		{
-			this.card.SetValueTo(value, Card.FilterTypes.Attack);
-			this.attackValueText.text = this.card.GetCurrentValue(Card.FilterTypes.Attack).ToString();
+			this.card.SetValueTo(value, Card.FilterTypes.DMG);
+			this.attackValueText.text = this.card.GetCurrentValue(Card.FilterTypes.DMG).ToString();
 		}
 	}
 
@@ -155,23 +154,23 @@ public class match_CardHand : match_Card
 	{
 		get
 		{
-			return this.card.GetCurrentValue(Card.FilterTypes.Cost);
+			return this.card.GetCurrentValue(Card.FilterTypes.COST);
 		}
 		set
 		{
-			this.card.SetValueTo(value, Card.FilterTypes.Cost);
+			this.card.SetValueTo(value, Card.FilterTypes.COST);
 		}
 	}
 
 	public void UpdateCostVisual()
 	{
-		int currentValue = this.card.GetCurrentValue(Card.FilterTypes.Cost);
+		int currentValue = this.card.GetCurrentValue(Card.FilterTypes.COST);
 		this.costValueText.text = currentValue.ToString();
-		if (currentValue > this.card.GetBaseValue(Card.FilterTypes.BaseCost))
+		if (currentValue > this.card.GetBaseValue(Card.FilterTypes.COSTorigin))
 		{
 			this.costValueText.color = Color.red;
 		}
-		else if (currentValue < this.card.GetBaseValue(Card.FilterTypes.BaseCost))
+		else if (currentValue < this.card.GetBaseValue(Card.FilterTypes.COSTorigin))
 		{
 			Color color;
 			if (ColorUtility.TryParseHtmlString("#2EFE2E", out color))
@@ -288,7 +287,7 @@ public class match_CardHand : match_Card
 	{
 		// Relies on the GameStates enum order: dragging to play is only possible in states after
 		// Summon.
-		if (match_GameStateMachine.currentGameState > GameStates.Summon)
+		if (match_GameStateMachine.currentGameState > GameStates.MainPhase)
 		{
 			if (this.isInHand && match_GameStateMachine.currentActivePlayer == all_PlayerController.localPlayer && !all_TouchController.drag)
 			{
@@ -321,7 +320,7 @@ public class match_CardHand : match_Card
 					}
 					else
 					{
-						int skillID = this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Summon).skillID;
+						int skillID = this.card.GetCardSkill(Card.CardSkillType.Summon).skillID;
 						this.cardOwner.GetSessionInfo().SetCurrentSelectedCard(base.gameObject);
 						// Artefacts with skill target type 0 are dragged as the card itself, with
 						// the name bar pulsing. Any other target type drags the targeting marker
@@ -564,43 +563,43 @@ public class match_CardHand : match_Card
 		// A new Card is built on every call, so re-running SetupCard for a faction swap replaces
 		// all stats and skills.
 		this.card = new Card();
-        this.card.SetupCard(cardReference, string.Empty, Card.PlacedType.PlacedType_None, global::Card.CardType.CardType_Action, true);
+        this.card.SetupCard(cardReference, string.Empty, Card.PlacedType.Invalid, Card.CardType.HandCard, true);
 		this.card.SetGameObjectInstanceID(base.gameObject.GetInstanceID());
 		// Going through the properties writes the value back into the card and refreshes the
 		// attack and health text.
-		this.health = this.card.GetCurrentValue(Card.FilterTypes.Health);
-		this.attack = this.card.GetCurrentValue(Card.FilterTypes.Attack);
-		this.cost = this.card.GetCurrentValue(Card.FilterTypes.Cost);
+		this.health = this.card.GetCurrentValue(Card.FilterTypes.HP);
+		this.attack = this.card.GetCurrentValue(Card.FilterTypes.DMG);
+		this.cost = this.card.GetCurrentValue(Card.FilterTypes.COST);
 		this.rarityIcon.sprite = Resources.Load<Sprite>("Rarity/Rarity" + (int)this.card.rarity);
 		this.UpdateCostVisual();
-		if (this.card.HasCardSkill(Card.CardSkillType.CardSkillType_Summon))
+		if (this.card.HasCardSkill(Card.CardSkillType.Summon))
 		{
 			// A skill id of -1 means the card has no skill of that type.
-			this.summon_id = this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Summon).skillID;
+			this.summon_id = this.card.GetCardSkill(Card.CardSkillType.Summon).skillID;
 		}
 		else
 		{
 			this.summon_id = -1;
 		}
-		if (this.card.HasCardSkill(Card.CardSkillType.CardSkillType_Support))
+		if (this.card.HasCardSkill(Card.CardSkillType.Support))
 		{
-			this.support_id = this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Support).skillID;
+			this.support_id = this.card.GetCardSkill(Card.CardSkillType.Support).skillID;
 		}
 		else
 		{
 			this.support_id = -1;
 		}
-		if (this.card.HasCardSkill(Card.CardSkillType.CardSkillType_Defeat))
+		if (this.card.HasCardSkill(Card.CardSkillType.Defeat))
 		{
-			this.defeat_id = this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Defeat).skillID;
+			this.defeat_id = this.card.GetCardSkill(Card.CardSkillType.Defeat).skillID;
 		}
 		else
 		{
 			this.defeat_id = -1;
 		}
-		if (this.card.HasCardSkill(Card.CardSkillType.CardSkillType_Special))
+		if (this.card.HasCardSkill(Card.CardSkillType.Special))
 		{
-			this.special_id = this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Special).skillID;
+			this.special_id = this.card.GetCardSkill(Card.CardSkillType.Special).skillID;
 		}
 		else
 		{
@@ -621,7 +620,7 @@ public class match_CardHand : match_Card
 		all_TouchController.OnMouseClick += new all_TouchController.onMouseClick(this.OnMouseClick);
 		// Every setup takes a fresh object ID from the game logic, including faction swaps.
 		this.card.SetCardObjectID(match_GameLogic.GameLogic.GetNextCardObjectID());
-		this.card.cardType = Card.CardType.CardType_Action;
+		this.card.cardType = Card.CardType.HandCard;
 		// Camera.main must carry a match_UiController; SetPosInHand reads its hand container.
 		this.matchUiController = Camera.main.GetComponent<match_UiController>();
 		object obj = null;
@@ -647,7 +646,7 @@ public class match_CardHand : match_Card
 				this.isArtefact = false;
 				this.cardBackFrontsideRenderer.sprite = unitBack;
 				this.cardFrameRenderer.sprite = unitFront;
-                this.card.cardType = Card.CardType.CardType_Action;
+                this.card.cardType = Card.CardType.HandCard;
 				if (this.attackDefenseIcons != null)
 				{
 					this.attackDefenseIcons.SetActive(true);
@@ -660,7 +659,7 @@ public class match_CardHand : match_Card
 				this.isArtefact = true;
 				this.cardBackFrontsideRenderer.sprite = gearBack;
 				this.cardFrameRenderer.sprite = gearFront;
-                this.card.cardType = Card.CardType.CardType_Item;
+                this.card.cardType = Card.CardType.SpellCard;
 				if (this.attackDefenseIcons != null)
 				{
 					this.attackDefenseIcons.SetActive(false);
@@ -709,7 +708,7 @@ public class match_CardHand : match_Card
 			this.nameText.fontSize = 22;
 		}
 		// Relies on the RaceType enum order: values below RaceType_Ruler show no race text.
-		if (this.card.race >= global::Card.RaceType.RaceType_Ruler)
+		if (this.card.race >= Card.RaceType.Soldier)
 		{
 			this.raceText.text = this.SetRace(this.card.race);
 		}
@@ -718,7 +717,7 @@ public class match_CardHand : match_Card
 			this.raceText.text = string.Empty;
 		}
 		// Relies on the Faction enum order: values below MinistryOfScience get no faction icon.
-		if (this.card.faction >= global::Faction.MinistryOfScience)
+		if (this.card.faction >= Card.Faction.MinistryOfScience)
 		{
 			this.factionIcon.sprite = (Resources.Load("Faction/faction" + (int)this.card.faction, typeof(Sprite)) as Sprite);
 		}
@@ -733,11 +732,11 @@ public class match_CardHand : match_Card
 			this.eventSkillType = (SkillEventType)Convert.ToInt32(obj);
 			if (this.eventSkillType == SkillEventType.OwnNumberOfQuantum)
 			{
-				this.cardsEventSkills.Add(new EventSkill(this.eventSkillType, this, this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Special).skillID));
+				this.cardsEventSkills.Add(new EventSkill(this.eventSkillType, this, this.card.GetCardSkill(Card.CardSkillType.Special).skillID));
 			}
 			else if (this.eventSkillType == SkillEventType.NumberOfUnitsInPlay)
 			{
-				this.cardsEventSkills.Add(new EventSkill(this.eventSkillType, this, this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Special).skillID));
+				this.cardsEventSkills.Add(new EventSkill(this.eventSkillType, this, this.card.GetCardSkill(Card.CardSkillType.Special).skillID));
 			}
 			// This one card ID also gets a UnitDied event skill, with -1 as its skill id.
 			if (this.card.GetCardID() == "FE0068")
@@ -755,22 +754,22 @@ public class match_CardHand : match_Card
 		// Each race maps to a localization index. Any race not listed falls back to 135.
 		switch (Race)
 		{
-		case Card.RaceType.RaceType_Construct:
+		case Card.RaceType.Machine:
 			localizedIndex = 132;
 			break;
-		case Card.RaceType.RaceType_Ruler:
+		case Card.RaceType.Soldier:
 			localizedIndex = 130;
 			break;
-		case Card.RaceType.RaceType_Technomancer:
+		case Card.RaceType.Slug:
 			localizedIndex = 132;
 			break;
-		case Card.RaceType.RaceType_Human:
+		case Card.RaceType.Beast:
 			localizedIndex = 133;
 			break;
-		case Card.RaceType.RaceType_Divine:
+		case Card.RaceType.Outlaw:
 			localizedIndex = 134;
 			break;
-		case Card.RaceType.RaceType_Unknown:
+		case Card.RaceType.None:
 			localizedIndex = 137;
 			break;
 		default:
@@ -803,41 +802,41 @@ public class match_CardHand : match_Card
 		// back-zone line, Defeat, Special and Support add to what came before.
 		this.skillText.text = string.Empty;
 
-	    if (this.card.allowedZone == Card.Zone.Front)
+	    if (this.card.allowedZone == Card.Zone.AttackZone)
 	    {
 	        this.skillText.text = "You can just summon this unit as Enforcer.\n";
 	    }
 
-        if (this.card.allowedZone == Card.Zone.Back)
+        if (this.card.allowedZone == Card.Zone.SupportZone)
 	    {
 	        this.skillText.text = "<b>" + LocalizeSkills(121) + " </b>\n";
 	    }
 
-	    if (this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Critical) != null)
+	    if (this.card.GetCardSkill(Card.CardSkillType.Halo) != null)
 		{
 			this.skillText.text = "<b>" + LocalizeSkills(118) + " </b>\n";
 		}
-		if (this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Scout) != null)
+		if (this.card.GetCardSkill(Card.CardSkillType.Camouflage) != null)
 		{
 			this.skillText.text = "<b>" + LocalizeSkills(119) + " </b>\n";
-            if (this.card.allowedZone == Card.Zone.Back)
+            if (this.card.allowedZone == Card.Zone.SupportZone)
 			    this.skillText.text = this.skillText.text + "<b>" + LocalizeSkills(121) + " </b>\n";
 		}
-        if (this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Provoke) != null)
+        if (this.card.GetCardSkill(Card.CardSkillType.Juggernaut) != null)
         {
             this.skillText.text = "<b>" + LocalizeSkills(117) + " </b>\n";
         }
-        if (this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Knockback) != null)
+        if (this.card.GetCardSkill(Card.CardSkillType.Flash) != null)
 		{
 			this.skillText.text = "<b>" + LocalizeSkills(120) + " </b>\n";
 		}
-		if (this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Summon) != null)
+		if (this.card.GetCardSkill(Card.CardSkillType.Summon) != null)
 		{
 			// Artefact summon text has no label prefix; units get the localized label 114 in bold.
 			if (this.isArtefact)
 			{
 				this.skillText.text = all_SkillController.Skillcontroller.GetSkill(
-					this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Summon).skillID).GetSkillText() + "\n";
+					this.card.GetCardSkill(Card.CardSkillType.Summon).skillID).GetSkillText() + "\n";
 			}
 			else
 			{
@@ -846,20 +845,20 @@ public class match_CardHand : match_Card
 					"<b>",
 					LocalizeSkills(114),
 					": </b>",
-					all_SkillController.Skillcontroller.GetSkill(this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Summon).skillID).GetSkillText(),
+					all_SkillController.Skillcontroller.GetSkill(this.card.GetCardSkill(Card.CardSkillType.Summon).skillID).GetSkillText(),
 					"\n"
 				});
 			}
 		}
-		if (this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Defeat) != null)
+		if (this.card.GetCardSkill(Card.CardSkillType.Defeat) != null)
 		{
-			this.skillText.text = this.skillText.text + "<b>" + LocalizeSkills(115) + ": </b>" + all_SkillController.Skillcontroller.GetSkill(this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Defeat).skillID).GetSkillText() + "\n";
+			this.skillText.text = this.skillText.text + "<b>" + LocalizeSkills(115) + ": </b>" + all_SkillController.Skillcontroller.GetSkill(this.card.GetCardSkill(Card.CardSkillType.Defeat).skillID).GetSkillText() + "\n";
 		}
-		if (this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Special) != null)
+		if (this.card.GetCardSkill(Card.CardSkillType.Special) != null)
 		{
-			this.skillText.text = this.skillText.text + all_SkillController.Skillcontroller.GetSkill(this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Special).skillID).GetSkillText() + "\n";
+			this.skillText.text = this.skillText.text + all_SkillController.Skillcontroller.GetSkill(this.card.GetCardSkill(Card.CardSkillType.Special).skillID).GetSkillText() + "\n";
 		}
-		if (this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Support) != null)
+		if (this.card.GetCardSkill(Card.CardSkillType.Support) != null)
 		{
 			// Support text ends with the skill meter in brackets. For example, a gauge_meter of 3
 			// gives " (3) ".
@@ -869,7 +868,7 @@ public class match_CardHand : match_Card
 				"<b>",
 				LocalizeSkills(116),
 				": </b>",
-				all_SkillController.Skillcontroller.GetSkill(this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Support).skillID).GetSkillText(),
+				all_SkillController.Skillcontroller.GetSkill(this.card.GetCardSkill(Card.CardSkillType.Support).skillID).GetSkillText(),
 				" (",
 				this.originMaxSkillMeter.ToString(),
 				") "
@@ -895,7 +894,7 @@ public class match_CardHand : match_Card
 	{
 		// Called on draw to register the card's event skills with the skill controller.
 		// GetCardEventSkill returns the last entry of each type.
-		if (this.card.HasCardSkill(Card.CardSkillType.CardSkillType_Special) && this.card.GetCardSkill(Card.CardSkillType.CardSkillType_Special) != null)
+		if (this.card.HasCardSkill(Card.CardSkillType.Special) && this.card.GetCardSkill(Card.CardSkillType.Special) != null)
 		{
 			for (int i = 0; i < this.cardsEventSkills.Count; i++)
 			{
@@ -980,14 +979,14 @@ public class match_CardHand : match_Card
 							this.cardDescBox.Add(instance);
 							if (this.card.NumberOfCardSkills() > 1)
 							{
-								this.cardDescBox[0].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 3.75f, 1f, BoxPosition.Above, this.card, 0, 0, Card.CardSkillType.CardSkillType_None);
+								this.cardDescBox[0].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 3.75f, 1f, BoxPosition.Above, this.card, 0, 0, Card.CardSkillType.None);
 								GameObject instance2 = ObjPoolManager.Manager.objectPool.GetInstance(11);
 								this.cardDescBox.Add(instance2);
-								this.cardDescBox[1].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 4.65f, 1f, BoxPosition.Above, this.card, 1, 0, Card.CardSkillType.CardSkillType_None);
+								this.cardDescBox[1].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 4.65f, 1f, BoxPosition.Above, this.card, 1, 0, Card.CardSkillType.None);
 							}
 							else if (this.card.NumberOfCardSkills() > 0)
 							{
-								this.cardDescBox[0].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 3.75f, 1f, BoxPosition.Above, this.card, 0, 0, Card.CardSkillType.CardSkillType_None);
+								this.cardDescBox[0].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 3.75f, 1f, BoxPosition.Above, this.card, 0, 0, Card.CardSkillType.None);
 							}
 						}
 					}
@@ -999,14 +998,14 @@ public class match_CardHand : match_Card
 				this.cardDescBox.Add(instance3);
 				if (this.card.NumberOfCardSkills() > 1)
 				{
-					this.cardDescBox[0].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 2.8f, 1f, BoxPosition.Below, this.card, 0, 0, Card.CardSkillType.CardSkillType_None);
+					this.cardDescBox[0].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 2.8f, 1f, BoxPosition.Below, this.card, 0, 0, Card.CardSkillType.None);
 					GameObject instance4 = ObjPoolManager.Manager.objectPool.GetInstance(11);
 					this.cardDescBox.Add(instance4);
-					this.cardDescBox[1].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 3.7f, 1f, BoxPosition.Below, this.card, 1, 0, Card.CardSkillType.CardSkillType_None);
+					this.cardDescBox[1].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 3.7f, 1f, BoxPosition.Below, this.card, 1, 0, Card.CardSkillType.None);
 				}
 				else if (this.card.NumberOfCardSkills() > 0)
 				{
-					this.cardDescBox[0].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 2.8f, 1f, BoxPosition.Below, this.card, 0, 0, Card.CardSkillType.CardSkillType_None);
+					this.cardDescBox[0].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 2.8f, 1f, BoxPosition.Below, this.card, 0, 0, Card.CardSkillType.None);
 				}
 			}
 		}
@@ -1267,7 +1266,7 @@ public class match_CardHand : match_Card
 
 	public void ResetVisuals()
 	{
-		this.costValueText.text = this.card.GetBaseValue(Card.FilterTypes.BaseCost).ToString();
+		this.costValueText.text = this.card.GetBaseValue(Card.FilterTypes.COSTorigin).ToString();
 		this.costValueText.color = Color.white;
 	}
 

@@ -189,7 +189,7 @@ public class match_FieldController : MonoBehaviour {
             // Quantum is the resource spent to play a card. A card whose cost equals the current
             // quantum can still be played.
             int currentQuantum = match_GameStateMachine.currentActivePlayer.GetSessionInfo().GetQuantum();
-            int cardQuantum = match_GameStateMachine.currentActivePlayer.GetSessionInfo().GetCurrentSelectedCardObj().GetComponent<match_CardHand>().GetCurrentValue(Card.FilterTypes.Cost);
+            int cardQuantum = match_GameStateMachine.currentActivePlayer.GetSessionInfo().GetCurrentSelectedCardObj().GetComponent<match_CardHand>().GetCurrentValue(Card.FilterTypes.COST);
             if (currentQuantum >= cardQuantum)
             {
                 // Artefact cards are not placed on a row by this method.
@@ -209,9 +209,9 @@ public class match_FieldController : MonoBehaviour {
 
                     // In Joint games the placement stays local and nothing is sent over Photon.
                     // Only the other game type sends PlaceCardBattlefield after placing.
-                    if (all_PhotonController.PhotonController.currentGameType == GameType.Joint)
+                    if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer)
                     {
-                        if (cardInHand.card.HasCardSkill(Card.CardSkillType.Double))
+                        if (cardInHand.card.HasCardSkill(Card.CardSkillType.Flash))
                         {
                             int copyNumber = 1;
 
@@ -220,7 +220,7 @@ public class match_FieldController : MonoBehaviour {
                                 // If the summon skill needs a target other than the card itself,
                                 // dragging is switched off so the player picks that target before
                                 // anything else is dragged.
-                                if(all_SkillController.Skillcontroller.GetSkill(cardInHand.summon_id).targetType != TargetType.None &&
+                                if(all_SkillController.Skillcontroller.GetSkill(cardInHand.summon_id).targetType != TargetType.Anywhere &&
                                    all_SkillController.Skillcontroller.GetSkill(cardInHand.summon_id).targetType != TargetType.Himself)
                                 {
                                     all_TouchController.TouchController.dragAllowed = false;
@@ -263,7 +263,7 @@ public class match_FieldController : MonoBehaviour {
                     }
                     else
                     {
-                        if (cardInHand.card.HasCardSkill(Card.CardSkillType.Double))
+                        if (cardInHand.card.HasCardSkill(Card.CardSkillType.Flash))
                         {
                             int copyNumber = 1;
                             if (!area.IsFull(copyNumber))
@@ -288,7 +288,7 @@ public class match_FieldController : MonoBehaviour {
                             // argument passed in is ignored here.
                             if (!area.IsFull(1))
                             {
-                                GameObject newCard = all_CardManager.Cardmanager.GetCard(match_GameStateMachine.currentActivePlayer.GetUserID(), cardInHand.card.GetCardID(), area.areaType, Card.PlacedType.Battlefield, cardInHand, true, null);
+                                GameObject newCard = all_CardManager.Cardmanager.GetCard(match_GameStateMachine.currentActivePlayer.GetUserID(), cardInHand.card.GetCardID(), area.areaType, Card.PlacedType.Placed, cardInHand, true, null);
                                 newCard.transform.position = dropPosition;
 
                                 newCards.Add(newCard);
@@ -324,12 +324,12 @@ public class match_FieldController : MonoBehaviour {
     {
         // The card is created before the capacity check. Each branch must either place it in the
         // row or handle it when the row is full.
-        GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), newCardId, area.areaType, Card.PlacedType.Battlefield, null);
+        GameObject newCard = all_CardManager.Cardmanager.GetCard(owner.GetUserID(), newCardId, area.areaType, Card.PlacedType.Placed, null);
 		match_CardBattlefield cardInBF = newCard.GetComponent<match_CardBattlefield>();
 
-        if (all_PhotonController.PhotonController.currentGameType == GameType.Joint)
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer)
         {
-			if (cardInBF.card.HasCardSkill(Card.CardSkillType.Double))
+			if (cardInBF.card.HasCardSkill(Card.CardSkillType.Flash))
             {
 			List<GameObject> newCards = new List<GameObject>();
 			
@@ -372,7 +372,7 @@ public class match_FieldController : MonoBehaviour {
         }
         else
         {
-			if (cardInBF.card.HasCardSkill(Card.CardSkillType.Double))
+			if (cardInBF.card.HasCardSkill(Card.CardSkillType.Flash))
             {
                 int copyNumber = 1;
 
@@ -415,10 +415,10 @@ public class match_FieldController : MonoBehaviour {
         // total, before the ReorderBfCards action is reported as done.
         yield return waitHalfSecond;
 
-		enemySupporterLine.ReorderCards();
-		enemyAttackerLine.ReorderCards();
-		playerSupporterLine.ReorderCards();
-		playerAttackerLine.ReorderCards();
+		enemySupporterLine.ReorderCards(null);
+		enemyAttackerLine.ReorderCards(null);
+		playerSupporterLine.ReorderCards(null);
+		playerAttackerLine.ReorderCards(null);
         Debug.Log("starting reorderAll waitTime");
         yield return new WaitForSeconds(0.7f);
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using NorriFen.Card;
+using static NorriFen.Card;
 using ExitGames.Client.Photon;
 
 using System.Collections.Generic;
@@ -124,7 +124,7 @@ public class match_GameLogic : MonoBehaviour
         // are not used at runtime.
         actionController = new ActionController();
 
-        if (all_PhotonController.PhotonController.currentGameType == all_ConnectionTypes.GameType.SinglePlayer)
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer)
         {
             match_UiController.UpdatePlayersDeckNumber(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount());
         }
@@ -140,7 +140,7 @@ public class match_GameLogic : MonoBehaviour
 
         match_UiController.SetOpponentInfo(all_PlayerController.opponentPlayer);
 
-        if (all_PhotonController.PhotonController.currentGameType == all_ConnectionTypes.GameType.SinglePlayer)
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer)
         {
             // Single player starts the local player at 25 health and the AI at the hp value from
             // its data, then refreshes the enemy display.
@@ -613,7 +613,7 @@ public class match_GameLogic : MonoBehaviour
                         // attacking card has BaseIgnore. In that case the whole queue is cancelled
                         // and notification 68 is shown. This check reads origin.cardObj before the
                         // null test below, so the origin must hold a card object here.
-                        if (match_FieldController.fieldController.HasEnemyActiveSupporters() && !action.origin.cardObj.card.HasCardSkill(CardSkillType.BaseIgnore))
+                        if (match_FieldController.fieldController.HasEnemyActiveSupporters() && !action.origin.cardObj.card.HasCardSkill(CardSkillType.Camouflage))
                         {
                             match_UiController.controller.SetNotifyText(68);
 
@@ -662,7 +662,7 @@ public class match_GameLogic : MonoBehaviour
                         {
                             if (action.origin.cardObj.GetComponent<AttackCardAnim>() != null)
                             {
-                                action.origin.cardObj.GetComponent<AttackCardAnim>().AttackCardPlayer(true, action.origin.cardObj.card.GetCurrentValue(FilterTypes.Strength), action);
+                                action.origin.cardObj.GetComponent<AttackCardAnim>().AttackCardPlayer(true, action.origin.cardObj.card.GetCurrentValue(FilterTypes.DMG), action);
                             }
                         }
                         else
@@ -681,7 +681,7 @@ public class match_GameLogic : MonoBehaviour
                             {
                                 Debug.Log(3);
 
-                                action.origin.cardObj.GetComponent<AttackCardAnim>().AttackCardPlayer(false, action.origin.cardObj.card.GetCurrentValue(FilterTypes.Strength), action);
+                                action.origin.cardObj.GetComponent<AttackCardAnim>().AttackCardPlayer(false, action.origin.cardObj.card.GetCurrentValue(FilterTypes.DMG), action);
                             }
                         }
                         else
@@ -752,7 +752,7 @@ public class match_GameLogic : MonoBehaviour
 
         // Spill-over damage applies only for a positive juggDamage, a RayBlade origin and a
         // Supporter target; all three must hold.
-        if (juggDamage > 0 && originCard.card.HasCardSkill(CardSkillType.RayBlade) && targetCard.card.cardType == CardType.Supporter)
+        if (juggDamage > 0 && originCard.card.HasCardSkill(CardSkillType.Juggernaut) && targetCard.card.cardType == CardType.Supporter)
         {
             //Damage to the owner of the attacked card
             if (originCard.cardOwner == all_PlayerController.localPlayer)
@@ -777,7 +777,7 @@ public class match_GameLogic : MonoBehaviour
         // Stored on the instance so AttackVisual can read it later. Example: attack 5 against
         // block 2 gives 3; attack 2 against block 5 gives -3, which AttackVisual ignores because
         // it requires a value above zero.
-        juggDamage = originCard.card.currentAttack - targetCard.card.GetCurrentValue(FilterTypes.Block);
+        juggDamage = originCard.card.currentAttack - targetCard.card.GetCurrentValue(FilterTypes.HP);
 
         //Damage the target
         targetCard.DealDamageLogic(originCard.card.currentAttack);
@@ -848,7 +848,7 @@ public class match_GameLogic : MonoBehaviour
         yield return new WaitForSeconds(4f);
 
         match_UiController.controller.diceController.gameObject.SetActive(false);
-        if (all_PhotonController.PhotonController.currentGameType != all_ConnectionTypes.GameType.SinglePlayer)
+        if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
         {
             // In networked games the dice result is ignored. A start hand of exactly 4 cards
             // decides that the local player goes first.
@@ -935,7 +935,7 @@ public class match_GameLogic : MonoBehaviour
 
         winner = null;
         string reason = null;
-        if (all_PhotonController.PhotonController.currentGameType == all_ConnectionTypes.GameType.SinglePlayer)
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer)
         {
             winner = all_PlayerController.opponentPlayer;
             reason = "Opponent surrendered";

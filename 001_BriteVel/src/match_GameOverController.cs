@@ -100,7 +100,7 @@ public class match_GameOverController : MonoBehaviour
             playerWon = true;
             MainImage.sprite = Resources.Load("GameOverScreen/Won", typeof(Sprite)) as Sprite;
             Avatar.sprite = all_PlayerController.localPlayer.GetAvatar(AvatarSpriteEmotions.Happy);
-            if (all_PhotonController.PhotonController.currentGameType == GameType.TutorialFight)
+            if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer)
             {
                 all_StageDataController.StageDataController.LastBattleWon();
             }
@@ -110,7 +110,7 @@ public class match_GameOverController : MonoBehaviour
             playerWon = false;
             MainImage.sprite = Resources.Load("GameOverScreen/Lost", typeof(Sprite)) as Sprite;
             Avatar.sprite = all_PlayerController.localPlayer.GetAvatar(AvatarSpriteEmotions.Sad);
-            if (all_PhotonController.PhotonController.currentGameType == GameType.TutorialFight)
+            if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer)
             {
                 all_StageDataController.StageDataController.LastBattleLost();
             }
@@ -145,7 +145,7 @@ public class match_GameOverController : MonoBehaviour
     void GetNewPlayerPoints()
     {
         Debug.Log("opponentRank " + opponentRank);
-        if (all_PhotonController.PhotonController.currentGameType != GameType.TutorialFight)
+        if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
         {
             if (playerWon)
             {
@@ -191,7 +191,7 @@ public class match_GameOverController : MonoBehaviour
     {
         if (playerWon)
         {
-            if (all_PhotonController.PhotonController.currentGameType == GameType.TutorialFight)
+            if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer)
             {
                 newPlayerCoins = (playerCoins + coinsForWinningAI);
                 coinsForPlayer = coinsForWinningAI;
@@ -204,7 +204,7 @@ public class match_GameOverController : MonoBehaviour
         }
         else
         {
-            if (all_PhotonController.PhotonController.currentGameType == GameType.TutorialFight)
+            if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer)
             {
                 newPlayerCoins = (playerCoins + coinsForLoosingAI);
                 coinsForPlayer = coinsForLoosingAI;
@@ -368,7 +368,7 @@ public class match_GameOverController : MonoBehaviour
 
     void StartWithPointsChange()
     {
-        if (all_PhotonController.PhotonController.currentGameType != GameType.TutorialFight)
+        if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
         {
             // Digits are reversed so that index 0 is the ones digit. The image arrays are expected
             // to be ordered from right to left.

@@ -46,11 +46,11 @@ public class match_GameStateMachine : MonoBehaviour
         currentActivePlayer = firstPlayer;
         firstActivePlayer = firstPlayer;
 
-        // Only the local deck is prepared, except in tutorial fights, where the opponent's deck is
-        // built on this client as well.
+        // Only the local deck is prepared, except in single-player fights, where the AI opponent's
+        // deck is built on this client as well.
         localPlayer.GetSessionInfo().PrepareDeck();
         
-        if (all_PhotonController.PhotonController.currentGameType == GameType.TutorialFight)
+        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer)
         {
             all_PlayerController.opponentPlayer.GetSessionInfo().PrepareDeck();
         }

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using com.hot.protocol;
 
 /// <summary>
 /// Tracks the opponent's deck, hand and skill counts and the card objects that show the hidden

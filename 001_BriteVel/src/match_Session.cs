@@ -103,7 +103,7 @@ public class match_Session : MonoBehaviour
 				}
             }
 
-            if (match_GameStateMachine.currentGameState != GameStates.InGameEnd) {
+            if (match_GameStateMachine.currentGameState != GameStates.EndGame) {
                 match_GameLogic.GameLogic.CheckWinningConditions(WinningCondition.HP);
             }
         }
@@ -516,7 +516,7 @@ public class match_Session : MonoBehaviour
             {
                 if (all_GameSettings.GameSettings.debug) { Debug.Log("Create new instance of: " + card); }
 
-                GameObject cardo  = all_CardManager.Cardmanager.GetCard(sessionOwner.GetUserID(), card, Card.CardType.Hand, Card.PlacedType.HandPile);
+                GameObject cardo  = all_CardManager.Cardmanager.GetCard(sessionOwner.GetUserID(), card, Card.CardType.HandCard, Card.PlacedType.Invalid, null);
                 session.PutCardOnDeck(cardo.GetComponent<match_CardHand>().card);
 
             }
@@ -547,7 +547,7 @@ public class match_Session : MonoBehaviour
 			foreach (KeyValuePair<string,int> entry in dictionarySessionDeck)
 			{
 				for (int i = 0; i < entry.Value; i++) {
-					GameObject card = all_CardManager.Cardmanager.GetCard(sessionOwner.GetUserID(), entry.Key, Card.CardType.Hand, Card.PlacedType.HandPile);
+					GameObject card = all_CardManager.Cardmanager.GetCard(sessionOwner.GetUserID(), entry.Key, Card.CardType.HandCard, Card.PlacedType.Invalid, null);
 					card.transform.SetParent (auxContainer.transform);
                     session.PutCardOnDeck(card.GetComponent<match_CardHand>().card);
                 }
@@ -557,7 +557,7 @@ public class match_Session : MonoBehaviour
 		deckObject = auxContainer;
 
         
-        Camera.main.GetComponent<match_UiController>().FadeInOutMulligan();
+        Camera.main.GetComponent<match_UiController>().FadeInOutMulligan(1);
         
         StartCoroutine(PrepareHand(4, false));
 	}
@@ -662,7 +662,7 @@ public class match_Session : MonoBehaviour
 		
 		for (int i = 0; i < cardstoChange.Count; i++)
 		{
-			GameObject card = all_CardManager.Cardmanager.GetCard(sessionOwner.GetUserID(), cardstoChange[i].card.GetCardID(), Card.CardType.Hand, Card.PlacedType.HandPile);
+			GameObject card = all_CardManager.Cardmanager.GetCard(sessionOwner.GetUserID(), cardstoChange[i].card.GetCardID(), Card.CardType.HandCard, Card.PlacedType.Invalid, null);
 			card.transform.parent = deckObject.transform;
 			listOfCardsToReturn.Add(card.GetComponent<match_CardHand>());
 			cardstoChange[i].UnregisterEventHandler();
@@ -822,7 +822,7 @@ public class match_Session : MonoBehaviour
 		// already the last six.
 		cardID = cardID.Substring(cardID.Length - 6, 6);
 
-		GameObject card = all_CardManager.Cardmanager.GetCard(sessionOwner.GetUserID(), cardID.Substring(cardID.Length -6,6), Card.CardType.Hand, Card.PlacedType.HandPile);
+		GameObject card = all_CardManager.Cardmanager.GetCard(sessionOwner.GetUserID(), cardID.Substring(cardID.Length -6,6), Card.CardType.HandCard, Card.PlacedType.Invalid, null);
 
         session.PutCardOnDeck(card.GetComponent<match_CardHand>().card);
         StartCoroutine(DrawCardRoutine());		
@@ -887,7 +887,7 @@ public class match_Session : MonoBehaviour
 
 				if (sendMessage) {
 					if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
-						match_GameLogic.GameLogic.SendActionMessage (this.sessionOwner.GetUsername () + " drew a card.");
+						match_GameLogic.GameLogic.SendActionMessage (this.sessionOwner.GetUsername () + " drew a card.", 101);
 					}
 				}
 
@@ -943,7 +943,7 @@ public class match_Session : MonoBehaviour
 			if (this.sessionOwner == all_PlayerController.localPlayer) {
 				// When the hand is over the limit, the phase is left where it is.
 				if (GetHandCount() > maxCardsInHand) {} 				
-				else if (match_GameStateMachine.currentGameState != GameStates.InGameEnd && match_GameStateMachine.currentGameState != GameStates.MainPhase) {
+				else if (match_GameStateMachine.currentGameState != GameStates.EndGame && match_GameStateMachine.currentGameState != GameStates.MainPhase) {
 
 					yield return new WaitForSeconds(1f);
 
@@ -1008,14 +1008,14 @@ public class match_Session : MonoBehaviour
             if (all_PhotonController.PhotonController.CurrentRoom != null) {
             }else if (match_GameStateMachine.currentActivePlayer.GetComponent<match_AI>())
             {
-                match_GameLogic.GameLogic.SendActionMessage(this.sessionOwner.GetUsername() + " discarded a card from hand.");
+                match_GameLogic.GameLogic.SendActionMessage(this.sessionOwner.GetUsername() + " discarded a card from hand.", -1);
             }
             
 
         }
         match_CardHand card = handCardObject.GetComponent<match_CardHand>();
 
-        if (card.card.GetCardSkill(Card.CardSkillType.Flotsam) != null) {
+        if (card.card.GetCardSkill(Card.CardSkillType.Special) != null) {
             all_SkillController.Skillcontroller.RemoveFromEventSkill(card, SkillEventType.Invalid);
         }
         card.UnregisterEventHandler();
@@ -1023,7 +1023,7 @@ public class match_Session : MonoBehaviour
 		ResetProperCardPosition ();
         if (card.card.isArtefact) {
             Card newCard = new Card();
-            newCard.SetupCard(all_CardManager.Cardmanager.GetCardInformation(card.card.GetCardID()), string.Empty, card.card.placedType, Card.CardType.Hand,true);
+            newCard.SetupCard(all_CardManager.Cardmanager.GetCardInformation(card.card.GetCardID()), string.Empty, card.card.placedType, Card.CardType.HandCard,true);
             newCard.cardType = card.card.cardType;
             newCard.SetCardObjectID(card.card.GetCardObjectID());
             PutToGraveyard(newCard);

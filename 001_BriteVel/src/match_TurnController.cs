@@ -57,7 +57,7 @@ public class match_TurnController : MonoBehaviour
     {
         // The button only works for the local player and outside mulligan, setup, energy, draw and
         // discard phases.
-        if(match_GameStateMachine.currentGameState != GameStates.Mulligan && match_GameStateMachine.currentGameState != GameStates.None 
+        if(match_GameStateMachine.currentGameState != GameStates.Mulligan && match_GameStateMachine.currentGameState != GameStates.Start 
             && match_GameStateMachine.currentGameState != GameStates.EnergyPhase && match_GameStateMachine.currentGameState != GameStates.FirstDrawPhase
             && match_GameStateMachine.currentGameState != GameStates.DiscardPhase && match_GameStateMachine.currentGameState != GameStates.DrawPhase && match_GameStateMachine.currentActivePlayer == all_PlayerController.localPlayer)
         {

@@ -621,7 +621,7 @@ public class match_UiController : MonoBehaviour
 		}
 
 		// Every language other than English uses the Japanese text and font.
-		if(all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == LanguageList.EN)
+		if(all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == Language.English)
 		{
 			playerFactionText.text = all_LocalizationController.Localizationcontroller.GetEnText(element);
 			playerFactionText.font = match_UiDeck.UiDeckController.englishFont;
@@ -677,7 +677,7 @@ public class match_UiController : MonoBehaviour
 			}
 		}
 
-		if(all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == LanguageList.EN)
+		if(all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == Language.English)
 		{
 			enemyFactionText.text = all_LocalizationController.Localizationcontroller.GetEnText(element);
 			enemyFactionText.font = match_UiDeck.UiDeckController.englishFont;
@@ -1028,13 +1028,26 @@ public class match_UiController : MonoBehaviour
 					.Append(NotifyText.DOFade(0,1f));
 	}
 
+	/// <summary>
+	/// The localization ids of the notices about a card that cannot act. 67 is the notice that
+	/// the quantum does not suffice, which match_CardHand shows by its number.
+	/// </summary>
+	public enum NotifyMessId
+	{
+		InsufficientQuantum = 67,
+		IsNotSupporter = 71,
+		IsNotReadyYet = 72,
+		IsMoved = 73,
+		IsStunned = 74
+	}
+
 	public void SetNotifyText(int texID)
 	{
 		string text = String.Empty;
 		// Killing first drops any running fade, so this notice starts from a clean cycle.
 		NotifyText.DOKill(false);
 
-		if(all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == LanguageList.EN)
+		if(all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == Language.English)
 		{
 			text = all_LocalizationController.Localizationcontroller.GetEnText(texID);
 		}

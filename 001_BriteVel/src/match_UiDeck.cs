@@ -53,7 +53,7 @@ using UnityEngine.UI;
 
 		private void Start()
 		{
-			if (all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == all_LocalizationController.Language.ENGLISH)
+			if (all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == Language.English)
 			{
 				englishDefault.isOn = true;
 			}

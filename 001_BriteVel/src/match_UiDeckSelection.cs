@@ -32,7 +32,7 @@ using UnityEngine.UI;
 		}
 		public void LocalizeDeckTitle()
 		{
-			if (all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == all_LocalizationController.Language.ENGLISH)
+			if (all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == Language.English)
 			{
 				deckTitleEn.SetActive(true);
 				deckTitleJp.SetActive(false);
@@ -166,7 +166,7 @@ using UnityEngine.UI;
 					break;
 			}
 
-			if (all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == all_LocalizationController.Language.ENGLISH)
+			if (all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == Language.English)
 			{
 				title = all_LocalizationController.Localizationcontroller.GetEnText(textIDTitle);
 				desc = all_LocalizationController.Localizationcontroller.GetEnText(textIDDesc);

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using NorriFen;
-using BoardObject;
 
 	/// <summary>
 	/// Pooled tooltip for skills or plain text. It appears after a delay through Invoke and goes
@@ -217,31 +216,31 @@ using BoardObject;
 			int descID = 0;
 			switch (type)
 			{
-				case Card.CardSkillType.Charge:
+				case Card.CardSkillType.Summon:
 					titleID = 114;
 					descID = 122;
 					break;
-				case Card.CardSkillType.CleanUp:
+				case Card.CardSkillType.Defeat:
 					titleID = 115;
 					descID = 123;
 					break;
-				case Card.CardSkillType.Critical:
+				case Card.CardSkillType.Support:
 					titleID = 116;
 					descID = 124;
 					break;
-				case Card.CardSkillType.EndClean:
+				case Card.CardSkillType.Juggernaut:
 					titleID = 117;
 					descID = 125;
 					break;
-				case Card.CardSkillType.Faith:
+				case Card.CardSkillType.Halo:
 					titleID = 118;
 					descID = 126;
 					break;
-				case Card.CardSkillType.Field:
+				case Card.CardSkillType.WorldChanger:
 					title.text = "World Changer";
 					description.text = "Affects the battlefield, stays in effect until unit is killed";
 					break;
-				case Card.CardSkillType.Mastery:
+				case Card.CardSkillType.Camouflage:
 					titleID = 119;
 					descID = 127;
 					break;
@@ -249,14 +248,14 @@ using BoardObject;
 					title.text = "Immortal";
 					description.text = "Can't be killed while in the Enforcer row";
 					break;
-				case Card.CardSkillType.Swarm:
+				case Card.CardSkillType.Flash:
 					titleID = 120;
 					descID = 128;
 					break;
-				case Card.CardSkillType.Targeted:
+				case Card.CardSkillType.Special:
 			// The Enforcer zone uses the shared localized text. Any other zone shows the card's
 			// own skill text with an empty title.
-			if (card.allowedZone == Card.Zone.A_ENFORCER)
+			if (card.allowedZone == Card.Zone.AttackZone)
 			{
 					titleID = 121;
 					descID = 129;
@@ -264,7 +263,7 @@ using BoardObject;
 				else
 				{
 					title.text = string.Empty;
-					description.text = all_SkillController.Skillcontroller.GetSkill(card.GetCardSkill(Card.CardSkillType.Targeted).skillID).GetSkillText();
+					description.text = all_SkillController.Skillcontroller.GetSkill(card.GetCardSkill(Card.CardSkillType.Special).skillID).GetSkillText();
 					description.text = RemoveBackSlash(description.text);
 			}
 
@@ -279,7 +278,7 @@ using BoardObject;
 			// Skill types with hard-coded English text leave descID at 0 and skip localization.
 			if (descID != 0)
 			{
-				if (all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == all_LocalizationController.Language.ENGLISH)
+				if (all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == Language.English)
 				{
 					title.text = all_LocalizationController.Localizationcontroller.GetEnText(titleID);
 					description.text = all_LocalizationController.Localizationcontroller.GetEnText(descID);

@@ -37,7 +37,7 @@ public class match_UiFactionPanel : MonoBehaviour {
 	{
 			
 		//check for gameStates
-		if (match_GameStateMachine.currentActivePlayer == all_PlayerController.localPlayer && match_GameStateMachine.currentGameState > GameStates.PreGame) {
+		if (match_GameStateMachine.currentActivePlayer == all_PlayerController.localPlayer && match_GameStateMachine.currentGameState > GameStates.Start) {
 
 			//check for conditions
 			if (all_PlayerController.localPlayer.GetSessionInfo().listOfCardsInHand.Count > 0 && all_PlayerController.localPlayer.GetSessionInfo().FactionTimesToUse > 0) {
@@ -227,9 +227,9 @@ public class match_UiFactionPanel : MonoBehaviour {
 		// A card is created only when the slot is empty, so repeated calls reuse the existing
 		// cards but still reset their scale and position.
 		if(all_PlayerController.localPlayer.GetSessionInfo().factionCard1 == null)
-			all_PlayerController.localPlayer.GetSessionInfo().factionCard1 = all_CardManager.Cardmanager.GetCard (all_PlayerController.localPlayer.GetUserID(), cardID, NorriFen.Card.CardType.BattleCard, NorriFen.Card.PlacedType.Hand, null, true, null);
+			all_PlayerController.localPlayer.GetSessionInfo().factionCard1 = all_CardManager.Cardmanager.GetCard (all_PlayerController.localPlayer.GetUserID(), cardID, NorriFen.Card.CardType.HandCard, NorriFen.Card.PlacedType.Invalid, null, true, null);
 		if(all_PlayerController.localPlayer.GetSessionInfo().factionCard2 == null)
-			all_PlayerController.localPlayer.GetSessionInfo().factionCard2 = all_CardManager.Cardmanager.GetCard (all_PlayerController.localPlayer.GetUserID(), cardID, NorriFen.Card.CardType.BattleCard, NorriFen.Card.PlacedType.Hand, null, true, null);
+			all_PlayerController.localPlayer.GetSessionInfo().factionCard2 = all_CardManager.Cardmanager.GetCard (all_PlayerController.localPlayer.GetUserID(), cardID, NorriFen.Card.CardType.HandCard, NorriFen.Card.PlacedType.Invalid, null, true, null);
 
 		all_PlayerController.localPlayer.GetSessionInfo().factionCard1.transform.GetChild(0).localScale = new Vector3(0.55f, 0.55f);
 		all_PlayerController.localPlayer.GetSessionInfo().factionCard2.transform.GetChild(0).localScale = new Vector3(0.55f, 0.55f);

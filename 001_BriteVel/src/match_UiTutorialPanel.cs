@@ -145,7 +145,7 @@ public class match_UiTutorialPanel : MonoBehaviour {
     }
 
     void ChangePage() {
-        if (all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == LocalizationType.English)
+        if (all_LocalizationController.Localizationcontroller.GetCurrentLanguage() == Language.English)
         {
             tutorialPage.sprite = Resources.Load<Sprite>("Tutorial/tute" + currentpage);
         }
@@ -168,7 +168,7 @@ public class match_UiTutorialPanel : MonoBehaviour {
 
     //called from Pause menu
     public void TurnOn() {
-        if (match_GameStateMachine.currentGameState > GameStates.PreGame) {
+        if (match_GameStateMachine.currentGameState > GameStates.Start) {
             currentpage = 0;
             ChangePage();
             CheckLeftArrow();

@@ -133,7 +133,7 @@ public class menu_CardCollection : MonoBehaviour {
 			tempLinkedList.AddAfter (tempLinkedListNode, listOfDeckCards[i+1]);
 		}
 		
-		if (filterType == FilterType.Heath) 
+		if (filterType == FilterType.HP) 
 		{
 			// Insertion sort, highest first; each swap moves element j-1 after element j.
 			for (int i = 1; i < tempLinkedList.Count; i++)

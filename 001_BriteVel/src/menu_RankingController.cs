@@ -5,27 +5,6 @@ using UnityEngine.UI;
 
 
 
-public struct RanklistUser
-{
-	private string user;
-	private int rank;
-	private int points;
-	private int position;
-
-	public RanklistUser(string _user, int _rank, int _points, int _position)
-	{
-		user = _user;
-		rank = _rank;
-		points = _points;
-		position = _position;
-	}
-
-	public string getUser() { return this.user; }
-	public int getRank() {return this.rank;}
-	public int getPoints() {return this.points;}
-	public int getPosition() {return this.position;}
-}
-
 public class menu_RankingController : MonoBehaviour
 {
 

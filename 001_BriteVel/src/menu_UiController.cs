@@ -356,7 +356,7 @@ public class menu_UiController : MonoBehaviour {
     /// </summary>
     public Image GetImage (MenuImage target) {
       switch (target) {
-        case MenuImage.searchingBar:
+        case MenuImage.searchingbar:
           return searchingbar;
 
         case MenuImage.RankImage:
@@ -675,7 +675,7 @@ public class menu_UiController : MonoBehaviour {
       all_ConnectionController.Connectioncontroller.CloseConnections();
 
       // Retry photon connection
-      all_PhotonController.PhotonController.Connect();
+      all_PhotonController.PhotonController.ConnectToPhotonServer();
 
       OpenMenu(Menus.GameModes);
     }

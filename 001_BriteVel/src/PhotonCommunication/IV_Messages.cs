@@ -1,4 +1,3 @@
-using SynetroProtocol;
 
 namespace PhotonCommunication
 {

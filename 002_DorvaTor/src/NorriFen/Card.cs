@@ -98,7 +98,8 @@ namespace NorriFen
             Common,
             Uncommon,
             Rare,
-            SuperRare
+            SuperRare,
+            Legend
         }
 
         [Serializable]
@@ -144,7 +145,8 @@ namespace NorriFen
             NewOwner = 4,
             Cost = 5,
             Hp = 6,
-            None = 7
+            None = 7,
+            CamouflageOnOff = 8
         }
 
         // Card info

@@ -157,7 +157,8 @@ namespace TezukaProtocol.Common
             Corruption,
             Fulfilment,
             SmashAndRecycle,
-            SurvivalOfTheFittest
+            SurvivalOfTheFittest,
+            SpearShatter
 
         }
 

@@ -1,0 +1,29 @@
+// Stand-in for the Unity engine: Animator. There is no animation controller here: the animator
+// holds the parameters the scripts set, and nothing moves.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+
+        /// <summary>A trigger stays set until it is reset: no state machine consumes it here.</summary>
+        public void SetTrigger(string name)
+        {
+            bools[name] = true;
+        }
+
+        public void ResetTrigger(string name)
+        {
+            bools[name] = false;
+        }
+
+        /// <summary>A bool or trigger parameter; false when it was never set.</summary>
+        public bool GetBool(string name)
+        {
+            bool value;
+            return bools.TryGetValue(name, out value) && value;
+        }
+    }
+}
