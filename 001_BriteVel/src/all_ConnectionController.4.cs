@@ -73,7 +73,8 @@ public partial class all_ConnectionController : MonoBehaviour {
     #region UserInfo
     /// <summary>
     /// Downloads a user's profile. For the local user the tutorial flag is kept, the owned cards
-    /// and decks are fetched, and the tutorial the flag leads to is started.
+    /// and decks are fetched, and the game goes on to the tutorial step the flag leads to, or to
+    /// the menu once the tutorial is done.
     /// </summary>
     private IEnumerator GetUserInfoRoutine(string userID, bool isLocal, Action<Dictionary<string, object>, bool> callback) {
         WWWForm userInfoForm = new WWWForm();
@@ -108,6 +109,11 @@ public partial class all_ConnectionController : MonoBehaviour {
             if (isLocal) {
                 GetAllUserCards();
                 GetAllUserDeck();
+                if (tutorialFlag < (int)Tutorial.MenuTutorial) {
+                    tutorialManager = new TutorialManager(tutorialFlag);
+                } else {
+                    all_SceneController.Scenecontroller.ChangeToScene("MenuScene");
+                }
             }
         }
         DoneRunning();

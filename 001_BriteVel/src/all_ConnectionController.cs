@@ -121,7 +121,7 @@ public partial class all_ConnectionController : MonoBehaviour {
         }
         Connectioncontroller = this;
 
-        serverURL = "http://203.0.113.10/nogrid/";
+        serverURL = Environment.GetEnvironmentVariable("BRITEVEL_SERVER") ?? "http://203.0.113.10/nogrid/";
 
         DontDestroyOnLoad(this.gameObject);
 
@@ -244,8 +244,8 @@ public partial class all_ConnectionController : MonoBehaviour {
     public void SaveAccount(string username, string userpassword) {
         if (all_GameSettings.GameSettings.debug)
             Debug.Log("!!!!!!!!!!! SAVE ACCOUNT CREDENTIALS !!!!!!!!!!!!!");
-        File.Delete(Application.persistentDataPath + "/LocationUser.agm");
-        File.Delete(Application.persistentDataPath + "/StageUser.agm");
+        File.Delete(Application.persistentDataPath + "/LocationData.agm");
+        File.Delete(Application.persistentDataPath + "/Stage.agm");
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetString("Username", username);
         PlayerPrefs.SetString("Pw", userpassword);

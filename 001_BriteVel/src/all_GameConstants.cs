@@ -24,7 +24,7 @@ public class all_GameConstants : MonoBehaviour
     public static all_GameConstants GameConstants { get; private set; }
 
     // Constants
-    public const string serverURL = "http://203.0.113.10/nogrid/";
+    public static readonly string serverURL = System.Environment.GetEnvironmentVariable("BRITEVEL_SERVER") ?? "http://203.0.113.10/nogrid/";
 
     // Localized Hints
     string[] englishHint;
@@ -139,6 +139,10 @@ public class all_GameConstants : MonoBehaviour
             if (all_GameSettings.GameSettings.debug)
                 Debug.Log("Timeout: Couldn't reach server.");
         }
+        else if (RanksRequest.text != string.Empty)
+        {
+            BuildRankConstans(RanksRequest.text);
+        }
 
         yield return null;
     }
@@ -162,10 +166,8 @@ public class all_GameConstants : MonoBehaviour
             // Make sure there is value
             if (tempDict.TryGetValue("rank_name", out rData))
                 name = rData.ToString();
-            // The cast needs a boxed int; a value deserialized as another numeric type throws
-            // here.
             if (tempDict.TryGetValue("points_needed", out rData))
-                points = (int)rData;
+                points = Convert.ToInt32(rData);
 
             // Failsafe
             if (name == string.Empty || points == -1)

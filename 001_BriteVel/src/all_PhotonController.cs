@@ -117,7 +117,7 @@ public class all_PhotonController : LoadBalancingClient
     {   
         // Authenticates with the local player's user id as a string; the return value only says
         // whether the connect call was started, the client state is logged next.
-        bool state = Connect("203.0.113.10:5055", "Master", "1.0.0.0",
+        bool state = Connect(System.Environment.GetEnvironmentVariable("BRITEVEL_PHOTON") ?? "203.0.113.10:5055", "Master", "1.0.0.0",
                               "demo_user", new AuthenticationValues(all_PlayerController.localPlayer.GetUserID().ToString()));
 
         if (all_GameSettings.GameSettings.debug)

@@ -291,7 +291,7 @@ public class GameEventManager : MonoBehaviour
         WWWForm advertiseRequestForm = new WWWForm();
         advertiseRequestForm.AddField("function", "getAllAdvertisers");
 
-        WWW advertiseRequest = new WWW("http://203.0.113.20/nogrid/DataController.php", advertiseRequestForm);
+        WWW advertiseRequest = new WWW((System.Environment.GetEnvironmentVariable("BRITEVEL_SERVER") ?? "http://203.0.113.20/nogrid/") + "DataController.php", advertiseRequestForm);
         while (!advertiseRequest.isDone && (Time.time < startTime + timeOut))
         {
             yield return advertiseRequest;

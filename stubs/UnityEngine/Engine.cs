@@ -105,6 +105,12 @@ namespace UnityEngine
             return condition();
         }
 
+        /// <summary>True while a web request or a scene load is under way.</summary>
+        public static bool Busy
+        {
+            get { return WWW.inFlight > 0 || pendingScene != null; }
+        }
+
         /// <summary>Destroys every object, drops all waits and sets the clock back, for a fresh run.</summary>
         public static void Reset()
         {
@@ -215,7 +221,10 @@ namespace UnityEngine
 
         private static Component AddRaw(GameObject go, Type type)
         {
-            Component component = (Component)Activator.CreateInstance(type, true);
+            // A script whose only constructors take arguments is made without running one.
+            Component component = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? (Component)Activator.CreateInstance(type, true)
+                : (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             component.Attach(go);
             go.ComponentList.Add(component);
             return component;
@@ -227,7 +236,12 @@ namespace UnityEngine
         /// </summary>
         public static Component CreateSceneObject(Type type)
         {
-            GameObject go = new GameObject(type.Name);
+            return AddSceneComponent(new GameObject(type.Name), type);
+        }
+
+        /// <summary>Adds a script to an object as a scene holds it (see CreateSceneObject).</summary>
+        public static Component AddSceneComponent(GameObject go, Type type)
+        {
             return AddComponent(go, type, true);
         }
 

@@ -128,9 +128,20 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f;
         public RenderTexture targetTexture;
 
+        /// <summary>The first enabled camera whose object is tagged "MainCamera", as in Unity.</summary>
         public static Camera main
         {
-            get { return Object.FindObjectOfType<Camera>(); }
+            get
+            {
+                foreach (Camera camera in Object.FindObjectsOfType<Camera>())
+                {
+                    if (camera.CompareTag("MainCamera"))
+                    {
+                        return camera;
+                    }
+                }
+                return null;
+            }
         }
 
         /// <summary>The width it renders to: its target texture's, else the screen's.</summary>

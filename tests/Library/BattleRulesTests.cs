@@ -8,6 +8,12 @@ using Xunit;
 
 namespace BriteVel.Tests.Library
 {
+    // The client assembly holds global copies of these library types; the library's own are meant.
+    using ActionParticipant = DorvaTor.ActionParticipant;
+    using ActionTypes = DorvaTor.ActionTypes;
+    using SkillStruct = BribeRo.SkillStruct;
+    using UserAction = DorvaTor.UserAction;
+
     /// <summary>
     /// J17: the battle rules as the match server joins them: players and sessions, both
     /// battlefields, cards set up from server data, attacks, direct damage, turns and phases.

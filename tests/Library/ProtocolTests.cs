@@ -10,6 +10,12 @@ using Xunit;
 
 namespace BriteVel.Tests.Library
 {
+    // The client assembly holds global copies of these library types; the library's own are meant.
+    using ActionParticipant = DorvaTor.ActionParticipant;
+    using ActionTypes = DorvaTor.ActionTypes;
+    using SkillStruct = BribeRo.SkillStruct;
+    using UserAction = DorvaTor.UserAction;
+
     /// <summary>
     /// J18: each request and its response through the Photon event dictionary and back, as the
     /// client and the match server exchange them.
