@@ -26,16 +26,6 @@ namespace BriteVel.Start
         /// <summary>Scripts that the others reach through Camera.main, so they stand on the main camera.</summary>
         private static readonly Type[] OnCamera = { typeof(menu_UiController), typeof(match_UiController) };
 
-        /// <summary>
-        /// Scripts that stand on an object another script's field points at, where that script
-        /// looks for them (all_ConnectionController finds its Prompt on messageBox).
-        /// </summary>
-        private static readonly Tuple<Type, string, Type>[] Held =
-        {
-            Tuple.Create(typeof(all_ConnectionController), "messageBox", typeof(Prompt)),
-            Tuple.Create(typeof(all_ConnectionController), "decisionBox", typeof(menu_DecisionPrompt))
-        };
-
         /// <summary>Each scene's own scripts.</summary>
         public static readonly Dictionary<string, Type[]> Content = new Dictionary<string, Type[]>
         {
@@ -63,28 +53,8 @@ namespace BriteVel.Start
             camera.AddComponent<Camera>();
             foreach (Type script in scripts)
             {
-                Place(Array.IndexOf(OnCamera, script) >= 0 ? camera : new GameObject(script.Name), script);
+                Engine.AddSceneComponent(Array.IndexOf(OnCamera, script) >= 0 ? camera : new GameObject(script.Name), script);
             }
-        }
-
-        /// <summary>
-        /// Adds the script with its references filled, and the scripts held on the objects they
-        /// point at, before any of them wakes, as a scene loads all its objects before Awake.
-        /// </summary>
-        private static void Place(GameObject go, Type script)
-        {
-            bool active = go.activeSelf;
-            go.SetActive(false);
-            Component component = Engine.AddSceneComponent(go, script);
-            foreach (Tuple<Type, string, Type> held in Held)
-            {
-                if (held.Item1 == script)
-                {
-                    GameObject target = (GameObject)script.GetField(held.Item2).GetValue(component);
-                    Engine.AddSceneComponent(target, held.Item3);
-                }
-            }
-            go.SetActive(active);
         }
     }
 }

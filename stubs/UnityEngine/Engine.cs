@@ -144,7 +144,15 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(name);
             objects.Remove(go);
+            go.inScene = false;
+            go.blank = true;
             return go;
+        }
+
+        /// <summary>A script or engine component that blank content can be asked for.</summary>
+        internal static bool CanStandIn(Type type)
+        {
+            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !typeof(Transform).IsAssignableFrom(type);
         }
 
         internal static IEnumerable<GameObject> SceneObjects()
@@ -247,6 +255,10 @@ namespace UnityEngine
 
         private static void Wake(MonoBehaviour script)
         {
+            if (!script.gameObject.inScene)
+            {
+                return;
+            }
             if (!script.awoken)
             {
                 script.awoken = true;
@@ -823,6 +835,12 @@ namespace UnityEngine
             {
                 GameObject go = new GameObject(name);
                 go.transform.SetParent(owner.transform, false);
+                go.blank = true;
+                if (!owner.inScene)
+                {
+                    objects.Remove(go);
+                    go.inScene = false;
+                }
                 if (t == typeof(GameObject))
                 {
                     return go;
@@ -917,6 +935,7 @@ namespace UnityEngine
         private static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
         {
             GameObject clone = new GameObject(source.name);
+            clone.blank = source.blank;
             clone.SetActiveFlag(parent == null ? false : source.activeSelf);
             clone.tag = source.tag;
             clone.layer = source.layer;

@@ -16,6 +16,12 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> ComponentList = new List<Component>();
+
+        /// <summary>Blank stand-in for missing scene or prefab content (see Engine.Placeholder).</summary>
+        internal bool blank;
+
+        /// <summary>False for a prefab and its children: they are copied, not run.</summary>
+        internal bool inScene = true;
         private bool activeSelfFlag = true;
         private RectTransform ownTransform;
 
@@ -142,6 +148,10 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
+        /// <summary>
+        /// On blank stand-in content a script the code looks for is supplied, as the missing scene
+        /// or prefab would have held it.
+        /// </summary>
         public Component GetComponent(Type type)
         {
             foreach (Component c in ComponentList)
@@ -151,7 +161,7 @@ namespace UnityEngine
                     return c;
                 }
             }
-            return null;
+            return blank && Engine.CanStandIn(type) ? Engine.AddComponent(this, type, true) : null;
         }
 
         public Component GetComponent(string type)
@@ -183,7 +193,8 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+            T found = GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+            return found == null && blank ? GetComponent<T>() : found;
         }
 
         public Component GetComponentInChildren(Type type)
