@@ -358,14 +358,12 @@ public class BfCardContainer : MonoBehaviour, IPointerEnterHandler, IPointerExit
             ReorderCards(cards, 0f, setActionDone);
 
         }else{
-            // The action is only finished on a full row when debug is on; otherwise the queued
-            // action stays open.
             if(all_GameSettings.GameSettings.debug){
                 Debug.Log("full");
-
-                // set action done
-                match_GameLogic.GameLogic.ActionDone(ActionController.controller.currentAction, "BfCardContainerCardPlayed:313");
             }
+
+            // set action done
+            match_GameLogic.GameLogic.ActionDone(ActionController.controller.currentAction, "BfCardContainerCardPlayed:313");
         }
     }
 

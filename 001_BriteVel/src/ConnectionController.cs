@@ -15,6 +15,9 @@ using WelriBex;
 
 public partial class all_ConnectionController : MonoBehaviour {
 
+	public void AcceptFriendRequest(int requestID, Action<bool> callback, bool update){
+		StartCoroutine(AcceptFriendRequestRoutine(requestID, callback, update));
+	}
 	private IEnumerator AcceptFriendRequestRoutine(int requestID, Action<bool> callback, bool update){
 		WWWForm acceptRequestForm = new WWWForm();
         
@@ -150,6 +153,10 @@ public partial class all_ConnectionController : MonoBehaviour {
 			ShowError(Errors.GetError(ErrorCodes.ErrorClientUnknown), Errors.GetError(ErrorCodes.ErrorBlockFriend));
 		}
 		DoneRunning();
+	}
+
+	public void GetDailyReward(){
+		StartCoroutine(GetDailyRewardRoutine());
 	}
 
 	private IEnumerator GetDailyRewardRoutine(){
@@ -362,7 +369,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
 						GetLocationData();
 					}else{
-						all_GameSaveController.GameSavemanager.GetLocationData();
+						all_StageDataController.StageDataController.SetLocationData(all_GameSaveController.GameSavemanager.GetLocationData());
 					}
 				break;}
 			case "stage":{
@@ -376,7 +383,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 						GetStageData();
 						if(all_GameSettings.GameSettings.debug){Debug.Log("No stage data file found, download file now.");}
 					}else{
-						all_GameSaveController.GameSavemanager.GetStageData();
+						all_StageDataController.StageDataController.SetAllStagesData(all_GameSaveController.GameSavemanager.GetStageData());
 					}
 				break;}
 			case "conv":{

@@ -303,9 +303,7 @@ public class all_CardManager : MonoBehaviour {
 		
 		List<string> cards = new List<string>();
 		IEnumerable<Dictionary<string,object>> cardQuery = null;
-		// Compares the stored race as an integer; the overload with filters below compares it as
-		// the enum's name instead.
-		cardQuery = listOfCards.Where(card => card.TryGetValue("race_type", out info) && Convert.ToInt32(info) == (int)race);
+		cardQuery = listOfCards.Where(card => card.TryGetValue("race_type", out info) && info.ToString() == race.ToString());
 		
 		foreach (var card in cardQuery)
 		{

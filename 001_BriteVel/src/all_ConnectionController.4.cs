@@ -72,9 +72,10 @@ public partial class all_ConnectionController : MonoBehaviour {
 
     #region UserInfo
     /// <summary>
-    /// Downloads a user's profile. For the local user the tutorial flag is kept, the owned cards
-    /// and decks are fetched, and the game goes on to the tutorial step the flag leads to, or to
-    /// the menu once the tutorial is done.
+    /// Downloads a user's profile. For the local user the tutorial flag is kept, the owned cards,
+    /// decks, stage and location progress are fetched, the last stage played is taken up again,
+    /// and the game goes on to the tutorial step the flag leads to, or to the menu once the
+    /// tutorial is done.
     /// </summary>
     private IEnumerator GetUserInfoRoutine(string userID, bool isLocal, Action<Dictionary<string, object>, bool> callback) {
         WWWForm userInfoForm = new WWWForm();
@@ -109,6 +110,9 @@ public partial class all_ConnectionController : MonoBehaviour {
             if (isLocal) {
                 GetAllUserCards();
                 GetAllUserDeck();
+                GetStageStatus();
+                GetUserLocationInfo();
+                all_StageDataController.StageDataController.SetLastStage(all_StageDataController.StageDataController.GetStage(all_PlayerController.localPlayer.GetLastStageID()));
                 if (tutorialFlag < (int)Tutorial.MenuTutorial) {
                     tutorialManager = new TutorialManager(tutorialFlag);
                 } else {
@@ -319,19 +323,24 @@ public partial class all_ConnectionController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The opponent's data has arrived: this side is ready for the match.
+    /// The opponent's data has arrived: this side is ready for the match and asks the match
+    /// server to prepare it.
     /// </summary>
     public void ClientIsReady() {
         clientReady = true;
         waiting = false;
+        all_PhotonController.PhotonController.SendCommand(PhotonCommunication.Photon_Command.PrepareMatch);
     }
 
     /// <summary>
-    /// Records the start of the match session on the server; its id comes back.
+    /// Records the start of the match session on the server; once its id comes back, the match
+    /// server is told to start the game.
     /// </summary>
     public void ServerSessionStarted() {
-        StartCoroutine(RoomRequestRoutine("sessionStarted", all_PhotonController.PhotonController.CurrentRoom.Name, WelriBex.ErrorCodes.ErrorSessionFlag,
-            () => currentSessionID = Convert.ToInt32(lastRoomResponse)));
+        StartCoroutine(RoomRequestRoutine("sessionStarted", all_PhotonController.PhotonController.CurrentRoom.Name, WelriBex.ErrorCodes.ErrorSessionFlag, () => {
+            currentSessionID = Convert.ToInt32(lastRoomResponse);
+            all_PhotonController.PhotonController.SendCommand(PhotonCommunication.Photon_Command.StartGame);
+        }));
     }
 
     /// <summary>

@@ -96,7 +96,7 @@ public partial class all_ConnectionController : MonoBehaviour {
     //update intent
     private UpdateIntent update;
     //friendlist
-    private FriendListManager<FriendShip> friendListManager;
+    private FriendListManager<FriendShip> friendListManager = new FriendListManager<FriendShip>();
     //tutorial manager
     private TutorialManager tutorialManager;
 
@@ -106,6 +106,7 @@ public partial class all_ConnectionController : MonoBehaviour {
     }
 
     private void Update() {
+        all_PhotonController.PhotonController.Service();
     }
 
     private void Awake() {
@@ -146,6 +147,7 @@ public partial class all_ConnectionController : MonoBehaviour {
     private void OnSceneChanged(string levelName) {
         if (levelName == "MenuScene") {
             menuUiController = Camera.main.GetComponent<menu_UiController>();
+            all_PhotonController.PhotonController.ConnectToPhotonServer();
         }
     }
 

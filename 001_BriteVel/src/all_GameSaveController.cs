@@ -179,6 +179,8 @@ public class all_GameSaveController : MonoBehaviour
 
         if (file != null)
             file.Close();
+
+        all_StageDataController.StageDataController.SetLocationData(locationList);
     }
 
     public List<Location> GetLocationData()
@@ -223,6 +225,9 @@ public class all_GameSaveController : MonoBehaviour
 
         if (file != null)
             file.Close();
+
+        if (loadstagedata)
+            all_StageDataController.StageDataController.SetAllStagesData(stageList);
     }
 
     public List<Stage> GetStageData()

@@ -153,6 +153,8 @@ public class all_GameSettings : MonoBehaviour {
 
     private void SaveSetting()
     {
+        // The language is all_LocalizationController's to save; the stored one is kept.
+        settingdata.CurrentLanguage = all_GameSaveController.GameSavemanager.LoadSettingData().CurrentLanguage;
         all_GameSaveController.GameSavemanager.SaveSettingData(settingdata);
     }
 

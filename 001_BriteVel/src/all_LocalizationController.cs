@@ -94,6 +94,8 @@ public class all_LocalizationController : MonoBehaviour
             gmObj.GetComponent<all_LocalizeTextSprite>().TextChange();
 		 }	
 
+		// Read back first, so the volumes all_GameSettings saved meanwhile are kept.
+		settingdata = all_GameSaveController.GameSavemanager.LoadSettingData ();
 		settingdata.CurrentLanguage = CurrentLanguage;
 		all_GameSaveController.GameSavemanager.SaveSettingData (settingdata);
 	}

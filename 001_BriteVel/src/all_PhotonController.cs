@@ -229,6 +229,11 @@ public class all_PhotonController : LoadBalancingClient
                     success = MulliganRequest(cards);
                     break;
                 }
+            case Photon_Command.StartGame:
+                {
+                    success = StartGameRequest();
+                    break;
+                }
         }
         return success;
     }
@@ -269,10 +274,10 @@ public class all_PhotonController : LoadBalancingClient
                 // Length times 0.001 reports the payload in kilobytes, e.g. 2048 bytes logs as
                 // 2.048.
                 if (all_GameSettings.GameSettings.debug)
-                    UnityEngine.Debug.Log("Response size: " + (((byte[])operationResponse.Parameters[245]).Length * 0.001f));
+                    UnityEngine.Debug.Log("Response size: " + (((byte[])operationResponse.Parameters[246]).Length * 0.001f));
 
                 if (all_GameSettings.GameSettings.debug)
-                    UnityEngine.Debug.Log("Response: " + Protocol.Serializer.UnZipString((byte[])operationResponse.Parameters[245]));
+                    UnityEngine.Debug.Log("Response: " + Protocol.Serializer.UnZipString((byte[])operationResponse.Parameters[246]));
 
                 DeserializeResult deserialized = Protocol.Deserialize(operationResponse.Parameters);
                 long id = deserialized.id;
@@ -587,6 +592,40 @@ public class all_PhotonController : LoadBalancingClient
         UnityEngine.Debug.Log("<color=#aa5500>PHOTON COMMAND</color> > <color=#00ff00><b>" + command + "</b></color> RequestID: " + requestID);
     }
 
+    /// <summary>
+    /// The request's action, built from the client's one: same type, player, id and shatter flag,
+    /// its participants as the protocol's (card, player or skill), and for a placement the zone,
+    /// the cards' object ids and the drop position. A command sent without an action sends none.
+    /// </summary>
+    private DorvaTor.UserAction RequestAction(UserAction action)
+    {
+        if (action == null)
+            return null;
+        DorvaTor.UserAction requestAction = new DorvaTor.UserAction((DorvaTor.ActionTypes)action.actionType, RequestParticipant(action.origin), RequestParticipant(action.target), action.playerID);
+        requestAction.SetActionID(action.actionID);
+        requestAction.shatter = action.shatter;
+        requestAction.dropVector = action.dropVector.ToString();
+        if (action.bfContainer != null)
+            requestAction.bfContainer = action.bfContainer.areaType == AreaType.AttackerArea ? BattlefieldZoneType.Attacker : BattlefieldZoneType.Supporter;
+        if (action.cardList != null)
+            requestAction.cardList = action.cardList.ConvertAll(card => card.GetComponent<match_Card>().card.GetCardObjectID());
+        return requestAction;
+    }
+
+    private DorvaTor.ActionParticipant RequestParticipant(ActionParticipant participant)
+    {
+        if (participant == null)
+            return null;
+        if (participant.cardObj != null)
+            return new DorvaTor.ActionParticipant(participant.cardID, participant.cardObj.card);
+        if (participant.directTarget != null)
+            return new DorvaTor.ActionParticipant(participant.directTarget.player);
+        if (participant.skillStruct != null)
+            return new DorvaTor.ActionParticipant(new BribeRo.SkillStruct(participant.skillStruct.skillID, participant.skillStruct.originObjectID, participant.skillStruct.objectiveObjectID));
+        // A participant holding only callbacks has nothing to send.
+        return null;
+    }
+
     private bool AttackRequest(UserAction action)
     {
         int requestID = RequestID();
@@ -594,6 +633,7 @@ public class all_PhotonController : LoadBalancingClient
 
         TezukaProtocol.Request.Attack attackRequest = new TezukaProtocol.Request.Attack();
         attackRequest.SetSubscriber(OnAttackResponse);
+        attackRequest.action = RequestAction(action);
 
         UnityEngine.Debug.Log("action.origin: " + attackRequest.action.origin.cardObj.GetCardname());
 
@@ -662,6 +702,7 @@ public class all_PhotonController : LoadBalancingClient
 
         TezukaProtocol.Request.PhaseDone endTurn = new TezukaProtocol.Request.PhaseDone();
         endTurn.SetSubscriber(OnEndTurnResponse);
+        endTurn.action = new DorvaTor.UserAction(DorvaTor.ActionTypes.EndTurn, all_PlayerController.localPlayer.GetUserID());
         SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), endTurn);
 
         UnityEngine.Debug.Log("Return end turn request");
@@ -700,6 +741,7 @@ public class all_PhotonController : LoadBalancingClient
 
         TezukaProtocol.Request.PlaceACard placeCard = new TezukaProtocol.Request.PlaceACard();
         placeCard.SetSubscriber(OnPlaceCardResponse);
+        placeCard.action = RequestAction(placeCardAction);
         SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), placeCard);
 
         userRequests.Add(requestID, placeCard);
@@ -713,6 +755,7 @@ public class all_PhotonController : LoadBalancingClient
 
         TezukaProtocol.Request.UseASkill useSkill = new TezukaProtocol.Request.UseASkill();
         useSkill.SetSubscriber(OnUseSkillResponse);
+        useSkill.action = RequestAction(action);
 
         UnityEngine.Debug.Log("Use skill request skillID: " + action.target.skillStruct.skillID);
         UnityEngine.Debug.Log("Skill originID: " + action.target.skillStruct.originObjectID);
@@ -732,6 +775,7 @@ public class all_PhotonController : LoadBalancingClient
         TezukaProtocol.Request.DrawCard card = new TezukaProtocol.Request.DrawCard();
         card.SetSubscriber(OnDrawCardResponse);
         card.playerID = all_PlayerController.localPlayer.GetUserID();
+        card.action = new DorvaTor.UserAction(DorvaTor.ActionTypes.DrawCard, card.playerID);
         SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), card);
 
         userRequests.Add(requestID, card);
@@ -949,12 +993,13 @@ public class all_PhotonController : LoadBalancingClient
         {
             PhotonController.DebugServerEvent("HandlerOpponentInfo");
 
-            // Every entry whose key differs from the local username triggers the ready and start
-            // calls; with two players that is exactly one entry.
+            // Every entry whose key differs from the local username becomes the opponent and
+            // triggers the ready and start calls; with two players that is exactly one entry.
             foreach (KeyValuePair<string, TezukaProtocol.Data.OpponentData> item in requestData.dict)
             {
                 if (item.Key != all_PlayerController.localPlayer.GetUsername())
                 {
+                    all_PlayerController.PlayerController.CreateOpponent(item.Value.userID, item.Value.name, item.Value.points, item.Value.rank, item.Value.avatarId, item.Value.totalGames, item.Value.totalWins);
                     all_ConnectionController.Connectioncontroller.ClientIsReady();
                     all_ConnectionController.Connectioncontroller.ServerSessionStarted();
                     menu_UiController.UIController.FoundOpponent(true);
@@ -973,7 +1018,7 @@ public class all_PhotonController : LoadBalancingClient
             {
                 UnityEngine.Debug.Log("Attack action is valid");
 
-                match_Card originCard = null;
+                match_Card originCard = all_CardManager.Cardmanager.GetCardObjectByCardObjectID(requestData.originalAction.origin.cardObj.GetCardObjectID()).GetComponent<match_Card>();
                 match_Card targetCard = null;
 
                 NorriFen.Player targetPlayer = null;
@@ -981,6 +1026,10 @@ public class all_PhotonController : LoadBalancingClient
                 if (requestData.originalAction.target.cardObj == null)
                 {
                     targetPlayer = requestData.originalAction.target.directTarget;
+                }
+                else
+                {
+                    targetCard = all_CardManager.Cardmanager.GetCardObjectByCardObjectID(requestData.originalAction.target.cardObj.GetCardObjectID()).GetComponent<match_Card>();
                 }
 
                 UserAction attack = null;
@@ -997,8 +1046,14 @@ public class all_PhotonController : LoadBalancingClient
                     {
                         actionTypeForTarget = ActionTypes.AttackCardSupporter;
                     }
+                    attack = new UserAction(actionTypeForTarget, new ActionParticipant(originCard.card.GetCardObjectID(), originCard), new ActionParticipant(targetCard.card.GetCardObjectID(), targetCard), requestData.originalAction.playerID);
                     UnityEngine.Debug.Log("requestData.matchstate?: " + requestData.originalAction.matchState);
                     UnityEngine.Debug.Log("requestData.matchstate.battlefieldState?: " + requestData.originalAction.matchState.battlefieldState);
+                }
+                else
+                {
+                    attack = new UserAction(ActionTypes.AttackPlayer, new ActionParticipant(originCard.card.GetCardObjectID(), originCard),
+                        new ActionParticipant(targetPlayer.GetUserID() == all_PlayerController.localPlayer.GetUserID() ? all_PlayerController.localPlayer : all_PlayerController.opponentPlayer), requestData.originalAction.playerID);
                 }
 
                 UnityEngine.Debug.Log("original action shatter > " + requestData.originalAction.shatter);

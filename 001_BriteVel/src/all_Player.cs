@@ -95,6 +95,7 @@ public class all_Player : MonoBehaviour {
     public void SetAvatarID(string value)
     {
         avatarID = value;
+        player.SetAvatarID(value);
     }
 
 

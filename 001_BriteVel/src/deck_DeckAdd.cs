@@ -78,9 +78,10 @@ public class deck_DeckAdd : MonoBehaviour, IDropHandler
         }
     }
 
-    // increments the card count in the deck
+    // increments the card count in the deck and adds the card to the deck being built
     void AddCard()
     {
         targetCard.IncrementCardNum();
+        deck_DeckBuilderController.controller.CardAdded(targetOrigID);
     }
 }

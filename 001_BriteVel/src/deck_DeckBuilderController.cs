@@ -642,7 +642,7 @@ public class deck_DeckBuilderController : MonoBehaviour {
   {
     SetActiveDeck (value);
     // An empty sub-deck string means nothing is saved for that slot, so no cards are built.
-    if (deck_CardInfoController.cardInfoController.GetSubDeck (value) != string.Empty)
+    if (!string.IsNullOrEmpty (deck_CardInfoController.cardInfoController.GetSubDeck (value)))
     {
       deck_CardInfoController.cardInfoController.BuildCards (value, true, false);
       deck_CardInfoController.cardInfoController.BuildDeck (false, true);

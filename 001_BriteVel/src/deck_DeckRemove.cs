@@ -18,8 +18,10 @@ public class deck_DeckRemove : MonoBehaviour, IDropHandler {
             Debug.Log("CARD REMOVED");
             string cardName = string.Empty;
 
-            // Restore runs before the count check, so it happens for the last copy too.
+            // Restore runs before the count check, so it happens for the last copy too, and the
+            // copy leaves the deck being built.
             targetCard.RestoreCards();
+            deck_DeckBuilderController.controller.CardRemoved(targetCard.GetOrigCardID());
             // if there are more than 1 card in deck, reduce by one
             if (targetCard.GetCardNum() > 1)
             {

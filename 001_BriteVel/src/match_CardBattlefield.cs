@@ -1078,7 +1078,7 @@ public class match_CardBattlefield : match_Card {
     {
         String icon = all_GameConstants.GameConstants.GetIconPath(IconSprite.Status_Icon);
 
-        card.SetupCard(cardReference, card.cardOwnerID, placedType, cardType, true);
+        card.SetupCard(cardReference, cardOwner.GetUserID(), placedType, cardType, true);
         card.SetGameObjectInstanceID(this.gameObject.GetInstanceID());
 
         currentAttack = card.GetCurrentValue(Card.FilterTypes.DMG);

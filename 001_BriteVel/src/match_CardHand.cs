@@ -286,8 +286,8 @@ public class match_CardHand : match_Card
 	private void OnDragStart(GameObject objHitResults)
 	{
 		// Relies on the GameStates enum order: dragging to play is only possible in states after
-		// Summon.
-		if (match_GameStateMachine.currentGameState > GameStates.MainPhase)
+		// Mulligan.
+		if (match_GameStateMachine.currentGameState > GameStates.Mulligan)
 		{
 			if (this.isInHand && match_GameStateMachine.currentActivePlayer == all_PlayerController.localPlayer && !all_TouchController.drag)
 			{
@@ -563,7 +563,7 @@ public class match_CardHand : match_Card
 		// A new Card is built on every call, so re-running SetupCard for a faction swap replaces
 		// all stats and skills.
 		this.card = new Card();
-        this.card.SetupCard(cardReference, string.Empty, Card.PlacedType.Invalid, Card.CardType.HandCard, true);
+        this.card.SetupCard(cardReference, userID, Card.PlacedType.Invalid, Card.CardType.HandCard, true);
 		this.card.SetGameObjectInstanceID(base.gameObject.GetInstanceID());
 		// Going through the properties writes the value back into the card and refreshes the
 		// attack and health text.

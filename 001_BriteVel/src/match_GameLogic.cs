@@ -927,37 +927,26 @@ public class match_GameLogic : MonoBehaviour
     }
 
     /// <summary>
-    /// In single player the opponent always wins, whatever ID is passed. In networked games the
-    /// winner is whoever did not surrender.
+    /// The winner is whoever did not surrender, the AI as well as a networked opponent.
     /// </summary>
     public void Surrender(string surrendererID)
     {
 
         winner = null;
         string reason = null;
-        if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer)
+        if (surrendererID == all_PlayerController.opponentPlayer.GetUserID())
         {
-            winner = all_PlayerController.opponentPlayer;
-            reason = "Opponent surrendered";
-            GameOver(winner.GetUsername(), winner.GetUserID(), reason);
-        }
 
+            winner = all_PlayerController.localPlayer;
+            reason = "Opponent surrendered";
+        }
         else
         {
-            if (surrendererID == all_PlayerController.opponentPlayer.GetUserID())
-            {
+            winner = all_PlayerController.opponentPlayer;
+            reason = "You surrendered";
 
-                winner = all_PlayerController.localPlayer;
-                reason = "Opponent surrendered";
-            }
-            else
-            {
-                winner = all_PlayerController.opponentPlayer;
-                reason = "You surrendered";
-
-            }
-            GameOver(winner.GetUsername(), winner.GetUserID(), reason);
         }
+        GameOver(winner.GetUsername(), winner.GetUserID(), reason);
     }
 
     public void SetFirstPlayer(int firstPlayer)
@@ -1352,6 +1341,9 @@ public class match_GameLogic : MonoBehaviour
             Camera.main.transform.GetChild(0).GetComponent<GraphicRaycaster>().enabled = false;
             match_GameStateMachine.GamestateMachine.EndGame(); // Our OnGameEnded Event
             all_ConnectionController.Connectioncontroller.SendLastSkills();
+            match_Statistic statistic = new match_Statistic();
+            statistic.SetStatistics();
+            statistic.SendStatistics();
             GameLogic.StartCoroutine(GameOverRoutine(winnerName, winnerID, reason));
         }
 

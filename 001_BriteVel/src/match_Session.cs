@@ -78,8 +78,8 @@ public class match_Session : MonoBehaviour
 
 	/// <summary>
 	/// Health is clamped at 0 on write. Below 6, the owner's health text pulses. Every write
-	/// outside InGameEnd triggers the HP win check, so even setting the same value can end the
-	/// match.
+	/// after the Start phase and outside EndGame triggers the HP win check, so even setting the
+	/// same value can end the match; the starting health of both players is set in Start.
 	/// </summary>
 	private int playerHealth{
         get { return session.GetHealth();  }
@@ -103,7 +103,7 @@ public class match_Session : MonoBehaviour
 				}
             }
 
-            if (match_GameStateMachine.currentGameState != GameStates.EndGame) {
+            if (match_GameStateMachine.currentGameState > GameStates.Start && match_GameStateMachine.currentGameState != GameStates.EndGame) {
                 match_GameLogic.GameLogic.CheckWinningConditions(WinningCondition.HP);
             }
         }

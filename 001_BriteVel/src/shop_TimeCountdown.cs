@@ -164,6 +164,8 @@ public class shop_TimeCountdown : MonoBehaviour
     {
         this.ShowTime = true;
         this.Shopcalled = false;
+        // The countdown runs to the end time of the shop's current items.
+        SaveEndTime(Shop_ShopManager.ShopManager.GetCurrentEndTime());
 
         try
         {

@@ -401,8 +401,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width = 1280;
-        public static int height = 720;
+        public static int width = 720;
+        public static int height = 1280;
         public static float dpi = 96f;
         public static bool fullScreen;
         public static int sleepTimeout;

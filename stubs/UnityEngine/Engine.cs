@@ -149,6 +149,20 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>A blank child of blank content: scene content that the code asks for.</summary>
+        internal static GameObject BlankChild(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            child.blank = true;
+            if (!parent.inScene)
+            {
+                objects.Remove(child);
+                child.inScene = false;
+            }
+            return child;
+        }
+
         /// <summary>A script or engine component that blank content can be asked for.</summary>
         internal static bool CanStandIn(Type type)
         {
@@ -207,6 +221,23 @@ namespace UnityEngine
             {
                 return go.transform;
             }
+            AddRequired(go, type);
+            Component component = AddRaw(go, type);
+            FillSerialized(component, go, sceneContent, 0);
+            if (sceneContent && type.Assembly == typeof(Engine).Assembly)
+            {
+                FillArt(component);
+            }
+            MonoBehaviour script = component as MonoBehaviour;
+            if (script != null && go.activeInHierarchy)
+            {
+                Wake(script);
+            }
+            return component;
+        }
+
+        private static void AddRequired(GameObject go, Type type)
+        {
             foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
@@ -217,14 +248,6 @@ namespace UnityEngine
                     }
                 }
             }
-            Component component = AddRaw(go, type);
-            FillSerialized(component, go, sceneContent, 0);
-            MonoBehaviour script = component as MonoBehaviour;
-            if (script != null && go.activeInHierarchy)
-            {
-                Wake(script);
-            }
-            return component;
         }
 
         private static Component AddRaw(GameObject go, Type type)
@@ -244,7 +267,57 @@ namespace UnityEngine
         /// </summary>
         public static Component CreateSceneObject(Type type)
         {
-            return AddSceneComponent(new GameObject(type.Name), type);
+            return AddSceneComponent(CreateBlankObject(type.Name), type);
+        }
+
+        /// <summary>A scene object with nothing on it yet: the components asked of it are supplied.</summary>
+        public static GameObject CreateBlankObject(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.blank = true;
+            return go;
+        }
+
+        /// <summary>
+        /// Loads a scene's scripts as Unity loads a scene: all are created first, then their
+        /// references are filled (one to a script the scene holds points at it, other content is a
+        /// blank placeholder), then each wakes.
+        /// </summary>
+        public static void LoadSceneScripts(IList<KeyValuePair<GameObject, Type>> scripts)
+        {
+            List<Component> created = new List<Component>();
+            foreach (KeyValuePair<GameObject, Type> script in scripts)
+            {
+                script.Key.blank = true;
+                AddRequired(script.Key, script.Value);
+                created.Add(AddRaw(script.Key, script.Value));
+            }
+            sceneScripts = created;
+            foreach (Component component in created)
+            {
+                FillSerialized(component, component.gameObject, true, 0);
+            }
+            sceneScripts = new List<Component>();
+            foreach (MonoBehaviour script in created.OfType<MonoBehaviour>())
+            {
+                if (script.gameObject.activeInHierarchy)
+                {
+                    Wake(script);
+                }
+            }
+        }
+
+        private static List<Component> sceneScripts = new List<Component>();
+
+        /// <summary>A script (or the camera) that the loading scene or the running game holds.</summary>
+        private static Object FromScene(Type type)
+        {
+            if (type.Assembly == typeof(Engine).Assembly && type != typeof(Camera))
+            {
+                return null;
+            }
+            Component found = sceneScripts.FirstOrDefault(c => type.IsInstanceOfType(c));
+            return found != null ? found : Object.FindObjectOfType(type);
         }
 
         /// <summary>Adds a script to an object as a scene holds it (see CreateSceneObject).</summary>
@@ -798,7 +871,7 @@ namespace UnityEngine
                 }
                 else if (t.IsArray && t.GetArrayRank() == 1)
                 {
-                    made = Array.CreateInstance(t.GetElementType(), 0);
+                    made = placeholders ? BlankArray(t.GetElementType(), field.Name, owner) : Array.CreateInstance(t.GetElementType(), 0);
                 }
                 else if (IsList(t))
                 {
@@ -806,7 +879,7 @@ namespace UnityEngine
                 }
                 else if (typeof(Object).IsAssignableFrom(t))
                 {
-                    made = placeholders ? Placeholder(t, field.Name, owner) : null;
+                    made = placeholders ? FromScene(t) ?? Placeholder(t, field.Name, owner) : null;
                 }
                 else if (depth < 7 && IsSerializableClass(t))
                 {
@@ -820,10 +893,47 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Missing art on an engine component of blank content is a blank placeholder too.</summary>
+        private static void FillArt(Component component)
+        {
+            foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                Type t = field.FieldType;
+                if ((t == typeof(Sprite) || t == typeof(Font) || t == typeof(AudioClip) || t == typeof(Mesh) || typeof(Texture).IsAssignableFrom(t)) && field.GetValue(component) == null)
+                {
+                    field.SetValue(component, Placeholder(t, field.Name, component.gameObject));
+                }
+            }
+        }
+
+        /// <summary>Entries a blank scene holds in a serialized array.</summary>
+        public const int BlankArrayLength = 10;
+
+        /// <summary>
+        /// An array as missing scene content gives it: as many entries as a scene's array would
+        /// need (see BlankArrayLength), blank placeholders for references, default values else.
+        /// </summary>
+        private static Array BlankArray(Type element, string name, GameObject owner)
+        {
+            Array array = Array.CreateInstance(element, BlankArrayLength);
+            for (int i = 0; i < array.Length; i++)
+            {
+                if (typeof(Object).IsAssignableFrom(element))
+                {
+                    array.SetValue(FromScene(element) ?? Placeholder(element, name + i, owner), i);
+                }
+                else if (element == typeof(string))
+                {
+                    array.SetValue("", i);
+                }
+            }
+            return array;
+        }
+
         /// <summary>
         /// A blank stand-in for missing scene content or art, under the owning object. A script
-        /// stands on an inactive object with its own references left empty, so it runs only once
-        /// something shows it.
+        /// the scene does not hold (see FromScene) stands on an inactive object with its own
+        /// references left empty, so it runs only once something shows it.
         /// </summary>
         private static Object Placeholder(Type t, string name, GameObject owner)
         {
@@ -833,14 +943,7 @@ namespace UnityEngine
             }
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
-                GameObject go = new GameObject(name);
-                go.transform.SetParent(owner.transform, false);
-                go.blank = true;
-                if (!owner.inScene)
-                {
-                    objects.Remove(go);
-                    go.inScene = false;
-                }
+                GameObject go = BlankChild(owner, name);
                 if (t == typeof(GameObject))
                 {
                     return go;

@@ -29,9 +29,17 @@ namespace UnityEngine
 
     public class GUI
     {
-        /// <summary>Nothing is drawn.</summary>
+        /// <summary>The last label's place, text and style, as it would be drawn.</summary>
+        public static Rect labelPosition;
+        public static string labelText;
+        public static GUIStyle labelStyle;
+
+        /// <summary>Nothing is drawn; the label's values are held.</summary>
         public static void Label(Rect position, string text, GUIStyle style)
         {
+            labelPosition = position;
+            labelText = text;
+            labelStyle = style;
         }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: colliders, rays and raycasts. There is no physics world here:
-// colliders hold their settings and a raycast hits nothing.
+// colliders hold their settings and a raycast hits the collider said to be under the pointer.
 namespace UnityEngine
 {
     public class Collider : Component
@@ -63,11 +63,22 @@ namespace UnityEngine
             return Raycast(ray, out hitInfo, float.PositiveInfinity);
         }
 
-        /// <summary>There are no physics bodies: the ray hits nothing.</summary>
+        /// <summary>
+        /// The collider under the pointer. There are no physics bodies to find it, so whoever plays
+        /// the user's part says what the pointer is over; null is nothing.
+        /// </summary>
+        public static Collider underPointer;
+
+        /// <summary>The ray hits the collider under the pointer, if it is enabled and its object active.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
-            return false;
+            if (underPointer == null || !underPointer.enabled || !underPointer.gameObject.activeInHierarchy)
+            {
+                return false;
+            }
+            hitInfo.collider = underPointer;
+            return true;
         }
     }
 

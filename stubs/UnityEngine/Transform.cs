@@ -223,8 +223,13 @@ namespace UnityEngine
             rotation = Quaternion.Euler(pitch, yaw, 0);
         }
 
+        /// <summary>On blank stand-in content the children the code counts on are supplied, blank.</summary>
         public Transform GetChild(int index)
         {
+            while (gameObject.blank && index >= children.Count)
+            {
+                Engine.BlankChild(gameObject, "Child" + children.Count);
+            }
             if (index < 0 || index >= children.Count)
             {
                 throw new UnityException("Transform child out of bounds");
@@ -245,6 +250,11 @@ namespace UnityEngine
                         next = child;
                         break;
                     }
+                }
+                if (ReferenceEquals(next, null) && current.gameObject.blank)
+                {
+                    // Blank stand-in content supplies the named child the code looks for, blank.
+                    next = Engine.BlankChild(current.gameObject, part).transform;
                 }
                 if (ReferenceEquals(next, null))
                 {

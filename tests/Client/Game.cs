@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Net.Http;
 using BriteVel.Start;
 using UnityEngine;
@@ -33,9 +35,28 @@ namespace BriteVel.Tests.Client
         public static void Boot(string serverUrl = null)
         {
             Environment.SetEnvironmentVariable("BRITEVEL_SERVER", serverUrl ?? ServerUrl);
+            ResetStaticEvents();
             Engine.Reset();
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "britevel-tests", Guid.NewGuid().ToString("N"));
             Scenes.Boot();
+        }
+
+        /// <summary>
+        /// As a new start of the app: no handler stays subscribed to the client's static events,
+        /// which outlive Engine.Reset in this process.
+        /// </summary>
+        private static void ResetStaticEvents()
+        {
+            foreach (Type type in typeof(all_ConnectionController).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && type.GetEvent(field.Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) != null)
+                    {
+                        field.SetValue(null, null);
+                    }
+                }
+            }
         }
 
         /// <summary>Boots and waits until the content check has brought the client up to date.</summary>
@@ -45,9 +66,10 @@ namespace BriteVel.Tests.Client
             Assert(Until(() => all_ConnectionController.Connectioncontroller.upToDate), "the client did not get up to date");
         }
 
-        /// <summary>One typed line, then frames until the game has settled.</summary>
+        /// <summary>One typed line once the game has settled, as the start takes it, then frames until it settles again.</summary>
         public static string Type(string line)
         {
+            Settle();
             string answer = Commands.Run(line);
             Settle();
             return answer;
@@ -62,6 +84,42 @@ namespace BriteVel.Tests.Client
         public static bool Until(Func<bool> condition, int maxFrames = 3000)
         {
             return Engine.RunUntil(condition, maxFrames);
+        }
+
+        /// <summary>A tap on an object: the pointer over it, pressed and let go.</summary>
+        public static void Tap(GameObject target)
+        {
+            Physics.underPointer = target.GetComponent<Collider>();
+            Press(true);
+            Press(false);
+            Settle();
+        }
+
+        /// <summary>A card dragged from one object and dropped on another.</summary>
+        public static void Drag(GameObject from, GameObject to)
+        {
+            Physics.underPointer = from.GetComponent<Collider>();
+            Press(true);
+            Input.mousePosition = new Vector3(0, 200, 0);
+            Engine.RunFrame();
+            Physics.underPointer = to.GetComponent<Collider>();
+            Press(false);
+            Input.mousePosition = Vector3.zero;
+            Settle();
+        }
+
+        private static void Press(bool down)
+        {
+            (down ? Input.MouseButtonsPressed : Input.MouseButtonsReleased).Add(0);
+            if (down)
+            {
+                Input.MouseButtonsHeld.Add(0);
+            }
+            else
+            {
+                Input.MouseButtonsHeld.Remove(0);
+            }
+            Engine.RunFrame();
         }
 
         /// <summary>A call to the backend, as another device would make it.</summary>

@@ -146,9 +146,10 @@ namespace BriteVel
 
 			float lineWorldSize = settings.lineWorldSize;
 			float lineSpace = lineWorldSize * settings.lineSpacing;
-			// The first line starts one line spacing below the origin. The anchor correction
-			// further down moves the whole block.
-			float offsetAbove = -lineSpace;
+			// The first line starts one line height below the origin and each next line one line
+			// spacing lower, as finalSize measures the block. The anchor correction further down
+			// moves the whole block.
+			float offsetAbove = -lineWorldSize;
 
 			float minWidth = float.MaxValue;
 
@@ -312,6 +313,12 @@ namespace BriteVel
 					// it is still too long.
 					listLines.Insert(i + 1, line.Substring(spaceLenData));
 				}
+				else
+				{
+					// The line break that ends this line has a preset in listPresets but no glyph,
+					// so it is skipped.
+					charIndex++;
+				}
 
 				// The right edge of the line, border included. Alignment uses it.
 				listLengths.Add(offsetLeft);
@@ -377,7 +384,7 @@ namespace BriteVel
 				{
 					// A line shifts right by (widest − its width) × align, so 0 aligns left, 1
 					// right and 0.5 centres. For widths 10 and 6 with align 0.5 the shift is 2.
-					offset = maxLength * (1f - (listLengths[i] / maxLength)) * settings.align;
+					offset = (listLengths[indexMax] - listLengths[i]) * settings.align;
 				}
 
 				// Vertices are stored line by line, 4 for each character of the final lines, so
