@@ -8,7 +8,8 @@ namespace BriteVel.Start
     /// <summary>
     /// The start: plays the Unity player's part and no more. It loads the boot scene, runs frames
     /// in real time and takes each typed line as the user's input once the game has settled (no
-    /// web request or scene load under way). "quit" ends, as does Application.Quit.
+    /// web request or scene load under way). "quit" ends, as does Application.Quit. The option
+    /// --kiosk boots the kiosk build's scene (Scenes.Kiosk).
     /// </summary>
     public static class Program
     {
@@ -29,6 +30,10 @@ namespace BriteVel.Start
             reader.Start();
 
             Scenes.Boot();
+            if (Array.IndexOf(args, "--kiosk") >= 0)
+            {
+                Scenes.Kiosk();
+            }
             int quietFrames = 0;
             while (!Application.QuitRequested)
             {

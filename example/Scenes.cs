@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace BriteVel.Start
@@ -26,17 +27,29 @@ namespace BriteVel.Start
         /// <summary>Scripts that the others reach through Camera.main, so they stand on the main camera.</summary>
         private static readonly Type[] OnCamera = { typeof(menu_UiController), typeof(match_UiController) };
 
+        /// <summary>The scripts of both tutorial battle scenes, which differ only in their tasks.</summary>
+        private static readonly Type[] TutorialBattle = { typeof(Tutorial_BattleManager), typeof(Tutorial_FieldController), typeof(Tutorial_TurnController),
+            typeof(all_TouchController), typeof(UnityEngine.EventSystems.EventSystem), typeof(match_SkillInfoPopup) };
+
         /// <summary>Each scene's own scripts.</summary>
         public static readonly Dictionary<string, Type[]> Content = new Dictionary<string, Type[]>
         {
             { "StartScene", StartScene },
+            { "GameScenePCVer", new[] { typeof(match_UiController), typeof(match_GameLogic), typeof(match_GameStateMachine), typeof(match_FieldController),
+                typeof(match_EffectsController), typeof(match_PromptController), typeof(match_EnemyActionPopup), typeof(match_Chat),
+                typeof(match_SkillInfoPopup), typeof(ShockwaveController), typeof(all_TouchController), typeof(match_UiTutorialPanel),
+                typeof(match_UiInfoBar), typeof(match_QuantumController), typeof(match_GameOverController) } },
             { "MenuScene", new[] { typeof(menu_UiController), typeof(menu_ConversationController), typeof(all_MapController), typeof(shop_TimeCountdown),
                 typeof(deck_DeckBuilderController), typeof(deck_CardInfoController), typeof(deck_UIControllerN), typeof(deck_UIController), typeof(deck_LoadNumbers),
                 typeof(Shop_UIController), typeof(Shop_InfoController), typeof(menu_Profile), typeof(GameEventManager) } },
             { "GameScene", new[] { typeof(match_UiController), typeof(match_GameLogic), typeof(match_GameStateMachine), typeof(match_FieldController),
-                typeof(match_UiDeck), typeof(match_EffectsController), typeof(match_PromptController), typeof(match_EnemyActionPopup),
+                typeof(match_UiDeck), typeof(match_EffectsController), typeof(match_PromptController), typeof(match_EnemyActionPopup), typeof(match_Chat),
                 typeof(match_SkillInfoPopup), typeof(ShockwaveController), typeof(all_TouchController), typeof(match_UiTutorialPanel),
-                typeof(match_UiInfoBar), typeof(match_QuantumController), typeof(match_GameOverController) } }
+                typeof(match_UiInfoBar), typeof(match_QuantumController), typeof(match_GameOverController) } },
+            { "Tutorial_Map", new[] { typeof(menu_UiController), typeof(menu_ConversationController), typeof(all_MapController), typeof(tutorial_ConversationController),
+                typeof(all_TouchController), typeof(shop_TimeCountdown) } },
+            { "Tutorial_GameScene", TutorialBattle },
+            { "Tutorial_GameScene2", TutorialBattle }
         };
 
         /// <summary>
@@ -45,6 +58,8 @@ namespace BriteVel.Start
         /// </summary>
         public static readonly Dictionary<string, string[]> Named = new Dictionary<string, string[]>
         {
+            { "GameScenePCVer", new[] { "PlayerDeckText", "DrawEnemyPositions", "DrawEnemyEndPositions", "PlayerProfile", "EnemyProfile",
+                "PlayerAvatarPosition", "EnemyAvatarPosition", "UnstoppablePositions" } },
             { "GameScene", new[] { "PlayerDeckText", "DrawEnemyPositions", "DrawEnemyEndPositions", "PlayerProfile", "EnemyProfile",
                 "PlayerAvatarPosition", "EnemyAvatarPosition", "UnstoppablePositions" } }
         };
@@ -54,6 +69,30 @@ namespace BriteVel.Start
         {
             Engine.BuildScene = Build;
             Build("StartScene");
+        }
+
+        /// <summary>
+        /// The kiosk build's boot scene (the start's --kiosk option), set before its scripts start:
+        /// the connection controller's inspector turns animeExpo on and points comicExpo at the
+        /// ComicExpoMain on its own object, where the deck buttons look for it; the deck panel holds
+        /// a button for each of the four decks, the first one selected.
+        /// </summary>
+        public static void Kiosk()
+        {
+            all_ConnectionController controller = all_ConnectionController.Connectioncontroller;
+            controller.animeExpo = true;
+            controller.comicExpo = controller.GetComponent<ComicExpoMain>();
+            match_UiDeck panel = (match_UiDeck)Engine.CreateSceneObject(typeof(match_UiDeck));
+            DeckType[] decks = { DeckType.Juggernaut, DeckType.Strategem, DeckType.Gear, DeckType.Sabotage };
+            panel.deckSelection = new match_UiDeckSelection[decks.Length];
+            for (int i = 0; i < decks.Length; i++)
+            {
+                GameObject button = Engine.CreateBlankObject(decks[i] + "Deck");
+                button.transform.SetParent(panel.transform, false);
+                panel.deckSelection[i] = (match_UiDeckSelection)Engine.AddSceneComponent(button, typeof(match_UiDeckSelection));
+                panel.deckSelection[i].target = decks[i];
+            }
+            panel.selectedDeck = panel.deckSelection[0];
         }
 
         private static void Build(string scene)
@@ -92,15 +131,25 @@ namespace BriteVel.Start
                 SetUpField(field, camera.GetComponent<match_UiController>());
                 SetUpGameOver(UnityEngine.Object.FindObjectOfType<match_GameOverController>());
             }
+            Tutorial_FieldController board = UnityEngine.Object.FindObjectOfType<Tutorial_FieldController>();
+            if (board != null)
+            {
+                SetUpTutorialField(board);
+            }
             all_MapController map = UnityEngine.Object.FindObjectOfType<all_MapController>();
             if (scene == "MenuScene" && map != null)
             {
                 SetUpMenu(map);
             }
-            ObjPoolManager pool = UnityEngine.Object.FindObjectOfType<ObjPoolManager>();
+            if (scene == "Tutorial_Map")
+            {
+                SetUpTutorialMap(map, UnityEngine.Object.FindObjectOfType<tutorial_ConversationController>());
+            }
+            // This scene's own manager: a boot scene loaded again holds a new one beside the kept one.
+            GameObject pool = objects.Find(o => o.Value == typeof(ObjPoolManager)).Key;
             if (scene == "StartScene" && pool != null)
             {
-                FillPool(pool);
+                FillPool(pool.GetComponent<ObjPoolManager>());
             }
         }
 
@@ -146,6 +195,72 @@ namespace BriteVel.Start
             UnityEngine.Object.FindObjectOfType<menu_Profile>().Player = true;
             UnityEngine.Object.FindObjectOfType<GameEventManager>().timeOut = 10f;
             map.Level_gmobj.transform.GetChild(2);
+        }
+
+        /// <summary>
+        /// The tutorial map's marker holds its three parts, as in the menu. The shop and the deck
+        /// builder that its tutorial opens are prefabs holding their scripts: kept under an
+        /// inactive object, the scripts run only in the copies the tutorial makes.
+        /// </summary>
+        private static void SetUpTutorialMap(all_MapController map, tutorial_ConversationController tutorial)
+        {
+            map.Level_gmobj.transform.GetChild(2);
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            Prefab(tutorial.shopTutorialPrefab, prefabs, typeof(ShopTutorial), typeof(Shop_UIController), typeof(Shop_InfoController));
+            Prefab(tutorial.deckTutorialPrefab, prefabs, typeof(DeckbuilderTutorial), typeof(deck_DeckBuilderController), typeof(deck_CardInfoController),
+                typeof(deck_UIControllerN), typeof(deck_UIController), typeof(deck_LoadNumbers));
+        }
+
+        /// <summary>A prefab's scripts, filled in as a scene's are, under the inactive object.</summary>
+        private static void Prefab(GameObject prefab, GameObject prefabs, params Type[] scripts)
+        {
+            prefab.transform.SetParent(prefabs.transform, false);
+            Engine.LoadSceneScripts(scripts.Select(script => new KeyValuePair<GameObject, Type>(prefab, script)).ToList());
+        }
+
+        /// <summary>
+        /// What a tutorial battle holds for its board: nine fields, the player's card dropped on
+        /// field 7 (task target 1) and the skill used on the long-range unit's field 8 (target 5);
+        /// a skill slot (target 2) and the enemy's; the hand's unit and skill cards (targets 1, 2);
+        /// the mortar card's prefab (kept under an inactive object, as on the tutorial map), whose
+        /// card shows its info when tapped (target 3) and is dragged to be used (5). The fields
+        /// stand where the camera is (the board's layout is not written), so a drop is over each
+        /// of them and the one whose task the step waits for takes it. A touch becomes a drag once
+        /// it has moved.
+        /// </summary>
+        private static void SetUpTutorialField(Tutorial_FieldController board)
+        {
+            all_TouchController.TouchController.offsetTillStartDragging = 20;
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            board.tutorialMortarSkillCardPrefab.transform.SetParent(prefabs.transform, false);
+            Tutorial_CardSkill mortar = board.tutorialMortarSkillCardPrefab.GetComponent<Tutorial_CardSkill>();
+            mortar.task = mortar.gameObject.AddComponent<TaskItem>();
+            mortar.task.targetID = 3;
+            mortar.targetID.Add(5);
+            for (int i = 0; i < 9; i++)
+            {
+                board.tutorialGameFields.Add(TutorialField("Field" + i, i == 7 ? 1 : i == 8 ? 5 : 0));
+            }
+            board.listOfSkillFields.Add(TutorialField("SkillField", 2));
+            board.listOfEnemySkillFields.Add(TutorialField("EnemySkillField", 0));
+            for (int target = 1; target <= 2; target++)
+            {
+                ((Tutorial_CardHand)Engine.AddSceneComponent(new GameObject("HandCard" + target), typeof(Tutorial_CardHand))).targetID = target;
+            }
+        }
+
+        /// <summary>A board field in the attackers' area, holding the task item of its target (0: none).</summary>
+        private static Tutorial_GameField TutorialField(string name, int target)
+        {
+            Tutorial_GameField field = (Tutorial_GameField)Engine.AddSceneComponent(new GameObject(name), typeof(Tutorial_GameField));
+            field.fieldType = AreaType.AttackerArea;
+            if (target != 0)
+            {
+                field.gameObject.AddComponent<TaskItem>().targetID = target;
+            }
+            return field;
         }
 
         /// <summary>One of the field's four rows, each a card container of its own with the area it takes.</summary>

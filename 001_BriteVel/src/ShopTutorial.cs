@@ -57,6 +57,8 @@ public class ShopTutorial : MonoBehaviour
 
     public void BuySetDone()
     {
+        // Records that the shop tutorial is finished before the deck builder's dialogue starts.
+        all_ConnectionController.Connectioncontroller.UpdateTutorialFlag(Tutorial.ShopTutorial);
         menu_ConversationController.ConversatioController.StartConversation(1002, false);
         cardSet.TurnOnOffHighlight(false);
     }

@@ -114,8 +114,8 @@ public class ShowAndMoveCards : MonoBehaviour {
             Shop_UIController.UIController.FinishedOpenPack();
             DestroyPack();
             counter++;
-            // When tutorialFlag is 6, the shop tutorial is advanced through BuySetDone.
-            if (all_ConnectionController.Connectioncontroller.tutorialFlag == 6)
+            // During the shop tutorial (tutorialFlag 5), it is advanced through BuySetDone.
+            if (all_ConnectionController.Connectioncontroller.tutorialFlag == 5)
             {
                 ShopTutorial.shopTutorial.BuySetDone();
             }

@@ -627,9 +627,7 @@ public class Tutorial_BattleManager : MonoBehaviour
 
 	/// <summary>
 	/// Builds the task list for the active scene. Each task's per-step lists must all have the same
-	/// length as its messages array. The first scene's task 2 has four allowedActions and
-	/// highlights but only three targetIDs, so its last step would index targetIDs out of range in
-	/// GetCurrentTargetID or CheckAction.
+	/// length as its messages array.
 	/// </summary>
 	bool CreateTasks(ref List<TutorialTask> taskList)
 	{
@@ -658,7 +656,7 @@ public class Tutorial_BattleManager : MonoBehaviour
 
 			//task 1:
 			int ID2 = taskList.Count; // Setze Kanolli ins Feld
-			List<int> targetID2 = new List<int>() { 1,0,0 };
+			List<int> targetID2 = new List<int>() { 1,0,0,0 };
 			List<AllowedAction[]> allowedAction2 = new List<AllowedAction[]>() {
 				new AllowedAction[] { AllowedAction.DragHandCard, AllowedAction.PlaceBattleCard },
 				new AllowedAction[] { AllowedAction.Tap },

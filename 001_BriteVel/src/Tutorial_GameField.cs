@@ -67,7 +67,7 @@ public class Tutorial_GameField : MonoBehaviour {
 			battleCardReference.DisableSelectedLayer();
 	}
 
-	void OnDragEnd(List<GameObject> uiRayCastResults){
+	void OnDragEnd(GameObject objRayCastResult){
 		// Drops are accepted only inside this field's rect and only when one of its tasks matches
 		// the manager's current target ID.
 		if(all_TouchController.IsInsideOfArea(GetComponent<RectTransform>())){
@@ -162,6 +162,7 @@ public class Tutorial_GameField : MonoBehaviour {
 	public void SetUpField(){
 		// Subscribed here with no matching unsubscribe in this class.
 		match_GameStateMachine.OnTurnChanged += OnTurnChanged;
+		all_TouchController.OnDragEndObj += OnDragEnd;
 
 		if(crackImage != null)
 			crackImage.CrossFadeAlpha(0,0,true);

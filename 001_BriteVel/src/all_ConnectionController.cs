@@ -119,6 +119,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 
         if (Connectioncontroller != null && Connectioncontroller != this) {
             Destroy(this.gameObject);
+            return;
         }
         Connectioncontroller = this;
 

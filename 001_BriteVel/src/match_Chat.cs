@@ -78,6 +78,9 @@ public class match_Chat : MonoBehaviour {
 
             // Change the enemy's avatar according to their chat
             ChangeAvatarEmotion(LocalizeKeyToEmotion(value), true);
+            if (enemyChatCalled) {
+                StartCoroutine(EnemyChatCall());
+            }
             
         }
 
@@ -105,6 +108,9 @@ public class match_Chat : MonoBehaviour {
 
         // Change the player's avatar according to their chat
         ChangeAvatarEmotion(LocalizeKeyToEmotion(currentText), false);
+        if (playerChatCalled) {
+            StartCoroutine(PlayerChatCall());
+        }
 
         // Player taunt
         EnemyTaunt(currentText);
@@ -198,8 +204,7 @@ public class match_Chat : MonoBehaviour {
         // the subtraction below gives Chat entries 0 to 2.
         int keyValue = UnityEngine.Random.Range(0, 3) + 100;
         playerText.text = all_LocalizationController.Localizationcontroller.GetText(Convert.ToInt32(keyValue) - 100, TextType.Chat);
-        // Unlike SetPlayerChat, this opens the player bubble, which closes itself after two
-        // seconds.
+        // This opens the player bubble, which closes itself after two seconds.
         StartCoroutine(PlayerChatCall());
     }
 

@@ -86,11 +86,11 @@ public class match_EnemyActionPopup : MonoBehaviour {
 
         yield return new WaitForSeconds(showMessageForSeconds);
 
-        // This drains the whole backlog at once, so only the last queued text is ever set, and it
-        // is never held on screen.
+        // Actions queued meanwhile are shown in turn, each held as long as the first.
         while (listOfActions.Count > 0) {
             nextAction = GetNextAction();
             actionText.text = nextAction.Key;
+            yield return new WaitForSeconds(showMessageForSeconds);
         }
 
         StartCoroutine("FadeOutPopUp");

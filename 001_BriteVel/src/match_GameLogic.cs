@@ -283,13 +283,14 @@ public class match_GameLogic : MonoBehaviour
         if (match_GameStateMachine.currentActivePlayer == all_PlayerController.localPlayer)
         {
 
-            // Counts idle time only during the local player's turn, wrapping back to zero after 10
-            // seconds; other code can also reset it through ResetNoActionCounter.
+            // Counts idle time only during the local player's turn; after 10 seconds the player's
+            // bubble says there is nothing to do. Touches reset it through ResetNoActionCounter.
             timeWithNoAction += Time.deltaTime;
 
             if (timeWithNoAction > maxTimeWithNoAction)
             {
                 timeWithNoAction = 0f;
+                Chat.ShowNoActionText();
             }
         }
     }
@@ -805,6 +806,7 @@ public class match_GameLogic : MonoBehaviour
         if (match_GameStateMachine.currentActivePlayer != all_PlayerController.localPlayer)
         {
             KeyValuePair<string, int> kvp = new KeyValuePair<string, int>(message, skillID);
+            match_EnemyActionPopup.EnemyPopUp.AddActionNews(kvp);
         }
     }
 

@@ -1,7 +1,7 @@
-// Stand-in for the Unity engine: the player loop. Engine.RunFrame runs one frame: Start, Update,
-// coroutines and Invoke, LateUpdate, OnGUI, end-of-frame coroutines, Destroy, then a pending scene
-// load, and the clock advances one fixed step. An exception in a script message is logged as Unity
-// logs it and the frame goes on.
+// Stand-in for the Unity engine: the player loop. Engine.RunFrame runs one frame: Start, OnMouseUp,
+// Update, coroutines and Invoke, LateUpdate, OnGUI, end-of-frame coroutines, Destroy, then a
+// pending scene load, and the clock advances one fixed step. An exception in a script message is
+// logged as Unity logs it and the frame goes on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -69,6 +69,7 @@ namespace UnityEngine
                     }
                 }
             }
+            SendMouseUp();
             SendToRunning("FixedUpdate");
             SendToRunning("Update");
             RunCoroutines(false);
@@ -81,6 +82,27 @@ namespace UnityEngine
             Input.EndFrame();
             frameCount++;
             time += FrameStep * Time.timeScale;
+        }
+
+        /// <summary>The object whose collider was under the pointer when the left button went down.</summary>
+        private static GameObject pressedObject;
+
+        /// <summary>Unity's OnMouseUp: when the left button goes up, to the scripts of the collider's object it went down on.</summary>
+        private static void SendMouseUp()
+        {
+            RaycastHit hit;
+            if (Input.GetMouseButtonDown(0))
+            {
+                pressedObject = Physics.Raycast(new Ray(), out hit) ? hit.collider.gameObject : null;
+            }
+            if (Input.GetMouseButtonUp(0) && pressedObject != null)
+            {
+                foreach (MonoBehaviour script in pressedObject.ComponentList.OfType<MonoBehaviour>().Where(m => m.isActiveAndEnabled).ToArray())
+                {
+                    Send(script, "OnMouseUp");
+                }
+                pressedObject = null;
+            }
         }
 
         /// <summary>
@@ -125,6 +147,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             pendingScene = null;
             pendingSceneOperation = null;
+            pressedObject = null;
             time = 0f;
             frameCount = 0;
             Time.timeScale = 1f;

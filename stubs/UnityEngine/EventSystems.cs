@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the UI event system. There is no input module here: nothing
 // sends pointer or drag events by itself, a host calls the handlers of the object it points at,
-// and a UI raycast hits nothing.
+// and a UI raycast hits the object under the pointer.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -107,10 +107,18 @@ namespace UnityEngine.EventSystems
             systems.Remove(this);
         }
 
-        /// <summary>Nothing is drawn, so nothing is under the pointer: the results come back empty.</summary>
+        /// <summary>
+        /// Nothing is drawn, so the element hit is the object the pointer is over (see
+        /// Physics.underPointer), if any.
+        /// </summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
+            Collider under = Physics.underPointer;
+            if (under != null && under.enabled && under.gameObject.activeInHierarchy)
+            {
+                raycastResults.Add(new RaycastResult { gameObject = under.gameObject });
+            }
         }
     }
 }

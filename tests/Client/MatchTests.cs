@@ -8,28 +8,28 @@ using Xunit;
 namespace BriteVel.Tests.Client
 {
     /// <summary>
-    /// J8 single-player match: from a stage on the menu's map into the game scene, played by
-    /// touch through the engine stand-in against the AI, as the start joins it.
+    /// The way into a single-player match that the match's tests share, and a turn played as a
+    /// player plays it, by touch through the engine stand-in.
     /// </summary>
-    public class MatchTests
+    public static class Match
     {
-        private static match_FieldController Field
+        public static match_FieldController Field
         {
             get { return match_FieldController.fieldController; }
         }
 
-        private static match_Session Me
+        public static match_Session Me
         {
             get { return all_PlayerController.localPlayer.GetSessionInfo(); }
         }
 
-        private static int AiHealth
+        public static int AiHealth
         {
             get { return all_PlayerController.opponentPlayer.GetSessionInfo().GetHealth(); }
         }
 
         /// <summary>From the menu, the first stage's battle: its conversation, the panel's animation, the game scene.</summary>
-        private static void ToBattle()
+        public static void ToBattle()
         {
             Menu.Enter();
             Game.Type("all_StageDataController.SetLastStageLocal 0");
@@ -41,7 +41,7 @@ namespace BriteVel.Tests.Client
         }
 
         /// <summary>The dice decide who starts; the mulligan keeps the hand. The seed fixes dice, shuffles and the AI's choices.</summary>
-        private static void Start(int seed)
+        public static void Start(int seed)
         {
             UnityEngine.Random.InitState(seed);
             Session.rnd = new System.Random(seed);
@@ -51,7 +51,7 @@ namespace BriteVel.Tests.Client
         }
 
         /// <summary>Waits for the local player's main phase with nothing left in the action queue.</summary>
-        private static bool MyTurn()
+        public static bool MyTurn()
         {
             return Game.Until(() => match_GameStateMachine.currentActivePlayer == all_PlayerController.localPlayer
                 && match_GameStateMachine.currentGameState == GameStates.MainPhase
@@ -59,7 +59,7 @@ namespace BriteVel.Tests.Client
         }
 
         /// <summary>An enemy unit when there is one, else the enemy's profile.</summary>
-        private static GameObject EnemyTarget(bool defendersOnly)
+        public static GameObject EnemyTarget(bool defendersOnly)
         {
             List<match_CardBattlefield> units = Field.enemySupporterLine.GetCards().Where(c => c.card.IsReadyToDefend() && !c.card.IsStunned()).ToList();
             if (!defendersOnly)
@@ -72,9 +72,9 @@ namespace BriteVel.Tests.Client
 
         /// <summary>
         /// One turn as a player plays it: each card the quantum pays for dragged to its row (and a
-        /// summon's target tapped), each ready attacker dragged onto a defender or the enemy.
+        /// summon's target tapped), then each ready attacker dragged onto a defender or the enemy.
         /// </summary>
-        private static void PlayTurn()
+        public static void PlayTurn(bool attack = true)
         {
             foreach (match_CardHand card in Me.listOfCardsInHand.ToArray())
             {
@@ -90,39 +90,118 @@ namespace BriteVel.Tests.Client
             }
             foreach (match_CardBattlefield unit in Field.playerAttackerLine.GetCards().ToArray())
             {
-                if (unit.card.IsReadyToUse() && !unit.card.IsStunned())
+                if (attack && unit.card.IsReadyToUse() && !unit.card.IsStunned())
                 {
                     Game.Drag(unit.gameObject, EnemyTarget(true));
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// J8 single-player match: from a stage on the menu's map into the game scene, played
+    /// against the AI, as the start joins it.
+    /// </summary>
+    public class MatchTests
+    {
+        private static void EndTurn()
+        {
+            Game.Type("match_TurnController.EndTurnButton");
+            Assert.True(Game.Until(() => match_GameStateMachine.currentActivePlayer != all_PlayerController.localPlayer));
+        }
 
         [Fact]
         public void AStageBattleIsPlayedAgainstTheAiAndSurrenderEndsItWithItsStatistics()
         {
-            ToBattle();
-            Assert.Equal(15, AiHealth);
-            Start(1);
+            Match.ToBattle();
+            Assert.Equal(15, Match.AiHealth);
+            Match.Start(1);
             int placed = 0;
             int aiUnits = 0;
-            for (int turn = 0; turn < 8 && (placed == 0 || AiHealth == 15 || aiUnits == 0); turn++)
+            for (int turn = 0; turn < 8 && (placed == 0 || Match.AiHealth == 15 || aiUnits == 0); turn++)
             {
-                Assert.True(MyTurn(), "the AI's turn did not end");
-                aiUnits = System.Math.Max(aiUnits, Field.enemyAttackerLine.GetCards().Count + Field.enemySupporterLine.GetCards().Count);
-                int before = Field.GetListOfPlayerCardsOnBattlefield().Count;
-                PlayTurn();
-                placed += Field.GetListOfPlayerCardsOnBattlefield().Count - before;
-                Game.Type("match_TurnController.EndTurnButton");
-                Assert.True(Game.Until(() => match_GameStateMachine.currentActivePlayer != all_PlayerController.localPlayer));
+                Assert.True(Match.MyTurn(), "the AI's turn did not end");
+                aiUnits = System.Math.Max(aiUnits, Match.Field.enemyAttackerLine.GetCards().Count + Match.Field.enemySupporterLine.GetCards().Count);
+                int before = Match.Field.GetListOfPlayerCardsOnBattlefield().Count;
+                Match.PlayTurn();
+                placed += Match.Field.GetListOfPlayerCardsOnBattlefield().Count - before;
+                EndTurn();
             }
-            Assert.True(placed > 0 && aiUnits > 0 && AiHealth < 15);
+            Assert.True(placed > 0 && aiUnits > 0 && Match.AiHealth < 15);
 
-            Assert.True(MyTurn());
+            Assert.True(Match.MyTurn());
             Game.Type("match_UiController.SurrenderButton");
             Assert.Equal(GameStates.EndGame, match_GameStateMachine.currentGameState);
             Assert.True(Game.Until(() => SceneManager.GetActiveScene().name == "MenuScene"));
             Assert.Equal("1", Menu.Account("total_games"));
             Assert.Equal("0", Menu.Account("total_wins"));
+        }
+
+        [Fact]
+        public void TheAiAtNoHealthLosesAndTheDemoAsksForTheSubscriptionInsteadOfTheGameOverScreen()
+        {
+            Match.ToBattle();
+            Match.Start(1);
+            Assert.True(Match.MyTurn());
+            match_GameLogic.GameLogic.DecreaseEnemyHealth(Match.AiHealth, true);
+            Assert.True(match_GameLogic.GameLogic.IsGameOver());
+            Assert.Same(all_PlayerController.localPlayer, match_GameLogic.GameLogic.GetWinner());
+            Assert.True(match_UiController.controller.subscriptionPanel.activeSelf);
+            Assert.NotEqual(GameStates.EndGame, match_GameStateMachine.currentGameState);
+        }
+
+        [Fact]
+        public void QuantumGrowsByOneEachTurnAndACardDrawnIntoAFullHandIsDiscarded()
+        {
+            Match.ToBattle();
+            Match.Start(1);
+            int hand = 0;
+            int deck = 0;
+            bool full = false;
+            for (int turn = 1; turn <= 5; turn++)
+            {
+                Assert.True(Match.MyTurn());
+                Assert.Equal(turn, Match.Me.GetMaxQuantum());
+                Assert.Equal(turn, Match.Me.GetQuantum());
+                if (hand == Match.Me.maxCardsInHand)
+                {
+                    full = true;
+                    Assert.Equal(hand, Match.Me.GetHandCount());
+                    Assert.Equal(deck - 1, Match.Me.GetDeckCount());
+                }
+                hand = Match.Me.GetHandCount();
+                deck = Match.Me.GetDeckCount();
+                EndTurn();
+            }
+            Assert.True(full);
+        }
+
+        [Fact]
+        public void AReadyDefenderTurnsAnAttackOnThePlayerAwayUntilItIsAttackedItself()
+        {
+            Match.ToBattle();
+            Match.Start(1);
+            for (int turn = 0; turn < 8; turn++)
+            {
+                Assert.True(Match.MyTurn());
+                match_CardBattlefield attacker = Match.Field.playerAttackerLine.GetCards().FirstOrDefault(c => c.card.IsReadyToUse() && !c.card.IsStunned());
+                GameObject defender = Match.EnemyTarget(true);
+                if (attacker != null && defender.name != "EnemyProfile")
+                {
+                    int health = Match.AiHealth;
+                    int defence = defender.GetComponent<match_CardBattlefield>().card.currentHealth;
+                    Game.Drag(attacker.gameObject, GameObject.Find("EnemyProfile"));
+                    Assert.Equal(health, Match.AiHealth);
+                    Assert.True(attacker.card.IsReadyToUse());
+                    Game.Drag(attacker.gameObject, defender);
+                    Assert.True(defender == null || defender.GetComponent<match_CardBattlefield>().card.currentHealth < defence);
+                    Assert.Equal(health, Match.AiHealth);
+                    return;
+                }
+                Match.PlayTurn(false);
+                EndTurn();
+            }
+            Assert.Fail("no turn had a ready attacker against a ready defender");
         }
     }
 }

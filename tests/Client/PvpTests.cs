@@ -53,23 +53,11 @@ namespace BriteVel.Tests.Client
             get { return all_PlayerController.localPlayer.GetUserID(); }
         }
 
-        private static string NewName()
-        {
-            return "v" + Guid.NewGuid().ToString("N").Substring(0, 10);
-        }
-
         /// <summary>A new account, its tutorial done, logged in on the menu, connected to Photon.</summary>
         private static string ToMenu()
         {
-            string name = NewName();
-            Game.BootUpToDate();
-            Game.Register(name);
-            Game.Until(() => SceneManager.GetActiveScene().name == "Tutorial_Map");
-            Game.Type("all_ConnectionController.UpdateTutorialFlag DeckTutorial");
-            Game.Type("StartSceneManager.SetUsername " + name);
-            Game.Type("StartSceneManager.SetPassword secret");
-            Game.Type("StartSceneManager.SwitchLogin");
-            Assert.True(Game.Until(() => SceneManager.GetActiveScene().name == "MenuScene" && Photon.State == ClientState.JoinedLobby));
+            string name = Menu.Enter();
+            Assert.True(Game.Until(() => Photon.State == ClientState.JoinedLobby));
             return name;
         }
 
@@ -133,7 +121,7 @@ namespace BriteVel.Tests.Client
         public void TwoPlayersFindEachOtherInARoomAndTheMatchServerAnswersTheirRequests()
         {
             string name = ToMenu();
-            Peer other = new Peer(NewName());
+            Peer other = new Peer(Menu.NewName());
             ServeMatchmaking(name, other, true);
 
             // No room is offered yet: this player opens one, which the server confirms and the
@@ -171,7 +159,7 @@ namespace BriteVel.Tests.Client
         /// </summary>
         private Peer JoinOthersMatch(string name)
         {
-            Peer other = new Peer(NewName());
+            Peer other = new Peer(Menu.NewName());
             string room = "room-" + other.Name;
             ServeMatchmaking(name, other, false);
             other.Open(room);
