@@ -18,12 +18,5 @@ namespace UnityEngine
         {
             bools[name] = false;
         }
-
-        /// <summary>A bool or trigger parameter; false when it was never set.</summary>
-        public bool GetBool(string name)
-        {
-            bool value;
-            return bools.TryGetValue(name, out value) && value;
-        }
     }
 }

@@ -268,12 +268,6 @@ namespace UnityEngine
         {
             SetString(key, value.ToString(CultureInfo.InvariantCulture));
         }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            float value;
-            return float.TryParse(GetString(key, null), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
-        }
     }
 
     public class TextAsset : Object

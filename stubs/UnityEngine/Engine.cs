@@ -366,6 +366,29 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Objects whose activeInHierarchy changed get OnEnable (and Awake the first time) or
+        /// OnDisable, parents before children.
+        /// </summary>
+        internal static void ActiveChanged(List<GameObject> subtree, Dictionary<GameObject, bool> before)
+        {
+            foreach (GameObject go in subtree)
+            {
+                bool now = go.activeInHierarchy;
+                if (now != before[go])
+                {
+                    if (now)
+                    {
+                        Activated(go);
+                    }
+                    else
+                    {
+                        Deactivated(go);
+                    }
+                }
+            }
+        }
+
         internal static void Activated(GameObject go)
         {
             foreach (MonoBehaviour script in go.ComponentList.OfType<MonoBehaviour>().ToArray())

@@ -105,21 +105,7 @@ namespace UnityEngine
             List<GameObject> subtree = Engine.Subtree(this);
             Dictionary<GameObject, bool> before = subtree.ToDictionary(g => g, g => g.activeInHierarchy);
             activeSelfFlag = value;
-            foreach (GameObject go in subtree)
-            {
-                bool now = go.activeInHierarchy;
-                if (now != before[go])
-                {
-                    if (now)
-                    {
-                        Engine.Activated(go);
-                    }
-                    else
-                    {
-                        Engine.Deactivated(go);
-                    }
-                }
-            }
+            Engine.ActiveChanged(subtree, before);
         }
 
         /// <summary>Sets the flag alone, with no messages; used while a copy is being built.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: ParticleSystem. No particle is drawn; the system holds its
-// settings and whether it was started.
+// settings.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -7,11 +7,8 @@ namespace UnityEngine
         /// <summary>Seconds one cycle of the system lasts (Unity's default is 5).</summary>
         public float duration = 5f;
 
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
         }
     }
 }

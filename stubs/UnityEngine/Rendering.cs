@@ -59,13 +59,6 @@ namespace UnityEngine
         {
             floats[name] = value;
         }
-
-        /// <summary>The value last set under that name; 0 when none was.</summary>
-        public float GetFloat(string name)
-        {
-            float value;
-            return floats.TryGetValue(name, out value) ? value : 0f;
-        }
     }
 
     public class Renderer : Component

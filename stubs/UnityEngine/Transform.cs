@@ -78,21 +78,7 @@ namespace UnityEngine
                 Vector3 parentScale = ReferenceEquals(newParent, null) ? Vector3.one : newParent.lossyScale;
                 localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
             }
-            foreach (GameObject go in subtree)
-            {
-                bool now = go.activeInHierarchy;
-                if (now != before[go])
-                {
-                    if (now)
-                    {
-                        Engine.Activated(go);
-                    }
-                    else
-                    {
-                        Engine.Deactivated(go);
-                    }
-                }
-            }
+            Engine.ActiveChanged(subtree, before);
         }
 
         private static float Divide(float a, float b)
