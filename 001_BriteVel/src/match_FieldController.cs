@@ -307,7 +307,7 @@ public class match_FieldController : MonoBehaviour {
                         Dictionary<string, object> parameterTable1 = new Dictionary<string, object>();
                         parameterTable1.Add("cardObjID", cardInHand);
                         parameterTable1.Add("cardID", cardIDForPhoton);
-                        all_PhotonController.PhotonController.SendCommand(Photon_Command.PlaceCardBattlefield, parameterTable1);
+                        all_PhotonController.PhotonController.SendCommand(Photon_Command.PlaceCardBattlefield, new UserAction(ActionTypes.PlaceCard, dropPosition, newCards, area, all_PlayerController.localPlayer.GetUserID()));
                     }//PlaceCardBattlefield 
                 }
             }
