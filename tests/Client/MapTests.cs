@@ -70,7 +70,7 @@ namespace BriteVel.Tests.Client
         public void ClearedStagesLinkTheirLocationsAndTheLastStageIsKeptForTheNextLogin()
         {
             string name = Menu.Enter();
-            Assert.Empty(Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Line_gmobj(Clone)"));
+            Assert.DoesNotContain(Object.FindObjectsOfType<GameObject>(), g => g.name == "Line_gmobj(Clone)");
             Markers().Single().onClick.Invoke();
             Game.Type("all_MapController.PlayStage");
             Game.Type("menu_ConversationController.EndConversation");
