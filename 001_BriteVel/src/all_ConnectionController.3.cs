@@ -220,6 +220,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 		List<object> cardInfosList = (List<object>)decksInfos;
 
 		// parse every card in resulting list of cards as a string and save as Card dictionary
+		all_CardManager.Cardmanager.RemoveCardList ();
 		foreach(object card in cardInfosList){
 			Dictionary<string,object> cardInformationDict = (Dictionary<string,object>)card;
 
@@ -747,6 +748,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 
 		// parse every ranking entry and add it to the ranking controller
 		if (leaderboardsInfosList != null) {
+			menu_RankingController.Rankingcontroller.ranklist.Clear ();
 			foreach (object ranks in leaderboardsInfosList) {
 				Dictionary<string, object> rankInformationDict = (Dictionary<string, object>)ranks;
 

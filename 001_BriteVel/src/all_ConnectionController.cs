@@ -536,6 +536,7 @@ public partial class all_ConnectionController : MonoBehaviour {
         } else {
             var response = Regex.Replace(resetStatsRequest.text, @"\s+", string.Empty);
         }
+        DoneRunning();
     }
 
     //Change username
@@ -566,7 +567,11 @@ public partial class all_ConnectionController : MonoBehaviour {
                       WelriBex.Errors.GetError(WelriBex.ErrorCodes.ErrorChangeUsername));
         } else {
             var response = Regex.Replace(changeUsernameRequest.text, @"\s+", string.Empty);
+            all_PlayerController.localPlayer.player.username = newUsername;
+            PlayerPrefs.SetString("Username", newUsername);
+            PlayerPrefs.Save();
         }
+        DoneRunning();
     }
 
     //Update Tutorial flag

@@ -56,9 +56,6 @@ public class all_GameSettings : MonoBehaviour {
     void Start()
     {
         LoadSettings();
-        // Overrides the loaded music volume for this session. It is written to storage only on the
-        // next SaveSetting.
-        settingdata.musicVolume = 32f;
     }
 
     void LoadSettings()
@@ -85,8 +82,7 @@ public class all_GameSettings : MonoBehaviour {
 
     public bool IsSoundOn()
     {
-        // Returns true whatever the stored sound flag holds.
-        return true;
+        return settingdata.sound;
     }
 
     public void TurnSoundOn()

@@ -57,20 +57,16 @@ public class all_LocalizationController : MonoBehaviour
 
 
 		// Saved settings are loaded after the system-language choice so a stored language
-		// overrides it; every branch here still ends on English.
+		// overrides it.
 		settingdata = all_GameSaveController.GameSavemanager.LoadSettingData ();
 		if (settingdata.CurrentLanguage != Language.Invalid) {
 			CurrentLanguage = settingdata.CurrentLanguage;
-            CurrentLanguage = Language.English;
 		}
 	}
 
-	/// <summary>
-	/// Always reports English, regardless of CurrentLanguage or SetCurrentLanguage.
-	/// </summary>
 	public Language GetCurrentLanguage ()
 	{
-		return Language.English;
+		return CurrentLanguage;
 	}
 
 	/// <summary>

@@ -282,7 +282,7 @@ public class all_SoundController : MonoBehaviour
         {
             gameMusicSource.enabled = true;
             // This sets the volume straight from settings. FadeInMusic then resets it to 0 and
-            // ramps up toward the setting divided by 100.
+            // ramps up toward the setting.
             gameMusicSource.volume = all_GameSettings.GameSettings.GetMusicVolume();
             StartCoroutine(PlayBattleMusicIE());
         }
@@ -392,16 +392,15 @@ public class all_SoundController : MonoBehaviour
         }
         gameMusicSource.volume = 0;
         gameMusicSource.Play();
-        // The stored music volume is divided by 100 here, so the setting is treated as a 0–100
-        // value. For example, a setting of 80 gives a target of 0.8, which is reached in about 1.6
-        // s at 0.5 per second.
-        while (gameMusicSource.volume < all_GameSettings.GameSettings.GetMusicVolume() / 100f)
+        // The target is the stored 0-1 music volume; 0.8 is reached in about 1.6 s at 0.5 per
+        // second.
+        while (gameMusicSource.volume < all_GameSettings.GameSettings.GetMusicVolume())
         {
             gameMusicSource.volume += Time.deltaTime * 0.5f;
             yield return null;
         }
         // This clamps the overshoot from the last frame step to the exact target.
-        gameMusicSource.volume = all_GameSettings.GameSettings.GetMusicVolume() / 100f;
+        gameMusicSource.volume = all_GameSettings.GameSettings.GetMusicVolume();
     }
 
     IEnumerator FadeOutMusic()

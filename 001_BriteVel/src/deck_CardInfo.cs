@@ -568,8 +568,8 @@ public class deck_CardInfo : MonoBehaviour {		//Card GameObject that is attached
 			var = cardinfo ["name"];
 			name = var.ToString ();
 		}
-		if (cardinfo.TryGetValue ("health", out var)) {
-			var = cardinfo ["health"];
+		if (cardinfo.TryGetValue ("hp_value", out var)) {
+			var = cardinfo ["hp_value"];
 			var = System.Convert.ToInt32 (var);
 			hp = (int)var;
 		}

@@ -78,7 +78,17 @@ namespace BriteVel.Tests.Client
             Game.Type("menu_UiController.OpenMenu CardCollection");
             Game.Type("menu_CardCollection.BuildCards");
             menu_CardCollection collection = Object.FindObjectOfType<menu_CardCollection>();
+            List<Dictionary<string, object>> library = all_CardManager.Cardmanager.GetCardInformation();
+            Assert.Equal(library.Count, library.Select(card => card["card_id"]).Distinct().Count());
             Assert.Equal(owned, collection.GetComponentsInChildren<deck_CardInfo>().Select(c => c.GetOrigCardID()).OrderBy(id => id));
+            foreach (FilterType sort in new[] { FilterType.Cost, FilterType.HP })
+            {
+                SortEntry entry = new GameObject("SortBy" + sort).AddComponent<SortEntry>();
+                entry.type = sort;
+                collection.Sort(entry);
+            }
+            int[] hps = owned.Select(id => Convert.ToInt32(all_CardManager.Cardmanager.GetCardInformation(id)["hp_value"])).OrderByDescending(hp => hp).ToArray();
+            Assert.Equal(hps, collection.GetComponentsInChildren<deck_CardInfo>().Select(c => c.GetHP()));
             Game.Type("menu_UiController.OpenDeckBuilderCanvas");
             Game.Type("deck_UIControllerN.OpenDeckBuilder");
             Assert.Equal(owned, Builder.GetCardList().Select(c => c.cardid).OrderBy(id => id));

@@ -116,7 +116,7 @@ namespace BriteVel.Tests.Client
         }
 
         [Fact]
-        public void TheDailyRewardComesOnceADayAndRanksPastTheListStayHidden()
+        public void TheDailyRewardComesOnceADayAndTheLeaderboardListsEachPlayerOnce()
         {
             Menu.Enter();
             Game.Type("all_ConnectionController.GetDailyReward");
@@ -125,7 +125,9 @@ namespace BriteVel.Tests.Client
             Assert.Null(Game.Prompt());
 
             Game.Type("menu_UiController.OpenLeaderboards");
+            Game.Type("menu_UiController.OpenLeaderboards");
             int listed = menu_RankingController.Rankingcontroller.ranklist.Count;
+            Assert.Equal(listed, menu_RankingController.Rankingcontroller.ranklist.Select(user => user.getUser()).Distinct().Count());
             List<menu_LoadRank> rows = menu_UiController.UIController.RankList;
             Assert.Equal(20, rows.Count);
             Assert.All(rows.Take(Math.Min(listed, 20)), row => Assert.True(row.gameObject.activeSelf));
@@ -176,32 +178,45 @@ namespace BriteVel.Tests.Client
         }
 
         [Fact]
-        public void VolumesAndLanguageAreSavedInTheSettingsFileAndApplied()
+        public void VolumesSoundAndLanguageAreSavedInTheSettingsFileAndAppliedAfterARestart()
         {
-            Menu.Enter();
+            string name = Menu.Enter();
             Game.Type("menu_UiController.SetMusicVolume 0.3");
             Game.Type("menu_UiController.SetSoundVolume 0.7");
             Game.Type("menu_UiController.ChangeLanguage 2");
             Game.Type("menu_UiController.TurnMusicOnOff");
+            Game.Type("menu_UiController.TurnSoundOnOff");
 
             SettingData saved = all_GameSaveController.GameSavemanager.LoadSettingData();
             Assert.Equal(0.3f, saved.musicVolume);
             Assert.Equal(0.7f, saved.soundVolume);
             Assert.False(saved.music);
+            Assert.False(saved.sound);
             Assert.Equal(Language.German, saved.CurrentLanguage);
             Assert.Equal(0.7f, all_SoundController.SoundController.uiSoundSource.volume);
             Assert.False(all_SoundController.SoundController.gameMusicSource.enabled);
+            Assert.False(all_SoundController.SoundController.uiSoundSource.enabled);
             Assert.Equal("Ich kann gerade nichts tun.", all_LocalizationController.Localizationcontroller.GetText(0, TextType.Chat));
 
+            Game.Type("menu_UiController.TurnSoundOnOff");
+            Assert.True(all_SoundController.SoundController.uiSoundSource.enabled);
             Menu.Restart();
             Assert.False(all_GameSettings.GameSettings.IsMusicOn());
             Assert.False(all_SoundController.SoundController.gameMusicSource.enabled);
+            Assert.True(all_SoundController.SoundController.uiSoundSource.enabled);
             Assert.Equal(0.7f, all_SoundController.SoundController.uiSoundSource.volume);
-            Assert.Equal(Language.German, all_GameSaveController.GameSavemanager.LoadSettingData().CurrentLanguage);
+            Assert.Equal(Language.German, all_LocalizationController.Localizationcontroller.GetCurrentLanguage());
+
+            Menu.LogIn(name);
+            Assert.Equal("Deutsch", menu_UiController.UIController.CurLang_Phone.text);
+            Game.Type("menu_UiController.TurnMusicOnOff");
+            Game.Type("all_SoundController.PlayMusic");
+            Assert.True(Game.Until(() => all_SoundController.SoundController.gameMusicSource.volume == 0.3f));
+            Assert.Equal(0.3f, all_GameSaveController.GameSavemanager.LoadSettingData().musicVolume);
         }
 
         [Fact]
-        public void TextsAndSpritesAreLocalizedFromTheFilesWhileTheInterfaceKeepsEnglish()
+        public void TextsAndSpritesAreLocalizedFromTheFilesInTheChosenLanguage()
         {
             Menu.Enter();
             GameObject label = new GameObject("Label");
@@ -220,8 +235,9 @@ namespace BriteVel.Tests.Client
             Assert.Same(Resources.Load<Sprite>("Localization/Sprites/en/title_en"), picture.GetComponent<Image>().sprite);
 
             Game.Type("menu_UiController.ChangeLanguage 1");
-            Assert.Equal("English", label.GetComponent<Text>().text);
-            Assert.Equal("English", menu_UiController.UIController.CurLang_Phone.text);
+            Assert.Equal("英語", label.GetComponent<Text>().text);
+            Assert.Same(Resources.Load<Sprite>("Localization/Sprites/jp/title_jp"), picture.GetComponent<Image>().sprite);
+            Assert.Equal("日本語", menu_UiController.UIController.CurLang_Phone.text);
             Assert.Equal("今は何もできない。", all_LocalizationController.Localizationcontroller.GetText(0, TextType.Chat));
         }
 

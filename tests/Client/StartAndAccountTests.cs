@@ -77,6 +77,12 @@ namespace BriteVel.Tests.Client
             Assert.Equal(renamed, UserInfo("username"));
             Assert.Equal("7", UserInfo("avatar_id"));
             Assert.Equal("2", UserInfo("tutorial_flag"));
+            Assert.False(all_ConnectionController.Connectioncontroller.LoadingPanel.activeSelf);
+
+            Menu.Restart();
+            Game.Type("StartSceneManager.Login");
+            Assert.True(Game.Until(() => SceneManager.GetActiveScene().name == "Tutorial_GameScene2"));
+            Assert.Equal(renamed, all_PlayerController.localPlayer.GetUsername());
 
             Game.Type("all_ConnectionController.DeleteAccount");
             Assert.False(PlayerPrefs.HasKey("Username"));
