@@ -27,9 +27,13 @@ namespace BriteVel.Start
         /// <summary>Scripts that the others reach through Camera.main, so they stand on the main camera.</summary>
         private static readonly Type[] OnCamera = { typeof(menu_UiController), typeof(match_UiController) };
 
-        /// <summary>The scripts of both tutorial battle scenes, which differ only in their tasks.</summary>
+        /// <summary>
+        /// The scripts of both tutorial battle scenes, which differ only in their tasks; the hand
+        /// cards and the touch controller reach the match interface on the main camera, which
+        /// takes its fonts from the deck panel.
+        /// </summary>
         private static readonly Type[] TutorialBattle = { typeof(Tutorial_BattleManager), typeof(Tutorial_FieldController), typeof(Tutorial_TurnController),
-            typeof(all_TouchController), typeof(UnityEngine.EventSystems.EventSystem), typeof(match_SkillInfoPopup) };
+            typeof(all_TouchController), typeof(UnityEngine.EventSystems.EventSystem), typeof(match_SkillInfoPopup), typeof(match_UiController), typeof(match_UiDeck) };
 
         /// <summary>Each scene's own scripts.</summary>
         public static readonly Dictionary<string, Type[]> Content = new Dictionary<string, Type[]>
@@ -45,9 +49,9 @@ namespace BriteVel.Start
             { "GameScene", new[] { typeof(match_UiController), typeof(match_GameLogic), typeof(match_GameStateMachine), typeof(match_FieldController),
                 typeof(match_UiDeck), typeof(match_EffectsController), typeof(match_PromptController), typeof(match_EnemyActionPopup), typeof(match_Chat),
                 typeof(match_SkillInfoPopup), typeof(ShockwaveController), typeof(all_TouchController), typeof(match_UiTutorialPanel),
-                typeof(match_UiInfoBar), typeof(match_QuantumController), typeof(match_GameOverController) } },
+                typeof(match_UiInfoBar), typeof(match_QuantumController), typeof(match_GameOverController), typeof(match_OpenChatMenu) } },
             { "Tutorial_Map", new[] { typeof(menu_UiController), typeof(menu_ConversationController), typeof(all_MapController), typeof(tutorial_ConversationController),
-                typeof(all_TouchController), typeof(shop_TimeCountdown) } },
+                typeof(all_TouchController), typeof(shop_TimeCountdown), typeof(MapTutorial), typeof(tutorial_MapController) } },
             { "Tutorial_GameScene", TutorialBattle },
             { "Tutorial_GameScene2", TutorialBattle }
         };
@@ -64,9 +68,13 @@ namespace BriteVel.Start
                 "PlayerAvatarPosition", "EnemyAvatarPosition", "UnstoppablePositions" } }
         };
 
+        /// <summary>The kiosk build's boot scene is loaded (see Kiosk).</summary>
+        private static bool kiosk;
+
         /// <summary>Loads the boot scene and lets every later scene load its scripts.</summary>
         public static void Boot()
         {
+            kiosk = false;
             Engine.BuildScene = Build;
             Build("StartScene");
         }
@@ -74,15 +82,27 @@ namespace BriteVel.Start
         /// <summary>
         /// The kiosk build's boot scene (the start's --kiosk option), set before its scripts start:
         /// the connection controller's inspector turns animeExpo on and points comicExpo at the
-        /// ComicExpoMain on its own object, where the deck buttons look for it; the deck panel holds
-        /// a button for each of the four decks, the first one selected.
+        /// ComicExpoMain on its own object, where the deck buttons look for it; the scene holds the
+        /// deck panel, each time it loads.
         /// </summary>
         public static void Kiosk()
         {
             all_ConnectionController controller = all_ConnectionController.Connectioncontroller;
             controller.animeExpo = true;
             controller.comicExpo = controller.GetComponent<ComicExpoMain>();
-            match_UiDeck panel = (match_UiDeck)Engine.CreateSceneObject(typeof(match_UiDeck));
+            kiosk = true;
+            DeckPanel();
+        }
+
+        /// <summary>
+        /// The kiosk's deck panel, on the start screen's canvas: a button for each of the four
+        /// decks, the first one selected.
+        /// </summary>
+        private static void DeckPanel()
+        {
+            GameObject holder = Engine.CreateBlankObject("DeckPanel");
+            holder.transform.SetParent(new GameObject("Canvas").transform, false);
+            match_UiDeck panel = (match_UiDeck)Engine.AddSceneComponent(holder, typeof(match_UiDeck));
             DeckType[] decks = { DeckType.Juggernaut, DeckType.Strategem, DeckType.Gear, DeckType.Sabotage };
             panel.deckSelection = new match_UiDeckSelection[decks.Length];
             for (int i = 0; i < decks.Length; i++)
@@ -111,7 +131,11 @@ namespace BriteVel.Start
             {
                 objects.Add(new KeyValuePair<GameObject, Type>(Array.IndexOf(OnCamera, script) >= 0 ? camera : new GameObject(script.Name), script));
             }
-            Engine.LoadSceneScripts(objects);
+            Engine.LoadSceneScripts(objects, () => Inspector(scene, objects));
+            if (scene == "StartScene" && kiosk)
+            {
+                DeckPanel();
+            }
             string[] names;
             if (Named.TryGetValue(scene, out names))
             {
@@ -131,19 +155,19 @@ namespace BriteVel.Start
                 SetUpField(field, camera.GetComponent<match_UiController>());
                 SetUpGameOver(UnityEngine.Object.FindObjectOfType<match_GameOverController>());
             }
+            match_OpenChatMenu chatButton = UnityEngine.Object.FindObjectOfType<match_OpenChatMenu>();
+            if (chatButton != null)
+            {
+                SetUpChatMenu(chatButton.Chat);
+            }
             Tutorial_FieldController board = UnityEngine.Object.FindObjectOfType<Tutorial_FieldController>();
             if (board != null)
             {
                 SetUpTutorialField(board);
             }
-            all_MapController map = UnityEngine.Object.FindObjectOfType<all_MapController>();
-            if (scene == "MenuScene" && map != null)
-            {
-                SetUpMenu(map);
-            }
             if (scene == "Tutorial_Map")
             {
-                SetUpTutorialMap(map, UnityEngine.Object.FindObjectOfType<tutorial_ConversationController>());
+                SetUpTutorialMap(UnityEngine.Object.FindObjectOfType<all_MapController>(), UnityEngine.Object.FindObjectOfType<tutorial_ConversationController>());
             }
             // This scene's own manager: a boot scene loaded again holds a new one beside the kept one.
             GameObject pool = objects.Find(o => o.Value == typeof(ObjPoolManager)).Key;
@@ -185,31 +209,92 @@ namespace BriteVel.Start
         }
 
         /// <summary>
-        /// What the menu scene sets in its inspector that the scripts count on: the profile panel
-        /// shows the local player, the news panel waits for its request as long as a web request
-        /// may take, and a map marker holds its three parts (the button's image second, the
-        /// cleared mark third).
+        /// What a scene's inspectors set that its scripts count on as they wake: the deck builder's
+        /// card panel holds its pages; in the menu, the profile panel shows the local player, the
+        /// news panel waits for its request as long as a web request may take, a map marker holds
+        /// its three parts (the button's image second, the cleared mark third), and the shop opens
+        /// its card pack prefab.
         /// </summary>
-        private static void SetUpMenu(all_MapController map)
+        private static void Inspector(string scene, List<KeyValuePair<GameObject, Type>> objects)
         {
-            UnityEngine.Object.FindObjectOfType<menu_Profile>().Player = true;
-            UnityEngine.Object.FindObjectOfType<GameEventManager>().timeOut = 10f;
-            map.Level_gmobj.transform.GetChild(2);
+            GameObject deckBuilder = objects.Find(o => o.Value == typeof(deck_UIController)).Key;
+            if (deckBuilder != null)
+            {
+                Pages(deckBuilder);
+            }
+            if (scene == "MenuScene")
+            {
+                UnityEngine.Object.FindObjectOfType<menu_Profile>().Player = true;
+                UnityEngine.Object.FindObjectOfType<GameEventManager>().timeOut = 10f;
+                UnityEngine.Object.FindObjectOfType<all_MapController>().Level_gmobj.transform.GetChild(2);
+                CardPack(objects.Find(o => o.Value == typeof(Shop_UIController)).Key.transform);
+            }
         }
 
         /// <summary>
         /// The tutorial map's marker holds its three parts, as in the menu. The shop and the deck
         /// builder that its tutorial opens are prefabs holding their scripts: kept under an
-        /// inactive object, the scripts run only in the copies the tutorial makes.
+        /// inactive object, the scripts run only in the copies the tutorial makes. The map
+        /// tutorial's script stands on the object its conversations look for, and they play at
+        /// the pace the inspector sets: the box open in half a second, a character sliding in at
+        /// ten units a second, 25 letters a second.
         /// </summary>
         private static void SetUpTutorialMap(all_MapController map, tutorial_ConversationController tutorial)
         {
             map.Level_gmobj.transform.GetChild(2);
+            tutorial.boxShowingSpeed = 4f;
+            tutorial.charShowingSpeed = 10f;
+            tutorial.textSpeed = 5f;
             GameObject prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             Prefab(tutorial.shopTutorialPrefab, prefabs, typeof(ShopTutorial), typeof(Shop_UIController), typeof(Shop_InfoController));
+            CardPack(tutorial.shopTutorialPrefab.transform);
             Prefab(tutorial.deckTutorialPrefab, prefabs, typeof(DeckbuilderTutorial), typeof(deck_DeckBuilderController), typeof(deck_CardInfoController),
                 typeof(deck_UIControllerN), typeof(deck_UIController), typeof(deck_LoadNumbers));
+            Pages(tutorial.deckTutorialPrefab);
+            UnityEngine.Object.FindObjectOfType<MapTutorial>().name = "MapTutorial1";
+        }
+
+        /// <summary>The deck builder's card panel holds the fifteen pages deck_UIController takes from it.</summary>
+        private static void Pages(GameObject deckBuilder)
+        {
+            deckBuilder.transform.Find("CardPanel").GetChild(14);
+        }
+
+        /// <summary>
+        /// The card pack prefab the shop opens (Shop_UIController.CardPack), kept with the shop
+        /// under an inactive object: its opening script, which closes the pack itself at the end,
+        /// and its tear pieces, active with their scripts off until the opening turns them on.
+        /// </summary>
+        private static void CardPack(Transform shop)
+        {
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.transform.SetParent(shop, false);
+            prefabs.SetActive(false);
+            GameObject pack = shop.Find("CardPack").gameObject;
+            pack.transform.SetParent(prefabs.transform, false);
+            ((ShowAndMoveCards)Engine.AddSceneComponent(pack, typeof(ShowAndMoveCards))).Pack = pack;
+            foreach (MoveHorizontal piece in pack.GetComponentsInChildren<MoveHorizontal>(true))
+            {
+                piece.enabled = false;
+                piece.gameObject.SetActive(true);
+            }
+        }
+
+        /// <summary>
+        /// The chat menu's entries, in its message box: the four lines whose keys set the avatar's
+        /// face, then the mute entry.
+        /// </summary>
+        private static void SetUpChatMenu(match_Chat chat)
+        {
+            foreach (string key in new[] { "036", "037", "038", "039", "048" })
+            {
+                GameObject entry = Engine.CreateBlankObject("Chat" + key);
+                entry.transform.SetParent(chat.messageBox.transform, false);
+                match_SendMessage message = (match_SendMessage)Engine.AddSceneComponent(entry, typeof(match_SendMessage));
+                message.Localize.Key = key;
+                message.ChatMute = key == "048";
+            }
         }
 
         /// <summary>A prefab's scripts, filled in as a scene's are, under the inactive object.</summary>

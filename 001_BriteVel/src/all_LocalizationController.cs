@@ -25,10 +25,10 @@ public class all_LocalizationController : MonoBehaviour
 
 	void Awake ()
 	{
-		// A duplicate instance destroys its own object, but the static is still reassigned to it
-		// below, so the newest instance wins the property.
+		// A duplicate instance destroys its own object and leaves the kept one in place.
 		if (Localizationcontroller != null && Localizationcontroller != this) {
 			Destroy (gameObject);
+			return;
 		}
 
 		Localizationcontroller = this;

@@ -242,7 +242,7 @@ public class match_FieldController : MonoBehaviour {
                                 // the row's area type.
                                 cardInHand.cardOwner.GetSessionInfo().SetCurrentSelectedCard(null);
 
-                                cardInHand.cardOwner.GetSessionInfo().DiscardFromHand(cardInHand.gameObject, area.areaType);
+                                cardInHand.cardOwner.GetSessionInfo().DiscardFromHand(cardInHand.gameObject, area.areaType, false);
                             }
                         }
                         else
@@ -257,7 +257,7 @@ public class match_FieldController : MonoBehaviour {
                                 area.PlaceCards(dropPosition, newCards);
                                 cardInHand.cardOwner.GetSessionInfo().SetCurrentSelectedCard(null);
 
-                                cardInHand.cardOwner.GetSessionInfo().DiscardFromHand(cardInHand.gameObject, area.areaType);
+                                cardInHand.cardOwner.GetSessionInfo().DiscardFromHand(cardInHand.gameObject, area.areaType, false);
                             }
                         }
                     }
@@ -279,7 +279,7 @@ public class match_FieldController : MonoBehaviour {
                                 area.PlaceCards(dropPosition, newCards);
                                 cardInHand.cardOwner.GetSessionInfo().SetCurrentSelectedCard(null);
 
-                                cardInHand.cardOwner.GetSessionInfo().DiscardFromHand(cardInHand.gameObject, area.areaType);
+                                cardInHand.cardOwner.GetSessionInfo().DiscardFromHand(cardInHand.gameObject, area.areaType, false);
                             }
                         }
                         else
@@ -296,7 +296,7 @@ public class match_FieldController : MonoBehaviour {
                                 area.PlaceCards(dropPosition, newCards);
                                 cardInHand.cardOwner.GetSessionInfo().SetCurrentSelectedCard(null);
 
-                                cardInHand.cardOwner.GetSessionInfo().DiscardFromHand(cardInHand.gameObject, area.areaType);
+                                cardInHand.cardOwner.GetSessionInfo().DiscardFromHand(cardInHand.gameObject, area.areaType, false);
                             }
                         }
                                 

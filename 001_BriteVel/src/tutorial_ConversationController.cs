@@ -133,6 +133,7 @@ public class tutorial_ConversationController : MonoBehaviour
 		// Clears the done flag and hides the tap hint before any story text exists, so early taps
 		// only try to complete a tween.
 		Reset ();
+		Allconversations = all_GameSaveController.LoadDialogues().phrases;
 
 	    // Skipping conversations is never offered at the start of any tutorial stage; the
 	    // MapTutorial cases also hide this instance's own button.
@@ -353,6 +354,7 @@ public class tutorial_ConversationController : MonoBehaviour
     public void StartConversation(int conversation_id)
     {
         MessageBoxTransForm.gameObject.SetActive(true);
+        all_TouchController.OnMouseClick += OnConversationClick;
         LoadCurrentConversation(conversation_id);
         StartCoroutine(ManageConversation());
         Debug.Log("start current conversation");
@@ -412,8 +414,25 @@ public class tutorial_ConversationController : MonoBehaviour
             }
         }
         text.text = string.Empty;
+        all_TouchController.OnMouseClick -= OnConversationClick;
         StartCoroutine(FinishConversationIE());
         yield return null;
+    }
+
+    /// <summary>
+    /// A tap in a conversation: while the phrase is typing it writes the whole phrase at once,
+    /// once the phrase stands it goes on to the next one.
+    /// </summary>
+    void OnConversationClick(GameObject hit)
+    {
+        if (animatingText)
+        {
+            animatingText = false;
+        }
+        else if (!animatingPhrase)
+        {
+            showNextPhrase = true;
+        }
     }
 
     private IEnumerator ShowConversationBox()

@@ -304,9 +304,10 @@ namespace UnityEngine
         /// <summary>
         /// Loads a scene's scripts as Unity loads a scene: all are created first, then their
         /// references are filled (one to a script the scene holds points at it, other content is a
-        /// blank placeholder), then each wakes.
+        /// blank placeholder), then the host sets what the scene's inspectors hold (inspector),
+        /// then each wakes.
         /// </summary>
-        public static void LoadSceneScripts(IList<KeyValuePair<GameObject, Type>> scripts)
+        public static void LoadSceneScripts(IList<KeyValuePair<GameObject, Type>> scripts, Action inspector = null)
         {
             List<Component> created = new List<Component>();
             foreach (KeyValuePair<GameObject, Type> script in scripts)
@@ -321,6 +322,10 @@ namespace UnityEngine
                 FillSerialized(component, component.gameObject, true, 0);
             }
             sceneScripts = new List<Component>();
+            if (inspector != null)
+            {
+                inspector();
+            }
             foreach (MonoBehaviour script in created.OfType<MonoBehaviour>())
             {
                 if (script.gameObject.activeInHierarchy)
@@ -421,9 +426,13 @@ namespace UnityEngine
         internal static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
-            if (go != null)
+            if (go != null && !ReferenceEquals(go.transform.parent, null))
             {
-                kept.Add(go.transform.root.gameObject);
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+            }
+            else if (go != null)
+            {
+                kept.Add(go);
             }
         }
 
@@ -560,6 +569,9 @@ namespace UnityEngine
             {
                 BuildScene(sceneName);
             }
+            // What the loaded scene's scripts destroyed as they woke is gone before the load is
+            // announced and before their first frame, so it gets no OnLevelWasLoaded and no Start.
+            ProcessDestroyQueue();
             SceneManager.RaiseLoaded();
             int index = SceneManager.GetActiveScene().buildIndex;
             foreach (MonoBehaviour script in Scripts())

@@ -45,10 +45,14 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        /// <summary>The scenes of the build, in build-settings order.</summary>
+        /// <summary>
+        /// The scenes of the build, in build-settings order, as the scripts imply it: the boot scene
+        /// first, the menu at index 2 (shop_TimeCountdown), the tutorial map one below it, which
+        /// all_SceneController.GoOneSceneBack leaves for the start screen.
+        /// </summary>
         public static readonly List<string> BuildScenes = new List<string>
         {
-            "StartScene", "MenuScene", "GameScene", "GameScenePCVer", "Tutorial_Map", "Tutorial_GameScene", "Tutorial_GameScene2"
+            "StartScene", "Tutorial_Map", "MenuScene", "GameScene", "GameScenePCVer", "Tutorial_GameScene", "Tutorial_GameScene2"
         };
 
         private static Scene active = new Scene("StartScene", 0);

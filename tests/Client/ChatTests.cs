@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using BriteVel.Start;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -31,13 +32,10 @@ namespace BriteVel.Tests.Client
             get { return new PointerEventData(EventSystem.current); }
         }
 
-        /// <summary>A chat menu entry as the scene holds it: its label's key, a mute entry or not.</summary>
-        private static match_SendMessage Entry(string key, bool mute = false)
+        /// <summary>The chat menu's entry of that key, in its message box as the scene holds it.</summary>
+        private static match_SendMessage Entry(string key)
         {
-            match_SendMessage entry = (match_SendMessage)Engine.CreateSceneObject(typeof(match_SendMessage));
-            entry.Localize.Key = key;
-            entry.ChatMute = mute;
-            return entry;
+            return Chat.messageBox.GetComponentsInChildren<match_SendMessage>(true).Single(e => e.Localize.Key == key);
         }
 
         private static match_OpenChatMenu ChatButton
@@ -55,13 +53,14 @@ namespace BriteVel.Tests.Client
         }
 
         [Fact]
-        public void ChatBubblesShowTheLineAndFaceAndThePopupTellsWhatTheAiPlayed()
+        public void TheChatMenuSendsALineWithItsFaceAndAnAiPlacementIsNotCalledADiscard()
         {
             ToBattle();
             Match.Start(1);
             Assert.True(Match.MyTurn());
             match_OpenChatMenu button = ChatButton;
             match_SendMessage grr = Entry("039");
+            Assert.False(grr.gameObject.activeInHierarchy);
             button.OnPointerDown(Pointer);
             Assert.True(Chat.messageBox.activeSelf);
             grr.OnPointerEnter(Pointer);
@@ -77,15 +76,15 @@ namespace BriteVel.Tests.Client
             Assert.True(Game.Until(() => Chat.playerChat.activeSelf, 600), "ten idle seconds in the player's turn");
             Assert.Contains(Chat.playerText.text, NoMoveLines);
 
-            string played = all_PlayerController.opponentPlayer.GetUsername() + " discarded a card from hand.";
-            for (int turn = 0; turn < 4 && Popup.actionText.text != played; turn++)
+            System.Func<int> enemyUnits = () => Match.Field.enemyAttackerLine.GetCards().Count + Match.Field.enemySupporterLine.GetCards().Count;
+            int units = enemyUnits();
+            for (int turn = 0; turn < 4 && enemyUnits() == units; turn++)
             {
-                Assert.True(Match.MyTurn());
                 Game.Type("match_TurnController.EndTurnButton");
-                Game.Until(() => Popup.actionText.text == played);
+                Assert.True(Match.MyTurn());
             }
-            Assert.Equal(played, Popup.actionText.text);
-            Assert.True(Popup.popupBackground.gameObject.activeSelf);
+            Assert.True(enemyUnits() > units);
+            Assert.DoesNotContain("discarded", Popup.actionText.text);
         }
 
         [Fact]
@@ -100,7 +99,7 @@ namespace BriteVel.Tests.Client
             Assert.Equal("No moves for me this turn.", Chat.enemyText.text);
             Assert.Equal("Default", Chat.enemyAvatar.sprite.name);
 
-            match_SendMessage mute = Entry("048", true);
+            match_SendMessage mute = Entry("048");
             mute.OnPointerDown(Pointer);
             Assert.True(match_Chat.enemyMuted);
             Assert.Equal("Unmute", mute.Localize.GetComponent<Text>().text);

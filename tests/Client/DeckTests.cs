@@ -92,6 +92,11 @@ namespace BriteVel.Tests.Client
             Game.Type("menu_UiController.OpenDeckBuilderCanvas");
             Game.Type("deck_UIControllerN.OpenDeckBuilder");
             Assert.Equal(owned, Builder.GetCardList().Select(c => c.cardid).OrderBy(id => id));
+            deck_UIController pages = Object.FindObjectOfType<deck_UIController>();
+            Game.Type("deck_UIController.SetPageLimit 1");
+            Game.Type("deck_UIController.NextCardPage");
+            Assert.True(pages.GetCardPages(1).activeSelf);
+            Assert.False(pages.GetCardPages(0).activeSelf);
             SortEntry byCost = new GameObject("SortByCost").AddComponent<SortEntry>();
             byCost.type = FilterType.Cost;
             Builder.Sort(byCost);

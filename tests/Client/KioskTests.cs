@@ -68,7 +68,7 @@ namespace BriteVel.Tests.Client
         }
 
         [Fact]
-        public void AVisitorPicksADeckPlaysTheBuiltInAiAndTheStartScreenTakesTheNextVisitor()
+        public void EachVisitorPicksADeckPlaysTheBuiltInAiAndTheStartScreenTakesTheNextVisitor()
         {
             Boot();
             Play(DeckType.Gear);
@@ -87,6 +87,12 @@ namespace BriteVel.Tests.Client
             Assert.Equal(Faction.MinistryOfScience, all_PlayerController.localPlayer.currentFaction);
             Match.Start(2);
             TurnsUntilBothPlaced(false);
+            Game.Type("match_UiController.SurrenderButton");
+            Assert.True(Game.Until(() => SceneManager.GetActiveScene().name == "StartScene"));
+
+            Assert.Equal(DeckType.Juggernaut, match_UiDeck.UiDeckController.selectedDeck.target);
+            Play(DeckType.Sabotage);
+            Assert.Equal(Faction.MinistryOfScience, all_PlayerController.localPlayer.currentFaction);
         }
 
         [Fact]

@@ -242,7 +242,7 @@ namespace BriteVel.Tests.Client
         }
 
         [Fact]
-        public void TheMenuAsksTheTimeAndSchedulesTheNewCardsNotificationForTheShopsEnd()
+        public void TheMenuCountsDownToTheShopsEndAndSchedulesTheNewCardsNotificationForIt()
         {
             Menu.Enter();
             UTNotifications.ScheduledNotification notification = UTNotifications.Manager.Instance.Scheduled.Single();
@@ -251,6 +251,9 @@ namespace BriteVel.Tests.Client
             int untilMidnight = (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
             Assert.InRange(notification.TriggerInSeconds, untilMidnight - 30, untilMidnight + 30);
             Assert.InRange(shop_TimeCountdown.TimeCountdown.GetSecondsBetweenTNowandTargetT(), notification.TriggerInSeconds - 30, notification.TriggerInSeconds + 30);
+            string left = menu_UiController.UIController.timeLeft.text;
+            Game.Until(() => false, 100);
+            Assert.NotEqual(left, menu_UiController.UIController.timeLeft.text);
 
             Game.Type("all_ConnectionController.GetCurrentTime");
             Assert.Single(UTNotifications.Manager.Instance.Scheduled);

@@ -29,6 +29,19 @@ namespace BriteVel.Tests.Client
             Game.Settle();
         }
 
+        /// <summary>The bought pack, opened as the player opens it, a tap at a time until it closes; the cards it showed.</summary>
+        public static string[] OpenPack()
+        {
+            ShowAndMoveCards pack = Object.FindObjectOfType<ShowAndMoveCards>();
+            string[] shown = pack.NewCards.Take(5).Select(c => c.GetComponentInChildren<deck_CardInfo>().GetOrigCardID()).ToArray();
+            for (int i = 0; i < 100 && pack != null; i++)
+            {
+                Game.Tap(Camera.main.gameObject);
+            }
+            Assert.True(pack == null, "the pack did not close");
+            return shown;
+        }
+
         [Fact]
         public void TheShopListsItemsByCategorySellsAPackAndAddsItsCards()
         {
@@ -45,10 +58,7 @@ namespace BriteVel.Tests.Client
             Assert.Equal(900, all_PlayerController.localPlayer.GetAmountOfCurrency());
             Assert.Equal("900", Menu.Account("c_value"));
             Assert.Equal(owned + 5, OwnedCards());
-            Assert.Equal(5, all_CardManager.Cardmanager.GetNewCards().Count);
-            Assert.Contains(Object.FindObjectsOfType<GameObject>(), g => g.name == "CardPack(Clone)");
-
-            Game.Type("Shop_UIController.FinishedOpenPack");
+            Assert.Equal(all_CardManager.Cardmanager.GetNewCards().Values, OpenPack());
             Shop_LoadMessage message = Object.FindObjectOfType<Shop_LoadMessage>();
             Assert.Equal(new[] { "Card Pack has been purchased!!!", "1000c", "900c" }, message.GetComponentsInChildren<Text>().Select(t => t.text).Take(3));
         }

@@ -140,9 +140,8 @@ namespace BriteVel.Tests.Client
             Assert.Equal("3", Menu.Account("tutorial_flag"));
 
             ToShopTutorial(name);
-            // What the opened pack's last stage calls (the pack's script is not in the blank pack).
-            Game.Type("Shop_UIController.FinishedOpenPack");
-            Game.Type("ShopTutorial.BuySetDone");
+            Assert.Equal("5", Menu.Account("tutorial_flag"));
+            Assert.Equal(all_CardManager.Cardmanager.GetNewCards().Values, ShopTests.OpenPack());
             Assert.Equal("6", Menu.Account("tutorial_flag"));
             TapUntil(() => !ConversationOpen());
             ButtonLightsUp();
@@ -177,6 +176,10 @@ namespace BriteVel.Tests.Client
             Assert.Equal("Tutorial_Map", Scene);
             Assert.True(all_MapController.Mapmanager.SinglePlayerCanvas.activeSelf);
             Assert.False(ConversationOpen());
+            tutorial_ConversationController map = tutorial_ConversationController.ConversatioController;
+            Game.Type("MapTutorial.StartLastConversation");
+            Assert.True(Game.Until(() => map.text.text == "Open the deck builder and save a deck of 25 cards."));
+            TapUntil(() => map.isConversationEnd());
             Game.Type("all_StageDataController.SetLastStageLocal 0");
             Game.Type("all_StageDataController.PlayStage");
             Game.Type("menu_AnimateProfilePanel.ChangeScene");
@@ -215,25 +218,6 @@ namespace BriteVel.Tests.Client
             Tap();
             Assert.True(At(2, 3));
             Assert.Equal(0, Battle.GetCurrentTargetID());
-        }
-
-        [Fact]
-        public void TheBoughtPacksLastStageHandsTheShopTutorialOnToTheDeckBuilder()
-        {
-            string name = Menu.NewName();
-            Game.BootUpToDate();
-            Game.Register(name);
-            Assert.True(Game.Until(() => Scene == "Tutorial_Map"));
-            ToShopTutorial(name);
-            Assert.Equal("5", Menu.Account("tutorial_flag"));
-
-            // The opened pack's script at its last stage, its cards shown; a tap closes it.
-            Commands.Loaded(typeof(ShowAndMoveCards));
-            Game.Settle();
-            ShowAndMoveCards.counter = 7;
-            Tap();
-            Assert.Equal("6", Menu.Account("tutorial_flag"));
-            Assert.True(ConversationOpen());
         }
     }
 }
