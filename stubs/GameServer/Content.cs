@@ -64,7 +64,13 @@ namespace GameServer
 
         private static object Read(string folder, string file)
         {
-            using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(Path.Combine(folder, file))))
+            return Parse(File.ReadAllText(Path.Combine(folder, file)));
+        }
+
+        /// <summary>JSON text as plain objects.</summary>
+        public static object Parse(string json)
+        {
+            using (JsonDocument document = JsonDocument.Parse(json))
             {
                 return Plain(document.RootElement);
             }

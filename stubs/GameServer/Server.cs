@@ -26,6 +26,7 @@ namespace GameServer
 
         private readonly Backend backend;
         private HttpListener listener;
+        private RoomServer rooms;
 
         /// <summary>Content from the Data folder beside the program.</summary>
         public Server()
@@ -72,8 +73,38 @@ namespace GameServer
             loop.Start(listener);
         }
 
+        /// <summary>
+        /// Starts the Photon room server stand-in, with the match server as the rooms' server side
+        /// and this backend's accounts; port 0 picks a free one. Returns its port.
+        /// </summary>
+        public int StartRooms(int port)
+        {
+            rooms = new RoomServer(new MatchServer(this));
+            rooms.Start(port);
+            return rooms.Port;
+        }
+
+        /// <summary>A call to this backend from the match server, answered as a posted one.</summary>
+        internal string Call(string file, params string[] fields)
+        {
+            Request call = new Request { File = file, Form = new Dictionary<string, string>(), BaseUrl = Url };
+            for (int i = 0; i + 1 < fields.Length; i += 2)
+            {
+                call.Form[fields[i]] = fields[i + 1];
+            }
+            lock (backend)
+            {
+                return backend.Answer(call);
+            }
+        }
+
         public void Stop()
         {
+            if (rooms != null)
+            {
+                rooms.Dispose();
+                rooms = null;
+            }
             HttpListener own = listener;
             listener = null;
             if (own != null)

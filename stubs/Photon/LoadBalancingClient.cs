@@ -1,7 +1,13 @@
-// Stand-in for the Photon LoadBalancing client: no server is contacted; Connect and the room
-// operations go to the in-process RoomRegistry, and each Service() call delivers to this client
-// what was queued for it before the call (status changes, operation responses, events).
+// Stand-in for the Photon LoadBalancing client: Connect opens a TCP connection to the room server
+// at the given "host:port" (stubs/GameServer/RoomServer.cs stands for the Photon cloud), the room
+// operations and raised events go to it, and each Service() call delivers to this client what
+// arrived before the call (status changes, operation responses, events).
+using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 
 namespace ExitGames.Client.Photon.LoadBalancing
@@ -36,11 +42,9 @@ namespace ExitGames.Client.Photon.LoadBalancing
 
     public class LoadBalancingClient
     {
-        private readonly Queue<object> incoming = new Queue<object>();
-
-        /// <summary>The room the registry has this client in (CurrentRoom follows once the response arrives).</summary>
-        internal Room RegistryRoom;
-        internal int ActorNumber;
+        private readonly ConcurrentQueue<object> incoming = new ConcurrentQueue<object>();
+        private TcpClient connection;
+        private string userId;
 
         public LoadBalancingClient(ConnectionProtocol protocol)
         {
@@ -51,7 +55,11 @@ namespace ExitGames.Client.Photon.LoadBalancing
 
         public Room CurrentRoom { get; private set; }
 
-        /// <summary>Starts connecting: Service() then reports StatusCode.Connect and the client joins the lobby.</summary>
+        /// <summary>
+        /// Connects to the room server at "host:port" (port 5055 when none is given): Service()
+        /// then reports StatusCode.Connect and the client joins the lobby, or StatusCode.Disconnect
+        /// when the server cannot be reached.
+        /// </summary>
         public bool Connect(string masterServerAddress, string appId, string appVersion, string nickName, AuthenticationValues authValues)
         {
             if (State != ClientState.Uninitialized && State != ClientState.Disconnected)
@@ -59,32 +67,52 @@ namespace ExitGames.Client.Photon.LoadBalancing
                 DebugReturn(DebugLevel.WARNING, "Connect: the client is " + State + " already.");
                 return false;
             }
-            incoming.Clear();
+            string[] address = masterServerAddress.Split(':');
             State = ClientState.ConnectingToMasterserver;
+            TcpClient tcp = new TcpClient { NoDelay = true };
+            try
+            {
+                if (!tcp.ConnectAsync(address[0], address.Length > 1 ? int.Parse(address[1]) : 5055).Wait(3000))
+                {
+                    throw new TimeoutException("no answer");
+                }
+            }
+            catch (Exception e)
+            {
+                tcp.Close();
+                State = ClientState.Disconnected;
+                DebugReturn(DebugLevel.ERROR, "Connect to " + masterServerAddress + " failed: " + (e.InnerException ?? e).Message);
+                incoming.Enqueue(StatusCode.Disconnect);
+                return false;
+            }
+            connection = tcp;
+            userId = authValues.UserId;
             incoming.Enqueue(StatusCode.Connect);
+            Thread reader = new Thread(Receive) { IsBackground = true, Name = "Photon " + nickName };
+            reader.Start(tcp);
             return true;
         }
 
-        /// <summary>Leaves the room at once and drops what was not delivered; Service() then reports StatusCode.Disconnect.</summary>
+        /// <summary>Closes the connection, which takes the client out of its room; Service() then reports StatusCode.Disconnect.</summary>
         public void Disconnect()
         {
-            if (State == ClientState.Uninitialized || State == ClientState.Disconnecting || State == ClientState.Disconnected)
+            if (connection == null)
             {
                 return;
             }
-            RoomRegistry.Leave(this, false);
-            incoming.Clear();
             State = ClientState.Disconnecting;
+            connection.Close();
+            connection = null;
             incoming.Enqueue(StatusCode.Disconnect);
         }
 
-        /// <summary>Delivers what was queued for this client before the call, in order.</summary>
+        /// <summary>Delivers what arrived before the call, in order.</summary>
         public void Service()
         {
-            int count = incoming.Count;
-            for (int i = 0; i < count && incoming.Count > 0; i++)
+            for (int count = incoming.Count; count > 0; count--)
             {
-                object message = incoming.Dequeue();
+                object message;
+                incoming.TryDequeue(out message);
                 if (message is StatusCode)
                 {
                     OnStatusChanged((StatusCode)message);
@@ -102,39 +130,33 @@ namespace ExitGames.Client.Photon.LoadBalancing
 
         public bool OpCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
         {
-            if (!MayEnterRoom(RoomRegistry.OpCreateGame))
-            {
-                return false;
-            }
-            State = ClientState.Joining;
-            RoomRegistry.Create(this, roomName, roomOptions);
-            return true;
+            roomOptions = roomOptions ?? new RoomOptions();
+            Dictionary<byte, object> parameters = new Dictionary<byte, object>();
+            parameters[WireMessage.ParamRoomName] = roomName ?? Guid.NewGuid().ToString();
+            parameters[WireMessage.ParamMaxPlayers] = (int)roomOptions.MaxPlayers;
+            parameters[WireMessage.ParamIsOpen] = roomOptions.IsOpen;
+            return MayEnterRoom(WireMessage.OpCreateGame) && Send(WireMessage.OpCreateGame, parameters);
         }
 
         public bool OpJoinRoom(string roomName)
         {
-            if (!MayEnterRoom(RoomRegistry.OpJoinGame))
-            {
-                return false;
-            }
-            State = ClientState.Joining;
-            RoomRegistry.Join(this, roomName);
-            return true;
+            Dictionary<byte, object> parameters = new Dictionary<byte, object>();
+            parameters[WireMessage.ParamRoomName] = roomName;
+            return MayEnterRoom(WireMessage.OpJoinGame) && Send(WireMessage.OpJoinGame, parameters);
         }
 
         public bool OpLeaveRoom()
         {
-            if (!IsConnected(RoomRegistry.OpLeave))
+            if (!IsConnected(WireMessage.OpLeave))
             {
                 return false;
             }
-            if (RegistryRoom == null)
+            if (State != ClientState.Joined)
             {
                 DebugReturn(DebugLevel.WARNING, "OpLeaveRoom: the client is in no room.");
                 return false;
             }
-            RoomRegistry.Leave(this, true);
-            return true;
+            return Send(WireMessage.OpLeave, new Dictionary<byte, object>());
         }
 
         /// <summary>
@@ -143,26 +165,31 @@ namespace ExitGames.Client.Photon.LoadBalancing
         /// </summary>
         public virtual bool OpRaiseEvent(byte eventCode, object customEventContent, bool sendReliable, RaiseEventOptions raiseEventOptions)
         {
-            if (!IsConnected(253))
+            if (!IsConnected(WireMessage.OpRaiseEvent))
             {
                 return false;
             }
-            if (State != ClientState.Joined || RegistryRoom == null)
+            if (State != ClientState.Joined)
             {
                 DebugReturn(DebugLevel.WARNING, "OpRaiseEvent: the client is in no room (" + State + ").");
                 return false;
             }
-            Dictionary<byte, object> parameters = customEventContent as Dictionary<byte, object>;
-            if (parameters == null)
+            Dictionary<byte, object> content = customEventContent as Dictionary<byte, object>;
+            if (content == null)
             {
-                parameters = new Dictionary<byte, object>();
+                content = new Dictionary<byte, object>();
                 if (customEventContent != null)
                 {
-                    parameters[RoomRegistry.ParamCustomData] = customEventContent;
+                    content[WireMessage.ParamData] = customEventContent;
                 }
             }
-            RoomRegistry.Raise(this, eventCode, parameters, raiseEventOptions);
-            return true;
+            raiseEventOptions = raiseEventOptions ?? new RaiseEventOptions();
+            Dictionary<byte, object> parameters = new Dictionary<byte, object>();
+            parameters[WireMessage.ParamCode] = (int)eventCode;
+            parameters[WireMessage.ParamData] = content;
+            parameters[WireMessage.ParamReceivers] = raiseEventOptions.Receivers;
+            parameters[WireMessage.ParamActorList] = raiseEventOptions.TargetActors;
+            return Send(WireMessage.OpRaiseEvent, parameters);
         }
 
         public virtual void OnStatusChanged(StatusCode statusCode)
@@ -171,9 +198,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
             {
                 // Authenticated on the master server; the client goes on into the default lobby.
                 State = ClientState.ConnectedToMaster;
-                OperationResponse joinLobby = new OperationResponse();
-                joinLobby.OperationCode = RoomRegistry.OpJoinLobby;
-                incoming.Enqueue(joinLobby);
+                Send(WireMessage.OpJoinLobby, new Dictionary<byte, object> { { WireMessage.ParamUserId, userId } });
             }
             else if (statusCode == StatusCode.Disconnect)
             {
@@ -186,22 +211,22 @@ namespace ExitGames.Client.Photon.LoadBalancing
         {
             switch (operationResponse.OperationCode)
             {
-                case RoomRegistry.OpJoinLobby:
+                case WireMessage.OpJoinLobby:
                     if (operationResponse.ReturnCode == 0 && State == ClientState.ConnectedToMaster)
                     {
                         State = ClientState.JoinedLobby;
                     }
                     break;
-                case RoomRegistry.OpCreateGame:
-                case RoomRegistry.OpJoinGame:
+                case WireMessage.OpCreateGame:
+                case WireMessage.OpJoinGame:
                     if (State == ClientState.Joining)
                     {
-                        bool entered = operationResponse.ReturnCode == 0 && RegistryRoom != null;
-                        CurrentRoom = entered ? RegistryRoom : null;
+                        bool entered = operationResponse.ReturnCode == 0;
+                        CurrentRoom = entered ? new Room((string)operationResponse.Parameters[WireMessage.ParamRoomName]) : null;
                         State = entered ? ClientState.Joined : ClientState.JoinedLobby;
                     }
                     break;
-                case RoomRegistry.OpLeave:
+                case WireMessage.OpLeave:
                     if (State == ClientState.Joined)
                     {
                         CurrentRoom = null;
@@ -211,7 +236,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
             }
         }
 
-        /// <summary>The actors of the room live in the shared Room, so an event needs no bookkeeping here.</summary>
+        /// <summary>The room's actors live on the room server, so an event needs no bookkeeping here.</summary>
         public virtual void OnEvent(EventData photonEvent)
         {
         }
@@ -228,9 +253,52 @@ namespace ExitGames.Client.Photon.LoadBalancing
             }
         }
 
-        internal void Receive(object message)
+        /// <summary>The reader: what the server sends is queued for Service(); a closed connection is a disconnect.</summary>
+        private void Receive(object state)
         {
-            incoming.Enqueue(message);
+            TcpClient tcp = (TcpClient)state;
+            try
+            {
+                WireMessage message;
+                while ((message = WireMessage.ReadFrom(tcp.GetStream())) != null)
+                {
+                    if (message.Kind == WireMessage.Response)
+                    {
+                        incoming.Enqueue(new OperationResponse { OperationCode = message.Code, ReturnCode = message.ReturnCode, DebugMessage = message.DebugMessage, Parameters = message.Parameters });
+                    }
+                    else
+                    {
+                        incoming.Enqueue(new EventData { Code = message.Code, Parameters = message.Parameters, Sender = message.Sender });
+                    }
+                }
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+            {
+                // The connection was closed.
+            }
+            if (connection == tcp)
+            {
+                incoming.Enqueue(StatusCode.Disconnect);
+            }
+        }
+
+        private bool Send(byte operationCode, Dictionary<byte, object> parameters)
+        {
+            if (operationCode == WireMessage.OpCreateGame || operationCode == WireMessage.OpJoinGame)
+            {
+                State = ClientState.Joining;
+            }
+            TcpClient tcp = connection;
+            try
+            {
+                new WireMessage { Kind = WireMessage.Operation, Code = operationCode, Parameters = parameters }.WriteTo(tcp.GetStream());
+                return true;
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+            {
+                DebugReturn(DebugLevel.ERROR, "Operation " + operationCode + " not sent: " + e.Message);
+                return false;
+            }
         }
 
         private bool IsConnected(byte operationCode)

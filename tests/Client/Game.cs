@@ -18,6 +18,9 @@ namespace BriteVel.Tests.Client
         private static readonly HttpClient http = new HttpClient();
         private static GameServer.Server server;
 
+        /// <summary>The Photon room server beside the backend, with the match server.</summary>
+        public static string PhotonAddress { get; private set; }
+
         public static string ServerUrl
         {
             get
@@ -26,6 +29,7 @@ namespace BriteVel.Tests.Client
                 {
                     server = new GameServer.Server();
                     server.Start(0);
+                    PhotonAddress = "127.0.0.1:" + server.StartRooms(0);
                 }
                 return server.Url + "nogrid/";
             }
@@ -34,7 +38,9 @@ namespace BriteVel.Tests.Client
         /// <summary>A fresh device: no saved data, the boot scene loaded, the backend at serverUrl.</summary>
         public static void Boot(string serverUrl = null)
         {
-            Environment.SetEnvironmentVariable("BRITEVEL_SERVER", serverUrl ?? ServerUrl);
+            string backend = ServerUrl;
+            Environment.SetEnvironmentVariable("BRITEVEL_SERVER", serverUrl ?? backend);
+            Environment.SetEnvironmentVariable("BRITEVEL_PHOTON", PhotonAddress);
             ResetStaticEvents();
             Engine.Reset();
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "britevel-tests", Guid.NewGuid().ToString("N"));
