@@ -44,6 +44,8 @@ public class all_CardManager : MonoBehaviour {
 	public string currentDetailedCardId = string.Empty;
 
 	public List<string> startHand = new List<string>();
+	/// <summary>The object ids the match server gave the start hand's cards, in startHand's order.</summary>
+	public List<int> startHandObjectIDs = new List<int>();
 	private Dictionary<int, GameObject> cardMaster = new Dictionary<int, GameObject>();
 
 	public void CreateTempAiTestDeck() {
@@ -606,6 +608,10 @@ public class all_CardManager : MonoBehaviour {
 		}
 		// placedType is set last so it overrides whatever SetupCard assigned.
 		card.GetComponent<match_Card>().card.placedType = placeType;
+		// Over Photon a card played from the hand keeps the object id the match server knows it by.
+		if(originCard != null && all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer) {
+			card.GetComponent<match_Card>().cardObjectID = originCard.cardObjectID;
+		}
 		return card;
 	}
 

@@ -852,14 +852,25 @@ public class all_PhotonController : LoadBalancingClient
         {
             UnityEngine.Debug.Log("Handcards for: " + response.Data.UserId);
 
+            // The dealt cards become the start hand under the object ids the server gave them,
+            // and both players start with the server's health.
+            List<string> hand = new List<string>();
             for (int k = 0; k < response.Data.Cards.Count; k++)
             {
                 foreach (KeyValuePair<string, int> item in response.Data.Cards[k])
                 {
                     UnityEngine.Debug.Log("Prepare match response from photon " +"Card#" + k + " CardID: " + item.Key + " CardObjID: " + item.Value );
+                    hand.Add(item.Key);
+                    all_CardManager.Cardmanager.startHandObjectIDs.Add(item.Value);
                 }
             }
+            all_CardManager.Cardmanager.CreateHand(hand);
 
+            foreach (all_Player player in new all_Player[] { all_PlayerController.localPlayer, all_PlayerController.opponentPlayer })
+            {
+                player.GetSessionInfo().maxHealth = response.playerStartHealth;
+                player.GetSessionInfo().session.SetHealth(response.playerStartHealth);
+            }
         }
     }
 
@@ -917,9 +928,14 @@ public class all_PhotonController : LoadBalancingClient
                 UnityEngine.Debug.Log("Dictionary: " + response.newCards[i].cardToDrawID);
                 UnityEngine.Debug.Log("Dictionary.Count: " + response.newCards[i].cardToDrawID.Count);
 
+                // Each new card goes on top of the deck, where the redraw after the mulligan takes
+                // its cards from.
                 foreach (var item in response.newCards[i].cardToDrawID)
                 {
                     UnityEngine.Debug.Log("mulligan response card: " + item.Key + " ID: " + item.Value);
+                    match_Card card = all_CardManager.Cardmanager.GetCard(all_PlayerController.localPlayer.GetUserID(), item.Key.Substring(item.Key.Length - 6), NorriFen.Card.CardType.HandCard, NorriFen.Card.PlacedType.Invalid, null).GetComponent<match_Card>();
+                    card.cardObjectID = item.Value;
+                    all_PlayerController.localPlayer.GetSessionInfo().PutCardOnTopOfDeck(card.card, false);
                 }
 
                 dictionaryList.Add(response.newCards[i].cardToDrawID);
@@ -932,6 +948,14 @@ public class all_PhotonController : LoadBalancingClient
     private void OnDrawCardResponse(TezukaProtocol.Request.DrawCard.Response response)
     {
         DebugRequestResponse("OnDrawCardResponse (requested by: " + response.originalAction.playerID + " success: " + response.originalAction.actionValid);
+
+        if (response.originalAction.actionValid)
+        {
+            foreach (KeyValuePair<string, int> drawn in response.actionsToExecute[0].cardToDrawID)
+            {
+                all_PlayerController.localPlayer.GetSessionInfo().DrawCard(drawn.Key, drawn.Value);
+            }
+        }
     }
 
     #endregion
@@ -966,6 +990,9 @@ public class all_PhotonController : LoadBalancingClient
         protected override void Handle(TezukaProtocol.Request.PhaseDone.Response requestData)
         {
             PhotonController.DebugServerEvent("HandlerPhaseDone (Next active player: " + requestData.newPhaseUser +" success: " + requestData.originalAction.actionValid + ")");
+
+            // The opponent ended its turn: quantum and turn change as on its side.
+            PhotonController.OnEndTurnResponse(requestData);
         }
     }
 
@@ -1018,7 +1045,7 @@ public class all_PhotonController : LoadBalancingClient
             {
                 UnityEngine.Debug.Log("Attack action is valid");
 
-                match_Card originCard = all_CardManager.Cardmanager.GetCardObjectByCardObjectID(requestData.originalAction.origin.cardObj.GetCardObjectID()).GetComponent<match_Card>();
+                match_Card originCard = match_FieldController.fieldController.GetObjectByObjectID(requestData.originalAction.origin.cardObj.GetCardObjectID()).GetComponent<match_Card>();
                 match_Card targetCard = null;
 
                 NorriFen.Player targetPlayer = null;
@@ -1029,7 +1056,7 @@ public class all_PhotonController : LoadBalancingClient
                 }
                 else
                 {
-                    targetCard = all_CardManager.Cardmanager.GetCardObjectByCardObjectID(requestData.originalAction.target.cardObj.GetCardObjectID()).GetComponent<match_Card>();
+                    targetCard = match_FieldController.fieldController.GetObjectByObjectID(requestData.originalAction.target.cardObj.GetCardObjectID()).GetComponent<match_Card>();
                 }
 
                 UserAction attack = null;
@@ -1138,15 +1165,24 @@ public class all_PhotonController : LoadBalancingClient
                 }
                 else
                 {
+                    BfCardContainer row = match_FieldController.fieldController.enemySupporterLine;
                     if (requestData.originalAction.bfContainer == BattlefieldZoneType.Attacker)
                     {
                         UnityEngine.Debug.Log("enemyAttackerLine.PlaceCards");
+                        row = match_FieldController.fieldController.enemyAttackerLine;
                     }
                     else
                     {
                         UnityEngine.Debug.Log("enemySupporterLine.PlaceCards");
                     }
-                    
+
+                    // The opponent's card under the object id the server gave it; its cost leaves
+                    // the opponent's quantum.
+                    newCard = all_CardManager.Cardmanager.GetCard(owner, CardRef, row.areaType, NorriFen.Card.PlacedType.Placed, null, false).GetComponent<match_Card>();
+                    newCard.cardObjectID = cardObjID;
+                    newCard.transform.position = row.transform.position;
+                    row.PlaceCards(row.transform.position, new List<UnityEngine.GameObject> { newCard.gameObject });
+                    all_PlayerController.PlayerController.GetOpponentPlayerObject().GetComponent<match_OpponentInfo>().DecreaseQuantum(newCard.card.currentCost);
                 }
             }
         }

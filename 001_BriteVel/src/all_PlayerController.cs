@@ -174,6 +174,8 @@ public class all_PlayerController : MonoBehaviour {
        
 
         localPlayer.CreateSession();
+        // Over Photon the opponent's side of the match is kept too (its health, quantum and cards).
+        opponentPlayer.CreateSession();
 
         localPlayer.SetPlayerColor(serverColor);
 

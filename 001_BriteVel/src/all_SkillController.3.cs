@@ -488,6 +488,11 @@ public partial class all_SkillController : MonoBehaviour {
 				// Set before the cast so anything waiting on isAnimating sees the skill as
 				// running.
 				isAnimating = true;
+				// Over Photon the skill goes to the match server as it is cast.
+				if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
+				{
+					all_PhotonController.PhotonController.SendCommand(PhotonCommunication.Photon_Command.UseSkill, new UserAction(ActionTypes.Skill, new ActionParticipant(ExecuteSkill, foundStruct), all_PlayerController.localPlayer.GetUserID()));
+				}
 				CastSkillSwitch(foundStruct);
 			}else{
 				if(all_GameSettings.GameSettings.debugSkillController) Debug.Log("Couldn't find skill struct with structID: " + skillStructID);

@@ -525,6 +525,12 @@ public class match_GameLogic : MonoBehaviour
             {
                 Debug.Log("Executing action type: " + action.actionType);
             }
+            // Over Photon the local player's attacks go to the match server as they are carried out.
+            if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer && action.playerID == all_PlayerController.localPlayer.GetUserID()
+                && (action.actionType == ActionTypes.AttackPlayer || action.actionType == ActionTypes.AttackCardAttacker || action.actionType == ActionTypes.AttackCardSupporter))
+            {
+                all_PhotonController.PhotonController.SendCommand(PhotonCommunication.Photon_Command.Attack, action);
+            }
             switch (action.actionType)
             {
                 // A tick carries no work; it is completed at once just to advance the queue.

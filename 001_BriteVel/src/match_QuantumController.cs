@@ -95,8 +95,8 @@ public class match_QuantumController : MonoBehaviour
 
     public void UnlockUsableQuantum(int value, int quantum)
     {
-        // Ignores values below the highest unlocked slot, and value 0 would index slot -1.
-        if (value >= lastmaxquantum)
+        // Ignores values below the highest unlocked slot, and value 0, which has no slot.
+        if (value >= lastmaxquantum && value > 0)
         {
             QuantumAnimator.enabled = false;
             QuantumHolder[value - 1].DOFade(1, 2f);

@@ -517,6 +517,8 @@ public class match_Session : MonoBehaviour
                 if (all_GameSettings.GameSettings.debug) { Debug.Log("Create new instance of: " + card); }
 
                 GameObject cardo  = all_CardManager.Cardmanager.GetCard(sessionOwner.GetUserID(), card, Card.CardType.HandCard, Card.PlacedType.Invalid, null);
+                // The deck holds the start hand's cards put so far, so its count is this card's index.
+                cardo.GetComponent<match_Card>().cardObjectID = all_CardManager.Cardmanager.startHandObjectIDs[session.GetDeckCount()];
                 session.PutCardOnDeck(cardo.GetComponent<match_CardHand>().card);
 
             }
@@ -559,7 +561,8 @@ public class match_Session : MonoBehaviour
         
         Camera.main.GetComponent<match_UiController>().FadeInOutMulligan(1);
         
-        StartCoroutine(PrepareHand(4, false));
+        // Over Photon the whole start hand the server dealt is drawn.
+        StartCoroutine(PrepareHand(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer ? session.GetDeckCount() : 4, false));
 	}
 
 	/// <summary>
@@ -721,6 +724,10 @@ public class match_Session : MonoBehaviour
     }
 
     public void PerformMulligan() {
+        // Over Photon the match server takes the cards back and deals their replacements.
+        if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer) {
+            all_PhotonController.PhotonController.SendCommand(PhotonCommunication.Photon_Command.Mulligan, listOfCardsToMulligan.ConvertAll(mulled => mulled.card));
+        }
         SetAllCardInHandtoMulligan(false);
         StartCoroutine(MulliganLogic());
     }  
@@ -810,10 +817,10 @@ public class match_Session : MonoBehaviour
 
 	/// <summary>
 	/// Registers the card with the manager, then keeps only the last six characters as the card id.
-	/// It puts a new card object on the deck and draws at once, so that card is the one drawn if
-	/// PutCardOnDeck places it where DrawCard takes from. An id shorter than six characters throws.
+	/// It puts a new card object, under the object id the match server gave it, on top of the deck
+	/// and draws it at once. An id shorter than six characters throws.
 	/// </summary>
-	public void DrawCard(string cardID){
+	public void DrawCard(string cardID, int cardObjectID){
 		all_CardManager.Cardmanager.AddPlayerCard (cardID);
 
 		if (all_GameSettings.GameSettings.debug) { Debug.Log("Added: " + cardID + " to player hand"); }
@@ -823,8 +830,9 @@ public class match_Session : MonoBehaviour
 		cardID = cardID.Substring(cardID.Length - 6, 6);
 
 		GameObject card = all_CardManager.Cardmanager.GetCard(sessionOwner.GetUserID(), cardID.Substring(cardID.Length -6,6), Card.CardType.HandCard, Card.PlacedType.Invalid, null);
+		card.GetComponent<match_Card>().cardObjectID = cardObjectID;
 
-        session.PutCardOnDeck(card.GetComponent<match_CardHand>().card);
+        PutCardOnTopOfDeck(card.GetComponent<match_CardHand>().card, false);
         StartCoroutine(DrawCardRoutine());		
 	}
 

@@ -45,10 +45,15 @@ namespace BriteVel.Tests.Client
             return Rules.controller.GetPlayerByUserID(userId).GetSession();
         }
 
+        private static bool MyTurn()
+        {
+            return match_GameStateMachine.currentActivePlayer == all_PlayerController.localPlayer;
+        }
+
         /// <summary>
         /// Both players new accounts with their tutorial done: this one opens a room from the menu,
-        /// the other joins it as its client does, and each learns the other's name. The seed fixes
-        /// the match server's shuffles.
+        /// the other joins it as its client does, each learns the other's name, and the match
+        /// scene deals this player's start hand. The seed fixes the match server's shuffles.
         /// </summary>
         private static Peer Meet(int seed)
         {
@@ -63,14 +68,120 @@ namespace BriteVel.Tests.Client
             Assert.Equal(LocalId, other.Ask<OpponentDataEvent.Response>(-1, new OpponentDataEvent { UserID = other.UserId }).dict[name].userID);
             other.StartHealth = other.Ask<RequestMatch.Response>(new RequestMatch()).playerStartHealth;
             Assert.True(Game.Until(() => all_PlayerController.opponentPlayer != null && all_PlayerController.opponentPlayer.GetUsername() == other.Name));
+            Game.Type("menu_AnimateProfilePanel.ChangeScene");
+            Assert.True(Game.Until(() => SceneManager.GetActiveScene().name == "GameScene"));
+            Game.Type("match_GameLogic.RollDice");
+            Assert.True(Game.Until(() => match_GameStateMachine.currentGameState == GameStates.Mulligan));
             return other;
         }
 
+        private static IEnumerable<int> Hand()
+        {
+            return Me.listOfCardsInHand.Select(c => c.cardObjectID).OrderBy(i => i);
+        }
+
+        private static IEnumerable<int> ServedHand(string userId)
+        {
+            return Served(userId).GetCardsInHand().Select(c => c.GetCardObjectID()).OrderBy(i => i);
+        }
+
         [Fact]
-        public void TwoPlayersMeetInARoomAndTheMatchServerDealsFromTheirDecks()
+        public void TwoPlayersMeetInARoomAndPlayTheirTurnsThroughTheMatchServersRules()
         {
             Peer other = Meet(6);
-            Assert.Equal(9, Served(LocalId).GetCardsInHand().Count + Served(other.UserId).GetCardsInHand().Count);
+
+            // The start hand is the one the server dealt from this player's own deck; a mulligan
+            // of one card gives it back for a new one.
+            string deck = Game.Post("DeckController.php", "function", "getUsersDecks", "user_id", LocalId);
+            Assert.All(Me.listOfCardsInHand, c => Assert.Contains(all_CardManager.Cardmanager.GetBattleSecurityID(c.card.GetCardID()) + c.card.GetCardID(), deck));
+            Assert.Equal(ServedHand(LocalId), Hand());
+            match_CardHand mulled = Me.listOfCardsInHand[0];
+            Game.Tap(mulled.gameObject);
+            Game.Type("match_MulliganBtn.PerformMulligan");
+            Assert.True(Game.Until(() => match_GameStateMachine.currentGameState == GameStates.MainPhase));
+            Assert.DoesNotContain(mulled.cardObjectID, Hand());
+            Assert.Equal(ServedHand(LocalId), Hand());
+
+            bool myCardSeen = false, theirCardSeen = false, myAttackSeen = false, theirAttackSeen = false;
+            for (int turn = 0; turn < 20 && !(myCardSeen && theirCardSeen && myAttackSeen && theirAttackSeen); turn++)
+            {
+                if (MyTurn())
+                {
+                    // Cards placed and attacks made by touch reach the other device.
+                    PlayMyTurn();
+                    myCardSeen |= other.Pushed<PlaceACard.Response>().Any(p => Match.Field.GetListOfPlayerCardsOnBattlefield().Any(c => c.cardObjectID == p.originalAction.cardList[0]));
+                    if (other.Pushed<Attack.Response>().Any())
+                    {
+                        myAttackSeen = true;
+                        Assert.True(Served(other.UserId).GetHealth() < other.StartHealth);
+                        Assert.Equal(Served(other.UserId).GetHealth(), all_PlayerController.opponentPlayer.GetSessionInfo().GetHealth());
+                    }
+                    Game.Type("match_TurnController.EndTurnButton");
+                    Assert.True(other.Wait(() => !MyTurn() && other.Pushed<PhaseDone.Response>().Any()));
+                }
+                else
+                {
+                    // The other device draws, places, attacks and ends its turn; this screen follows
+                    // and draws, its quantum grown by one.
+                    int max = Me.GetMaxQuantum();
+                    int health = Me.GetHealth();
+                    other.PlayTurn();
+                    Assert.True(Game.Until(() => MyTurn() && match_GameStateMachine.currentGameState == GameStates.MainPhase && ActionController.controller.currentAction == null));
+                    theirCardSeen |= Match.Field.enemyAttackerLine.GetCards().Any(c => other.Placed.Contains(c.cardObjectID));
+                    theirAttackSeen |= Me.GetHealth() < health;
+                    Assert.Equal(Served(LocalId).GetHealth(), Me.GetHealth());
+                    Assert.Equal(Math.Min(max + 1, 10), Me.GetMaxQuantum());
+                    Assert.Equal(Served(LocalId).GetMaxQuantum(), Me.GetMaxQuantum());
+                    Assert.Equal(ServedHand(LocalId), Hand());
+                }
+            }
+            Assert.True(myCardSeen && theirCardSeen && myAttackSeen && theirAttackSeen);
+        }
+
+        [Fact]
+        public void ACardTheQuantumCannotPayForIsRefusedAndChangesNothingOnEitherSide()
+        {
+            Peer other = Meet(6);
+            Game.Type("match_MulliganBtn.PerformMulligan");
+            if (MyTurn())
+            {
+                Game.Type("match_TurnController.EndTurnButton");
+                Assert.True(other.Wait(() => !MyTurn()));
+            }
+            int quantum = Served(other.UserId).GetQuantum();
+            NorriFen.Card dear = Served(other.UserId).GetCardsInHand().First(c => c.currentCost > quantum);
+
+            PlaceACard.Response answer = other.Ask<PlaceACard.Response>(new PlaceACard { action = new DorvaTor.UserAction(DorvaTor.ActionTypes.PlaceCard, "0", new List<int> { dear.GetCardObjectID() }, DorvaTor.BattlefieldZoneType.Attacker, other.UserId) });
+            Game.Settle();
+
+            Assert.False(answer.originalAction.actionValid);
+            Assert.Contains(dear, Served(other.UserId).GetCardsInHand());
+            Assert.Equal(quantum, Served(other.UserId).GetQuantum());
+            Assert.Empty(Match.Field.enemyAttackerLine.GetCards().Concat(Match.Field.enemySupporterLine.GetCards()));
+            Assert.Equal(quantum, all_PlayerController.opponentPlayer.GetSessionInfo().GetQuantum());
+        }
+
+        /// <summary>
+        /// A turn as the player plays it, by touch: each card without skills the quantum pays for
+        /// dragged to its row, then each ready attacker onto a defender or the enemy.
+        /// </summary>
+        private static void PlayMyTurn()
+        {
+            Assert.True(Game.Until(() => match_GameStateMachine.currentGameState == GameStates.MainPhase && ActionController.controller.currentAction == null));
+            foreach (match_CardHand card in Me.listOfCardsInHand.OrderBy(c => c.card.allowedZone == NorriFen.Card.Zone.SupportZone).ToArray())
+            {
+                if (card.card.currentCost <= Me.GetQuantum() && card.card.NumberOfCardSkills() == 0)
+                {
+                    Game.Drag(card.gameObject, (card.card.allowedZone == NorriFen.Card.Zone.SupportZone ? Match.Field.playerSupporterLine : Match.Field.playerAttackerLine).gameObject);
+                }
+            }
+            foreach (match_CardBattlefield unit in Match.Field.playerAttackerLine.GetCards().ToArray())
+            {
+                if (unit.card.IsReadyToUse())
+                {
+                    Game.Drag(unit.gameObject, Match.EnemyTarget(true));
+                }
+            }
         }
 
         /// <summary>The other player's device: an account on the backend and its own Photon client.</summary>
@@ -93,6 +204,10 @@ namespace BriteVel.Tests.Client
             public string UserId { get; private set; }
 
             public int StartHealth;
+
+            /// <summary>Object ids of the cards this player placed; whether it attacked yet.</summary>
+            public List<int> Placed = new List<int>();
+            public bool Attacked;
 
             public override void OnEvent(EventData photonEvent)
             {
@@ -137,6 +252,31 @@ namespace BriteVel.Tests.Client
                 Assert.True(Wait(() => (answer = received.LastOrDefault(r => r.evOrigin == TezukaEvents.EventOrigin.Client && r.id == id)).data != null));
                 received.Remove(answer);
                 return Protocol.DeserializeData<T>(answer.data);
+            }
+
+            /// <summary>
+            /// A draw, a card its quantum pays for placed on its attacker row and, once in the match,
+            /// an attack on the opponent by a card placed in an earlier turn; then the turn ends.
+            /// </summary>
+            public void PlayTurn()
+            {
+                Assert.True(Ask<DrawCard.Response>(new DrawCard { playerID = UserId, action = new DorvaTor.UserAction(DorvaTor.ActionTypes.DrawCard, UserId) }).originalAction.actionValid);
+                NorriFen.Card attacker = Attacked ? null : Placed.Select(DorvaTor.FieldController.controller.GetCardByObjID).FirstOrDefault(c => c != null && c.currentHealth > 0);
+                NorriFen.Card card = Served(UserId).GetCardsInHand().FirstOrDefault(c => c.currentCost <= Served(UserId).GetQuantum());
+                if (card != null && Placed.Count < 3)
+                {
+                    PlaceACard.Response placed = Ask<PlaceACard.Response>(new PlaceACard { action = new DorvaTor.UserAction(DorvaTor.ActionTypes.PlaceCard, "0", new List<int> { card.GetCardObjectID() }, DorvaTor.BattlefieldZoneType.Attacker, UserId) });
+                    Assert.True(placed.originalAction.actionValid);
+                    Placed.Add(card.GetCardObjectID());
+                }
+                if (attacker != null)
+                {
+                    Attacked = true;
+                    DorvaTor.UserAction attack = new DorvaTor.UserAction(DorvaTor.ActionTypes.AttackPlayer, new DorvaTor.ActionParticipant(attacker.GetCardObjectID(), attacker), new DorvaTor.ActionParticipant(Rules.controller.GetPlayerByUserID(LocalId)), UserId);
+                    Assert.True(Ask<Attack.Response>(new Attack { action = attack }).originalAction.actionValid);
+                    Game.Settle();
+                }
+                Ask<PhaseDone.Response>(new PhaseDone { action = new DorvaTor.UserAction(DorvaTor.ActionTypes.EndTurn, UserId) });
             }
         }
     }
