@@ -165,8 +165,8 @@ public class all_PlayerController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Local player always gets a session; the opponent gets one, and the deck is built, only in
-    /// single player or when animeExpo is set.
+    /// Both players get a session; the deck is built only in single player or when animeExpo is
+    /// set.
     /// </summary>
     public void PrepareSession()
     {
