@@ -180,10 +180,13 @@ namespace BriteVel.Start
         /// <summary>
         /// What a match scene holds for its field: four rows, each a card container with the area
         /// it takes; the avatars the interface points at, which are the avatar positions that
-        /// skills find by name; the enemy's profile, on which attacks on the enemy are dropped.
+        /// skills find by name; the enemy's profile, on which attacks on the enemy are dropped; the
+        /// marker that a skill card's drag moves to its target, a plain picture.
         /// </summary>
         private static void SetUpField(match_FieldController field, match_UiController ui)
         {
+            ui.targettingMarker = new GameObject("targettingMarker");
+            ui.targettingMarker.SetActive(false);
             field.enemyAttackerLine = Row(AreaType.AttackerArea);
             field.enemySupporterLine = Row(AreaType.SupporterArea);
             field.playerAttackerLine = Row(AreaType.AttackerArea);

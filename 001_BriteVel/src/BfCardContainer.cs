@@ -320,8 +320,9 @@ public class BfCardContainer : MonoBehaviour, IPointerEnterHandler, IPointerExit
                 ActionController.controller.AddGeneratedActionFirst(placeCardAction, "BfCardContainer:205");
             }
 
-            // stop scrolling of backfield, while activating small skill
-            if(cards[0].GetComponent<match_CardBattlefield>().card.HasCardSkill(CardSkillType.Summon) && all_SkillController.Skillcontroller.GetSkill(cards[0].GetComponent<match_CardBattlefield>().summon_id).targetType != TargetType.Anywhere && all_SkillController.Skillcontroller.GetSkill(cards[0].GetComponent<match_CardBattlefield>().summon_id).targetType != TargetType.Himself)
+            // stop scrolling of backfield, while activating small skill (only a summoned card's
+            // summon runs; over Photon a card is placed without it)
+            if(cards[0].GetComponent<match_CardBattlefield>().card.HasCardSkill(CardSkillType.Summon) && cards[0].GetComponent<match_CardBattlefield>().card.placedType == PlacedType.Summoned && all_SkillController.Skillcontroller.GetSkill(cards[0].GetComponent<match_CardBattlefield>().summon_id).targetType != TargetType.Anywhere && all_SkillController.Skillcontroller.GetSkill(cards[0].GetComponent<match_CardBattlefield>().summon_id).targetType != TargetType.Himself)
             {
                 // Stop scrolling card while event is going on
                 all_TouchController.TouchController.dragAllowed = false;

@@ -887,6 +887,25 @@ public class all_PhotonController : LoadBalancingClient
     private void OnUseSkillResponse(TezukaProtocol.Request.UseASkill.Response response)
     {
         DebugRequestResponse("OnUseSkillResponse (requested by: " + response.originalAction.playerID + ")");
+
+        all_SkillController.Skillcontroller.SkillAnswered(AnsweredSkill(response.originalAction.target.skillStruct, false), response.originalAction.actionValid);
+    }
+
+    /// <summary>
+    /// The skill of an answer as the client's skills take it. The opponent names the avatars
+    /// (-100 its own, -101 the other) and the rows from its side, so for its skills they change
+    /// sides.
+    /// </summary>
+    private static SkillStruct AnsweredSkill(BribeRo.SkillStruct skillStruct, bool opponents)
+    {
+        Dictionary<int, int> otherSide = new Dictionary<int, int> { { -100, -101 }, { -101, -100 }, { -200, -202 }, { -201, -203 }, { -202, -200 }, { -203, -201 } };
+        SkillStruct answered = new SkillStruct();
+        answered.skillID = skillStruct.skillID;
+        answered.originObjectID = skillStruct.originObjectID;
+        answered.objectiveObjectID = opponents && otherSide.ContainsKey(skillStruct.objectiveObjectID) ? otherSide[skillStruct.objectiveObjectID] : skillStruct.objectiveObjectID;
+        answered.triggerObjectID = skillStruct.triggerObjectID;
+        answered.value = skillStruct.value;
+        return answered;
     }
 
     private void OnPlaceCardResponse(TezukaProtocol.Request.PlaceACard.Response response)
@@ -1193,6 +1212,11 @@ public class all_PhotonController : LoadBalancingClient
         protected override void Handle(TezukaProtocol.Request.UseASkill.Response requestData)
         {
             PhotonController.DebugServerEvent("HandlerUseSkill (Requested by: " + requestData.originalAction.playerID + " success: " + requestData.originalAction.actionValid + ")");
+
+            if (requestData.originalAction.actionValid)
+            {
+                all_SkillController.Skillcontroller.OpponentSkill(AnsweredSkill(requestData.originalAction.target.skillStruct, true), requestData.originalAction.cardToDrawID);
+            }
         }
     }
 

@@ -488,10 +488,18 @@ public partial class all_SkillController : MonoBehaviour {
 				// Set before the cast so anything waiting on isAnimating sees the skill as
 				// running.
 				isAnimating = true;
-				// Over Photon the skill goes to the match server as it is cast.
+				// Over Photon the local player's skill goes to the match server as it is cast; the
+				// opponent's came accepted from it and is cast here.
 				if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 				{
-					all_PhotonController.PhotonController.SendCommand(PhotonCommunication.Photon_Command.UseSkill, new UserAction(ActionTypes.Skill, new ActionParticipant(ExecuteSkill, foundStruct), all_PlayerController.localPlayer.GetUserID()));
+					if (GetGameObjectOwner(selectedSkillGameObjectToExecute) == all_PlayerController.localPlayer)
+					{
+						all_PhotonController.PhotonController.SendCommand(PhotonCommunication.Photon_Command.UseSkill, new UserAction(ActionTypes.Skill, new ActionParticipant(ExecuteSkill, foundStruct), all_PlayerController.localPlayer.GetUserID()));
+					}
+					else
+					{
+						SkillAnswered(foundStruct, true);
+					}
 				}
 				CastSkillSwitch(foundStruct);
 			}else{
@@ -1152,6 +1160,112 @@ public partial class all_SkillController : MonoBehaviour {
 		 
 	  }
 
+	}
+
+	/// <summary>
+	/// The casts whose Two returns outside single player: over Photon the match server's answer
+	/// starts them, with the objects under its object ids, as CastSkillSwitch's Two calls them
+	/// offline.
+	/// </summary>
+	private Dictionary<int, Action<GameObject, GameObject, SkillStruct>> AnsweredCasts
+	{
+		get
+		{
+			return new Dictionary<int, Action<GameObject, GameObject, SkillStruct>>
+			{
+				{ 1, (origin, target, skillStruct) => Skill_1Cast(origin, target) },
+				{ 2, (origin, target, skillStruct) => Skill_2Cast(origin, target) },
+				{ 3, (origin, target, skillStruct) => Skill_3Cast(origin, target) },
+				{ 4, (origin, target, skillStruct) => Skill_4Cast(origin, target) },
+				{ 5, (origin, target, skillStruct) => Skill_5Cast(origin, target) },
+				{ 6, (origin, target, skillStruct) => Skill_6Cast(skillStruct) },
+				{ 7, (origin, target, skillStruct) => Skill_7Cast(origin, GetGameObjectOwner(origin).GetSessionInfo()) },
+				{ 9, (origin, target, skillStruct) => Skill_9Cast(origin, GetGameObjectOwner(origin)) },
+				{ 10, (origin, target, skillStruct) => Skill_10Cast(origin, GetGameObjectOwner(origin).GetSessionInfo()) },
+				{ 11, (origin, target, skillStruct) => Skill_11Cast(origin, origin) },
+				{ 12, (origin, target, skillStruct) => Skill_12Cast(origin) },
+				{ 13, (origin, target, skillStruct) => Skill_13Cast(origin) },
+				{ 14, (origin, target, skillStruct) => Skill_14Cast(origin) },
+				{ 15, (origin, target, skillStruct) => Skill_15Cast(origin, target) },
+				{ 16, (origin, target, skillStruct) => Skill_16Cast(origin, target) },
+				{ 18, (origin, target, skillStruct) => Skill_18Cast(origin) },
+				{ 33, (origin, target, skillStruct) => Skill_33Cast(origin, target) },
+				{ 34, (origin, target, skillStruct) => Skill_34Cast(origin, target) },
+				{ 35, (origin, target, skillStruct) => Skill_35Cast(origin, target) },
+				{ 36, (origin, target, skillStruct) => Skill_36Cast(origin, target) },
+				{ 37, (origin, target, skillStruct) => Skill_37Cast(origin, target) },
+				{ 41, (origin, target, skillStruct) => Skill_41Cast(origin, target) },
+				{ 43, (origin, target, skillStruct) => Skill_43Cast(skillStruct) },
+				{ 44, (origin, target, skillStruct) => Skill_44Cast(origin, target) },
+				{ 71, (origin, target, skillStruct) => Skill_71Cast(skillStruct) },
+				{ 72, (origin, target, skillStruct) => Skill_72Cast(skillStruct) },
+				{ 73, (origin, target, skillStruct) => Skill_73Cast(Vector3.right * 6, target.GetComponent<BfCardContainer>()) },
+				{ 74, (origin, target, skillStruct) => Skill_74Cast(skillStruct) },
+				{ 75, (origin, target, skillStruct) => Skill_75Cast(skillStruct) },
+				{ 76, (origin, target, skillStruct) => Skill_76Cast(skillStruct) },
+				{ 77, (origin, target, skillStruct) => Skill_77Cast(skillStruct) },
+				{ 78, (origin, target, skillStruct) => Skill_78Cast(skillStruct) },
+				{ 79, (origin, target, skillStruct) => Skill_79Cast(skillStruct) },
+				{ 83, (origin, target, skillStruct) => Skill_83Cast(skillStruct) },
+				{ 90, (origin, target, skillStruct) => Skill_90Cast(skillStruct) },
+				{ 92, (origin, target, skillStruct) => Skill_92Cast(skillStruct) },
+				{ 93, (origin, target, skillStruct) => Skill_93Cast(skillStruct) },
+				{ 94, (origin, target, skillStruct) => Skill_94Cast(origin, target) },
+				{ 95, (origin, target, skillStruct) => Skill_95Cast(origin, target) },
+				{ 96, (origin, target, skillStruct) => Skill_96Cast(origin, target) },
+				{ 97, (origin, target, skillStruct) => Skill_97Cast(origin, target) },
+				{ 98, (origin, target, skillStruct) => Skill_98Cast(origin) },
+				{ 99, (origin, target, skillStruct) => Skill_99Cast(origin) },
+				{ 100, (origin, target, skillStruct) => Skill_100Cast(skillStruct) },
+				{ 101, (origin, target, skillStruct) => Skill_101Cast(skillStruct) }
+			};
+		}
+	}
+
+	/// <summary>
+	/// The match server's answer to a skill over Photon: accepted, it is cast from the answer's
+	/// objects; refused, it is cancelled and the turn goes on. A skill that CastSkillSwitch casts
+	/// at once does not wait for the answer.
+	/// </summary>
+	public void SkillAnswered(SkillStruct skillStruct, bool accepted)
+	{
+		Action<GameObject, GameObject, SkillStruct> cast;
+		if (!AnsweredCasts.TryGetValue(skillStruct.skillID, out cast))
+		{
+			return;
+		}
+		if (accepted)
+		{
+			cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID), skillStruct);
+		}
+		else
+		{
+			SkillCanceled();
+		}
+	}
+
+	/// <summary>
+	/// The opponent's skill that the match server accepted and pushed over Photon runs in the action
+	/// queue as a skill of this side does; the skill card it played, which this side does not
+	/// hold, comes into its hand first. A skill that both sides cast at once is not run again.
+	/// </summary>
+	public void OpponentSkill(SkillStruct skillStruct, Dictionary<string, int> skillCard)
+	{
+		if (!AnsweredCasts.ContainsKey(skillStruct.skillID))
+		{
+			return;
+		}
+		if (skillCard != null)
+		{
+			foreach (KeyValuePair<string, int> card in skillCard)
+			{
+				match_CardHand handCard = all_CardManager.Cardmanager.GetCard(all_PlayerController.opponentPlayer.GetUserID(), card.Key, Card.CardType.HandCard, Card.PlacedType.Invalid, null).GetComponent<match_CardHand>();
+				handCard.cardObjectID = card.Value;
+				all_PlayerController.opponentPlayer.GetSessionInfo().listOfCardsInHand.Add(handCard);
+			}
+		}
+		skillStruct.skillStructID = -1;
+		ActionController.controller.AddUserAction(new UserAction(ActionTypes.Skill, new ActionParticipant(ExecuteSkill, EnqueueSkillStruc(skillStruct)), all_PlayerController.opponentPlayer.GetUserID()), "SkillController:OpponentSkill");
 	}
 
     /// <summary>

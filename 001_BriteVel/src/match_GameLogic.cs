@@ -1280,7 +1280,6 @@ public class match_GameLogic : MonoBehaviour
                 }
                 else
                 {
-                    // The AI component must exist on the opponent object for this path.
                     foreach (match_CardBattlefield card in match_FieldController.fieldController.GetListOfCardsOnBattlefield())
                     {
                         card.UnregisterEventHandler();
@@ -1295,7 +1294,11 @@ public class match_GameLogic : MonoBehaviour
                     }
 
                     actionController.CancelUserActions();
-                    all_PlayerController.PlayerController.GetOpponentPlayerObject().GetComponent<match_AI>().GameOver();
+                    // Against the AI, the AI stops too; over Photon the opponent has none.
+                    if (all_PlayerController.PlayerController.GetOpponentPlayerObject().GetComponent<match_AI>() != null)
+                    {
+                        all_PlayerController.PlayerController.GetOpponentPlayerObject().GetComponent<match_AI>().GameOver();
+                    }
 
                     match_UiController.controller.subscriptionPanel.SetActive(true);
                 }

@@ -568,8 +568,8 @@ public class match_Session : MonoBehaviour
 	/// <summary>
 	/// Deals numberOfCardsToDraw cards, each 0.65 s apart. Each draw runs as its own coroutine, so
 	/// this loop does not wait for a draw to finish. After a mulligan, it also closes the mulligan
-	/// screen, shows whose turn it is, reshuffles, sets up the hand, advances the phase and, in
-	/// single player, starts the match for the active side.
+	/// screen, shows whose turn it is, reshuffles, sets up the hand, advances the phase and
+	/// starts the match for the active side.
 	/// </summary>
 	IEnumerator PrepareHand(int numberOfCardsToDraw, bool afterMulligan = false){
 		int i = 0;
@@ -624,15 +624,14 @@ public class match_Session : MonoBehaviour
 			RepositionCardsInHand("session:522", true);
 			ResizeHandIE ();
 			ResetHandCardColliders ();
-			if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
-				if (match_GameStateMachine.currentActivePlayer != all_PlayerController.localPlayer) {
-					all_PlayerController.opponentPlayer.GetSessionInfo ().MatchStart ();
-					match_UiController.controller.UpdateOpponentQuantum();
-                } else {
-					MatchStart ();
-					match_UiController.controller.UpdatePlayerQuantum ();
-                    match_UiController.controller.ActivateFactionIconEffect();
-                }
+			// The player who begins gets the first turn's quantum, against the AI and over Photon alike.
+			if (match_GameStateMachine.currentActivePlayer != all_PlayerController.localPlayer) {
+				all_PlayerController.opponentPlayer.GetSessionInfo ().MatchStart ();
+				match_UiController.controller.UpdateOpponentQuantum();
+			} else {
+				MatchStart ();
+				match_UiController.controller.UpdatePlayerQuantum ();
+				match_UiController.controller.ActivateFactionIconEffect();
 			}
 		}
 

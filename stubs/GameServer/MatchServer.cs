@@ -105,6 +105,9 @@ namespace GameServer
             FieldController.controller.OnCardDefeated += FieldController.controller.AddDefeatedCard;
             string first = GameStateMachine.gameStateMachine.SetRandomFirstPlayer();
             GameStateMachine.gameStateMachine.NextState();
+            // The player who begins has one quantum in the first turn, as the clients start it.
+            PlayerController.controller.GetPlayerByUserID(first).GetSession().IncreaseMaxQuantum();
+            PlayerController.controller.GetPlayerByUserID(first).GetSession().RefillQuantum();
             foreach (Player player in PlayerController.players)
             {
                 for (int i = player.GetUserID() == first ? 1 : 0; i <= FirstHand; i++)
@@ -229,11 +232,21 @@ namespace GameServer
                 UserAction action = Protocol.DeserializeData<UseASkill>(request.data).action;
                 SkillStruct asked = action.target.skillStruct;
                 Skill skill = SkillController.skillController.GetSkill(asked.skillID);
-                SkillStruct made = active && skill != null ? SkillController.skillController.CreateSkillStruct(asked.skillID, user, asked.objectiveObjectID, asked.originObjectID) : asked;
-                action.actionValid = active && made.valid;
+                // A skill card is played from the hand: its cost is paid and it goes, and the
+                // opponent learns which card it was.
+                Card skillCard = session.GetCardsInHand().Find(c => c.GetCardObjectID() == asked.originObjectID);
+                bool affordable = skillCard == null || skillCard.currentCost <= session.GetQuantum();
+                SkillStruct made = active && skill != null && affordable ? SkillController.skillController.CreateSkillStruct(asked.skillID, user, asked.objectiveObjectID, asked.originObjectID) : asked;
+                action.actionValid = active && affordable && made.valid;
                 if (action.actionValid && skill.skillType == SkillType.DirectDamage)
                 {
                     logic.DealDirectDamage(made, user);
+                }
+                if (action.actionValid && skillCard != null)
+                {
+                    session.RemoveHandCard(skillCard);
+                    session.DecreaseQuantum(skillCard.currentCost);
+                    action.cardToDrawID = new Dictionary<string, int> { { skillCard.GetCardID(), skillCard.GetCardObjectID() } };
                 }
                 action.target.skillStruct = made;
                 if (action.actionValid)

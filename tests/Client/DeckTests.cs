@@ -74,7 +74,7 @@ namespace BriteVel.Tests.Client
         public void OwnedCardsAreListedSortedAndADeckIsDraggedTogetherSavedAndReadBack()
         {
             Menu.Enter();
-            string[] owned = { "FE0001", "FE0007", "FE0017", "FE0018", "FE0028", "FE0029", "FE0032", "FE0033", "FE0035" };
+            string[] owned = { "FE0001", "FE0007", "FE0013", "FE0017", "FE0018", "FE0028", "FE0029", "FE0032", "FE0033", "FE0035" };
             Game.Type("menu_UiController.OpenMenu CardCollection");
             Game.Type("menu_CardCollection.BuildCards");
             menu_CardCollection collection = Object.FindObjectOfType<menu_CardCollection>();
@@ -131,7 +131,7 @@ namespace BriteVel.Tests.Client
             Assert.Equal(25, Builder.GetCardNumber());
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "WarnMssg0(Clone)");
 
-            RemoveFromDeck("FE0035");
+            RemoveFromDeck("FE0029");
             Assert.Equal(24, Builder.GetCardNumber());
             AddToDeck(fe0001);
             Assert.Equal(24, Builder.GetCardNumber());

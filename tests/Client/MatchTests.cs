@@ -72,7 +72,8 @@ namespace BriteVel.Tests.Client
 
         /// <summary>
         /// One turn as a player plays it: each card the quantum pays for dragged to its row (and a
-        /// summon's target tapped), then each ready attacker dragged onto a defender or the enemy.
+        /// summon's target tapped) or, a skill card, onto an enemy unit or the enemy, then each
+        /// ready attacker dragged onto a defender or the enemy.
         /// </summary>
         public static void PlayTurn(bool attack = true)
         {
@@ -81,7 +82,7 @@ namespace BriteVel.Tests.Client
                 if (card.card.currentCost <= Me.GetQuantum())
                 {
                     BfCardContainer row = card.card.allowedZone == Card.Zone.SupportZone ? Field.playerSupporterLine : Field.playerAttackerLine;
-                    Game.Drag(card.gameObject, row.gameObject);
+                    Game.Drag(card.gameObject, card.isArtefact ? EnemyTarget(false) : row.gameObject);
                     if (Game.Until(() => match_GameLogic.GameLogic.lookingForTarget, 300))
                     {
                         Game.Tap(EnemyTarget(false));

@@ -85,13 +85,18 @@ namespace BriteVel.Tests.Client
             return Served(userId).GetCardsInHand().Select(c => c.GetCardObjectID()).OrderBy(i => i);
         }
 
+        /// <summary>
+        /// Two players meet and play a match by touch to its end. The start hand is the one the
+        /// server dealt from this player's deck, and a tapped card is swapped in the mulligan. The
+        /// player who begins places a card costing 1. Each turn this player plays every card the
+        /// quantum pays for, a skill card on an enemy, and attacks with every ready unit; the other
+        /// device places, uses its skill cards on this player and attacks. Each side sees the
+        /// other's moves, and health is alike on this screen and on the match server after each.
+        /// </summary>
         [Fact]
-        public void TwoPlayersMeetInARoomAndPlayTheirTurnsThroughTheMatchServersRules()
+        public void TwoPlayersMeetAndPlayAMatchByTouchToItsEndThroughTheMatchServersRules()
         {
-            Peer other = Meet(6);
-
-            // The start hand is the one the server dealt from this player's own deck; a mulligan
-            // of one card gives it back for a new one.
+            Peer other = Meet(7);
             string deck = Game.Post("DeckController.php", "function", "getUsersDecks", "user_id", LocalId);
             Assert.All(Me.listOfCardsInHand, c => Assert.Contains(all_CardManager.Cardmanager.GetBattleSecurityID(c.card.GetCardID()) + c.card.GetCardID(), deck));
             Assert.Equal(ServedHand(LocalId), Hand());
@@ -101,47 +106,49 @@ namespace BriteVel.Tests.Client
             Assert.True(Game.Until(() => match_GameStateMachine.currentGameState == GameStates.MainPhase));
             Assert.DoesNotContain(mulled.cardObjectID, Hand());
             Assert.Equal(ServedHand(LocalId), Hand());
+            all_Player first = match_GameStateMachine.currentActivePlayer;
+            Assert.Equal(1, first.GetSessionInfo().GetMaxQuantum());
+            Assert.Equal(1, Served(first.GetUserID()).GetMaxQuantum());
 
-            bool myCardSeen = false, theirCardSeen = false, myAttackSeen = false, theirAttackSeen = false;
-            for (int turn = 0; turn < 20 && !(myCardSeen && theirCardSeen && myAttackSeen && theirAttackSeen); turn++)
+            bool myCardSeen = false, theirCardSeen = false, summonThenMore = false;
+            for (int turn = 0; turn < 40 && !match_GameLogic.GameLogic.IsGameOver(); turn++)
             {
                 if (MyTurn())
                 {
-                    // Cards placed and attacks made by touch reach the other device.
-                    PlayMyTurn();
+                    summonThenMore |= PlayMyTurn(other);
+                    Assert.True(turn > 0 || Match.Field.GetListOfPlayerCardsOnBattlefield().Count == 1);
                     myCardSeen |= other.Pushed<PlaceACard.Response>().Any(p => Match.Field.GetListOfPlayerCardsOnBattlefield().Any(c => c.cardObjectID == p.originalAction.cardList[0]));
-                    if (other.Pushed<Attack.Response>().Any())
-                    {
-                        myAttackSeen = true;
-                        Assert.True(Served(other.UserId).GetHealth() < other.StartHealth);
-                        Assert.Equal(Served(other.UserId).GetHealth(), all_PlayerController.opponentPlayer.GetSessionInfo().GetHealth());
-                    }
                     Game.Type("match_TurnController.EndTurnButton");
-                    Assert.True(other.Wait(() => !MyTurn() && other.Pushed<PhaseDone.Response>().Any()));
+                    Assert.True(other.Wait(() => !MyTurn() && other.Pushed<PhaseDone.Response>().Any() || match_GameLogic.GameLogic.IsGameOver()));
                 }
                 else
                 {
-                    // The other device draws, places, attacks and ends its turn; this screen follows
-                    // and draws, its quantum grown by one.
+                    // The other device plays its turn; this screen follows and draws, its quantum
+                    // grown by one.
                     int max = Me.GetMaxQuantum();
-                    int health = Me.GetHealth();
                     other.PlayTurn();
-                    Assert.True(Game.Until(() => MyTurn() && match_GameStateMachine.currentGameState == GameStates.MainPhase && ActionController.controller.currentAction == null));
+                    Assert.True(turn > 0 || other.Placed.Count == 1);
+                    Assert.True(Game.Until(() => MyTurn() && match_GameStateMachine.currentGameState == GameStates.MainPhase && ActionController.controller.currentAction == null || match_GameLogic.GameLogic.IsGameOver()));
+                    AssertAlike();
                     theirCardSeen |= Match.Field.enemyAttackerLine.GetCards().Any(c => other.Placed.Contains(c.cardObjectID));
-                    theirAttackSeen |= Me.GetHealth() < health;
-                    Assert.Equal(Served(LocalId).GetHealth(), Me.GetHealth());
-                    Assert.Equal(Math.Min(max + 1, 10), Me.GetMaxQuantum());
-                    Assert.Equal(Served(LocalId).GetMaxQuantum(), Me.GetMaxQuantum());
-                    Assert.Equal(ServedHand(LocalId), Hand());
+                    if (!match_GameLogic.GameLogic.IsGameOver())
+                    {
+                        Assert.Equal(Math.Min(max + 1, 10), Me.GetMaxQuantum());
+                        Assert.Equal(Served(LocalId).GetMaxQuantum(), Me.GetMaxQuantum());
+                        Assert.Equal(ServedHand(LocalId), Hand());
+                    }
                 }
             }
-            Assert.True(myCardSeen && theirCardSeen && myAttackSeen && theirAttackSeen);
+            Assert.True(myCardSeen && theirCardSeen && summonThenMore && other.UsedSkill && other.Pushed<UseASkill.Response>().Any());
+            Assert.True(match_GameLogic.GameLogic.IsGameOver());
+            Assert.True(match_UiController.controller.subscriptionPanel.activeSelf);
+            Assert.True(Served(LocalId).GetHealth() <= 0 || Served(other.UserId).GetHealth() <= 0);
         }
 
         [Fact]
-        public void ACardTheQuantumCannotPayForIsRefusedAndChangesNothingOnEitherSide()
+        public void ACardOrSkillCardTheQuantumCannotPayForIsRefusedAndChangesNothingOnEitherSide()
         {
-            Peer other = Meet(6);
+            Peer other = Meet(12);
             Game.Type("match_MulliganBtn.PerformMulligan");
             if (MyTurn())
             {
@@ -149,39 +156,83 @@ namespace BriteVel.Tests.Client
                 Assert.True(other.Wait(() => !MyTurn()));
             }
             int quantum = Served(other.UserId).GetQuantum();
-            NorriFen.Card dear = Served(other.UserId).GetCardsInHand().First(c => c.currentCost > quantum);
+            NorriFen.Card dear = Served(other.UserId).GetCardsInHand().First(c => c.currentCost > quantum && !c.isArtefact);
 
             PlaceACard.Response answer = other.Ask<PlaceACard.Response>(new PlaceACard { action = new DorvaTor.UserAction(DorvaTor.ActionTypes.PlaceCard, "0", new List<int> { dear.GetCardObjectID() }, DorvaTor.BattlefieldZoneType.Attacker, other.UserId) });
             Game.Settle();
 
+            NorriFen.Card skillCard = Served(other.UserId).GetCardsInHand().First(c => c.isArtefact);
+            BribeRo.SkillStruct skill = new BribeRo.SkillStruct(skillCard.GetCardSkill(NorriFen.Card.CardSkillType.Summon).skillID, skillCard.GetCardObjectID(), -101);
+            UseASkill.Response used = other.Ask<UseASkill.Response>(new UseASkill { action = new DorvaTor.UserAction(DorvaTor.ActionTypes.Skill, new DorvaTor.ActionParticipant(skill), other.UserId) });
+            Game.Settle();
+
             Assert.False(answer.originalAction.actionValid);
+            Assert.False(used.originalAction.actionValid);
             Assert.Contains(dear, Served(other.UserId).GetCardsInHand());
+            Assert.Contains(skillCard, Served(other.UserId).GetCardsInHand());
+            Assert.Equal(Served(LocalId).GetHealth(), Me.GetHealth());
+            Assert.Equal(other.StartHealth, Me.GetHealth());
             Assert.Equal(quantum, Served(other.UserId).GetQuantum());
             Assert.Empty(Match.Field.enemyAttackerLine.GetCards().Concat(Match.Field.enemySupporterLine.GetCards()));
             Assert.Equal(quantum, all_PlayerController.opponentPlayer.GetSessionInfo().GetQuantum());
         }
 
-        /// <summary>
-        /// A turn as the player plays it, by touch: each card without skills the quantum pays for
-        /// dragged to its row, then each ready attacker onto a defender or the enemy.
-        /// </summary>
-        private static void PlayMyTurn()
+        /// <summary>Each player's and each unit's health the same on this screen and on the match server.</summary>
+        private static void AssertAlike()
         {
-            Assert.True(Game.Until(() => match_GameStateMachine.currentGameState == GameStates.MainPhase && ActionController.controller.currentAction == null));
-            foreach (match_CardHand card in Me.listOfCardsInHand.OrderBy(c => c.card.allowedZone == NorriFen.Card.Zone.SupportZone).ToArray())
+            Assert.True(Game.Until(() => ActionController.controller.currentAction == null && !all_SkillController.Skillcontroller.IsAnimating()));
+            Game.Settle();
+            Assert.Equal(Served(LocalId).GetHealth(), Me.GetHealth());
+            Assert.Equal(Served(all_PlayerController.opponentPlayer.GetUserID()).GetHealth(), all_PlayerController.opponentPlayer.GetSessionInfo().GetHealth());
+            foreach (match_CardBattlefield unit in Match.Field.GetListOfCardsOnBattlefield())
             {
-                if (card.card.currentCost <= Me.GetQuantum() && card.card.NumberOfCardSkills() == 0)
+                Assert.Equal(DorvaTor.FieldController.controller.GetCardByObjID(unit.cardObjectID).currentHealth, unit.card.currentHealth);
+            }
+        }
+
+        /// <summary>
+        /// A turn as the player plays it, by touch: each card the quantum pays for dragged to its
+        /// row, a skill card onto an enemy unit or the enemy, whose health falls by the skill's
+        /// value here, on the server and for the other device; then each ready attacker onto a
+        /// defender or the enemy. Each touch is carried out, with health alike on both sides.
+        /// Returns whether a summon card was followed by another card and an attack.
+        /// </summary>
+        private static bool PlayMyTurn(Peer other)
+        {
+            Assert.True(Game.Until(() => match_GameStateMachine.currentGameState == GameStates.MainPhase && ActionController.controller.currentAction == null && Me.listOfCardsInHand.All(c => c.isInHand)));
+            bool summoned = false, followed = false;
+            foreach (match_CardHand card in Me.listOfCardsInHand.OrderBy(c => c.isArtefact || !c.card.HasCardSkill(NorriFen.Card.CardSkillType.Summon)).ToArray())
+            {
+                if (card.card.currentCost <= Me.GetQuantum())
                 {
-                    Game.Drag(card.gameObject, (card.card.allowedZone == NorriFen.Card.Zone.SupportZone ? Match.Field.playerSupporterLine : Match.Field.playerAttackerLine).gameObject);
+                    GameObject target = card.isArtefact ? Match.EnemyTarget(false) : (card.card.allowedZone == NorriFen.Card.Zone.SupportZone ? Match.Field.playerSupporterLine : Match.Field.playerAttackerLine).gameObject;
+                    NorriFen.Card unit = target.name == "EnemyProfile" ? null : target.GetComponent<match_CardBattlefield>().card;
+                    int health = unit == null ? all_PlayerController.opponentPlayer.GetSessionInfo().GetHealth() : unit.currentHealth;
+                    Game.Drag(card.gameObject, target);
+                    AssertAlike();
+                    Assert.DoesNotContain(card, Me.listOfCardsInHand);
+                    if (card.isArtefact)
+                    {
+                        int value = all_SkillController.Skillcontroller.GetSkill(card.card.GetCardSkill(NorriFen.Card.CardSkillType.Summon).skillID).GetSkillValue();
+                        Assert.Equal(Math.Max(0, health - value), unit == null ? all_PlayerController.opponentPlayer.GetSessionInfo().GetHealth() : unit.currentHealth);
+                        Assert.Contains(other.Pushed<UseASkill.Response>(), used => used.originalAction.target.skillStruct.originObjectID == card.cardObjectID);
+                    }
+                    followed |= summoned;
+                    summoned |= !card.isArtefact && card.card.HasCardSkill(NorriFen.Card.CardSkillType.Summon);
                 }
             }
+            bool attacked = false;
             foreach (match_CardBattlefield unit in Match.Field.playerAttackerLine.GetCards().ToArray())
             {
-                if (unit.card.IsReadyToUse())
+                if (unit.card.IsReadyToUse() && !match_GameLogic.GameLogic.IsGameOver())
                 {
                     Game.Drag(unit.gameObject, Match.EnemyTarget(true));
+                    AssertAlike();
+                    Assert.False(unit.card.IsReadyToUse());
+                    attacked = true;
                 }
             }
+            return followed && attacked;
         }
 
         /// <summary>The other player's device: an account on the backend and its own Photon client.</summary>
@@ -205,9 +256,10 @@ namespace BriteVel.Tests.Client
 
             public int StartHealth;
 
-            /// <summary>Object ids of the cards this player placed; whether it attacked yet.</summary>
+            /// <summary>Object ids of the cards this player placed; whether it attacked and used a skill card yet.</summary>
             public List<int> Placed = new List<int>();
             public bool Attacked;
+            public bool UsedSkill;
 
             public override void OnEvent(EventData photonEvent)
             {
@@ -255,19 +307,29 @@ namespace BriteVel.Tests.Client
             }
 
             /// <summary>
-            /// A draw, a card its quantum pays for placed on its attacker row and, once in the match,
-            /// an attack on the opponent by a card placed in an earlier turn; then the turn ends.
+            /// A draw, a skill card its quantum pays for used on the other player, a card it pays for
+            /// placed on its attacker row and, once in the match, an attack on the other player by a
+            /// card placed in an earlier turn; then the turn ends, a moment later, as a player's would.
             /// </summary>
             public void PlayTurn()
             {
                 Assert.True(Ask<DrawCard.Response>(new DrawCard { playerID = UserId, action = new DorvaTor.UserAction(DorvaTor.ActionTypes.DrawCard, UserId) }).originalAction.actionValid);
                 NorriFen.Card attacker = Attacked ? null : Placed.Select(DorvaTor.FieldController.controller.GetCardByObjID).FirstOrDefault(c => c != null && c.currentHealth > 0);
-                NorriFen.Card card = Served(UserId).GetCardsInHand().FirstOrDefault(c => c.currentCost <= Served(UserId).GetQuantum());
+                NorriFen.Card skillCard = Served(UserId).GetCardsInHand().FirstOrDefault(c => c.isArtefact && c.currentCost <= Served(UserId).GetQuantum());
+                if (skillCard != null)
+                {
+                    // A skill card on the other player, whom -101 names from this side.
+                    BribeRo.SkillStruct skill = new BribeRo.SkillStruct(skillCard.GetCardSkill(NorriFen.Card.CardSkillType.Summon).skillID, skillCard.GetCardObjectID(), -101);
+                    UsedSkill |= Ask<UseASkill.Response>(new UseASkill { action = new DorvaTor.UserAction(DorvaTor.ActionTypes.Skill, new DorvaTor.ActionParticipant(skill), UserId) }).originalAction.actionValid;
+                    Game.Settle();
+                }
+                NorriFen.Card card = Served(UserId).GetCardsInHand().FirstOrDefault(c => !c.isArtefact && c.currentCost <= Served(UserId).GetQuantum());
                 if (card != null && Placed.Count < 3)
                 {
                     PlaceACard.Response placed = Ask<PlaceACard.Response>(new PlaceACard { action = new DorvaTor.UserAction(DorvaTor.ActionTypes.PlaceCard, "0", new List<int> { card.GetCardObjectID() }, DorvaTor.BattlefieldZoneType.Attacker, UserId) });
                     Assert.True(placed.originalAction.actionValid);
                     Placed.Add(card.GetCardObjectID());
+                    Game.Settle();
                 }
                 if (attacker != null)
                 {

@@ -51,7 +51,7 @@ namespace BriteVel.Tests.Client
             Assert.True(Game.Until(() => SceneManager.GetActiveScene().name == "Tutorial_Map"));
             Assert.Equal(name, all_PlayerController.localPlayer.GetUsername());
             Assert.Equal(0, all_ConnectionController.Connectioncontroller.tutorialFlag);
-            Assert.True(Game.Until(() => all_CardManager.Cardmanager.GetPlayersCardSet().Count == 9 && all_CardManager.Cardmanager.GetDeckInfo().Count == 1));
+            Assert.True(Game.Until(() => all_CardManager.Cardmanager.GetPlayersCardSet().Count == 10 && all_CardManager.Cardmanager.GetDeckInfo().Count == 1));
             Assert.Equal(name, PlayerPrefs.GetString("Username"));
         }
 
