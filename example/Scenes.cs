@@ -174,6 +174,7 @@ namespace BriteVel.Start
             if (scene == "StartScene" && pool != null)
             {
                 FillPool(pool.GetComponent<ObjPoolManager>());
+                HandCard(UnityEngine.Object.FindObjectOfType<all_CardManager>());
             }
         }
 
@@ -351,12 +352,37 @@ namespace BriteVel.Start
             return field;
         }
 
-        /// <summary>One of the field's four rows, each a card container of its own with the area it takes.</summary>
+        /// <summary>
+        /// One of the field's four rows, each a card container of its own with the area it takes:
+        /// a plain object holding its script and the collider a drop lands on, so that it answers
+        /// to no other script.
+        /// </summary>
         private static BfCardContainer Row(AreaType area)
         {
-            BfCardContainer row = (BfCardContainer)Engine.CreateSceneObject(typeof(BfCardContainer));
+            GameObject plain = new GameObject(typeof(BfCardContainer).Name);
+            plain.AddComponent<BoxCollider>();
+            BfCardContainer row = (BfCardContainer)Engine.AddSceneComponent(plain, typeof(BfCardContainer));
             row.areaType = area;
             return row;
+        }
+
+        /// <summary>
+        /// The card manager's hand card prefab, kept under its inactive object: a plain card holding
+        /// its script, the collider it is touched by and its layer orderer, so that a hand card
+        /// answers to no battlefield card's script.
+        /// </summary>
+        private static void HandCard(all_CardManager cards)
+        {
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.transform.SetParent(cards.transform, false);
+            prefabs.SetActive(false);
+            GameObject card = new GameObject("HandCard");
+            card.transform.SetParent(prefabs.transform, false);
+            card.AddComponent<BoxCollider>();
+            Engine.AddSceneComponent(card, typeof(LayerOrderer));
+            Engine.AddSceneComponent(card, typeof(DrawCardAnim));
+            Engine.AddSceneComponent(card, typeof(match_CardHand));
+            cards.handCardPrefab = card;
         }
 
         /// <summary>

@@ -160,6 +160,16 @@ public partial class all_SkillController : MonoBehaviour
 
 
     /// <summary>
+    /// Ends a skill that this game type does not cast: it is cancelled, and nothing waits on its
+    /// animation.
+    /// </summary>
+    void SkillNotCast()
+    {
+        isAnimating = false;
+        SkillCanceled();
+    }
+
+    /// <summary>
     /// Charges the card's current cost and discards it. This runs only for a non-passive gear card
     /// played from the hand.
     /// </summary>

@@ -18,8 +18,9 @@ public partial class all_SkillController : MonoBehaviour {
         
         match_Session session = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID).GetComponent<match_Card>().cardOwner.GetSessionInfo();
 
-        // Only non-AI games cast from here. In PLAYER_VS_AI games this method does nothing.
+        // Only non-AI games cast from here. In PLAYER_VS_AI games the skill ends without a cast.
         if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
+            SkillNotCast();
         } else {
             Skill_19Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), session);
         }
@@ -83,6 +84,7 @@ public partial class all_SkillController : MonoBehaviour {
             Debug.Log("summon beast with ID: " + beastID);
         }
         if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
+            SkillNotCast();
         } else {
             Skill_20Cast(selectedSkillGameObjectToExecute.transform.position, beastID, player);
         }
@@ -122,6 +124,7 @@ public partial class all_SkillController : MonoBehaviour {
     private void Skill_21Two(SkillStruct skillStruct) { //Called from ExecuteSkill
         
         if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
+            SkillNotCast();
         } else {
             Skill_21Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
         }
@@ -177,6 +180,7 @@ public partial class all_SkillController : MonoBehaviour {
     
     private void Skill_22Two() { //Called from ExecuteSkill
         if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
+            SkillNotCast();
         } else {
             Skill_22Cast(selectedSkillGameObjectToExecute, selectedSkillTargetToExecute);
         }
@@ -241,6 +245,7 @@ public partial class all_SkillController : MonoBehaviour {
     private void Skill_23Two(SkillStruct skillStruct) { //Called from ExecuteSkill
         
         if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
+            SkillNotCast();
         } else {
             Skill_23Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
         }
@@ -373,6 +378,7 @@ public partial class all_SkillController : MonoBehaviour {
 
 
         if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
+            SkillNotCast();
         } else {
             // The summon animation starts at a fixed point six units to the right of the field
             // centre, not at the casting card.
@@ -495,6 +501,7 @@ public partial class all_SkillController : MonoBehaviour {
         isPasive = true;
 
         if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
+            SkillNotCast();
         } else {
             Skill_27Cast(skillStruck);
         }
@@ -580,6 +587,7 @@ public partial class all_SkillController : MonoBehaviour {
         
 
         if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
+            SkillNotCast();
         } else {
             Skill_28Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), session);
         }
@@ -633,6 +641,7 @@ public partial class all_SkillController : MonoBehaviour {
     private void Skill_29Two(SkillStruct skillStruct) { //Called from ExecuteSkill
         
         if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
+            SkillNotCast();
         } else {
             Skill_29Cast(skillStruct);
         }
@@ -741,6 +750,7 @@ public partial class all_SkillController : MonoBehaviour {
         match_Session session = card.cardOwner.GetSessionInfo();
 
         if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
+            SkillNotCast();
         } else {
             Skill_30Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), session);
         }
@@ -787,6 +797,7 @@ public partial class all_SkillController : MonoBehaviour {
     private void Skill_31Two(SkillStruct skillStruct) { //Called from ExecuteSkill
         
         if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
+            SkillNotCast();
         } else {
             Skill_31Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
         }
@@ -829,6 +840,7 @@ public partial class all_SkillController : MonoBehaviour {
     private void Skill_32Two(SkillStruct skillStruct) { //Called from ExecuteSkill
         
         if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
+            SkillNotCast();
         } else {
             Skill_32Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
         }

@@ -1,6 +1,7 @@
 // Stand-in for DOTween: the settings (SetEase, SetLoops, OnComplete, Append...) and the controls
 // (Kill, Complete, Pause, Play, Restart, Rewind, IsPlaying, WaitForCompletion) of a tween. A
-// control called on a tween nested in a sequence, or on a killed one, does nothing, as in DOTween.
+// control called on a tween nested in a sequence, on a killed one or on none (null, with a warning)
+// does nothing, as in DOTween.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -83,7 +84,7 @@ namespace DG.Tweening
     {
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (t.owner != null)
+            if (Missing(t) || t.owner != null)
             {
                 return;
             }
@@ -97,17 +98,20 @@ namespace DG.Tweening
         /// <summary>Jumps to the end, calling OnComplete (a tween that loops for ever is left alone).</summary>
         public static void Complete(this Tween t)
         {
-            t.Complete();
+            if (!Missing(t))
+            {
+                t.Complete();
+            }
         }
 
         public static void Complete(this Tween t, bool withCallbacks)
         {
-            t.Complete();
+            Complete(t);
         }
 
         public static T Pause<T>(this T t) where T : Tween
         {
-            if (t.active && t.owner == null)
+            if (!Missing(t) && t.active && t.owner == null)
             {
                 t.playing = false;
             }
@@ -117,7 +121,7 @@ namespace DG.Tweening
         /// <summary>Plays on from where the tween stands; a complete tween stays at its end.</summary>
         public static T Play<T>(this T t) where T : Tween
         {
-            if (t.active && t.owner == null && !t.complete)
+            if (!Missing(t) && t.active && t.owner == null && !t.complete)
             {
                 t.playing = true;
             }
@@ -126,13 +130,13 @@ namespace DG.Tweening
 
         public static bool IsPlaying<T>(this T t) where T : Tween
         {
-            return t.active && t.playing;
+            return !Missing(t) && t.active && t.playing;
         }
 
         /// <summary>Back to the start values and playing again; the start values read the first time are kept.</summary>
         public static void Restart(this Tween t, bool includeDelay = true)
         {
-            if (t.active && t.owner == null)
+            if (!Missing(t) && t.active && t.owner == null)
             {
                 t.GotoStart(includeDelay);
                 t.playing = true;
@@ -142,11 +146,21 @@ namespace DG.Tweening
         /// <summary>Back to the start values, paused.</summary>
         public static void Rewind(this Tween t, bool includeDelay = true)
         {
-            if (t.active && t.owner == null)
+            if (!Missing(t) && t.active && t.owner == null)
             {
                 t.GotoStart(includeDelay);
                 t.playing = false;
             }
+        }
+
+        /// <summary>No tween to control: DOTween warns and goes on.</summary>
+        private static bool Missing(Tween t)
+        {
+            if (t == null)
+            {
+                Debug.LogWarning("DOTween: a control was called on a null tween");
+            }
+            return t == null;
         }
 
         /// <summary>What a coroutine yields to wait until the tween completes or is killed.</summary>
@@ -166,7 +180,7 @@ namespace DG.Tweening
 
             public override bool keepWaiting
             {
-                get { return tween.active && !tween.complete; }
+                get { return !Missing(tween) && tween.active && !tween.complete; }
             }
         }
     }

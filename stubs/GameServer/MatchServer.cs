@@ -236,8 +236,17 @@ namespace GameServer
                 // opponent learns which card it was.
                 Card skillCard = session.GetCardsInHand().Find(c => c.GetCardObjectID() == asked.originObjectID);
                 bool affordable = skillCard == null || skillCard.currentCost <= session.GetQuantum();
-                SkillStruct made = active && skill != null && affordable ? SkillController.skillController.CreateSkillStruct(asked.skillID, user, asked.objectiveObjectID, asked.originObjectID) : asked;
-                action.actionValid = active && affordable && made.valid;
+                SkillStruct made = null;
+                try
+                {
+                    made = active && skill != null && affordable ? SkillController.skillController.CreateSkillStruct(asked.skillID, user, asked.objectiveObjectID, asked.originObjectID) : null;
+                }
+                catch (Exception e)
+                {
+                    // A skill that 002 cannot build from what was asked is refused as well.
+                    Console.WriteLine("skill " + asked.skillID + " not built: " + e.Message);
+                }
+                action.actionValid = made != null && made.valid;
                 if (action.actionValid && skill.skillType == SkillType.DirectDamage)
                 {
                     logic.DealDirectDamage(made, user);
@@ -248,7 +257,8 @@ namespace GameServer
                     session.DecreaseQuantum(skillCard.currentCost);
                     action.cardToDrawID = new Dictionary<string, int> { { skillCard.GetCardID(), skillCard.GetCardObjectID() } };
                 }
-                action.target.skillStruct = made;
+                // A refused skill is answered under the skill that was asked, which the user's screen cancels.
+                action.target.skillStruct = action.actionValid ? made : asked;
                 if (action.actionValid)
                 {
                     Push(room, new UseASkill.Response(null, action), others);

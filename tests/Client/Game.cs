@@ -35,6 +35,45 @@ namespace BriteVel.Tests.Client
             }
         }
 
+        /// <summary>
+        /// Until it is disposed, a backend and room server of their own, whose data folder is the
+        /// shipped one with one file's text edited, as a server set up with other data.
+        /// </summary>
+        public static IDisposable ServeData(string file, Func<string, string> edit)
+        {
+            string shipped = Path.Combine(AppContext.BaseDirectory, "Data");
+            string folder = Path.Combine(Path.GetTempPath(), "britevel-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            foreach (string data in Directory.GetFiles(shipped))
+            {
+                File.Copy(data, Path.Combine(folder, Path.GetFileName(data)));
+            }
+            File.WriteAllText(Path.Combine(folder, file), edit(File.ReadAllText(Path.Combine(shipped, file))));
+            // The shared server, started first, comes back once this one is disposed.
+            _ = ServerUrl;
+            return new Served(folder);
+        }
+
+        private sealed class Served : IDisposable
+        {
+            private readonly GameServer.Server shared = server;
+            private readonly string sharedPhoton = PhotonAddress;
+
+            public Served(string folder)
+            {
+                server = new GameServer.Server(folder);
+                server.Start(0);
+                PhotonAddress = "127.0.0.1:" + server.StartRooms(0);
+            }
+
+            public void Dispose()
+            {
+                server.Dispose();
+                server = shared;
+                PhotonAddress = sharedPhoton;
+            }
+        }
+
         /// <summary>A fresh device: no saved data, the boot scene loaded, the backend at serverUrl.</summary>
         public static void Boot(string serverUrl = null)
         {

@@ -28,11 +28,11 @@ namespace BriteVel.Tests.Client
             get { return all_PlayerController.opponentPlayer.GetSessionInfo().GetHealth(); }
         }
 
-        /// <summary>From the menu, the first stage's battle: its conversation, the panel's animation, the game scene.</summary>
-        public static void ToBattle()
+        /// <summary>From the menu, a stage's battle (the first one's by default): its conversation, the panel's animation, the game scene.</summary>
+        public static void ToBattle(int stage = 0)
         {
             Menu.Enter();
-            Game.Type("all_StageDataController.SetLastStageLocal 0");
+            Game.Type("all_StageDataController.SetLastStageLocal " + stage);
             Game.Type("all_StageDataController.PlayStage");
             Game.Type("menu_ConversationController.EndConversation");
             Game.Type("menu_AnimateProfilePanel.ChangeScene");
@@ -175,6 +175,58 @@ namespace BriteVel.Tests.Client
                 EndTurn();
             }
             Assert.True(full);
+        }
+
+        /// <summary>
+        /// Stage 3's warden plays FE0138, whose skill 22 is not cast against the AI, and attacks
+        /// with it and with an attacker after it: the AI's turn still ends, every time, up to the
+        /// end of the match.
+        /// </summary>
+        [Fact]
+        public void TheAisTurnEndsAfterAnAttackByAUnitWhoseSkillIsNotCastAgainstTheAi()
+        {
+            Match.ToBattle(3);
+            Match.Start(5);
+            bool both = false;
+            for (int turn = 0; turn < 20 && !match_GameLogic.GameLogic.IsGameOver(); turn++)
+            {
+                Assert.True(Match.MyTurn() || match_GameLogic.GameLogic.IsGameOver(), "the AI's turn did not end");
+                List<match_CardBattlefield> row = Match.Field.enemyAttackerLine.GetCards();
+                both |= row.Count > 1 && row[0].card.GetCardID() == "FE0138";
+                Match.PlayTurn();
+                Game.Type("match_TurnController.EndTurnButton");
+            }
+            Assert.True(both && match_GameLogic.GameLogic.IsGameOver());
+        }
+
+        /// <summary>
+        /// A skill card dropped on the player's own attackers' row misses: it stays in the hand, the
+        /// quantum is kept, and an attack by drag in the same turn lands.
+        /// </summary>
+        [Fact]
+        public void ASkillCardDroppedOnTheOwnRowStaysInTheHandAndTheTurnGoesOn()
+        {
+            Match.ToBattle();
+            Match.Start(1);
+            for (int turn = 0; turn < 8; turn++)
+            {
+                Assert.True(Match.MyTurn());
+                match_CardHand skill = Match.Me.listOfCardsInHand.FirstOrDefault(c => c.isArtefact && c.card.currentCost <= Match.Me.GetQuantum());
+                match_CardBattlefield attacker = Match.Field.playerAttackerLine.GetCards().FirstOrDefault(c => c.card.IsReadyToUse() && !c.card.IsStunned());
+                if (skill != null && attacker != null)
+                {
+                    int quantum = Match.Me.GetQuantum();
+                    Game.Drag(skill.gameObject, Match.Field.playerAttackerLine.gameObject);
+                    Assert.Contains(skill, Match.Me.listOfCardsInHand);
+                    Assert.Equal(quantum, Match.Me.GetQuantum());
+                    Game.Drag(attacker.gameObject, Match.EnemyTarget(true));
+                    Assert.False(attacker.card.IsReadyToUse());
+                    return;
+                }
+                Match.PlayTurn();
+                EndTurn();
+            }
+            Assert.Fail("no turn had a skill card and a ready attacker");
         }
 
         [Fact]

@@ -97,6 +97,9 @@ namespace BriteVel.Tests.Client
         public void TwoPlayersMeetAndPlayAMatchByTouchToItsEndThroughTheMatchServersRules()
         {
             Peer other = Meet(7);
+            List<string> tweenFaults = new List<string>();
+            Application.LogCallback tweenFault = (message, stack, type) => { if (type == LogType.Exception && stack.Contains("DG.Tweening")) tweenFaults.Add(message); };
+            Application.logMessageReceived += tweenFault;
             string deck = Game.Post("DeckController.php", "function", "getUsersDecks", "user_id", LocalId);
             Assert.All(Me.listOfCardsInHand, c => Assert.Contains(all_CardManager.Cardmanager.GetBattleSecurityID(c.card.GetCardID()) + c.card.GetCardID(), deck));
             Assert.Equal(ServedHand(LocalId), Hand());
@@ -143,6 +146,8 @@ namespace BriteVel.Tests.Client
             Assert.True(match_GameLogic.GameLogic.IsGameOver());
             Assert.True(match_UiController.controller.subscriptionPanel.activeSelf);
             Assert.True(Served(LocalId).GetHealth() <= 0 || Served(other.UserId).GetHealth() <= 0);
+            Application.logMessageReceived -= tweenFault;
+            Assert.Empty(tweenFaults);
         }
 
         [Fact]
@@ -177,6 +182,51 @@ namespace BriteVel.Tests.Client
             Assert.Equal(quantum, all_PlayerController.opponentPlayer.GetSessionInfo().GetQuantum());
         }
 
+        /// <summary>
+        /// With FE0085 in place of FE0013 in the starter deck: its heal, which 002 does not build,
+        /// dropped on a unit is refused, the card goes back to the hand with the quantum kept, and
+        /// the match goes on to its end with health alike on both sides.
+        /// </summary>
+        [Fact]
+        public void ASkillCardTheMatchServerRefusesGoesBackToTheHandAndTheMatchGoesOnToItsEnd()
+        {
+            using (Game.ServeData("account.json", account => account.Replace("\"FE0013\"", "\"FE0085\"")))
+            {
+                Peer other = Meet(7);
+                Game.Type("match_MulliganBtn.PerformMulligan");
+                bool refused = false;
+                for (int turn = 0; turn < 40 && !match_GameLogic.GameLogic.IsGameOver(); turn++)
+                {
+                    if (MyTurn())
+                    {
+                        Assert.True(Game.Until(() => match_GameStateMachine.currentGameState == GameStates.MainPhase && ActionController.controller.currentAction == null));
+                        match_CardHand heal = Me.listOfCardsInHand.FirstOrDefault(c => c.card.GetCardID() == "FE0085" && c.card.currentCost <= Me.GetQuantum());
+                        match_CardBattlefield unit = Match.Field.GetListOfCardsOnBattlefield().FirstOrDefault();
+                        if (heal != null && unit != null)
+                        {
+                            int quantum = Me.GetQuantum();
+                            Game.Drag(heal.gameObject, unit.gameObject);
+                            AssertAlike();
+                            Assert.Contains(heal, Me.listOfCardsInHand);
+                            Assert.Equal(quantum, Me.GetQuantum());
+                            refused = true;
+                        }
+                        PlayMyTurn(other);
+                        Game.Type("match_TurnController.EndTurnButton");
+                        Assert.True(other.Wait(() => !MyTurn() || match_GameLogic.GameLogic.IsGameOver()));
+                    }
+                    else
+                    {
+                        other.PlayTurn();
+                        Assert.True(Game.Until(() => MyTurn() && ActionController.controller.currentAction == null || match_GameLogic.GameLogic.IsGameOver()));
+                        AssertAlike();
+                    }
+                }
+                Assert.True(refused && match_GameLogic.GameLogic.IsGameOver());
+                Assert.True(Served(LocalId).GetHealth() <= 0 || Served(other.UserId).GetHealth() <= 0);
+            }
+        }
+
         /// <summary>Each player's and each unit's health the same on this screen and on the match server.</summary>
         private static void AssertAlike()
         {
@@ -201,12 +251,12 @@ namespace BriteVel.Tests.Client
         {
             Assert.True(Game.Until(() => match_GameStateMachine.currentGameState == GameStates.MainPhase && ActionController.controller.currentAction == null && Me.listOfCardsInHand.All(c => c.isInHand)));
             bool summoned = false, followed = false;
-            foreach (match_CardHand card in Me.listOfCardsInHand.OrderBy(c => c.isArtefact || !c.card.HasCardSkill(NorriFen.Card.CardSkillType.Summon)).ToArray())
+            foreach (match_CardHand card in Me.listOfCardsInHand.Where(c => c.card.GetCardID() != "FE0085").OrderBy(c => c.isArtefact || !c.card.HasCardSkill(NorriFen.Card.CardSkillType.Summon)).ToArray())
             {
                 if (card.card.currentCost <= Me.GetQuantum())
                 {
                     GameObject target = card.isArtefact ? Match.EnemyTarget(false) : (card.card.allowedZone == NorriFen.Card.Zone.SupportZone ? Match.Field.playerSupporterLine : Match.Field.playerAttackerLine).gameObject;
-                    NorriFen.Card unit = target.name == "EnemyProfile" ? null : target.GetComponent<match_CardBattlefield>().card;
+                    NorriFen.Card unit = !card.isArtefact || target.name == "EnemyProfile" ? null : target.GetComponent<match_CardBattlefield>().card;
                     int health = unit == null ? all_PlayerController.opponentPlayer.GetSessionInfo().GetHealth() : unit.currentHealth;
                     Game.Drag(card.gameObject, target);
                     AssertAlike();
