@@ -244,7 +244,7 @@ namespace GameServer
                 catch (Exception e)
                 {
                     // A skill that 002 cannot build from what was asked is refused as well.
-                    Console.WriteLine("skill " + asked.skillID + " not built: " + e.Message);
+                    Console.Error.WriteLine("MatchServer: skill " + asked.skillID + " not built: " + e.Message);
                 }
                 action.actionValid = made != null && made.valid;
                 if (action.actionValid && skill.skillType == SkillType.DirectDamage)
