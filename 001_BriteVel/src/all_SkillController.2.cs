@@ -553,7 +553,9 @@ public partial class all_SkillController : MonoBehaviour {
 
 				match_FieldController.fieldController.rightTargetsChosen = false;
 				match_FieldController.fieldController.activationSkillTargetChosen = true;
-				// A miss clears the skill info, so the player has to pick the skill again.
+				// A miss clears the skill info and the struct a skill card queued, so the player has
+				// to pick the skill again.
+				skillsToExecute.Remove (tempSkillStruct.skillStructID);
 				ResetSkillInfo ();	
 			}
 			

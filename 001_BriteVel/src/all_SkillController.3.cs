@@ -437,10 +437,6 @@ public partial class all_SkillController : MonoBehaviour {
 
 		if (skillsToExecute.Count > 0)
 		{
-			// Input is locked before the effect plays. The individual skill casts are expected to
-			// unlock it.
-			all_TouchController.TouchController.SetAllowPlayerInput(false);
-
 			// The struct is removed here, so the log loop below lists only the skills still
 			// waiting.
 			var foundStruct = GetSkillStruct(skillStructID);
@@ -457,6 +453,9 @@ public partial class all_SkillController : MonoBehaviour {
 
 			if (foundStruct != null)
 			{
+				// Input is locked before the effect plays. The individual skill casts are expected to
+				// unlock it.
+				all_TouchController.TouchController.SetAllowPlayerInput(false);
 				// The struct is kept in fields because CastSkillSwitch and the skill bodies read
 				// these fields rather than the struct alone.
 				currentNeeededSkillStructID = foundStruct.skillStructID;

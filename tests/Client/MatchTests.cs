@@ -201,24 +201,30 @@ namespace BriteVel.Tests.Client
 
         /// <summary>
         /// A skill card dropped on the player's own attackers' row misses: it stays in the hand, the
-        /// quantum is kept, and an attack by drag in the same turn lands.
+        /// quantum is kept. Cast then in the same turn on an enemy unit that it kills, it leaves the
+        /// player's input on once it has played, and an attack by drag after it lands.
         /// </summary>
         [Fact]
         public void ASkillCardDroppedOnTheOwnRowStaysInTheHandAndTheTurnGoesOn()
         {
-            Match.ToBattle();
-            Match.Start(1);
+            Match.ToBattle(3);
+            Match.Start(7);
             for (int turn = 0; turn < 8; turn++)
             {
                 Assert.True(Match.MyTurn());
                 match_CardHand skill = Match.Me.listOfCardsInHand.FirstOrDefault(c => c.isArtefact && c.card.currentCost <= Match.Me.GetQuantum());
                 match_CardBattlefield attacker = Match.Field.playerAttackerLine.GetCards().FirstOrDefault(c => c.card.IsReadyToUse() && !c.card.IsStunned());
-                if (skill != null && attacker != null)
+                int damage = skill == null ? 0 : all_SkillController.Skillcontroller.GetSkill(skill.card.GetCardSkill(Card.CardSkillType.Summon).skillID).GetSkillValue();
+                match_CardBattlefield enemy = Match.Field.enemyAttackerLine.GetCards().Concat(Match.Field.enemySupporterLine.GetCards()).FirstOrDefault(c => c.card.currentHealth <= damage);
+                if (attacker != null && enemy != null)
                 {
                     int quantum = Match.Me.GetQuantum();
                     Game.Drag(skill.gameObject, Match.Field.playerAttackerLine.gameObject);
                     Assert.Contains(skill, Match.Me.listOfCardsInHand);
                     Assert.Equal(quantum, Match.Me.GetQuantum());
+                    Game.Drag(skill.gameObject, enemy.gameObject);
+                    Assert.DoesNotContain(skill, Match.Me.listOfCardsInHand);
+                    Assert.True(Game.Until(() => !all_SkillController.Skillcontroller.IsAnimating()) && Match.MyTurn());
                     Game.Drag(attacker.gameObject, Match.EnemyTarget(true));
                     Assert.False(attacker.card.IsReadyToUse());
                     return;
@@ -226,7 +232,7 @@ namespace BriteVel.Tests.Client
                 Match.PlayTurn();
                 EndTurn();
             }
-            Assert.Fail("no turn had a skill card and a ready attacker");
+            Assert.Fail("no turn had a skill card, a ready attacker and an enemy unit the skill kills");
         }
 
         [Fact]
