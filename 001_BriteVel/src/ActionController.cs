@@ -561,8 +561,11 @@ public class ActionController
                 Debug.Log( "currentList: " + currentActionList.Count);
                 Debug.Log( "main: " + mainActionList.Count);
             }
-            // Raised directly, so this throws if no listener is subscribed.
-            ActionController.OnActionDone(userActionDone);
+            // Raised only when a listener is subscribed.
+            if (ActionController.OnActionDone != null)
+            {
+                ActionController.OnActionDone(userActionDone);
+            }
 
 
             if (userActionDone.shatter) controller.shatterStart = false;
@@ -603,7 +606,11 @@ public class ActionController
 		}
 
 		GetNextAction("from DestroyActionDone");
-		ActionController.OnActionDone(new UserAction (ActionTypes.DestroyCard,"asdasd"));
+		UserAction destroyDoneAction = new UserAction (ActionTypes.DestroyCard,"asdasd");
+		if (ActionController.OnActionDone != null)
+		{
+			ActionController.OnActionDone(destroyDoneAction);
+		}
 	}
 
 
