@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -102,7 +103,7 @@ namespace BriteVel
 		public void UpdateMesh(Settings settings)
 		{
 			builded = false;
-			text = settings.text;
+			text = settings.text.Replace(Environment.NewLine, "\n");
 
 			// World units per screen pixel. With ortho size 10 and a screen height of 1000 this is
 			// 0.01; with lineWorldSize 0.5 and fontFullHeight 1.25 the font size is ceil(0.4 /
@@ -503,14 +504,14 @@ namespace BriteVel
 								switch (command)
 								{
 									case PresetCommand.Color:
-									caseError = (strArgument.Length == 0 || strArgument.Length > 8);
+									uint colorUint = 0;
+									caseError = (strArgument.Length == 0 || strArgument.Length > 8 || !uint.TryParse(strArgument, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out colorUint));
 
 									if (!caseError)
 									{
 										// Hex RRGGBBAA, so "FF0000FF" is opaque red. A shorter
 										// value fills from alpha upward: "FF" gives black with
 										// alpha 255.
-										uint colorUint = Convert.ToUInt32(strArgument, 16);
 										Color32 color;
 										color.r = (byte)((colorUint & 0xFF000000) >> 24);
 										color.g = (byte)((colorUint & 0x00FF0000) >> 16);
@@ -523,7 +524,7 @@ namespace BriteVel
 
 									case PresetCommand.Scale:
 									float sizeValue;
-									caseError = !float.TryParse(strArgument, out sizeValue);
+									caseError = !float.TryParse(strArgument, NumberStyles.Float, CultureInfo.InvariantCulture, out sizeValue) && !float.TryParse(strArgument, out sizeValue);
 									preset.scale = sizeValue;
 									break;
 
