@@ -21,6 +21,10 @@ public class DrawEnemyCard : MonoBehaviour {
 		all_SceneController.OnSceneWillChange += OnSceneWillChange;
 	}
 
+	void OnDestroy() {
+		all_SceneController.OnSceneWillChange -= OnSceneWillChange;
+	}
+
 	void Start() {
 
 		// Positions are read again in OnEnable, so a card taken back out of the pool picks up the
