@@ -15,8 +15,8 @@ public class LayerOrderer : MonoBehaviour {
 
 	void Awake () {
 
-		// Includes this transform itself, so its own SpriteRenderer and Canvas are added a second
-		// time below.
+		// Includes this transform itself; AddSpriterenderers skips it, since its own SpriteRenderer
+		// and Canvas are added below.
 		var childs = this.transform.GetComponentsInChildren<Transform>();
 
 		match_CardBattlefield card = GetComponent<match_CardBattlefield>();
@@ -74,6 +74,11 @@ public class LayerOrderer : MonoBehaviour {
 	{
 		for (int i = 0; i < list.Length; i++)
 		{
+			if (list[i] == this.transform)
+			{
+				continue;
+			}
+
 			if (list[i].GetComponent<SpriteRenderer>() != null)
 			{
 				spriteRenderer.Add(list[i].GetComponent<SpriteRenderer>());
