@@ -12,10 +12,15 @@ public class MenuEntry : MonoBehaviour {
 
     void Start()
     {
-        // It subscribes before hiding itself, because events still reach inactive objects. No
-        // unsubscribe is shown, so the handler keeps being called after this object is destroyed.
+        // It subscribes before hiding itself, because events still reach inactive objects. The
+        // handler is removed in OnDestroy, so it is not called after this object is destroyed.
         menu_UiController.OnMenuChanged += OnMenuChange;
         gameObject.SetActive(false);
+    }
+
+    void OnDestroy()
+    {
+        menu_UiController.OnMenuChanged -= OnMenuChange;
     }
 
     void OnMenuChange(Menus currentMenuType)
