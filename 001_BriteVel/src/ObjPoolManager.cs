@@ -34,7 +34,12 @@ public class ObjPoolManager : MonoBehaviour
     {
         
         // Set in Start rather than Awake, so other scripts reading Manager in their own Awake see
-        // null. No check is made for an existing instance.
+        // null. A second instance is destroyed and the existing one is kept.
+        if (Manager != null && Manager != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         Manager = this;
         // Persists across scene loads so pooled cards survive scene changes.
         DontDestroyOnLoad(this);
