@@ -22,6 +22,7 @@ public class ShopTutorial : MonoBehaviour
         if (shopTutorial != null && shopTutorial != this)
         {
             Destroy(gameObject);
+            return;
         }
         shopTutorial = this;
     }
