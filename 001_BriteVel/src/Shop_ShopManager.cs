@@ -265,8 +265,8 @@ public class Shop_ShopManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The cost and card_id checks run only when rarity sets a new maximum, and cost has to beat
-    /// the highest cost seen so far, so a rarer but cheaper card keeps the older id.
+    /// The card_id is taken whenever rarity sets a new maximum; the cost check runs only then and
+    /// tracks the highest cost seen so far.
     /// </summary>
     public string GetRarestCardID()
     {
@@ -283,6 +283,11 @@ public class Shop_ShopManager : MonoBehaviour {
                 if (System.Convert.ToInt32(valuess.ToString()) > rarity)
                 {
                     rarity = System.Convert.ToInt32(valuess.ToString());
+
+                    if (cardInfo.TryGetValue("card_id", out valuess))
+                    {
+                        cardid = valuess.ToString();
+                    }
 
                     if (cardInfo.TryGetValue("cost", out valuess))
                     {
