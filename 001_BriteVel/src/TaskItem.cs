@@ -11,8 +11,8 @@ public class TaskItem : MonoBehaviour
     private bool colorPingPongStarted;
 
     /// <summary>
-    /// Subscribes only when a highlight is assigned; there is no unsubscribe, so the static events
-    /// keep destroyed items referenced.
+    /// Subscribes only when a highlight is assigned; OnDestroy removes the handlers from the static
+    /// events so destroyed items are no longer referenced.
     /// </summary>
     void Awake()
     {
@@ -23,6 +23,12 @@ public class TaskItem : MonoBehaviour
 
             highlight.gameObject.SetActive(false);
         }
+    }
+
+    void OnDestroy()
+    {
+        Tutorial_BattleManager.OnHighlight -= Highlight;
+        Tutorial_BattleManager.OnStopHighlight -= StopHighlight;
     }
 
     /// <summary>
