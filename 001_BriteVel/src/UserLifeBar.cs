@@ -51,6 +51,8 @@ public class UserLifeBar : MonoBehaviour {
     private float shakeAmt;
     private Vector2 _origin;
     private bool _animated;
+    private float _lifeTarget;
+    private Coroutine _lifeAnim;
     private RectTransform _rt;
     public ParticleSystem[] _particles;
     
@@ -76,12 +78,12 @@ public class UserLifeBar : MonoBehaviour {
     /// </summary>
     public void SetLifeAmount()
     {
-        StartCoroutine(AnimateLifeAmount(0.1f));
+        StartLifeAnim(AnimateLifeAmount(0.1f));
     }
 
     public void SetLifeAmount(float value, bool enemyCard)
     {
-        StartCoroutine(AnimateLifeAmount(value));
+        StartLifeAnim(AnimateLifeAmount(value));
         if (enemyCard) {
             ParticlesIE();
         }
@@ -89,7 +91,12 @@ public class UserLifeBar : MonoBehaviour {
 
     public void SetLifeAmount(float value)
     {
-        StartCoroutine(AnimateLifeAmountHeal(value));
+        StartLifeAnim(AnimateLifeAmountHeal(value));
+    }
+
+    private void StartLifeAnim(System.Collections.IEnumerator anim) {
+        if (_lifeAnim != null) StopCoroutine(_lifeAnim);
+        _lifeAnim = StartCoroutine(anim);
     }
 
     void ParticlesIE() {
@@ -103,6 +110,7 @@ public class UserLifeBar : MonoBehaviour {
     /// out. The loop stops within 0.01 of the target, and the value is then snapped to it.
     /// </summary>
     System.Collections.IEnumerator AnimateLifeAmountHeal(float heal) {
+        float from = _animated ? _lifeTarget : _lifeBar.fillAmount;
         _animated = true;
 
         _heartSignalSpeed += 0.2f;
@@ -113,7 +121,7 @@ public class UserLifeBar : MonoBehaviour {
         // Any heal of 1 or more fills the ring completely.
         if (heal < 1f)
         {
-            lifeleft = Mathf.Min(_lifeBar.fillAmount + heal, 1f);
+            lifeleft = Mathf.Min(from + heal, 1f);
         }
         else
         {
@@ -129,6 +137,8 @@ public class UserLifeBar : MonoBehaviour {
         if (lifeleft <= 0.05f) lifeleft = 0;
 
         Color fromDamageColor = new Color(damageAlertBg.color.r, damageAlertBg.color.g, damageAlertBg.color.b, 1);
+        _lifeTarget = lifeleft;
+        _userPicture.sprite = _regularsprite;
         while (_lifeBar.fillAmount < lifeleft - 0.01f)
         {
             t += Time.deltaTime * speed;
@@ -191,6 +201,7 @@ public class UserLifeBar : MonoBehaviour {
     }
 
     System.Collections.IEnumerator AnimateLifeAmount(float dmg){
+        float from = _animated ? _lifeTarget : _lifeBar.fillAmount;
      	_animated = true;
 
         _heartSignalSpeed += 0.2f;
@@ -199,7 +210,7 @@ public class UserLifeBar : MonoBehaviour {
         float speed = 0.1f;
         // A result at or below 0.05 is treated as 0. For example, 0.1 - 0.07 = 0.03, which becomes
         // 0.
-        float lifeleft = _lifeBar.fillAmount - dmg;
+        float lifeleft = from - dmg;
         Vector3 rot   = new Vector3(0, 0, 0);
         float normalize = 0;
         // Light alpha starts at 1 - fill and rises to 1. For example, fill 0.75 starts at 90
@@ -210,6 +221,7 @@ public class UserLifeBar : MonoBehaviour {
 
         Color fromDamageColor = new Color(damageAlertBg.color.r, damageAlertBg.color.g, damageAlertBg.color.b, 1);
 
+        _lifeTarget = lifeleft;
         _userPicture.sprite = _hurtsprite;
 
         while (_lifeBar.fillAmount > lifeleft + 0.01f)
