@@ -335,7 +335,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 					null,
 					true);
 			} else {
-				object responseObject = Json.Deserialize(response);
+				object responseObject = Json.Deserialize(getAllLocationDataRequest.text);
 				
 				List<Location> locationInfoList = new List<Location>();
 				
@@ -400,7 +400,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 							try {
 								// An empty string gives one empty ID; since whitespace was
 								// removed, the IDs carry no spaces.
-								connectedIDs = value.ToString().Split(',');
+								connectedIDs = Regex.Replace(value.ToString(), @"\s+", string.Empty).Split(',');
 							} catch (Exception e) {
 								if (all_GameSettings.GameSettings.debug) {
 									Debug.Log(e.Message);
@@ -485,8 +485,8 @@ public partial class all_ConnectionController : MonoBehaviour {
 	/// </summary>
 	/// <param name="stageData">Stage data.</param>
 	private void SaveAllStageData(string stageData) {
-		// Only an exact empty string or "error[]" is refused here; any other reply must parse to a
-		// JSON array of objects.
+		// An exact empty string or "error[]" is refused here, and so is any other reply that does
+		// not parse to a JSON array; the array must hold objects.
 		if (stageData == string.Empty || stageData == "error[]") {
 			ShowError(
 				WelriBex.Errors.GetError(WelriBex.ErrorCodes.ErrorClient),
@@ -498,6 +498,14 @@ public partial class all_ConnectionController : MonoBehaviour {
 
 		List<Stage> list = new List<Stage>();
 		object responseObject = MiniJSON.Json.Deserialize(stageData);
+		if (!(responseObject is List<object>)) {
+			ShowError(
+				WelriBex.Errors.GetError(WelriBex.ErrorCodes.ErrorClient),
+				WelriBex.Errors.GetError(WelriBex.ErrorCodes.ErrorGetStageData),
+				null,
+				true);
+			return;
+		}
 		object value = null;
         
 		foreach (Dictionary<string, object> info in (List<object>)responseObject) {
@@ -608,7 +616,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 				null,
 				true);
 				
-		} else if (getStageDialoguesRequest.text == "error") {
+		} else if (Regex.IsMatch(getStageDialoguesRequest.text, @"^\s*error\s*(\[\s*\]\s*)?$")) {
 			Debug.LogWarning("serverError");
 			ShowError(
 				WelriBex.Errors.GetError(WelriBex.ErrorCodes.ErrorServer),
@@ -821,10 +829,12 @@ public partial class all_ConnectionController : MonoBehaviour {
 			if (all_GameSettings.GameSettings.debug) {
 				Debug.LogWarning("No response from server or time out.");
 			}
+			DoneRunning();
 		} else if (getStageClearRequest.text == "[]") {
 			if (all_GameSettings.GameSettings.debug) {
 				Debug.Log("No stages cleared yet.");
 			}
+			DoneRunning();
 		} else {
 			GetStageClearFromString(getStageClearRequest.text);
 		}
@@ -869,8 +879,8 @@ public partial class all_ConnectionController : MonoBehaviour {
 		} else {
 			all_StageDataController.StageDataController.SetUserStageInfo(list);
 		}
-		// DoneRunning is called here, not at the end of the routine, so it happens only when a
-		// reply is parsed.
+		// DoneRunning is called here for a parsed reply; the routine calls it itself for an empty
+		// or "[]" reply.
 		DoneRunning();
 	}
 	
@@ -896,7 +906,8 @@ public partial class all_ConnectionController : MonoBehaviour {
 		
 		float startTime = Time.time;
 		
-		// Three calls are made here against one DoneRunning at the end of this routine.
+		// Three calls are made here: one for this routine and one for each request started on
+		// success; without success the routine lowers the two extra itself.
 		IsRunning();
 		IsRunning();
 		IsRunning();
@@ -936,6 +947,10 @@ public partial class all_ConnectionController : MonoBehaviour {
 		} else if (stageClearRequest.text == "StageInfoUpdated") {
 			GetUserLocationInfo();
 			GetStageStatus();
+		}
+		if (stageClearRequest.text != "StageInfoUpdated") {
+			DoneRunning();
+			DoneRunning();
 		}
 		DoneRunning();
 	}
