@@ -482,7 +482,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 		}
 
 		// On timeout the news fetch fails silently, without calling ShowError. An empty reply
-		// still goes to SaveAllNews, where null from Deserialize makes the loop throw.
+		// still goes to SaveAllNews, which saves nothing when Deserialize returns null.
 		if(!getAllNewsDataRequest.isDone && (Time.time > startTime + timeOut)) {
 			if(GameSettings.debug) {
 				Debug.LogWarning("timeOut");
@@ -506,6 +506,9 @@ public partial class all_ConnectionController : MonoBehaviour {
 		object infoOut = null;
 		//get as list
 		List<object> newsInfosList = (List<object>)output;
+		if (newsInfosList == null) {
+			return;
+		}
 
 		foreach (object newsItem in newsInfosList) {
 
