@@ -136,6 +136,16 @@ public class all_GameObjectUtils : MonoBehaviour
             this.delayInScale = delayInScale;
             this.delay = delay;
 
+            if (highlightSequence != null)
+            {
+                highlightSequence.Kill();
+                highlightSequence = DOTween.Sequence().SetAutoKill(false);
+                highlightSequence.Append(transform.DOScale(this.minScale, this.timeTillMinScale));
+                highlightSequence.Append(transform.DOScale(this.maxScale, this.timeTillMaxScale));
+                highlightSequence.SetLoops(-1);
+                highlightSequence.Pause();
+            }
+
             StartYoyoScaling();
         }
         catch(Exception e)
@@ -206,7 +216,7 @@ public class all_GameObjectUtils : MonoBehaviour
         {
             // Grows linearly with elapsed time. With scaleUpTime 1 and scaleUpEndSize 1, the scale
             // is 0.5 after 0.5s.
-            transform.localScale = new Vector3(scaleUpEndSize * (scaleUpTime - timeCounter), scaleUpEndSize * (scaleUpTime - timeCounter), scaleUpEndSize * (scaleUpTime - timeCounter));
+            transform.localScale = Vector3.one * Mathf.Lerp(scaleUpStartSize, scaleUpEndSize, (scaleUpTime - timeCounter) / scaleUpTime);
             timeCounter -= Time.deltaTime;
             yield return null;
         }
@@ -228,7 +238,7 @@ public class all_GameObjectUtils : MonoBehaviour
         {
             // Z stays 1 while shrinking. With start 1, end 0 and time 1, the scale is 0.5 after
             // 0.5s.
-            transform.localScale = new Vector3(scaleDownEndSize + scaleDownStartSize - (scaleDownStartSize * (timeCounter / scaleDownTime)), scaleDownEndSize + scaleDownStartSize - (scaleDownStartSize * (timeCounter / scaleDownTime)), 1);
+            transform.localScale = new Vector3(Mathf.Lerp(scaleDownStartSize, scaleDownEndSize, timeCounter / scaleDownTime), Mathf.Lerp(scaleDownStartSize, scaleDownEndSize, timeCounter / scaleDownTime), 1);
 
             timeCounter += Time.deltaTime;
             yield return null;
@@ -243,7 +253,7 @@ public class all_GameObjectUtils : MonoBehaviour
         float timeCounter = time;
         while (timeCounter > 0)
         {
-            transform.localScale = new Vector3(endSize * (time - timeCounter), endSize * (time - timeCounter), endSize * (time - timeCounter));
+            transform.localScale = Vector3.one * Mathf.Lerp(startSize, endSize, (time - timeCounter) / time);
             timeCounter -= Time.deltaTime;
             yield return null;
         }
@@ -254,11 +264,11 @@ public class all_GameObjectUtils : MonoBehaviour
         timeCounter = time;
         while (timeCounter > 0)
         {
-            transform.localScale = new Vector3(endSize - (1 - (time - timeCounter)), endSize - (1 - (time - timeCounter)), endSize - (1 - (time - timeCounter)));
+            transform.localScale = Vector3.one * Mathf.Lerp(endSize, startSize, (time - timeCounter) / time);
             timeCounter -= Time.deltaTime;
             yield return null;
         }
-        transform.localScale = new Vector3(endSize, endSize, endSize);
+        transform.localScale = new Vector3(startSize, startSize, startSize);
         // Each cycle starts a fresh coroutine while pingPongScale is true; clearing the flag ends
         // it after the current cycle.
         if (pingPongScale)
