@@ -351,7 +351,17 @@ public class all_GameSaveController : MonoBehaviour
             BinaryFormatter bin = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath + "/SettingData.dat", FileMode.Open);
 
-            SettingData sets = (SettingData)bin.Deserialize(file);
+            SettingData sets = settings;
+
+            try
+            {
+                sets = (SettingData)bin.Deserialize(file);
+            }
+            catch (System.Exception e)
+            {
+                Debug.Log(e.Message + " ## Settings file corrupt or incompatible, using defaults.");
+            }
+
             file.Close();
             settings = sets;
             return settings;
