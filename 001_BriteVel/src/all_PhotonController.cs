@@ -258,6 +258,9 @@ public class all_PhotonController : LoadBalancingClient
         base.OnOperationResponse(operationResponse);
         DebugReturn(DebugLevel.ERROR, operationResponse.ToStringFull());
 
+        if (operationResponse.OperationCode == OperationCode.JoinGame && operationResponse.ReturnCode != ErrorCode.Ok)
+            OnPhotonJoinRoomFailed();
+
             foreach (var item in operationResponse.Parameters)
             {
                 UnityEngine.Debug.Log("Key: " + item.Key + " Value: " + item.Value);

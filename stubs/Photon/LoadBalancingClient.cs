@@ -30,6 +30,17 @@ namespace ExitGames.Client.Photon.LoadBalancing
         public const byte Join = 255;
     }
 
+    public static class OperationCode
+    {
+        public const byte JoinGame = WireMessage.OpJoinGame;
+    }
+
+    /// <summary>The return code of an operation that succeeded; any other is an error code.</summary>
+    public static class ErrorCode
+    {
+        public const short Ok = 0;
+    }
+
     public class AuthenticationValues
     {
         public AuthenticationValues(string userId)
