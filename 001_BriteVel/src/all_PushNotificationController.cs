@@ -12,6 +12,7 @@ public class all_PushNotificationController : MonoBehaviour {
         if (PushNotificationmanager != null && PushNotificationmanager != this)
         {
             Destroy(gameObject);
+            return;
         }
 
         PushNotificationmanager = this;
