@@ -426,10 +426,10 @@ public partial class all_SkillController : MonoBehaviour {
     {
         GameObject originGO = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID);
         GameObject targetGO = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID);
-        if (targetGO != null)
+        if (targetGO != null && originGO != null)
         {
-            // originGO is dereferenced without a null check. Only the target is tested, so the
-            // origin must still exist when this runs.
+            // Both the origin and the target are tested, so the origin still exists when this
+            // runs.
             int originGOCardObjectID =   originGO.GetComponent<match_Card>().card.GetCardObjectID();
 
             SubstrackQuantumIfArtefact();
