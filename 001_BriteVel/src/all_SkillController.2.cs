@@ -71,9 +71,9 @@ public partial class all_SkillController : MonoBehaviour {
 								Debug.Log ("found card with same eventType UnitSummoned"+ eventS.card.cardName +" and skillID "+ eventS.skillID + " and trigget " + triggerCard.cardName);
 							
 							if(eventS.card.cardID == "FE0025" && triggerCard.cardID == "FE0201"){ // ATIKA SPECIAL CASE
-								// This break leaves the whole loop, not just this entry, so no
-								// later event skill in the list is checked for this summon.
-								break; //Atika should only call another card when ppl summons, any time-break goes out and does nothing
+								// This continue skips only this entry; later event skills in the
+								// list are still checked for this summon.
+								continue; //Atika should only call another card when ppl summons, any time-skips this entry and does nothing
 							}
 
 							if (eventS.skillID == 76) { // Sparta special case 
