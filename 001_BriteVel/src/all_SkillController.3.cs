@@ -261,7 +261,7 @@ public partial class all_SkillController : MonoBehaviour {
 					if (selectedObject.GetComponent<match_CardBattlefield>() != null)
 					{
 						match_CardBattlefield card = selectedObject.GetComponent<match_CardBattlefield>();
-						if (card.card.race == NorriFen.Card.RaceType.Soldier && card.cardOwner == selectedObject.GetComponent<match_Card>().cardOwner)
+						if (card.card.race == NorriFen.Card.RaceType.Soldier && card.cardOwner == selectedSkillGameObject.GetComponent<match_Card>().cardOwner)
 						{
 							isRight = true;
 						}
