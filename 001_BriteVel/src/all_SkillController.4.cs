@@ -812,6 +812,12 @@ public partial class all_SkillController : MonoBehaviour {
 					targetGO.GetComponent<match_CardBattlefield>().HealCard( numberOfMachines);
 
 					targetGO.GetComponent<match_CardBattlefield>().UpdateHealthValueVisual();
+
+					FinishCurrentSkill();
+				}
+				else
+				{
+					SkillCanceled();
 				}
 
 				yield return null;
@@ -940,6 +946,8 @@ public partial class all_SkillController : MonoBehaviour {
 					}
 
 					yield return waitHalfSecond;
+
+					FinishCurrentSkill();
 				}
 				else
 				{
@@ -989,12 +997,13 @@ public partial class all_SkillController : MonoBehaviour {
 
 						yield return null;
 
-						foreach(match_CardBattlefield card in match_FieldController.fieldController.GetUserCards())
+						List<match_CardBattlefield> allyCards = GetGameObjectOwner(originGO) == all_PlayerController.localPlayer ? match_FieldController.fieldController.GetUserCards() : match_FieldController.fieldController.GetEnemyCards();
+
+						foreach(match_CardBattlefield card in allyCards)
 						{
 
 							// Every friendly card except the caster gains 1 attack and heals 1.
-							// GetUserCards returns the local player's cards whichever side casts
-							// the skill.
+							// The cards are taken from the side of the caster's owner.
 							if(card != originCard)
 							{
 
