@@ -817,8 +817,8 @@ public partial class all_SkillController : MonoBehaviour {
             
             targetGO.transform.DOShakePosition(0.12f, 0.15f, 2, 30);
             
-            // The damage value is read from skill 0, not from skill 31.
-            DealDamageToObjective(targetGO, GetSkill(0).GetSkillValue());
+            // The damage value is read from skill 31.
+            DealDamageToObjective(targetGO, GetSkill(31).GetSkillValue());
             
             yield return waitFor1Second;
             
