@@ -116,7 +116,8 @@ public partial class all_SkillController : MonoBehaviour {
 		{
 
 			Debug.Log (" Mr. Putler owner: "+originGO.GetComponent<match_Card> ().cardOwner);
-			Debug.Log (" enemySession owner: "+enemySession.GetSessionOwner());
+			if (enemySession != null)
+				Debug.Log (" enemySession owner: "+enemySession.GetSessionOwner());
 		
 		}
 
