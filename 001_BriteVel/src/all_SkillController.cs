@@ -113,8 +113,8 @@ public partial class all_SkillController : MonoBehaviour {
     bool showingLayer;
 
     /// <summary>
-    /// The turn and touch handlers are added on every entry into a game scene and never removed
-    /// here, so each new match adds another subscription.
+    /// The turn and touch handlers are added on every entry into a game scene; that scene's
+    /// match_GameStateMachine and all_TouchController clear those static events as they wake.
     /// </summary>
     void OnSceneChanged(string levelName) {
         if ("GameScene" == levelName || levelName == "GameScenePCVer") {
@@ -341,6 +341,8 @@ public partial class all_SkillController : MonoBehaviour {
                 }
                 eventSkillCards.RemoveAt(i);
             } else if (eventSkillCards[i].card.cardObjectID == card.cardObjectID) {
+                // Cost mods are only reverted for entries that this call removes.
+                if (objetiveSkillEvent == SkillEventType.Invalid || objetiveSkillEvent == eventSkillCards[i].eventType) {
                 switch (eventSkillCards[i].skillID) {
                     case 33: //Eishima 
                         if (all_GameSettings.GameSettings.debugSkillController) {
@@ -380,14 +382,14 @@ public partial class all_SkillController : MonoBehaviour {
                         }
                         break;
                 }
+                }
 
                 if (all_GameSettings.GameSettings.debugSkillController) {
                     Debug.Log("cardFound, removing " + eventSkillCards[i].card.cardName);
                 }
                 // A specific event type removes only the first matching entry from the end and
                 // stops; Invalid, the default, removes every entry of this card. Any other type
-                // that does not match leaves the entry in place, but its cost mods have already
-                // been reverted above.
+                // that does not match leaves the entry and its cost mods in place.
                 if (objetiveSkillEvent == eventSkillCards[i].eventType) {
                     eventSkillCards.RemoveAt(i);
                     break;
@@ -411,9 +413,10 @@ public partial class all_SkillController : MonoBehaviour {
             yield return null;
         }
         for (int i = eventSkillCards.Count - 1; i >= 0; i--) {
-            // There is no null check on card here, so an entry whose card is gone would throw when
-            // its cardObjectID is read.
-            if (eventSkillCards[i].card.cardObjectID == cardObjectID) {
+            // Entries whose card is gone are skipped, since their cardObjectID cannot be read.
+            if (eventSkillCards[i].card != null && eventSkillCards[i].card.cardObjectID == cardObjectID) {
+                // Cost mods are only reverted for entries that this call removes.
+                if (objetiveSkillEvent == SkillEventType.Invalid || objetiveSkillEvent == eventSkillCards[i].eventType) {
                 switch (eventSkillCards[i].skillID) {
                     case 33: //Eishima 
                         if (all_GameSettings.GameSettings.debugSkillController) {
@@ -444,16 +447,17 @@ public partial class all_SkillController : MonoBehaviour {
                         }
                         break;
                 }
+                }
 
                 if (all_GameSettings.GameSettings.debugSkillController) {
                     Debug.Log("cardFound, removing " + eventSkillCards[i].card.cardName);
                 }
-                // Unlike the overload taking a card, every matching entry is removed here whatever
-                // the event type; a matching type only stops the loop early.
+                // As in the overload taking a card, a specific event type removes only the first
+                // matching entry from the end; Invalid removes every entry of this card.
                 if (objetiveSkillEvent == eventSkillCards[i].eventType) {
                     eventSkillCards.RemoveAt(i);
                     break;
-                } else {
+                } else if (objetiveSkillEvent == SkillEventType.Invalid) {
                     eventSkillCards.RemoveAt(i);
                 }
             }
