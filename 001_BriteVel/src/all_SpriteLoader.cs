@@ -20,6 +20,7 @@ public class all_SpriteLoader : MonoBehaviour
         if(SpriteLoader != null && SpriteLoader != this)
         {
             Destroy(gameObject);
+            return;
         }
 
         SpriteLoader = this;
