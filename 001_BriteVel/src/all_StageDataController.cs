@@ -72,7 +72,10 @@ public class all_StageDataController : MonoBehaviour {
 	{
 		// Singleton.
 		if(StageDataController != null && StageDataController != this)
+		{
 			Destroy(gameObject);
+			return;
+		}
 
 		StageDataController = this;
 		DontDestroyOnLoad(gameObject);
