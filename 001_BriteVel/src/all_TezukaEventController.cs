@@ -11,7 +11,10 @@ public class all_TezukaEventController : MonoBehaviour {
 	{
 		// Singleton.
 		if(TezukaEventController != null && TezukaEventController != this)
+		{
 			Destroy(gameObject);
+			return;
+		}
 		
 		TezukaEventController = this;
 		DontDestroyOnLoad(gameObject);
