@@ -191,10 +191,13 @@ public class deck_CardInfo : MonoBehaviour {		//Card GameObject that is attached
 	/// </summary>
 	public void AddCard()
 	{
-		if (deck_DeckBuilderController.controller.GetCardCountDeck (CardOrigID) > 0) {
-			currentnum++;
+		deck_CardInfo builderCard = deck_DeckBuilderController.controller.GetCardReference (CardOrigID).GetComponent<deck_CardInfo> ();
+		if (builderCard.GetCardCount () < 4) {
+			if (deck_DeckBuilderController.controller.GetCardCountDeck (CardOrigID) > 0) {
+				currentnum++;
+			}
+			builderCard.AddCardtoDeck ();
 		}
-		deck_DeckBuilderController.controller.GetCardReference (CardOrigID).GetComponent<deck_CardInfo> ().AddCardtoDeck ();
 		UpdateCardNumber ();
 	}
 	/// <summary>
