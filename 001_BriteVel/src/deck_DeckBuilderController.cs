@@ -71,11 +71,12 @@ public class deck_DeckBuilderController : MonoBehaviour {
 
   private void Awake ()
   {
-    // A second instance destroys its own GameObject. Execution still falls through, so controller
-    // ends up pointing at the newer instance.
+    // A second instance destroys its own GameObject and returns, so controller keeps pointing at
+    // the existing instance.
     if (controller != null && controller != this)
     {
       Destroy (gameObject);
+      return;
     }
 
     controller = this;
@@ -308,6 +309,7 @@ public class deck_DeckBuilderController : MonoBehaviour {
     CardDeck deck = null;
     GetCardDeck (cardID, ref deck);
 
+    DeckhasbeenSaved = false;
     for (int i = 0;i < times; i++)
     {
       if (deck.cardcount > 1)
@@ -345,6 +347,7 @@ public class deck_DeckBuilderController : MonoBehaviour {
       CardList.Add (deck);
     }
     
+    DeckhasbeenSaved = false;
     CheckCardDeckStack ();
     AddCards ();
   }
