@@ -499,11 +499,20 @@ public partial class match_AI : all_Player
                                                 {
                                                     SetTargetCard(match_FieldController.fieldController.playerSupporterLine.GetCards()[j], attackerCards[i]);
                                                     didAnything = true;
+                                                    break;
                                                 }
                                             }
-                                            // After the loop, the supporter with the lowest health
-                                            // is set as the target.
-                                            List<match_CardBattlefield> playerSupporterLine = match_FieldController.fieldController.playerSupporterLine.GetCards();
+                                            if (didAnything)
+                                                continue;
+                                            // Otherwise, the living supporter with the lowest health
+                                            // that can defend is set as the target.
+                                            List<match_CardBattlefield> playerSupporterLine = match_FieldController.fieldController.playerSupporterLine.GetCards().Where(c => c.card.currentHealth > 0 && c.card.IsReadyToDefend()).ToList();
+                                            if (playerSupporterLine.Count == 0)
+                                            {
+                                                AttackSummonerOrDirect(attackerCards[i]);
+                                                didAnything = true;
+                                                continue;
+                                            }
                                             SortList(ref playerSupporterLine, SortingOrder.ASCENDING, FilterTypes.HP);
                                             SetTargetCard(playerSupporterLine[0], attackerCards[i]);
                                             didAnything = true;
