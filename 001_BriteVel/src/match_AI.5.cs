@@ -80,12 +80,15 @@ public partial class match_AI : all_Player
                                         {
                                             //assign direct target
                                             if(all_GameSettings.GameSettings.debugAI){Debug.Log("<b>(AI)</b> Set target: player card in attack zone");}
-											SetTargetCard (FindBestAttackerPlayerForDD (skill.GetSkillValue (), false).gameObject, supporterCards [i], skill);
-											didAnything = true;
-											// continue skips the break and goes straight to the
-											// next supporter card. The wait at the top of the loop
-											// then runs because didAnything is true.
-											continue;
+											match_CardBattlefield tCard = FindBestAttackerPlayerForDD (skill.GetSkillValue (), false);
+											if (tCard != null) {
+												SetTargetCard (tCard.gameObject, supporterCards [i], skill);
+												didAnything = true;
+												// continue skips the break and goes straight to the
+												// next supporter card. The wait at the top of the loop
+												// then runs because didAnything is true.
+												continue;
+											}
                                         }
 									} else if (rnd >= 40 && rnd < 70) {
 										if (attackerCards.Count > 0 && match_FieldController.fieldController.GetCardCountPlayerSupporter () > 0) {
@@ -93,9 +96,12 @@ public partial class match_AI : all_Player
 											if (all_GameSettings.GameSettings.debugAI) {
 												Debug.Log ("<b>(AI)</b> Set target: player card in support zone");
 											}
-											SetTargetCard (FindBestSupporterPlayerForDD (skill.GetSkillValue (), false).gameObject, supporterCards [i], skill);
-											didAnything = true;
-											continue;
+											match_CardBattlefield tCard = FindBestSupporterPlayerForDD (skill.GetSkillValue (), false);
+											if (tCard != null) {
+												SetTargetCard (tCard.gameObject, supporterCards [i], skill);
+												didAnything = true;
+												continue;
+											}
 										}
 									} else{
                                         //direct
@@ -155,18 +161,25 @@ public partial class match_AI : all_Player
 								if (match_FieldController.fieldController.GetCardCountPlayerSupporter () > 0) {
 									//assign direct target
 									if(all_GameSettings.GameSettings.debugAI){Debug.Log("<b>(AI)</b> Set target: player card in support zone");}
-									SetTargetCard (FindBestSupporterPlayerForDD (skill.GetSkillValue (), false).gameObject, supporterCards [i], skill);
-									didAnything = true;
-									continue;
+									match_CardBattlefield tCard = FindBestSupporterPlayerForDD (skill.GetSkillValue (), false);
+									if(tCard != null){
+										SetTargetCard (tCard.gameObject, supporterCards [i], skill);
+										didAnything = true;
+										continue;
+									}
 								} else if (match_FieldController.fieldController.GetCardCountPlayerAttacker () > 0) {
-									SetTargetCard (FindBestAttackerPlayerForDD (skill.GetSkillValue (), false).gameObject, supporterCards [i], skill);
-									didAnything = true;
-									continue;
+									match_CardBattlefield tCard = FindBestAttackerPlayerForDD (skill.GetSkillValue (), false);
+									if(tCard != null){
+										SetTargetCard (tCard.gameObject, supporterCards [i], skill);
+										didAnything = true;
+										continue;
+									}
 								} else{
 									SetTargetCard(match_UiController.controller.playerTarget.gameObject, supporterCards[i], skill);
 									didAnything = true;
 									continue;
 								}
+								break;
 							}
 							break;
 						case 23:
