@@ -67,9 +67,9 @@ public partial class match_AI : all_Player
 					Debug.Log("Use photon beam");
 					return artefactsToUse[i];
 				}
-				// This return stops the whole search, not just this artefact: when id 35 fails its
-				// test, no artefact after it in the list is considered.
-				return null;
+				// When id 35 fails its test, the search moves on to the next artefact in the
+				// list.
+				continue;
 			}
 			else if (artefactsToUse[i].summon_id == 87)
 			{
