@@ -679,7 +679,7 @@ public class match_CardBattlefield : match_Card {
 
     public void OverHealCard(int value)
     {
-        currentHealth += value;
+        card.currentHealth += value;
     }
 
     public void RiseCardMaxHP(int value)
@@ -1487,6 +1487,10 @@ public class match_CardBattlefield : match_Card {
     {
         if (this.gameObject.activeInHierarchy)
         {
+            if (animEnum != null)
+            {
+                StopCoroutine(animEnum);
+            }
             animEnum = StartCoroutine(InGameIdleAnim());
         }
     }
