@@ -539,6 +539,7 @@ public class match_CardHand : match_Card
 			this.trans.rotation = Quaternion.Lerp(this.trans.rotation, dest, 
                 match_UiController.controller.rotSpeed);
 			time += Time.deltaTime;
+			yield return null;
 		}
 		this.trans.rotation = dest;
 		yield return null;
