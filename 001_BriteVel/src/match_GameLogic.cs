@@ -129,8 +129,7 @@ public class match_GameLogic : MonoBehaviour
             match_UiController.UpdatePlayersDeckNumber(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount());
         }
 
-        // Touch and scene events are unsubscribed in OnSceneWillChange. The turn and action events
-        // subscribed below are not unsubscribed there.
+        // Touch, scene, turn and action events are all unsubscribed in OnSceneWillChange.
         all_SceneController.OnSceneWillChange += OnSceneWillChange;
         all_TouchController.OnMouseUp += OnMouseUp;
 
@@ -161,6 +160,10 @@ public class match_GameLogic : MonoBehaviour
         // changes.
         all_SceneController.OnSceneWillChange -= OnSceneWillChange;
         all_TouchController.OnMouseUp -= OnMouseUp;
+
+        match_GameStateMachine.OnTurnChanged -= OnTurnChanged;
+        ActionController.OnActionDone -= OnUserActionDone;
+        ActionController.OnActionStart -= OnUserActionStarted;
     }
 
     /// <summary>
