@@ -331,9 +331,8 @@ public class match_GameOverController : MonoBehaviour
 
         yield return new WaitForSeconds(1.0f);
 
-        // The new badge is derived from the local player's stored rank value, not from
-        // newPlayerRank.
-        rankImage.sprite = all_GameConstants.GameConstants.GetAiRank(all_GameConstants.GameConstants.GetRankFromPoints(all_PlayerController.PlayerController.GetLocalPlayer().GetUserRank()));
+        // The new badge is derived from newPlayerRank.
+        rankImage.sprite = all_GameConstants.GameConstants.GetAiRank(newPlayerRank);
 
         float timer = 0;
         float timeToShown = .3f;
@@ -382,9 +381,9 @@ public class match_GameOverController : MonoBehaviour
                 currentPointsImages[i].sprite = Resources.Load("GameOverScreen/PointsNumbers/Number" + playerPointNumbers[i].ToString(), typeof(Sprite)) as Sprite;
             }
 
-            // When there are zero points, the diff digits are never filled in, and PointsChange
+            // When there is no points change, the diff digits are never filled in, and PointsChange
             // skips counting them.
-            if (playerPoints > 0)
+            if (pointDiff != 0)
             {
                 for (int i = 0; i < pointDiff.ToString().ToCharArray().Length; i++)
                 {
@@ -439,9 +438,9 @@ public class match_GameOverController : MonoBehaviour
 
         yield return new WaitForSeconds(.2f);
 
-        // Counting only happens when the starting points are above zero. Otherwise MovePoints
+        // Counting only happens when there is a points change. Otherwise MovePoints
         // never runs and pointCounterDone relies on the timeout.
-        if (playerPoints > 0)
+        if (pointDiff != 0)
         {
             timeToShown = .1f;
             timer = 0;
@@ -509,9 +508,9 @@ public class match_GameOverController : MonoBehaviour
             pointsChar = playerPoints.ToString().ToCharArray();
             System.Array.Reverse(pointsChar);
 
-            // Iterates over the starting digit count. Slots with no matching digit get the Empty
-            // sprite, so a total that gains a digit loses its top digit on screen.
-            for (int i = 0; i < startingPointsLeght; i++)
+            // Iterates over the larger of the starting and current digit counts. Slots with no
+            // matching digit get the Empty sprite.
+            for (int i = 0; i < Mathf.Max(startingPointsLeght, pointsChar.Length); i++)
             {
                 if (i < pointsChar.Length)
                 {
@@ -649,7 +648,7 @@ public class match_GameOverController : MonoBehaviour
             coinsChar = playerCoins.ToString().ToCharArray();
             System.Array.Reverse(coinsChar);
 
-            for (int i = 0; i < startingCoinsLeght; i++)
+            for (int i = 0; i < Mathf.Max(startingCoinsLeght, coinsChar.Length); i++)
             {
                 if (i < coinsChar.Length)
                 {
