@@ -143,11 +143,12 @@ public class match_Session : MonoBehaviour
 
     private List<match_Card> queryResultCard = new List<match_Card>();
     /// <summary>
-    /// Results are appended to a list that belongs to the session. The same list object is returned
-    /// on every call.
+    /// Results are written, after a clear, to a list that belongs to the session. The same list
+    /// object is returned on every call.
     /// </summary>
     public List<match_Card> GetCardsFromGraveyard(Card.CardType cardType, Card.Equality equality, Card.FilterTypes filterType, int value)
     {
+        queryResultCard.Clear();
         var list = session.GetCardsFromGraveyard(cardType,equality,filterType,value);
 
         foreach (Card card in list)
@@ -168,6 +169,7 @@ public class match_Session : MonoBehaviour
 	List<match_CardBattlefield> queryResultCardBattlefield = new List<match_CardBattlefield>(); 
 	public List<match_CardHand> GetCardsSpellCardFromGraveyard(Card.Equality equality, Card.FilterTypes filterType, int value)
     {
+        queryResultCardHand.Clear();
         var list = session.GetSpellCardsFromGraveyard(equality, filterType, value);
 
         foreach (Card card in list)
@@ -186,6 +188,7 @@ public class match_Session : MonoBehaviour
 
     public List<match_CardBattlefield> GetCardBattlefieldCardsFromGraveyard(Card.Equality equality, Card.FilterTypes filterType, int value)
 	{
+		queryResultCardBattlefield.Clear();
 		var list = session.GetBattlefieldCardsFromGraveyard(equality, filterType, value);
 
 		foreach (Card card in list)
@@ -204,6 +207,7 @@ public class match_Session : MonoBehaviour
 
 	public List<match_CardHand> GetCardsFromDeck(Card.Equality equality, Card.FilterTypes filterType, int value)
 	{
+		queryResultCardHand.Clear();
 		var list = session.GetCardsFromDeck(equality, filterType, value);
 
 		foreach (Card card in list)
@@ -216,6 +220,7 @@ public class match_Session : MonoBehaviour
 
 	public List<match_CardHand> GetCardsFromDeckByRace(Card.RaceType race)
 	{
+		queryResultCardHand.Clear();
 		var list = session.GetCardsFromDeckByRace(race);
 
 		foreach (Card card in list)
@@ -240,6 +245,7 @@ public class match_Session : MonoBehaviour
 
 	public List<match_CardHand> ShowNextCardsFromDeck(int amount)
 	{
+        queryResultCardHand.Clear();
         var list = session.ShowNextDeckCards(amount);
 
         foreach (Card card in list)
