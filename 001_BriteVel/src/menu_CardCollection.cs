@@ -41,9 +41,10 @@ public class menu_CardCollection : MonoBehaviour {
         foreach (Dictionary<string, object> card in all_CardManager.Cardmanager.GetCardInformation())
         {
             //Get the ID that is inside the dictionary 
+            cardtempid = null;
             if (card.TryGetValue("card_id", out cardtempobjid))
             {
-                // If an entry has no "card_id", the previous card's id is reused for this check.
+                // If an entry has no "card_id", the id stays null and the entry is not shown.
                 cardtempid = cardtempobjid.ToString();
             }
 
