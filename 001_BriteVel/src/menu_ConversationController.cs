@@ -87,11 +87,12 @@ public class menu_ConversationController : MonoBehaviour
 
     void Awake()
     {
-        // A second instance is destroyed, but this method still runs to its end and reassigns the
-        // static, so the newest Awake wins the static.
+        // A second instance is destroyed and returns before reassigning the static, so the first
+        // Awake keeps the static.
         if(ConversatioController != null && ConversatioController != this)
         {
             Destroy (this.gameObject);
+            return;
         }
         ConversatioController = this;
 
@@ -244,6 +245,9 @@ public class menu_ConversationController : MonoBehaviour
         }
 
         convCanvas.SetActive(true);
+        side0Char.SetActive(true);
+        side1Char.SetActive(true);
+        ctl_convEnd = false;
         currentConversation = GetConversation(conversation_id);
         // This subscribes once per start. Every path that starts another conversation unsubscribes
         // first, so only one handler stays attached.
@@ -416,29 +420,29 @@ public class menu_ConversationController : MonoBehaviour
     {
         Debug.Log("Pressed Opt 1");
         all_TouchController.OnMouseClick -= OnMouseClick;
-        StartConversation(GetConversation(currentConversation.option1_conv_id).next_conv_id, hasBattleAfter);
         ShowOptionsBox(false);
+        StartConversation(GetConversation(currentConversation.option1_conv_id).next_conv_id, hasBattleAfter);
     }
     public void PressedOption2()
     {
         Debug.Log("Pressed Opt 2");
         all_TouchController.OnMouseClick -= OnMouseClick;
-        StartConversation(GetConversation(currentConversation.option2_conv_id).next_conv_id, hasBattleAfter);
         ShowOptionsBox(false);
+        StartConversation(GetConversation(currentConversation.option2_conv_id).next_conv_id, hasBattleAfter);
     }
     public void PressedOption3()
     {
         Debug.Log("Pressed Opt 3");
         all_TouchController.OnMouseClick -= OnMouseClick;
-        StartConversation(GetConversation(currentConversation.option3_conv_id).next_conv_id, hasBattleAfter);
         ShowOptionsBox(false);
+        StartConversation(GetConversation(currentConversation.option3_conv_id).next_conv_id, hasBattleAfter);
     }
     public void PressedOption4()
     {
         Debug.Log("Pressed Opt 4");
         all_TouchController.OnMouseClick -= OnMouseClick;
-        StartConversation(GetConversation(currentConversation.option4_conv_id).next_conv_id, hasBattleAfter);
         ShowOptionsBox(false);
+        StartConversation(GetConversation(currentConversation.option4_conv_id).next_conv_id, hasBattleAfter);
     }
     /// <summary>
     /// The fade is skipped when the id matches the current one. currentBackgroundID only updates
