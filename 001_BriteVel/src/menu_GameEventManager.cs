@@ -156,8 +156,6 @@ public class GameEventManager : MonoBehaviour
             LoadAdvertise(true);
             PlayerPrefs.SetInt("advertised", 1);
         }
-        DebugResetIDs();
-        DebugResetDate();
     }
 
     void OnApplicationQuit()
