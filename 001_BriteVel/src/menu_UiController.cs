@@ -628,13 +628,13 @@ public class menu_UiController : MonoBehaviour {
       Debug.Log("previous please");
       if (OnMenuChanged != null) {
         Debug.Log("listener available");
-        if (menuHistory.Count > 0) {
+        if (menuHistory.Count > 0 && !IsInvoking("OpenPreviousMenuDelayed")) {
           if (currentActiveMenu != Menus.Deckbuilder && currentActiveMenu != Menus.Shop) {
             GetAnimationController(currentActiveMenu).SetTrigger("Exit");
           }
           Debug.Log("history exist, open: " + menuHistory[menuHistory.Count - 1]);
           // The history entry is popped only after the delay, so a second call within 0.5 seconds
-          // logs the same entry and schedules another pop.
+          // is ignored while a pop is still pending.
           Invoke("OpenPreviousMenuDelayed", 0.5f);
         }
       }
