@@ -81,6 +81,7 @@ public class shop_TimeCountdown : MonoBehaviour
         if (TimeCountdown != null && TimeCountdown != this)
         {
             Destroy(gameObject);
+            return;
         }
         TimeCountdown = this;
     }
@@ -195,34 +196,38 @@ public class shop_TimeCountdown : MonoBehaviour
     private string AdjustTime()
     {
         string output = string.Empty;
+        int remaining = GetSecondsBetweenTNowandTargetT();
+        int leftHour = remaining / 3600;
+        int leftMinute = remaining % 3600 / 60;
+        int leftSecond = remaining % 60;
 
         // Pads each part to two digits; a negative difference is also below 10 and gets a leading
         // 0.
-        if ((TargetTime.GetHour() - CurrentTimeNow.GetHour()) < 10)
+        if (leftHour < 10)
         {
-            output += "残り " + "0" + (TargetTime.GetHour() - CurrentTimeNow.GetHour()).ToString() + ":";
+            output += "残り " + "0" + leftHour.ToString() + ":";
         }
         else
         {
-            output += "残り " + (TargetTime.GetHour() - CurrentTimeNow.GetHour()).ToString() + ":";
+            output += "残り " + leftHour.ToString() + ":";
         }
 
-        if ((TargetTime.GetMinute() - CurrentTimeNow.GetMinute()) < 10)
+        if (leftMinute < 10)
         {
-            output += "0" + (TargetTime.GetMinute() - CurrentTimeNow.GetMinute()).ToString() + ":";
+            output += "0" + leftMinute.ToString() + ":";
         }
         else
         {
-            output += (TargetTime.GetMinute() - CurrentTimeNow.GetMinute()).ToString() + ":";
+            output += leftMinute.ToString() + ":";
         }
 
-        if ((TargetTime.GetSeconds() - CurrentTimeNow.GetSeconds()) < 10)
+        if (leftSecond < 10)
         {
-            output += "0" + (TargetTime.GetSeconds() - CurrentTimeNow.GetSeconds()).ToString();
+            output += "0" + leftSecond.ToString();
         }
         else
         {
-            output += (TargetTime.GetSeconds() - CurrentTimeNow.GetSeconds()).ToString();
+            output += leftSecond.ToString();
         }
 
         return output;
