@@ -204,12 +204,15 @@ public class testScript : MonoBehaviour {
             }
             else if (!useObjectPositions && !useMousePosition) // path following vectors in a list
             {
+                foreach (LineRenderer oldRenderer in lineRendererList)
+                    if (oldRenderer != null)
+                        Destroy(oldRenderer.gameObject);
                 lineRendererList.Clear();
                 // Writes positions.Count - 1 vertices into lineRenderer without setting its vertex
                 // count first.
                 for (int i = 0; i < positions.Count - 1; i++)
                 {
-                    LineRenderer auxLinerenderer = new LineRenderer();
+                    LineRenderer auxLinerenderer = new GameObject("auxLine").AddComponent<LineRenderer>();
                     auxLinerenderer.SetVertexCount(2);
                     auxLinerenderer.SetPosition(0, positions[i]);
                     auxLinerenderer.SetPosition(1, positions[i + 1]);
