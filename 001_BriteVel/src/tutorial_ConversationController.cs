@@ -214,6 +214,9 @@ public class tutorial_ConversationController : MonoBehaviour
 		// unsubscribe it again, and it must be removed exactly once to avoid double handling.
 		yield return new WaitForSeconds(1.0f);
 
+        if (changeSceneCalled)
+            yield break;
+
         all_TouchController.OnMouseClick += OnMouseClick;
 
         // Setting done before the simulated click makes that click show the first story line
@@ -231,6 +234,7 @@ public class tutorial_ConversationController : MonoBehaviour
 	public void SkipStory()
 	{
         all_TouchController.OnMouseClick -= OnMouseClick;
+        changeSceneCalled = true;
 
         menu_ConversationController.ConversatioController.skipStoryBtn.SetActive(false);
         menu_ConversationController.ConversatioController.StartConversation(1200, false);
