@@ -44,6 +44,7 @@ public class tutorial_MapController : MonoBehaviour
         if (Mapmanager != null && Mapmanager != this)
         {
             Destroy(gameObject);
+            return;
         }
         Mapmanager = this;
     }
