@@ -116,9 +116,9 @@ namespace BribeRo
 
                     _skillStruct.skillID = skillID;
                     _skillStruct.originObjectID = originObjectID;
-                    // This branch records originObjectID as the objective, unlike the other
-                    // branches, which use objectiveObjectID.
-                    _skillStruct.objectiveObjectID = originObjectID;
+                    // This branch records objectiveObjectID as the objective, like the other
+                    // branches.
+                    _skillStruct.objectiveObjectID = objectiveObjectID;
                     _skillStruct.valid = true;
                 }
                         
@@ -380,6 +380,11 @@ namespace BribeRo
 
                             _skillStruct.objectiveObjectID = targetCard.GetCardObjectID();
                         } 
+                    }
+
+                    if(targetCard != null)
+                    {
+                        _skillStruct.valid = true;
                     }
 
                     break;
