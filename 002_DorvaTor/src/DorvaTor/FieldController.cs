@@ -100,15 +100,18 @@ namespace DorvaTor
 				// Walks backwards so removing an element does not shift the indices still to be
 				// visited.
 				for (int j = temp.Count-1; j > -1; j--) {
-					// Only living cards with attack above the limit are dropped; defeated cards
-					// stay in the pool whatever their attack. With limit 3, a living card at
-					// attack 4 is removed and a dead card at attack 9 is kept.
-					if(temp[j].currentHealth > 0 && temp[j].currentAttack > attack){
+					// Defeated cards and cards with attack above the limit are dropped. With
+					// limit 3, a living card at attack 4 is removed and so is a dead card at
+					// attack 9.
+					if(temp[j].currentHealth <= 0 || temp[j].currentAttack > attack){
 						temp.Remove(temp[j]);
 					}
 				}
 				// The pick index runs from 0 up to temp.Count, assuming GetInRange excludes its
-				// upper bound as every call here relies on. An empty pool leaves no valid index.
+				// upper bound as every call here relies on. An empty pool returns null.
+				if (temp.Count == 0) {
+					return null;
+				}
 				return temp [SynetroRandom.GetInRange (0, temp.Count)];
 			} else {
 				var temp = new List <Card>();
@@ -116,9 +119,12 @@ namespace DorvaTor
 				temp.AddRange (playerTwoSupportZone.GetCards ());
 
 				for (int j = temp.Count-1; j > -1; j--) {
-					if(temp[j].currentHealth > 0 && temp[j].currentAttack > attack){
+					if(temp[j].currentHealth <= 0 || temp[j].currentAttack > attack){
 						temp.Remove(temp[j]);
 					}
+				}
+				if (temp.Count == 0) {
+					return null;
 				}
 				return temp [SynetroRandom.GetInRange (0, temp.Count)];
 			}
@@ -137,6 +143,9 @@ namespace DorvaTor
 						temp.Remove(temp[j]);
 					}
 				}
+				if (temp.Count == 0) {
+					return null;
+				}
 				return temp [SynetroRandom.GetInRange (0, temp.Count)];
 			} else {
 				var temp = new List <Card>();
@@ -148,18 +157,24 @@ namespace DorvaTor
 						temp.Remove(temp[j]);
 					}
 				}
+				if (temp.Count == 0) {
+					return null;
+				}
 				return temp [SynetroRandom.GetInRange (0, temp.Count)];
 			}
 		}
 
 		public Card GetRandomPlayerOneAttacker(){
 			// The check looks at the raw zone count, not the alive count; a zone holding only
-			// defeated cards passes it and leaves an empty list to index into.
+			// defeated cards passes it and yields null below.
 			if (playerOneAttackZone.GetCards ().Count > 0) {
 				var aliveCards = FilterListForDefeatedCards(playerOneAttackZone.GetCards());
+				if (aliveCards.Count == 0) {
+					return null;
+				}
 				var randomNumber = SynetroRandom.GetInRange (0, aliveCards.Count);
 				RalriRa.Debug.Log("card count: " + aliveCards.Count + " testInt: " + randomNumber);
-				// Null is returned only when the zone holds no cards at all.
+				// Null is returned when the zone holds no living cards.
 				return aliveCards [randomNumber];
 			}
 			return null;
