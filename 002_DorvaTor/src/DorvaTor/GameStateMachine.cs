@@ -44,7 +44,7 @@ namespace DorvaTor
 			if (currentActivePlayer == userID) {
 				_currentTurn++;
 				// Turns alternate between index 0 and 1, so a third player never becomes active.
-				if(currentActivePlayer == PlayerController.players[0].GetUserID()){
+				if(currentActivePlayer == PlayerController.players[0].GetUserID() && PlayerController.players.Count > 1){
 					_currentActivePlayer = PlayerController.players [1].GetUserID ();
 				} else {
 					_currentActivePlayer = PlayerController.players [0].GetUserID ();
