@@ -23,9 +23,9 @@ namespace NorriFen
         public List<Card> deck;
         public List<Card> cardsInHand;
         /// <summary>
-        /// Shared output list for the filtered queries below. Each query appends to it and returns
-        /// this same instance; nothing in this class clears it, so results from earlier calls
-        /// remain in it.
+        /// Shared output list for the filtered queries below. Each query replaces it with a new
+        /// list, appends its own matches and returns that list, so results from earlier calls
+        /// do not carry over.
         /// </summary>
         public List<Card> queryResult;
 
@@ -71,6 +71,7 @@ namespace NorriFen
                     queryResult = graveyard.Where(graveyardCard => graveyardCard.cardType == cardType && graveyardCard.GetBaseValue(filterType) < value);
                     break;
             }
+            this.queryResult = new List<Card>();
             // The Where query is deferred and only runs here, so the graveyard must not be changed
             // while this loop runs.
             foreach (var queryCard in queryResult)
@@ -118,6 +119,7 @@ namespace NorriFen
                     queryResult = graveyard.Where(graveyardCard => graveyardCard.cardType == Card.CardType.SpellCard && graveyardCard.GetBaseValue(filterType) < value);
                     break;
             }
+            this.queryResult = new List<Card>();
             foreach (var queryCard in queryResult)
             {
                 this.queryResult.Add(queryCard);
@@ -149,6 +151,7 @@ namespace NorriFen
         public List<Card> GetFactionCardsFromGraveyard(Card.Faction faction)
         {
             var queryResult = graveyard.Where(graveyardCard => graveyardCard.faction == faction);
+            this.queryResult = new List<Card>();
             foreach (var queryCard in queryResult)
             {
                 this.queryResult.Add(queryCard);
@@ -216,6 +219,7 @@ namespace NorriFen
         public List<Card> GetCardsFromGraveyardByRace(Card.RaceType race)
         {
             var queryResult = graveyard.Where(graveyardCard => graveyardCard.race == race);
+            this.queryResult = new List<Card>();
             foreach (var queryCard in queryResult)
             {
                 this.queryResult.Add(queryCard);
@@ -242,6 +246,7 @@ namespace NorriFen
                     queryResult = graveyard.Where(graveyardCard => graveyardCard.cardType == Card.CardType.Battlefield && graveyardCard.GetBaseValue(filterType) < value);
                     break;
             }
+            this.queryResult = new List<Card>();
 
             foreach (var queryCard in queryResult)
             {
@@ -289,6 +294,7 @@ namespace NorriFen
                     queryResult = deck.Where(cardHand => cardHand.GetBaseValue(filterType) < value);
                     break;
             }
+            this.queryResult = new List<Card>();
 
             foreach (var queryCard in queryResult)
             {
@@ -304,6 +310,7 @@ namespace NorriFen
         public List<Card> GetCardsFromDeckByFaction(Card.Faction faction)
         {
             var queryResult = deck.Where(cardHand => cardHand.faction == faction);
+            this.queryResult = new List<Card>();
             foreach (var queryCard in queryResult)
             {
                 this.queryResult.Add(queryCard);
@@ -330,6 +337,7 @@ namespace NorriFen
         public List<Card> GetCardsFromDeckByRace(Card.RaceType race)
         {
             var queryResult = deck.Where(cardHand => cardHand.race == race);
+            this.queryResult = new List<Card>();
             foreach (var queryCard in queryResult)
             {
                 this.queryResult.Add(queryCard);
