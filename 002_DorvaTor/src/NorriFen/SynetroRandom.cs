@@ -8,22 +8,32 @@ namespace NorriFen
     {
         public static int GetInRange(int min, int max)
         {
-            // Seeding with the current second means calls within the same second return the same
-            // value. The upper bound is exclusive, so GetInRange(0, 2) yields only 0 or 1.
-            System.Random _random = new System.Random(DateTime.Now.Second);
+            // Each call seeds a new generator from a cryptographic source.
+            // The upper bound is exclusive, so GetInRange(0, 2) yields only 0 or 1.
+            System.Random _random = new System.Random(CryptoSeed());
             return _random.Next(min, max);
         }
         public static int GetRandomInt()
         {
-            System.Random _random = new System.Random(DateTime.Now.Second);
+            System.Random _random = new System.Random(CryptoSeed());
             // int.MaxValue itself is never returned, because the upper bound is exclusive.
             return _random.Next(int.MinValue, int.MaxValue);
         }
 
         public static int GetIntUntil(int max)
         {
-            System.Random _random = new System.Random(DateTime.Now.Second);
+            System.Random _random = new System.Random(CryptoSeed());
             return _random.Next(max);
+        }
+
+        private static int CryptoSeed()
+        {
+            byte[] buffer = new byte[4];
+            using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
+            {
+                rng.GetBytes(buffer);
+            }
+            return BitConverter.ToInt32(buffer, 0) & int.MaxValue;
         }
 
         /// <summary>
