@@ -19,11 +19,11 @@ public class DeckbuilderTutorial : MonoBehaviour {
 
     void Awake()
     {
-        // Unlike the match logic, the duplicate is not stopped here, so deckTutorial is set to
-        // this component even after its object is marked for destruction.
+        // A duplicate destroys its object and returns, so deckTutorial keeps the first one.
         if (deckTutorial != null && deckTutorial != this)
         {
             Destroy(gameObject);
+            return;
         }
         deckTutorial = this;
     }

@@ -40,11 +40,12 @@ public class all_MapController : MonoBehaviour
 
     void Awake()
     {
-        // A duplicate destroys its object, yet the static still points at it; unlike the other
-        // singletons this one is not kept across scenes.
+        // A duplicate destroys its object and returns, so the static keeps the first one; unlike
+        // the other singletons this one is not kept across scenes.
         if (Mapmanager != null && Mapmanager != this)
         {
             Destroy(gameObject);
+            return;
         }
 
         Mapmanager = this;

@@ -71,11 +71,11 @@ public class deck_UIController : MonoBehaviour {
 
   private void Awake ()
   {
-    // A duplicate destroys its own GameObject, but execution continues and UIController is
-    // reassigned to it.
+    // A duplicate destroys its own GameObject and returns, so UIController keeps the first one.
     if (UIController != null && UIController != this)
     {
       Destroy (gameObject);
+      return;
     }
 
     UIController = this;

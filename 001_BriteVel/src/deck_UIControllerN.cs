@@ -83,11 +83,11 @@ public class deck_UIControllerN : MonoBehaviour
 
 	private void Awake()
 	{
-		// A second instance destroys its own object, but execution continues and it still takes
-		// over UIController.
+		// A second instance destroys its own object and returns, so UIController keeps the first.
 		if(UIController != null && UIController != this)
 		{
 			Destroy(gameObject);
+			return;
 		}
 
 		UIController = this;

@@ -100,9 +100,8 @@ public class match_GameLogic : MonoBehaviour
 
     private void Awake()
     {
-        // Keeps the first instance as the static GameLogic. Destroy(this) removes only this
-        // component, and the following lines still run for it, so GameLogic is reassigned to this
-        // instance anyway.
+        // Keeps the first instance as the static GameLogic; a duplicate removes only its own
+        // component and returns.
         if (GameLogic != null && GameLogic != this)
         {
             if (all_GameSettings.GameSettings.debugGameLogic)
@@ -111,6 +110,7 @@ public class match_GameLogic : MonoBehaviour
             }
 
             Destroy(this);
+            return;
         }
         GameLogic = this;
         sessionDone = false;

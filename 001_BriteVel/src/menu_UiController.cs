@@ -385,11 +385,11 @@ public class menu_UiController : MonoBehaviour {
       // Listeners from a previous scene instance are dropped before the singleton check, so a
       // duplicate that is about to be destroyed still clears the shared static events.
       OnMenuChanged = null;
-      // A second controller destroys its own GameObject, but execution continues and the next line
-      // still points the singleton at this instance until the destroy takes effect at the end of
-      // the frame.
+      // A second controller destroys its own GameObject and returns, so the singleton keeps the
+      // first one.
       if (UIController != null && UIController != this) {
         Destroy(gameObject);
+        return;
       }
       UIController = this;
 

@@ -117,11 +117,12 @@ public class tutorial_ConversationController : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        // A second instance destroys its own object but still falls through and overwrites the
-        // singleton reference below, so the newest instance always wins.
+        // A second instance destroys its own object and returns, so the first one stays the
+        // singleton.
         if (ConversatioController != null && ConversatioController != this)
         {
             Destroy(gameObject);
+            return;
         }
         ConversatioController = this;
 
