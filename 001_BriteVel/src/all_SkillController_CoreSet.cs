@@ -416,8 +416,8 @@ public partial class all_SkillController : MonoBehaviour {
     }
 
     private IEnumerator Skill_64CastIE(GameObject originGO, GameObject targetGO) {
-        if (targetGO != null) {
-            // originGO is used here without a null check. Only targetGO is checked above.
+        if (targetGO != null && originGO != null) {
+            // Both originGO and targetGO are checked, so originGO can be used here.
             int originGOCardObjectID = originGO.GetComponent<match_Card>().card.GetCardObjectID();
             SubstrackQuantumIfArtefact();
             yield return waitQuarterSecond;
