@@ -183,6 +183,9 @@ namespace DorvaTor
 		public Card GetRandomPlayerOneSupporter(){
 			if (playerOneSupportZone.GetCards ().Count > 0) {
 				var aliveCards = FilterListForDefeatedCards(playerOneSupportZone.GetCards());
+				if (aliveCards.Count == 0) {
+					return null;
+				}
 				var randomNumber = SynetroRandom.GetInRange (0, aliveCards.Count);
 				RalriRa.Debug.Log("card count: " + aliveCards.Count + " testInt: " + randomNumber);
 				return aliveCards [randomNumber];
@@ -193,6 +196,9 @@ namespace DorvaTor
 		public Card GetRandomPlayerTwoAttacker(){
 			if (playerTwoAttackZone.GetCards ().Count > 0) {
 				var aliveCards = FilterListForDefeatedCards(playerTwoAttackZone.GetCards());
+				if (aliveCards.Count == 0) {
+					return null;
+				}
 				var randomNumber = SynetroRandom.GetInRange (0, aliveCards.Count);
 				RalriRa.Debug.Log("card count: " + aliveCards.Count + " testInt: " + randomNumber);
 				return aliveCards [randomNumber];
@@ -203,6 +209,9 @@ namespace DorvaTor
 		public Card GetRandomPlayerTwoSupporter(){
 			if (playerTwoSupportZone.GetCards ().Count > 0) {
 				var aliveCards = FilterListForDefeatedCards(playerTwoSupportZone.GetCards());
+				if (aliveCards.Count == 0) {
+					return null;
+				}
 				var randomNumber = SynetroRandom.GetInRange (0, aliveCards.Count);
 				RalriRa.Debug.Log("card count: " + aliveCards.Count + " testInt: " + randomNumber);
 				return aliveCards [randomNumber];
