@@ -67,7 +67,7 @@ public class BfCardContainer : MonoBehaviour, IPointerEnterHandler, IPointerExit
     // Use this for initialization
     void Start () {
 
-        // This subscription is never removed in OnSceneWillChange, unlike the other two.
+        // Removed in OnSceneWillChange, as the other two are.
         ActionController.OnActionDone += OnActionDone;
 
         // width
@@ -124,6 +124,8 @@ public class BfCardContainer : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
         // handle scene change
         all_SceneController.OnSceneWillChange -= OnSceneWillChange;
+
+        ActionController.OnActionDone -= OnActionDone;
     }
 
     private void OnActionDone(UserAction userAction){
