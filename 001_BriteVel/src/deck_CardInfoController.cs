@@ -203,7 +203,8 @@ public class deck_CardInfoController : MonoBehaviour
 
         foreach (Dictionary<string, object> presentInfo in all_CardManager.Cardmanager.GetCardInformation())
         {
-            // A record without card_id reuses the previous record's id.
+            // A record without card_id gets an empty id and is not shown.
+            id = string.Empty;
             if (presentInfo.TryGetValue("card_id", out val))
             {
                 id = val.ToString();
