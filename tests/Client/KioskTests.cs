@@ -82,6 +82,8 @@ namespace BriteVel.Tests.Client
             TurnsUntilBothPlaced(true);
             Game.Type("match_UiController.SurrenderButton");
             Assert.True(Game.Until(() => SceneManager.GetActiveScene().name == "StartScene"));
+            Game.Settle();
+            Assert.True(all_SpriteLoader.SpriteLoader != null && all_StageDataController.StageDataController != null && all_TezukaEventController.TezukaEventController != null && all_PushNotificationController.PushNotificationmanager != null && ObjPoolManager.Manager != null);
 
             Play(DeckType.Sabotage);
             Assert.Equal(Faction.MinistryOfScience, all_PlayerController.localPlayer.currentFaction);

@@ -64,6 +64,10 @@ namespace BriteVel.Tests.Client
             Assert.Equal("[{\"stage_id\":\"0\",\"status\":\"1\"},{\"stage_id\":\"1\",\"status\":\"0\"}]", StageStatus());
             Assert.True(Shows("Well played. The docks are next."));
             Game.Type("menu_ConversationController.EndConversation");
+
+            // A clear the server does not take (stage 3 is not open yet) ends the loading too.
+            Game.Type("all_ConnectionController.StageCleared 3");
+            Assert.False(all_ConnectionController.Connectioncontroller.loadingData);
         }
 
         [Fact]

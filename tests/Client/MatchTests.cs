@@ -32,6 +32,11 @@ namespace BriteVel.Tests.Client
         public static void ToBattle(int stage = 0)
         {
             Menu.Enter();
+            FromMenuToBattle(stage);
+        }
+
+        public static void FromMenuToBattle(int stage)
+        {
             Game.Type("all_StageDataController.SetLastStageLocal " + stage);
             Game.Type("all_StageDataController.PlayStage");
             Game.Type("menu_ConversationController.EndConversation");
@@ -136,6 +141,15 @@ namespace BriteVel.Tests.Client
             Assert.True(Game.Until(() => SceneManager.GetActiveScene().name == "MenuScene"));
             Assert.Equal("1", Menu.Account("total_games"));
             Assert.Equal("0", Menu.Account("total_wins"));
+
+            // The next match hears each action once: quantum still grows by one a turn.
+            Match.FromMenuToBattle(0);
+            Match.Start(1);
+            Assert.True(Match.MyTurn());
+            int quantum = Match.Me.GetQuantum();
+            EndTurn();
+            Assert.True(Match.MyTurn());
+            Assert.Equal(quantum + 1, Match.Me.GetQuantum());
         }
 
         [Fact]

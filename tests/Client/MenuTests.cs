@@ -113,6 +113,16 @@ namespace BriteVel.Tests.Client
 
             Game.Type("all_ConnectionController.GetDailyReward");
             Assert.Equal("1050", Menu.Account("c_value"));
+
+            // An advert marked not to be shown again stays marked when the app starts again that day.
+            Game.Type("GameEventManager.DontShowAgain");
+            string marked = PlayerPrefs.GetString("dontAdv");
+            Assert.NotEqual("", marked);
+            Menu.Restart();
+            Game.Type("StartSceneManager.Login");
+            Assert.True(Game.Until(() => SceneManager.GetActiveScene().name == "MenuScene"));
+            Game.Settle();
+            Assert.Equal(marked, PlayerPrefs.GetString("dontAdv"));
         }
 
         [Fact]

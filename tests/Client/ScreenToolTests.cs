@@ -228,6 +228,8 @@ namespace BriteVel.Tests.Client
 
             Build(label, Settings("<c=FF0000FF>a</c>", 0f, 1f));
             Assert.Equal("<c=FF0000FF>a</c>", label.Text);
+            Build(label, Settings("a <cat> b", 0f, 1f, rich: true));
+            Assert.Equal("a <cat> b", label.Text);
 
             FontGenerator.Preset gradient = new FontGenerator.Preset();
             gradient.SetColor(new Color32(0, 0, 255, 255), new Color32(0, 255, 0, 255));

@@ -140,6 +140,7 @@ namespace BriteVel.Tests.Library
             List<Card> strong = session.GetCardsFromDeck(Card.Equality.Greater, Card.FilterTypes.DMG, 2);
             Assert.Equal(top.originAttack > 2 ? 2 : 3, strong.Count);
             Assert.All(strong, c => Assert.True(c.originAttack > 2));
+            Assert.Equal(strong.Count, session.GetCardsFromDeck(Card.Equality.Greater, Card.FilterTypes.DMG, 2).Count);
             session.PutToGraveyard(theirs);
             Assert.Same(theirs, session.GetCardFromGraveyard(Card.CardType.Attacker, Card.Equality.Equals, Card.FilterTypes.HP, 4));
             Assert.Same(theirs, session.GetFirstCardFromGraveyardByRace(Card.RaceType.Beast));
