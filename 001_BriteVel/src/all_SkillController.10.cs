@@ -68,10 +68,8 @@ public partial class all_SkillController : MonoBehaviour {
             return;
         }
 
-        SkillStruct struck = skillStruct;
-
-        Skill_96Cast(match_FieldController.fieldController.GetObjectByObjectID(struck.originObjectID),
-            match_FieldController.fieldController.GetObjectByObjectID(struck.objectiveObjectID));
+        Skill_96Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID),
+            match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
     }
 
     public void Skill_96Cast(GameObject originGO, GameObject targetGO)
@@ -125,10 +123,8 @@ public partial class all_SkillController : MonoBehaviour {
             return;
         }
 
-        SkillStruct struck = skillStruct;
-
-        Skill_97Cast(match_FieldController.fieldController.GetObjectByObjectID(struck.originObjectID),
-            match_FieldController.fieldController.GetObjectByObjectID(struck.objectiveObjectID));
+        Skill_97Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID),
+            match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
     }
 
     public void Skill_97Cast(GameObject originGO, GameObject targetGO)
@@ -234,9 +230,7 @@ public partial class all_SkillController : MonoBehaviour {
             return;
         }
 
-        SkillStruct struck = skillStruct;
-
-        Skill_98Cast(match_FieldController.fieldController.GetObjectByObjectID(struck.originObjectID));
+        Skill_98Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID));
     }
 
     public void Skill_98Cast(GameObject originGO)
@@ -321,9 +315,7 @@ public partial class all_SkillController : MonoBehaviour {
             return;
         }
 
-        SkillStruct struck = skillStruct;
-
-        Skill_99Cast(match_FieldController.fieldController.GetObjectByObjectID(struck.originObjectID));
+        Skill_99Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID));
     }
 
     public void Skill_99Cast(GameObject originGO)
@@ -412,9 +404,7 @@ public partial class all_SkillController : MonoBehaviour {
             return;
         }
 
-        SkillStruct struck = skillStruct;
-
-        Skill_100Cast(struck);
+        Skill_100Cast(skillStruct);
     }
 
     public void Skill_100Cast(SkillStruct skillStruct)
@@ -510,8 +500,7 @@ public partial class all_SkillController : MonoBehaviour {
             return;
         }
 
-        SkillStruct struck = skillStruct;
-        Skill_101Cast(struck);
+        Skill_101Cast(skillStruct);
     }
 
     public void Skill_101Cast(SkillStruct skillStruct)
@@ -607,7 +596,7 @@ public partial class all_SkillController : MonoBehaviour {
         }
 
     }
-    IEnumerator MakeDefeatFXIE(match_CardBattlefield originCard, SkillStruct skillstruck)
+    IEnumerator MakeDefeatFXIE(match_CardBattlefield originCard, SkillStruct skillStruct)
     {//Es el Shatter
         InstantiateEffectOnCard(originCard.gameObject, ObjectType.FX_Defeat, true);
 

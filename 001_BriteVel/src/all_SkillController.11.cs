@@ -580,7 +580,7 @@ public partial class all_SkillController : MonoBehaviour
             destiny.card.cardType = Card.CardType.Attacker;
         }
 
-        int recoveredObjectCardID2 = destiny.cardObjectID;
+        int replacedObjectCardID = destiny.cardObjectID;
         destiny.cardObjectID = recoveredObjectCardID;
         destiny.card.cardObjectID = recoveredObjectCardID;
 
@@ -694,10 +694,10 @@ public partial class all_SkillController : MonoBehaviour
         float angle = Mathf.Atan2(yDif, xDif) * 180f / Mathf.PI;
         return angle;
     }
-    float GetAngleBetweenGameObjects(Vector3 originGO, Vector3 targetGO)
+    float GetAngleBetweenGameObjects(Vector3 originPos, Vector3 targetPos)
     {
-        float yDif = originGO.y - targetGO.y;
-        float xDif = originGO.x - targetGO.x;
+        float yDif = originPos.y - targetPos.y;
+        float xDif = originPos.x - targetPos.x;
 
         float angle = Mathf.Atan2(yDif, xDif) * 180f / Mathf.PI;
         return angle;
@@ -710,9 +710,9 @@ public partial class all_SkillController : MonoBehaviour
 
         return distance;
     }
-    float GetDistanceBetweenGameObjects(Vector3 originGO, Vector3 targetGO)
+    float GetDistanceBetweenGameObjects(Vector3 originPos, Vector3 targetPos)
     {
-        float distance = Mathf.Sqrt(Mathf.Pow(originGO.x - targetGO.x, 2) + Mathf.Pow(originGO.y - targetGO.y, 2));
+        float distance = Mathf.Sqrt(Mathf.Pow(originPos.x - targetPos.x, 2) + Mathf.Pow(originPos.y - targetPos.y, 2));
 
         return distance;
     }

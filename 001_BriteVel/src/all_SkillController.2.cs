@@ -337,9 +337,9 @@ public partial class all_SkillController : MonoBehaviour {
 	/// data adds the entries twice.
 	/// </summary>
 	public void CreateSkills(List<Dictionary<string,object>> listOfSkills){
-		foreach (Dictionary<string,object> temp in listOfSkills) {
+		foreach (Dictionary<string,object> skillInfo in listOfSkills) {
 			all_Skill skill = new all_Skill ();
-			skill.SetupSkill (temp);
+			skill.SetupSkill (skillInfo);
 			skillList.Add (skill);
 		}
 	}

@@ -97,17 +97,17 @@ public partial class all_SkillController : MonoBehaviour {
                 {
                     // GetSkillStruct takes the struct out of the queue, so the struct id must not
                     // be fetched again before ExecuteSkill runs.
-                    var skillStruck = GetSkillStruct(skillStructID);
+                    var skillStruct = GetSkillStruct(skillStructID);
 
                     // ExecuteSkill receives the struct id. Because the struct was already removed
                     // here, ExecuteSkill has to cope with a missing entry.
-                    if(skillStruck != null) match_GameLogic.GameLogic.SetDestination(ExecuteSkill, skillStruck);
+                    if(skillStruct != null) match_GameLogic.GameLogic.SetDestination(ExecuteSkill, skillStruct);
                 }
                 else if (selectedSkillGameObject != null && selectedSkillGameObject.GetComponent<match_Card>().isArtefact)
                 {
-                    var skillStruck = GetSkillStruct(skillStructID);
+                    var skillStruct = GetSkillStruct(skillStructID);
                     
-                    if (skillStruck != null) match_GameLogic.GameLogic.SetDestination(ExecuteSkill, skillStruck);
+                    if (skillStruct != null) match_GameLogic.GameLogic.SetDestination(ExecuteSkill, skillStruct);
                 }
             }
 
@@ -458,7 +458,7 @@ public partial class all_SkillController : MonoBehaviour {
 				all_TouchController.TouchController.SetAllowPlayerInput(false);
 				// The struct is kept in fields because CastSkillSwitch and the skill bodies read
 				// these fields rather than the struct alone.
-				currentNeeededSkillStructID = foundStruct.skillStructID;
+				currentNeededSkillStructID = foundStruct.skillStructID;
 				selectedSkillToExecute = GetSkill(foundStruct.skillID);
 				if(all_GameSettings.GameSettings.debugSkillController) {
 					Debug.Log(foundStruct.skillID + " tempStruck.skillID");

@@ -71,7 +71,7 @@ public partial class all_SkillController : MonoBehaviour {
 			}
 
 
-			void Skill_1Two(SkillStruct tempStruct)
+			void Skill_1Two(SkillStruct skillStruct)
 			{	
 				if (all_GameSettings.GameSettings.debugSkillController)
 				{
@@ -82,7 +82,7 @@ public partial class all_SkillController : MonoBehaviour {
 				if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer)
 					return;	
 				
-				Skill_1Cast( match_FieldController.fieldController.GetObjectByObjectID( tempStruct.originObjectID ) , match_FieldController.fieldController.GetObjectByObjectID( tempStruct.objectiveObjectID ) );
+				Skill_1Cast( match_FieldController.fieldController.GetObjectByObjectID( skillStruct.originObjectID ) , match_FieldController.fieldController.GetObjectByObjectID( skillStruct.objectiveObjectID ) );
 
 			}
 
@@ -604,8 +604,8 @@ public partial class all_SkillController : MonoBehaviour {
 
 					// A pending struct ID, when one is set, is finished by ID. Otherwise the
 					// current skill is finished.
-					if(currentNeeededSkillStructID != null)
-						FinishCurrentSkill(currentNeeededSkillStructID.Value);
+					if(currentNeededSkillStructID != null)
+						FinishCurrentSkill(currentNeededSkillStructID.Value);
 					else
 						FinishCurrentSkill();
 

@@ -304,10 +304,10 @@ public partial class all_SkillController : MonoBehaviour {
             
             yield return waitFor1Second;
 
-            BfCardContainer bf0 = match_FieldController.fieldController.playerAttackerLine;
-            BfCardContainer bf1 = match_FieldController.fieldController.enemyAttackerLine;
-            BfCardContainer bf2 = match_FieldController.fieldController.enemySupporterLine;
-            BfCardContainer bf3 = match_FieldController.fieldController.playerSupporterLine;
+            BfCardContainer playerAttackerLine = match_FieldController.fieldController.playerAttackerLine;
+            BfCardContainer enemyAttackerLine = match_FieldController.fieldController.enemyAttackerLine;
+            BfCardContainer enemySupporterLine = match_FieldController.fieldController.enemySupporterLine;
+            BfCardContainer playerSupporterLine = match_FieldController.fieldController.playerSupporterLine;
             
             yield return waitQuarterSecond;
 
@@ -320,7 +320,7 @@ public partial class all_SkillController : MonoBehaviour {
                 
             }
 
-            foreach (GameObject card in bf0.GetCardObjects()) {
+            foreach (GameObject card in playerAttackerLine.GetCardObjects()) {
                 DealDamageToObjective(card, 0, false);
 
                 // The card is punched along the negative of its normalized position, which pulls
@@ -329,7 +329,7 @@ public partial class all_SkillController : MonoBehaviour {
 
             }
 
-            foreach (GameObject card in bf1.GetCardObjects()) {
+            foreach (GameObject card in enemyAttackerLine.GetCardObjects()) {
                 DealDamageToObjective(card, 0, false);
                 card.transform.DOPunchPosition(-Vector3.Normalize(card.transform.position), 0.3f, 10, 1, false);
             }
@@ -338,12 +338,12 @@ public partial class all_SkillController : MonoBehaviour {
 
             yield return waitQuarterSecond;
 
-            foreach (GameObject card in bf2.GetCardObjects()) {
+            foreach (GameObject card in enemySupporterLine.GetCardObjects()) {
                 DealDamageToObjective(card, 0, false);
                 card.transform.DOPunchPosition(-Vector3.Normalize(card.transform.position), 0.3f, 10, 1, false);
             }
 
-            foreach (GameObject card in bf3.GetCardObjects()) {
+            foreach (GameObject card in playerSupporterLine.GetCardObjects()) {
                 DealDamageToObjective(card, 0, false);
                 card.transform.DOPunchPosition(-Vector3.Normalize(card.transform.position), 0.3f, 10, 1, false);
             }
@@ -409,7 +409,7 @@ public partial class all_SkillController : MonoBehaviour {
 
         yield return waitQuarterSecond;
 
-        yield return waitHalfQuarterSecond2;
+        yield return waitTenthSecond;
 
         while (numberOfUnitsToSummon > 0) {
             // Each summoned card belongs to the active player and is placed in the container's own
@@ -497,25 +497,25 @@ public partial class all_SkillController : MonoBehaviour {
         Skill_27Two(tempSkillStruct);
     }
 
-    private void Skill_27Two(SkillStruct skillStruck) { //Called from ExecuteSkill
+    private void Skill_27Two(SkillStruct skillStruct) { //Called from ExecuteSkill
         isPasive = true;
 
         if (all_PhotonController.PhotonController.currentGameType == GameType.SinglePlayer) {
             SkillNotCast();
         } else {
-            Skill_27Cast(skillStruck);
+            Skill_27Cast(skillStruct);
         }
     }
 
-    public void Skill_27Cast(SkillStruct skillStruck) { //Called from mold PlacedController card
-        StartCoroutine(Skill_27CastIE(skillStruck));
+    public void Skill_27Cast(SkillStruct skillStruct) { //Called from mold PlacedController card
+        StartCoroutine(Skill_27CastIE(skillStruct));
     }
 
-    IEnumerator Skill_27CastIE(SkillStruct skillStruck) {
+    IEnumerator Skill_27CastIE(SkillStruct skillStruct) {
 
         if (all_GameSettings.GameSettings.debugSkillController) { Debug.Log("Skill_27CastIE");  }
         
-        GameObject targetGO = match_FieldController.fieldController.GetObjectByObjectID(skillStruck.originObjectID);
+        GameObject targetGO = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID);
         if(targetGO != null) {
             
             if (all_GameSettings.GameSettings.debugSkillController) { 
@@ -549,7 +549,7 @@ public partial class all_SkillController : MonoBehaviour {
                         // Matching modifications are added after the floor, so their values can
                         // push the cost above the derived value. A negative value can push it
                         // below zero, because nothing clamps it again afterwards.
-                        if (robitaCard.card.cardModList[i].modType == (CardModification) 5) {
+                        if (robitaCard.card.cardModList[i].modType == CardModification.Cost) {
                             robitaCard.card.currentCost += robitaCard.card.cardModList[i].value;
                         }
                     }
@@ -557,7 +557,7 @@ public partial class all_SkillController : MonoBehaviour {
                     robitaCard.UpdateCostVisual();
                     
                     if (all_GameSettings.GameSettings.debugSkillController) { 
-                        Debug.Log("current of Robita " + robitaCard.card.GetCurrentValue((FilterTypes) 5));
+                        Debug.Log("current of Robita " + robitaCard.card.GetCurrentValue(FilterTypes.COST));
                     }
                     
                     robitaCard.UndoDissolveHandCard(0.5f);

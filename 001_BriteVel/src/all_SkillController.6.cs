@@ -33,8 +33,8 @@ public partial class all_SkillController : MonoBehaviour {
         tempSkillStruct.originObjectID = match_FieldController.fieldController.GetIdFromObject(selectedSkillGameObject);
         tempSkillStruct.objectiveObjectID = tempSkillStruct.originObjectID;
         tempSkillStruct.skillStructID = EnqueueSkillStruc(tempSkillStruct).skillStructID;
-        ActionParticipant actionparticipant1 = new ActionParticipant(ExecuteSkill, tempSkillStruct);
-        UserAction useractionSkill = new UserAction(ActionTypes.Skill, actionparticipant1, all_PlayerController.localPlayer.GetUserID());
+        ActionParticipant actionParticipant = new ActionParticipant(ExecuteSkill, tempSkillStruct);
+        UserAction useractionSkill = new UserAction(ActionTypes.Skill, actionParticipant, all_PlayerController.localPlayer.GetUserID());
         // Queued with AddGeneratedActionFirst so it runs ahead of actions that are already
         // waiting.
         ActionController.controller.AddGeneratedActionFirst(useractionSkill, "brokinin");
@@ -501,9 +501,9 @@ public partial class all_SkillController : MonoBehaviour {
         LookForTarget(skillStructID);
     }
 
-    private void Skill_41Two(SkillStruct tempStruct) {
+    private void Skill_41Two(SkillStruct skillStruct) {
         if(all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer) return;
-        Skill_41Cast(match_FieldController.fieldController.GetObjectByObjectID(tempStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(tempStruct.objectiveObjectID));
+        Skill_41Cast(match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID), match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID));
     }
 
     public void Skill_41Cast(GameObject originGO, GameObject targetGO) {

@@ -245,7 +245,7 @@ public partial class all_SkillController : MonoBehaviour
 	{
 		SubstrackQuantumIfArtefact();
 
-		all_Player owner = match_GameStateMachine.currentActivePlayer as all_Player;
+		all_Player owner = match_GameStateMachine.currentActivePlayer;
 
 		GameObject horn = InstantiateEffect(ObjectType.FX_ChiseledHorn, true);
 		horn.transform.position = container.gameObject.transform.position;
@@ -647,9 +647,9 @@ public partial class all_SkillController : MonoBehaviour
 
 			// When a specific struct is awaited, that one is finished instead of the current queue
 			// head.
-			if(currentNeeededSkillStructID != null)
+			if(currentNeededSkillStructID != null)
 			{
-				FinishCurrentSkill(currentNeeededSkillStructID.Value);
+				FinishCurrentSkill(currentNeededSkillStructID.Value);
 			}
 			else
 			{
@@ -710,8 +710,8 @@ public partial class all_SkillController : MonoBehaviour
 		{
 			SubstrackQuantumIfArtefact();
 
-			BfCardContainer container = originGO.GetComponent<match_CardBattlefield>().bfContainer as BfCardContainer;
-			all_Player owner = originGO.GetComponent<match_CardBattlefield>().cardOwner as all_Player;
+			BfCardContainer container = originGO.GetComponent<match_CardBattlefield>().bfContainer;
+			all_Player owner = originGO.GetComponent<match_CardBattlefield>().cardOwner;
 
 			yield return waitHalfSecond;
 			yield return waitHalfQuarterSecond;
@@ -821,8 +821,8 @@ public partial class all_SkillController : MonoBehaviour
 
 			InstantiateEffectOnCard(originGO, ObjectType.FX_Trigger, true);
 
-			BfCardContainer container = originGO.GetComponent<match_CardBattlefield>().bfContainer as BfCardContainer;
-			all_Player owner = originGO.GetComponent<match_CardBattlefield>().cardOwner as all_Player;
+			BfCardContainer container = originGO.GetComponent<match_CardBattlefield>().bfContainer;
+			all_Player owner = originGO.GetComponent<match_CardBattlefield>().cardOwner;
 
 			yield return waitHalfSecond;
 
@@ -885,8 +885,8 @@ public partial class all_SkillController : MonoBehaviour
 				string idToSummon = graveCards[graveCards.Count -1].cardID;
 				ownerSession.session.RemoveCardFromGraveyard(graveCards[graveCards.Count - 1]);
 
-				BfCardContainer container = originGO.GetComponent<match_CardBattlefield>().bfContainer as BfCardContainer;
-				all_Player owner = originGO.GetComponent<match_CardBattlefield>().cardOwner as all_Player;
+				BfCardContainer container = originGO.GetComponent<match_CardBattlefield>().bfContainer;
+				all_Player owner = originGO.GetComponent<match_CardBattlefield>().cardOwner;
 
 				yield return waitHalfSecond;
 

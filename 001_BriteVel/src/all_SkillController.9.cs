@@ -840,27 +840,27 @@ public partial class all_SkillController : MonoBehaviour {
 		tempSkillStruct.skillStructID = GetSkillStructID;
 		Skill_93Two (tempSkillStruct);
 	}
-	private void Skill_93Two(SkillStruct skillStruck)
+	private void Skill_93Two(SkillStruct skillStruct)
 	{
 		isPasive = true;
 		// Outside single player the cast is skipped here, and isPasive is still set.
 		if (all_PhotonController.PhotonController.currentGameType != GameType.SinglePlayer) {return;}
-		Skill_93Cast (skillStruck);
+		Skill_93Cast (skillStruct);
 	}
 
-	public void Skill_93Cast(SkillStruct skillStruck)
+	public void Skill_93Cast(SkillStruct skillStruct)
 	{
-		StartCoroutine (Skill_93CastIE(skillStruck));
+		StartCoroutine (Skill_93CastIE(skillStruct));
 	}
 
-	private IEnumerator Skill_93CastIE(SkillStruct skillStruck)
+	private IEnumerator Skill_93CastIE(SkillStruct skillStruct)
 	{
 		// Message Log
 		if (all_GameSettings.GameSettings.debugSkillController) {
 			Debug.Log ("KUROBE SKILL");
 		}
 		// Geting target that my ultimate receive
-		GameObject targetGO = match_FieldController.fieldController.GetObjectByObjectID (skillStruck.originObjectID);
+		GameObject targetGO = match_FieldController.fieldController.GetObjectByObjectID (skillStruct.originObjectID);
 
 		// Check for both, the kurobe card that summon and be targeted and the manager of all the cards
 		if (targetGO != null && targetGO.GetComponent<match_CardHand> () != null) {

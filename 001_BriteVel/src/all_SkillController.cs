@@ -46,7 +46,7 @@ public partial class all_SkillController : MonoBehaviour {
         }
     }
 
-    int? currentNeeededSkillStructID = null;
+    int? currentNeededSkillStructID = null;
 
     all_Skill _selectedSkill;
     public all_Skill selectedSkill {
@@ -137,7 +137,7 @@ public partial class all_SkillController : MonoBehaviour {
         selectedSkillToExecute = null;
 
         currentUserAction = null;
-        currentNeeededSkillStructID = null;
+        currentNeededSkillStructID = null;
         skillsToExecute.Clear();
         biwaNiappa.Clear();
     }
@@ -495,6 +495,6 @@ public partial class all_SkillController : MonoBehaviour {
     WaitForSeconds waitHalfSecond = new WaitForSeconds(.5f);
     WaitForSeconds waitQuarterSecond = new WaitForSeconds(.25f);
     WaitForSeconds waitHalfQuarterSecond = new WaitForSeconds(.125f);
-    WaitForSeconds waitHalfQuarterSecond2 = new WaitForSeconds(.1f);
+    WaitForSeconds waitTenthSecond = new WaitForSeconds(.1f);
     WaitForSeconds waitQuarterQuarterSecond = new WaitForSeconds(.06f);
 }

@@ -369,7 +369,7 @@ public partial class all_SkillController : MonoBehaviour {
                 playerNewAttack.Add(SwapZone(currentCard, 0.4f));
             }
             yield return waitHalfSecond;
-            yield return waitHalfQuarterSecond2;
+            yield return waitTenthSecond;
             // SwapZone returns the card's new object in the other zone. These are shown at half
             // scale only after the old cards have moved out, new support first and then new
             // attack.
@@ -585,13 +585,13 @@ public partial class all_SkillController : MonoBehaviour {
     private void Skill_68Two(SkillStruct skillStruct) {
         // The container is looked up before the replay check. A missing objective object throws
         // here, even in a replay game.
-        BfCardContainer tempBfContainer = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID).GetComponent<BfCardContainer>();
+        BfCardContainer targetContainer = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.objectiveObjectID).GetComponent<BfCardContainer>();
         if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
             // The new unit starts off-screen to the right. PlaceCardsFromLogic is given its own
             // starting point.
-            Skill_68Cast(Vector3.right * 6, tempBfContainer);
+            Skill_68Cast(Vector3.right * 6, targetContainer);
         }
     }
     public void Skill_68Cast(Vector3 originPos, BfCardContainer container) {
@@ -638,8 +638,8 @@ public partial class all_SkillController : MonoBehaviour {
         if (all_PhotonController.PhotonController.currentGameType == GameType.Replay) {
             return;
         } else {
-            GameObject tempGO = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID);
-            Skill_69Cast(tempGO, tempGO);
+            GameObject originGO = match_FieldController.fieldController.GetObjectByObjectID(skillStruct.originObjectID);
+            Skill_69Cast(originGO, originGO);
         }
     }
     public void Skill_69Cast(GameObject originGO, GameObject targetGO) {
