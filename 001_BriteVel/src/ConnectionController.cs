@@ -108,8 +108,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 				if(all_GameSettings.GameSettings.debug){Debug.Log("Server error");}
 				ShowError(Errors.GetError(ErrorCodes.ErrorServer), Errors.GetError(ErrorCodes.ErrorCheckFriendRequest));
 			} else {
-				object responseObject = Json.Deserialize(response);
-				List<object> friendRequests = (List<object>)responseObject;
+				List<object> friendRequests = (List<object>)Json.Deserialize(response);
 				foreach (Dictionary<string,object> friendRequest in friendRequests) {
 					FriendShip newFriendRequest = friendListManager.AddFriendRequest();
 				}
@@ -268,8 +267,7 @@ public partial class all_ConnectionController : MonoBehaviour {
         }
         else if (versionsRequest.text != string.Empty)
         {
-            object versions = Json.Deserialize(versionsRequest.text);
-            List<object> versionList = (List<object>)versions;
+            List<object> versionList = (List<object>)Json.Deserialize(versionsRequest.text);
         	all_GameConstants.GameConstants.SetVersions(versionList);
             foreach (object version in versionList)
             {

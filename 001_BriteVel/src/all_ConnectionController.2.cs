@@ -845,9 +845,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 			Debug.Log(stageInfo);
 		}
 		
-		object serverResponse = Json.Deserialize(stageInfo);
-
-		List<object> userInfoListObj = ((List<object>)serverResponse);
+		List<object> userInfoListObj = (List<object>)Json.Deserialize(stageInfo);
 		List<UserStageInfo> list = new List<UserStageInfo>();
 		
 		object value = null;

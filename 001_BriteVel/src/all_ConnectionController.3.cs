@@ -58,11 +58,11 @@ public partial class all_ConnectionController : MonoBehaviour {
 		List<AI> newAIList = new List<AI> ();
 
 
-		object deckInfos = null;
-		deckInfos = MiniJSON.Json.Deserialize (allAiInfo);
+		object aiInfos = null;
+		aiInfos = MiniJSON.Json.Deserialize (allAiInfo);
 
 		// try to cast as list
-		List<object> AIInfosList = (List<object>)deckInfos;
+		List<object> AIInfosList = (List<object>)aiInfos;
 
 		// parse every AI in resulting list of AIs as a string and save as AI Type
 		object output = null;
@@ -116,7 +116,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 				int counter = 0;
 
 				while (counter < deckArray.Length) {
-					deckDict.Add ("card_"+counter.ToString(), deckArray[counter] as string);
+					deckDict.Add ("card_"+counter.ToString(), deckArray[counter]);
 					counter++;
 				}
 
@@ -213,11 +213,11 @@ public partial class all_ConnectionController : MonoBehaviour {
 	/// </summary>
 	void SaveAllCardsFromString (string allCardInfo) {
 
-		object decksInfos = null;
-		decksInfos = MiniJSON.Json.Deserialize (allCardInfo);
+		object cardInfos = null;
+		cardInfos = MiniJSON.Json.Deserialize (allCardInfo);
 
 		// try to cast as list
-		List<object> cardInfosList = (List<object>)decksInfos;
+		List<object> cardInfosList = (List<object>)cardInfos;
 
 		// parse every card in resulting list of cards as a string and save as Card dictionary
 		all_CardManager.Cardmanager.RemoveCardList ();
@@ -671,10 +671,10 @@ public partial class all_ConnectionController : MonoBehaviour {
 			
 		List<Dictionary<string,object>> allSkillsInformationDict = new List<Dictionary<string,object>> ();
 
-		object decksInfos = null;
-		decksInfos = MiniJSON.Json.Deserialize(allSkillsInfo);
+		object skillInfos = null;
+		skillInfos = MiniJSON.Json.Deserialize(allSkillsInfo);
 
-		foreach(object skill in (List<object>)decksInfos){
+		foreach(object skill in (List<object>)skillInfos){
 			allSkillsInformationDict.Add((Dictionary<string,object>)skill);
 		}
 

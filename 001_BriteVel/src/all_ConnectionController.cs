@@ -389,8 +389,7 @@ public partial class all_ConnectionController : MonoBehaviour {
         IsRunning();
 
         //create new player instance and setup
-        var newPlayer = all_PlayerController.localPlayer;
-        newPlayer.SetupPlayer(comicExpo.GetUserData());
+        all_PlayerController.localPlayer.SetupPlayer(comicExpo.GetUserData());
         //create participant in the participant list.
         all_PlayerController.PlayerController.CreateNewPlayer(comicExpo.GetUserData(), true);
         //set faction in the player instance
