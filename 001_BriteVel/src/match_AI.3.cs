@@ -521,7 +521,7 @@ public partial class match_AI : all_Player
                                 if (targetCard != null)
                                 {
                                     target = targetCard.gameObject;
-                                    tempStruct.objectiveObjectID = (int)targetCard.card.GetCardObjectID();
+                                    tempStruct.objectiveObjectID = targetCard.card.GetCardObjectID();
                                 }
                                 else
                                 {

@@ -688,39 +688,39 @@ public partial class match_AI : all_Player
     //finds the most viable attacker using a given direct damage number
     match_CardBattlefield FindBestAttackerPlayerForDD(int directDamage, bool filterZeroAttack = false)
     {
-        List<match_CardBattlefield> supporterCards = match_FieldController.fieldController.playerAttackerLine.GetAliveCards();
-        List<match_CardBattlefield> deadSandvichCardsList = new List<match_CardBattlefield>();
+        List<match_CardBattlefield> attackerCards = match_FieldController.fieldController.playerAttackerLine.GetAliveCards();
+        List<match_CardBattlefield> killableCards = new List<match_CardBattlefield>();
 
-        for (int i = (supporterCards.Count - 1); i > -1; i--)
+        for (int i = (attackerCards.Count - 1); i > -1; i--)
         {
-            if ((supporterCards[i].card.currentHealth <= directDamage))
+            if ((attackerCards[i].card.currentHealth <= directDamage))
             {
                 if (!filterZeroAttack)
-                    deadSandvichCardsList.Add(supporterCards[i]);
+                    killableCards.Add(attackerCards[i]);
                 else
                 {
-                    if (supporterCards[i].card.currentAttack > 0)
-                        deadSandvichCardsList.Add(supporterCards[i]);
+                    if (attackerCards[i].card.currentAttack > 0)
+                        killableCards.Add(attackerCards[i]);
                 }
             }
         }
 
-        if (deadSandvichCardsList.Count > 0)
+        if (killableCards.Count > 0)
         {
-            SortList(ref deadSandvichCardsList, SortingOrder.DESCENDING, FilterTypes.DMG);
-            return deadSandvichCardsList[0];
+            SortList(ref killableCards, SortingOrder.DESCENDING, FilterTypes.DMG);
+            return killableCards[0];
         }
         else
         {
-            if (supporterCards.Count > 0)
+            if (attackerCards.Count > 0)
             {
                 if (filterZeroAttack)
                 {
                     List<match_CardBattlefield> attackList = new List<match_CardBattlefield>();
-                    for (int i = 0; i < supporterCards.Count; i++)
+                    for (int i = 0; i < attackerCards.Count; i++)
                     {
-                        if (supporterCards[i].card.currentAttack > 0)
-                            attackList.Add(supporterCards[i]);
+                        if (attackerCards[i].card.currentAttack > 0)
+                            attackList.Add(attackerCards[i]);
                     }
                     if (attackList.Count > 0)
                     {
@@ -736,10 +736,10 @@ public partial class match_AI : all_Player
                 if (!filterZeroAttack)
                 {
                     if (UnityEngine.Random.Range(0, 2) > 0)
-                        SortList(ref supporterCards, SortingOrder.DESCENDING, FilterTypes.DMG);
+                        SortList(ref attackerCards, SortingOrder.DESCENDING, FilterTypes.DMG);
                     else
-                        SortList(ref supporterCards, SortingOrder.DESCENDING, FilterTypes.HP);
-                    return supporterCards[0];
+                        SortList(ref attackerCards, SortingOrder.DESCENDING, FilterTypes.HP);
+                    return attackerCards[0];
                 }
                 // Reached only when filterZeroAttack is set and every living card has zero attack.
                 return null;
@@ -815,26 +815,26 @@ public partial class match_AI : all_Player
     match_CardBattlefield FindBestSupporterPlayerForDD(int directDamage, bool filterZeroAttack = false)
     {
         List<match_CardBattlefield> supporterCards = match_FieldController.fieldController.playerSupporterLine.GetAliveCards();
-        List<match_CardBattlefield> deadSandvichCardsList = new List<match_CardBattlefield>();
+        List<match_CardBattlefield> killableCards = new List<match_CardBattlefield>();
 
         for (int i = (supporterCards.Count - 1); i > -1; i--)
         {
             if ((supporterCards[i].card.currentHealth <= directDamage))
             {
                 if (!filterZeroAttack)
-                    deadSandvichCardsList.Add(supporterCards[i]);
+                    killableCards.Add(supporterCards[i]);
                 else
                 {
                     if (supporterCards[i].card.currentAttack > 0)
-                        deadSandvichCardsList.Add(supporterCards[i]);
+                        killableCards.Add(supporterCards[i]);
                 }
             }
         }
 
-        if (deadSandvichCardsList.Count > 0)
+        if (killableCards.Count > 0)
         {
-            SortList(ref deadSandvichCardsList, SortingOrder.DESCENDING, FilterTypes.DMG);
-            return deadSandvichCardsList[0];
+            SortList(ref killableCards, SortingOrder.DESCENDING, FilterTypes.DMG);
+            return killableCards[0];
         }
         else
         {
@@ -875,11 +875,11 @@ public partial class match_AI : all_Player
     //Gets the highest value card the player owns (ATTACKER)
     match_CardBattlefield GetAttackerPlayerCardByValue(FilterTypes priority, SortingOrder sortingOrder)
     {
-        List<match_CardBattlefield> supporterCards = match_FieldController.fieldController.playerAttackerLine.GetAliveCards();
-        if (supporterCards.Count > 0)
+        List<match_CardBattlefield> attackerCards = match_FieldController.fieldController.playerAttackerLine.GetAliveCards();
+        if (attackerCards.Count > 0)
         {
-            SortList(ref supporterCards, sortingOrder, priority);
-            return supporterCards[0];
+            SortList(ref attackerCards, sortingOrder, priority);
+            return attackerCards[0];
         }
         return null;
     }
