@@ -550,16 +550,16 @@ public class deck_CardInfo : MonoBehaviour {		//Card GameObject that is attached
 	public void Setup(Dictionary<string,object> cardinfo)
 	{
 		object var = null;
-		string string001;
+		string cardIdString;
 		string CardPath = all_GameConstants.GameConstants.GetNamePath ();
 		string DescriptionPath = all_GameConstants.GameConstants.GetDescriptionPath ();
 
 		if (cardinfo.TryGetValue ("card_id", out var)) {
-			string001 = var.ToString();
+			cardIdString = var.ToString();
 			// The numeric id is everything after the first two characters, e.g. "ST0001" gives 1.
 			// An id shorter than two characters throws, and non-digits after them make the
 			// conversion throw.
-			CardID = System.Convert.ToInt32 (string001.Substring (2));
+			CardID = System.Convert.ToInt32 (cardIdString.Substring (2));
 		}
 		
 		if (cardinfo.TryGetValue ("card_id", out var)) {

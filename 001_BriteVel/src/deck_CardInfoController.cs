@@ -265,7 +265,7 @@ public class deck_CardInfoController : MonoBehaviour
         {
             id = Cards[a];
             bool foundCard = false;
-            int tempholder = 0;
+            int foundIndex = 0;
 
             // Ids stay unique in DeckCardReference, because an id is added only when it is not
             // found. Each further copy adds to the existing view.
@@ -274,7 +274,7 @@ public class deck_CardInfoController : MonoBehaviour
                 if (DeckCardReference[t].cardid == id)
                 {
                     foundCard = true;
-                    tempholder = t;
+                    foundIndex = t;
                 }
             }
 
@@ -298,7 +298,7 @@ public class deck_CardInfoController : MonoBehaviour
             else
             {
 				
-                DeckCardReference[tempholder].cardreference.GetComponent<deck_CardInfo>().AddCard();
+                DeckCardReference[foundIndex].cardreference.GetComponent<deck_CardInfo>().AddCard();
             }
 
         }

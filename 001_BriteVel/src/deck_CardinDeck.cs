@@ -168,12 +168,12 @@ public class deck_CardinDeck : MonoBehaviour {
 	//Sets up the respective stats to the Card
 	public void Setup(Dictionary<string, object> cardinfo){
 		object var = null;
-		string string001;
+		string cardIdString;
 		string CardPath = all_GameConstants.GameConstants.GetNamePath ();
 
 		if (cardinfo.TryGetValue ("card_id", out var)) {
-			string001 = var.ToString();
-			CardID = System.Convert.ToInt32 (string001.Substring (2));
+			cardIdString = var.ToString();
+			CardID = System.Convert.ToInt32 (cardIdString.Substring (2));
 		}
 		
 		if (cardinfo.TryGetValue ("card_id", out var)) {

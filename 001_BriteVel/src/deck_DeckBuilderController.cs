@@ -111,8 +111,8 @@ public class deck_DeckBuilderController : MonoBehaviour {
   {
     var deckBuilder = GameObject.Find ("DeckBuilder");
 
-    ((Camera)Camera.main).GetComponent<menu_UiController>().ClosedMenu();
-    ((Camera)Camera.main).GetComponent<menu_UiController>().GotoMainMenu();
+    Camera.main.GetComponent<menu_UiController>().ClosedMenu();
+    Camera.main.GetComponent<menu_UiController>().GotoMainMenu();
     
     Destroy (deckBuilder);
   }
@@ -146,7 +146,7 @@ public class deck_DeckBuilderController : MonoBehaviour {
   public void SaveDeck ()
   {
     //Save deck here
-    if (cardNumber == 25)
+    if (cardNumber == deckcardLimit)
     {
       // remove the final ','
       string stack = DeckStack;
@@ -194,7 +194,7 @@ public class deck_DeckBuilderController : MonoBehaviour {
   /// </summary>
   public void ShowMessage (string message, int value)
   {
-    GameObject panel = Instantiate (deck_UIControllerN.UIController.GetWardMssg(value)) as GameObject;
+    GameObject panel = Instantiate (deck_UIControllerN.UIController.GetWardMssg(value));
     Text mssg = panel.GetComponentInChildren<Text>();
     mssg.text = message;
     panel.transform.SetParent (deck_UIControllerN.UIController.GetDeckviewCanvas(), false);

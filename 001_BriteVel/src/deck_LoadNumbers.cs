@@ -35,7 +35,7 @@ public class deck_LoadNumbers : MonoBehaviour {
             MaxCardNoTens.sprite = SpriteLoader.GetSprite(SpriteBundleName.numbers,
                 GameConstants.GetNumberPath(NumbersSprite.CardsF) + deck_DeckBuilderController.controller.GetDeckLimit() / 10);
             Slash.sprite = SpriteLoader.GetSprite(SpriteBundleName.numbers, GameConstants.GetNumberPath(NumbersSprite.CardsF) + "Slash");
-            PaintTheTown(Color.white);
+            PaintNumbers(Color.white);
         }
         else
         {
@@ -54,11 +54,11 @@ public class deck_LoadNumbers : MonoBehaviour {
             // if the total cards exceeded, paint red else keep white
             if (totalcards > deck_DeckBuilderController.controller.GetDeckLimit())
             {
-                PaintTheTown(Color.red);
+                PaintNumbers(Color.red);
             }
             else
             {
-                PaintTheTown(Color.white);
+                PaintNumbers(Color.white);
             }
         }
     }
@@ -66,7 +66,7 @@ public class deck_LoadNumbers : MonoBehaviour {
     /// <summary>
     /// Applies one tint to all five images so the digits and slash always match.
     /// </summary>
-    void PaintTheTown(Color change)
+    void PaintNumbers(Color change)
     {
         // changing the color of the numbers
         CurCardNoOnes.color = change;

@@ -20,7 +20,7 @@ public class deck_RemoveCard : MonoBehaviour, IBeginDragHandler, IDragHandler, I
     [SerializeField] GameObject spawnTarget;        //!< the spawning object prefab
     [SerializeField] GameObject cardZoom;           //!< the zoom object prefab
     GameObject targetDuplicate;                     //!< the duplicate created
-    deck_CardinDeck thisCard;                       //!< the card info component
+    deck_CardinDeck duplicateCard;                  //!< the card info component
 
     /** 
      * Grabs the panel and panelcontroller gameobjects
@@ -65,11 +65,11 @@ public class deck_RemoveCard : MonoBehaviour, IBeginDragHandler, IDragHandler, I
         //UI ID
         if (targetDuplicate.transform.position.x > Camera.main.ViewportToWorldPoint(new Vector3(1,0,0)).x * 0.309)
         {
-            thisCard.SwitchIcons(true);
+            duplicateCard.SwitchIcons(true);
         }
         else
         {
-            thisCard.SwitchIcons(false);
+            duplicateCard.SwitchIcons(false);
         }
     }
 
@@ -98,14 +98,14 @@ public class deck_RemoveCard : MonoBehaviour, IBeginDragHandler, IDragHandler, I
      */
     private void SpawnDuplicate()
     {
-        targetDuplicate = (GameObject)Instantiate(spawnTarget, gameObject.transform.position, gameObject.transform.rotation);
-        thisCard = targetDuplicate.GetComponent<deck_CardinDeck>();
+        targetDuplicate = Instantiate(spawnTarget, gameObject.transform.position, gameObject.transform.rotation);
+        duplicateCard = targetDuplicate.GetComponent<deck_CardinDeck>();
         // Built from the original card ID, while the ID set below copies the deck card's own ID.
-        thisCard.Setup(all_CardManager.Cardmanager.GetCardInformation(GetComponent<deck_CardinDeck>().GetOrigCardID()));
+        duplicateCard.Setup(all_CardManager.Cardmanager.GetCardInformation(GetComponent<deck_CardinDeck>().GetOrigCardID()));
         // for visual const
-        thisCard.SetCardID(GetComponent<deck_CardinDeck>().GetCardID());
+        duplicateCard.SetCardID(GetComponent<deck_CardinDeck>().GetCardID());
         // Shows a count of one, the single copy being dragged.
-        thisCard.SetCardNum(1);
+        duplicateCard.SetCardNum(1);
         // lossyScale is copied so the duplicate matches the on-screen size of the original after
         // reparenting.
         targetDuplicate.transform.localScale = gameObject.transform.lossyScale;

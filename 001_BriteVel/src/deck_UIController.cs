@@ -229,18 +229,18 @@ public class deck_UIController : MonoBehaviour {
 
   public void MenuButton (int value)
   {
-    ((Camera)Camera.main).GetComponent<menu_UiController>().ClosedMenu();
+    Camera.main.GetComponent<menu_UiController>().ClosedMenu();
     var deckBuilder = GameObject.Find ("DeckBuilder");
     Destroy (deckBuilder);
 
     // Value 3 opens the shop. Every other value is forwarded to the menu buttons.
     if (value == 3)
     {
-      ((Camera)Camera.main).GetComponent<menu_UiController>().OpenShopCanvas(false);
+      Camera.main.GetComponent<menu_UiController>().OpenShopCanvas(false);
     }
     else
     {
-      ((Camera)Camera.main).GetComponent<menu_UiController>().InvokeMenuButtons (value);
+      Camera.main.GetComponent<menu_UiController>().InvokeMenuButtons (value);
     }
   }
 
