@@ -382,9 +382,9 @@ public class match_CardBattlefield : match_Card {
                         {
                             if (attacker != null && attacker.GetComponent<match_CardBattlefield>() != null && attacker.GetComponent<match_CardBattlefield>().doubleAttack)
                             {
-                                SkillStruct test = new SkillStruct();
-                                test.objectiveObjectID = attacker.card.GetCardObjectID();
-                                ActionController.controller.AddUserAction(new UserAction(ActionTypes.Skill, new ActionParticipant(all_SkillController.Skillcontroller.MakeDoubleAttackFX, test), all_PlayerController.localPlayer.GetUserID(), false), "match_CardBattlefield:208");
+                                SkillStruct doubleAttackSkill = new SkillStruct();
+                                doubleAttackSkill.objectiveObjectID = attacker.card.GetCardObjectID();
+                                ActionController.controller.AddUserAction(new UserAction(ActionTypes.Skill, new ActionParticipant(all_SkillController.Skillcontroller.MakeDoubleAttackFX, doubleAttackSkill), all_PlayerController.localPlayer.GetUserID(), false), "match_CardBattlefield:208");
                             }
 
                             match_GameLogic.GameLogic.SetDestination(card.GetCardObjectID(), this, "match_CardBattlefield:186");
@@ -556,13 +556,13 @@ public class match_CardBattlefield : match_Card {
                 if (card.GetCardSkill(Card.CardSkillType.Defeat) != null)
                 {
                     cardOwner.GetSessionInfo().SetCurrentSelectedCard(this.gameObject);
-                    SkillStruct shatterSkilltest = new SkillStruct();
-                    shatterSkilltest.objectiveObjectID = match_FieldController.fieldController.GetIdFromObject(this.gameObject);
-                    shatterSkilltest.originObjectID = match_FieldController.fieldController.GetIdFromObject(this.gameObject);
-                    shatterSkilltest.skillID = this.gameObject.GetComponent<match_Card>().defeat_id;
+                    SkillStruct shatterSkill = new SkillStruct();
+                    shatterSkill.objectiveObjectID = match_FieldController.fieldController.GetIdFromObject(this.gameObject);
+                    shatterSkill.originObjectID = match_FieldController.fieldController.GetIdFromObject(this.gameObject);
+                    shatterSkill.skillID = this.gameObject.GetComponent<match_Card>().defeat_id;
                     if (all_GameSettings.GameSettings.debug)
                         Debug.Log("added Fx shatter to actionlist");
-                    destroyActionList.Add(new UserAction(ActionTypes.Skill, new ActionParticipant(all_SkillController.Skillcontroller.MakeDefeatFX, shatterSkilltest), all_PlayerController.localPlayer.GetUserID(), true));
+                    destroyActionList.Add(new UserAction(ActionTypes.Skill, new ActionParticipant(all_SkillController.Skillcontroller.MakeDefeatFX, shatterSkill), all_PlayerController.localPlayer.GetUserID(), true));
                 }
 
                 // deathCount goes up here and down in DestroyRoutine once the card has reached the

@@ -347,7 +347,7 @@ public class match_CardHand : match_Card
 				}
 				else if (objHitResults == base.gameObject && this.card.currentCost > this.cardOwner.GetSessionInfo().GetQuantum())
 				{
-					match_UiController.controller.SetNotifyText(67);
+					match_UiController.controller.SetNotifyText((int)match_UiController.NotifyMessId.InsufficientQuantum);
 				}
 			}
 		}
@@ -921,16 +921,16 @@ public class match_CardHand : match_Card
 		this.posInHand = handPos;
 		// Hover lifts the card 2 units above the hand container's local y, and hiding returns it
 		// to that y. Both keep the card's hand x and z.
-		float end = this.matchUiController.handContainer.transform.localPosition.y + 2f;
-		float end2 = this.matchUiController.handContainer.transform.localPosition.y;
+		float showY = this.matchUiController.handContainer.transform.localPosition.y + 2f;
+		float hideY = this.matchUiController.handContainer.transform.localPosition.y;
         // Show tween
-        this.showTween = base.transform.DOMove(new Vector3(this.posInHand.x, end, this.posInHand.z), this.tweenSpeed, false).SetSpeedBased().SetEase(Ease.OutExpo).SetAutoKill(false);
+        this.showTween = base.transform.DOMove(new Vector3(this.posInHand.x, showY, this.posInHand.z), this.tweenSpeed, false).SetSpeedBased().SetEase(Ease.OutExpo).SetAutoKill(false);
 		// Scales the child to 0.75 on hover, against 0.55 at rest.
 		this.showTween1 = base.transform.GetChild(0).DOScale(new Vector3(0.75f, 0.75f, 0f), this.tweenSpeed).SetSpeedBased().SetEase(Ease.OutExpo).SetAutoKill(false);
 		this.showTween.Pause<Tween>();
 		this.showTween1.Pause<Tween>();
 		// Hide tween
-		this.hideTween = base.transform.DOMove(new Vector3(this.posInHand.x, end2, this.posInHand.z), this.tweenSpeed, false).SetSpeedBased().SetEase(Ease.OutExpo).SetAutoKill(false);
+		this.hideTween = base.transform.DOMove(new Vector3(this.posInHand.x, hideY, this.posInHand.z), this.tweenSpeed, false).SetSpeedBased().SetEase(Ease.OutExpo).SetAutoKill(false);
 		this.hideTween1 = base.transform.GetChild(0).DOScale(new Vector3(0.55f, 0.55f, 0f), this.tweenSpeed).SetSpeedBased().SetEase(Ease.OutExpo).SetAutoKill(false);
 		this.hideTween.Pause<Tween>();
 		this.hideTween1.Pause<Tween>();
@@ -976,13 +976,11 @@ public class match_CardHand : match_Card
 						// are made. During play they sit above the card at 3.75 and 4.65.
 						if (this.card.NumberOfCardSkills() > this.cardDescBox.Count && !this.isArtefact)
 						{
-							GameObject instance = ObjPoolManager.Manager.objectPool.GetInstance(11);
-							this.cardDescBox.Add(instance);
+							this.cardDescBox.Add(ObjPoolManager.Manager.objectPool.GetInstance((int)ObjectType.DescriptionBox));
 							if (this.card.NumberOfCardSkills() > 1)
 							{
 								this.cardDescBox[0].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 3.75f, 1f, BoxPosition.Above, this.card, 0, 0, Card.CardSkillType.None);
-								GameObject instance2 = ObjPoolManager.Manager.objectPool.GetInstance(11);
-								this.cardDescBox.Add(instance2);
+								this.cardDescBox.Add(ObjPoolManager.Manager.objectPool.GetInstance((int)ObjectType.DescriptionBox));
 								this.cardDescBox[1].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 4.65f, 1f, BoxPosition.Above, this.card, 1, 0, Card.CardSkillType.None);
 							}
 							else if (this.card.NumberOfCardSkills() > 0)
@@ -995,13 +993,11 @@ public class match_CardHand : match_Card
 			}
 			else if (match_GameStateMachine.currentGameState == GameStates.Mulligan && this.isInMulligan && !this.mulled && this.isInHand && this.card.NumberOfCardSkills() > this.cardDescBox.Count && !this.isArtefact)
 			{
-				GameObject instance3 = ObjPoolManager.Manager.objectPool.GetInstance(11);
-				this.cardDescBox.Add(instance3);
+				this.cardDescBox.Add(ObjPoolManager.Manager.objectPool.GetInstance((int)ObjectType.DescriptionBox));
 				if (this.card.NumberOfCardSkills() > 1)
 				{
 					this.cardDescBox[0].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 2.8f, 1f, BoxPosition.Below, this.card, 0, 0, Card.CardSkillType.None);
-					GameObject instance4 = ObjPoolManager.Manager.objectPool.GetInstance(11);
-					this.cardDescBox.Add(instance4);
+					this.cardDescBox.Add(ObjPoolManager.Manager.objectPool.GetInstance((int)ObjectType.DescriptionBox));
 					this.cardDescBox[1].GetComponent<match_UiDescBox>().ShowDescBox(base.gameObject.transform.position, 3.7f, 1f, BoxPosition.Below, this.card, 1, 0, Card.CardSkillType.None);
 				}
 				else if (this.card.NumberOfCardSkills() > 0)

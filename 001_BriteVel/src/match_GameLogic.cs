@@ -1007,7 +1007,7 @@ public class match_GameLogic : MonoBehaviour
         if (all_PlayerController.PlayerController.GetOpponentPlayer().GetComponent<match_OpponentInfo>().GetNumberOfCardsInHand() <= 7)
         {
             Debug.Log("<color=#ff0000>ENEMY DRAW CARD</color>");
-            GameObject card = ObjPoolManager.Manager.objectPool.GetInstance(10);
+            GameObject card = ObjPoolManager.Manager.objectPool.GetInstance((int)ObjectType.EnemyCardDraw);
             all_PlayerController.PlayerController.GetOpponentPlayer().GetComponent<match_OpponentInfo>().AddCardtoEnemyHand(card);
             card.GetComponent<DrawEnemyCard>().AnimDraw(all_PlayerController.PlayerController.GetOpponentPlayer().GetComponent<match_OpponentInfo>().GetNumberOfCardsInHand(), false);
             all_PlayerController.PlayerController.GetOpponentPlayer().GetComponent<match_OpponentInfo>().AddOneCardToEnemyHandCount();
@@ -1020,7 +1020,7 @@ public class match_GameLogic : MonoBehaviour
     public void EnemyGetCard()
     {
         Debug.Log("<color=#ff0000>ENEMY SHOULD GET A CARD</color>");
-        GameObject card = ObjPoolManager.Manager.objectPool.GetInstance(10);
+        GameObject card = ObjPoolManager.Manager.objectPool.GetInstance((int)ObjectType.EnemyCardDraw);
         all_PlayerController.PlayerController.GetOpponentPlayer().GetComponent<match_OpponentInfo>().AddCardtoEnemyHand(card);
         card.GetComponent<DrawEnemyCard>().AnimDraw(all_PlayerController.PlayerController.GetOpponentPlayer().GetComponent<match_OpponentInfo>().GetNumberOfCardsInHand(), true);
         all_PlayerController.PlayerController.GetOpponentPlayer().GetComponent<match_OpponentInfo>().AddOneCardToEnemyHandCount();

@@ -28,7 +28,7 @@ public class match_QuantumController : MonoBehaviour
         all_SoundController.SoundController.PlaySfx(UI_SFX.QuantaUse);
         // Each drained point gets a slower tween, 0.25 s, then 0.3125 s, and so on, so the points
         // empty one after another from the top.
-        float dot46Speed = 1f;
+        float durationFactor = 1f;
         if (currentquantum > value)
         {
             // Goes down from the highest filled slot to index value, so value must not be greater
@@ -37,8 +37,8 @@ public class match_QuantumController : MonoBehaviour
 
             {
                 Sequence seq = DOTween.Sequence();
-                seq.Append(QuantumHolder[i].transform.GetChild(0).DOLocalMoveY(-40, dot46Speed * 0.25f)).Append(QuantumHolder[i].transform.GetChild(0).gameObject.GetComponent<Image>().DOFade(0, dot46Speed * 0.25f));
-                dot46Speed += 0.25f;
+                seq.Append(QuantumHolder[i].transform.GetChild(0).DOLocalMoveY(-40, durationFactor * 0.25f)).Append(QuantumHolder[i].transform.GetChild(0).gameObject.GetComponent<Image>().DOFade(0, durationFactor * 0.25f));
+                durationFactor += 0.25f;
             }
 
         }
@@ -50,9 +50,9 @@ public class match_QuantumController : MonoBehaviour
                 QuantumHolder[i].transform.GetChild(0).localPosition = new Vector3(0, -40);
                 seq.Append(QuantumHolder[i].transform.GetChild(0).gameObject.GetComponent<Image>().DOFade(1, 0.1f + (tempNum * (0.1f))))
                     .Append(QuantumHolder[i].transform.GetChild(0).DOLocalMoveY(0, 0.1f + (tempNum * (0.1f))));
-                // The fill tweens use tempNum, not dot46Speed, so all points in one fill run at
+                // The fill tweens use tempNum, not durationFactor, so all points in one fill run at
                 // the same speed.
-                dot46Speed += 0.25f;
+                durationFactor += 0.25f;
 
 
             }

@@ -1814,7 +1814,7 @@ public class match_Session : MonoBehaviour
 
 			}
 
-			float yPos222 = 0;
+			float yPosMid = 0;
 			float yPostop = 3f;
 			float yPosbot = -1f;
 
@@ -1831,24 +1831,24 @@ public class match_Session : MonoBehaviour
 
 			if (listOfCardsInHand.Count == 1) {
 
-				listOfCardsInHand [0].transform.DOMove (new Vector3(center, yPos222, zPos), repositionTime);
+				listOfCardsInHand [0].transform.DOMove (new Vector3(center, yPosMid, zPos), repositionTime);
 
 			} else if (listOfCardsInHand.Count == 2) {
 
-				listOfCardsInHand [0].transform.DOMove (new Vector3(center - (gap)/2, yPos222, zPos), repositionTime);
-				listOfCardsInHand [1].transform.DOMove (new Vector3(center + (gap)/2, yPos222, zPos), repositionTime);
+				listOfCardsInHand [0].transform.DOMove (new Vector3(center - (gap)/2, yPosMid, zPos), repositionTime);
+				listOfCardsInHand [1].transform.DOMove (new Vector3(center + (gap)/2, yPosMid, zPos), repositionTime);
 									
 			} else if (listOfCardsInHand.Count == 3) {
 
-				listOfCardsInHand [0].transform.DOMove (new Vector3(0 - (gap), yPos222, zPos), repositionTime);
-				listOfCardsInHand [1].transform.DOMove (new Vector3(center, yPos222, zPos), repositionTime);
-				listOfCardsInHand [2].transform.DOMove (new Vector3(0 + (gap), yPos222, zPos), toHandTime);		
+				listOfCardsInHand [0].transform.DOMove (new Vector3(0 - (gap), yPosMid, zPos), repositionTime);
+				listOfCardsInHand [1].transform.DOMove (new Vector3(center, yPosMid, zPos), repositionTime);
+				listOfCardsInHand [2].transform.DOMove (new Vector3(0 + (gap), yPosMid, zPos), toHandTime);		
 
 			} else if (listOfCardsInHand.Count == 4) {
-				listOfCardsInHand [0].transform.DOMove (new Vector3(0 - (gap) * 1.5f, yPos222, zPos), repositionTime);
-				listOfCardsInHand [1].transform.DOMove (new Vector3(0 - (gap) / 2, yPos222, zPos), repositionTime);
-				listOfCardsInHand [2].transform.DOMove (new Vector3(0 + (gap) / 2, yPos222, zPos), repositionTime);
-				listOfCardsInHand [3].transform.DOMove (new Vector3(0 + (gap) * 1.5f, yPos222, zPos), repositionTime);
+				listOfCardsInHand [0].transform.DOMove (new Vector3(0 - (gap) * 1.5f, yPosMid, zPos), repositionTime);
+				listOfCardsInHand [1].transform.DOMove (new Vector3(0 - (gap) / 2, yPosMid, zPos), repositionTime);
+				listOfCardsInHand [2].transform.DOMove (new Vector3(0 + (gap) / 2, yPosMid, zPos), repositionTime);
+				listOfCardsInHand [3].transform.DOMove (new Vector3(0 + (gap) * 1.5f, yPosMid, zPos), repositionTime);
 							
 			} else if (listOfCardsInHand.Count == 5) {
 				listOfCardsInHand [0].transform.DOMove (new Vector3(0 - (gap), yPostop, zPos), repositionTime);

@@ -236,7 +236,7 @@ public class match_UiActionTarget : MonoBehaviour
         if (cardDescBox.Count <= 0 && !match_GameLogic.GameLogic.sessionDone)
         {
             // Box instances come from pool slot 11 and are returned by HideDescBox, not destroyed.
-            descbox = ObjPoolManager.Manager.objectPool.GetInstance(11);
+            descbox = ObjPoolManager.Manager.objectPool.GetInstance((int)ObjectType.DescriptionBox);
             cardDescBox.Add(descbox);
             SetDescText();
             switch (target)

@@ -466,20 +466,20 @@ public class match_UiController : MonoBehaviour
 	}
 
 	public void UpdatePlayerQuantum(){
-		int quantA = all_PlayerController.localPlayer.GetSessionInfo().GetQuantum();
-		int quantB = all_PlayerController.localPlayer.GetSessionInfo().GetMaxQuantum();
+		int currentQuantum = all_PlayerController.localPlayer.GetSessionInfo().GetQuantum();
+		int maxQuantum = all_PlayerController.localPlayer.GetSessionInfo().GetMaxQuantum();
 
 		// The text shows current over maximum, e.g. 3 of 5 as "3/5".
-		playerQuantumValue.text = quantA.ToString() + "/" + quantB.ToString();
+		playerQuantumValue.text = currentQuantum.ToString() + "/" + maxQuantum.ToString();
 	}
 
 
 
 	public void UpdateOpponentQuantum(){
-		int quantA = all_PlayerController.PlayerController.GetOpponentPlayerObject().GetComponent<match_OpponentInfo>().GetQuantum();
-		int quantB = all_PlayerController.PlayerController.GetOpponentPlayerObject().GetComponent<match_OpponentInfo>().GetMaxQuantum();
+		int currentQuantum = all_PlayerController.PlayerController.GetOpponentPlayerObject().GetComponent<match_OpponentInfo>().GetQuantum();
+		int maxQuantum = all_PlayerController.PlayerController.GetOpponentPlayerObject().GetComponent<match_OpponentInfo>().GetMaxQuantum();
 		
-		enemyQuantumValue.text = quantA.ToString() + "/" + quantB.ToString();
+		enemyQuantumValue.text = currentQuantum.ToString() + "/" + maxQuantum.ToString();
 	}
 
 	public void ShowGameOverScreen(string text, string winnerID){
@@ -539,8 +539,8 @@ public class match_UiController : MonoBehaviour
 			SetEnemyFaction();
 
 			// Points are turned into a rank first, then the rank picks the sprite.
-			int points = all_GameConstants.GameConstants.GetRankFromPoints( all_PlayerController.localPlayer.GetUserPoints());
-			playersRankImage.sprite = all_GameConstants.GameConstants.GetAiRank(points);
+			int rank = all_GameConstants.GameConstants.GetRankFromPoints( all_PlayerController.localPlayer.GetUserPoints());
+			playersRankImage.sprite = all_GameConstants.GameConstants.GetAiRank(rank);
 	}
 
 	public void UpdatePlayersHealthValue(){
@@ -761,9 +761,9 @@ public class match_UiController : MonoBehaviour
 	public void SetOpponentInfo(all_Player opponent){
 
 		enemysNameText.text = "Sophia";		
-		int points = all_GameConstants.GameConstants.GetRankFromPoints( opponent.GetUserPoints());
+		int rank = all_GameConstants.GameConstants.GetRankFromPoints( opponent.GetUserPoints());
 		enemyImagePath = "CardPictures/" + opponent.GetAvatarID();
-		enemysRankImage.sprite = all_GameConstants.GameConstants.GetAiRank(points);
+		enemysRankImage.sprite = all_GameConstants.GameConstants.GetAiRank(rank);
 	}
 
 	public void ShowEnemyCardsInHand(int numberOfCards){

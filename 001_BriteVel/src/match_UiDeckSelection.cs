@@ -121,7 +121,7 @@ using UnityEngine.UI;
 		{
 			Color newcolor;
 			var cardID = string.Empty;
-			var hexColorClncs = string.Empty;
+			var hexColor = string.Empty;
 			var textIDDesc = 0;
 			var textIDTitle = 0;
 			var difficulty = 1;
@@ -132,7 +132,7 @@ using UnityEngine.UI;
 					textIDTitle = 81;
 					cardID = "FE0016";
 					all_ConnectionController.Connectioncontroller.gameObject.GetComponent<ComicExpoMain>().ChangeDeck(3);
-					hexColorClncs = "#675481FF";
+					hexColor = "#675481FF";
 					difficulty = 3;
 
 					break;
@@ -141,7 +141,7 @@ using UnityEngine.UI;
 					textIDTitle = 80;
 					cardID = "FE0132";
 					all_ConnectionController.Connectioncontroller.gameObject.GetComponent<ComicExpoMain>().ChangeDeck(0);
-					hexColorClncs = "#CE3F3FFF";
+					hexColor = "#CE3F3FFF";
 					difficulty = 1;
 					break;
 				case DeckType.Gear:
@@ -149,7 +149,7 @@ using UnityEngine.UI;
 					textIDTitle = 82;
 					cardID = "FE0092";
 					all_ConnectionController.Connectioncontroller.gameObject.GetComponent<ComicExpoMain>().ChangeDeck(2);
-					hexColorClncs = "#D7D457FF";
+					hexColor = "#D7D457FF";
 					difficulty = 2;
 					break;
 				case DeckType.Strategem:
@@ -157,7 +157,7 @@ using UnityEngine.UI;
 					textIDTitle = 83;
 					cardID = "FE0074";
 					all_ConnectionController.Connectioncontroller.gameObject.GetComponent<ComicExpoMain>().ChangeDeck(1);
-					hexColorClncs = "#358EACFF";
+					hexColor = "#358EACFF";
 					difficulty = 2;
 					break;
 				// DeckType.None keeps text ids at 0, an empty card id and no colour, so the colour
@@ -196,7 +196,7 @@ using UnityEngine.UI;
 
 			match_UiDeck.UiDeckController.AdjustDifficulty(difficulty);
 			match_UiDeck.UiDeckController.selectedDeckImage.color = Color.white;
-			if (ColorUtility.TryParseHtmlString(hexColorClncs, out newcolor))
+			if (ColorUtility.TryParseHtmlString(hexColor, out newcolor))
 			{
 				match_UiDeck.UiDeckController.highlightDeckImage.color = newcolor;
 			}

@@ -26,7 +26,7 @@ public class menu_AvatarContainer : MonoBehaviour {
 
 		if (avatarPrefab != null) {
 			for (int i = 0; i < usercards.Count; i++) {
-				GameObject avatar = Instantiate (avatarPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject avatar = Instantiate (avatarPrefab, Vector3.zero, Quaternion.identity);
 				System.Object objToGet = null;
 				if(usercards[i].TryGetValue("card_id", out objToGet))
 				{
@@ -48,10 +48,10 @@ public class menu_AvatarContainer : MonoBehaviour {
 			// Five avatars, indices 0 to 4, each passed to GetAvatar and stored as the avatar
 			// type.
 			for (int i = 0; i < 5; i++) {
-				GameObject avatar = Instantiate (avatarPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject avatar = Instantiate (avatarPrefab, Vector3.zero, Quaternion.identity);
 				// The TargetCard child shows the character portrait over the shared background
 				// sprite.
-				GameObject clicked = Instantiate((GameObject)Resources.Load("Prefabs/TargetCard"), Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject clicked = Instantiate((GameObject)Resources.Load("Prefabs/TargetCard"), Vector3.zero, Quaternion.identity);
 				avatar.GetComponent<Image>().sprite = (Sprite)Resources.Load("Character/BG/p2", typeof(Sprite));
 				clicked.GetComponent<Image>().sprite = all_PlayerController.PlayerController.GetLocalPlayer().GetAvatar(i);
 				avatar.transform.SetParent (avatarContainer.transform, false);

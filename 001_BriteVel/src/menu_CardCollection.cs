@@ -66,7 +66,7 @@ public class menu_CardCollection : MonoBehaviour {
 				// rebuilds reuse them by index.
 				if(listOfCardGameObjects.Count < playerscardset.Count)
 				{
-					listOfCardGameObjects.Add(ObjPoolManager.Manager.objectPool.GetInstance(7));
+					listOfCardGameObjects.Add(ObjPoolManager.Manager.objectPool.GetInstance((int)ObjectType.CardCollection));
 				}
 				listOfCardGameObjects[i].GetComponent<deck_CardInfo>().Setup(card);
 				listOfCardGameObjects[i].GetComponent<menu_CardZoom>().SetParent(TargetPanel);

@@ -10,7 +10,7 @@ public class menu_CardZoom : MonoBehaviour {
 	public void ShowCard (deck_CardInfo cardinfo)
 	{
         // The zoomed copy starts at this card's position and is reparented under TargetPanel.
-        GameObject tempCardZoom = (GameObject)Instantiate(cardZoom, gameObject.transform.position, gameObject.transform.rotation);
+        GameObject tempCardZoom = Instantiate(cardZoom, gameObject.transform.position, gameObject.transform.rotation);
         // Needs SetParent and SetPaneltoToggle called first or TargetPanel and PaneltoToggle are
         // unset.
         tempCardZoom.GetComponentInChildren<deck_CardInfo>().Setup(all_CardManager.Cardmanager.GetCardInformation(cardinfo.GetOrigCardID()));   //gets original value ofcard, not the one that has been modified by a card

@@ -349,7 +349,7 @@ public class GameEventManager : MonoBehaviour
 
             GameEvent gameEvent = new GameEvent(advertiseID, imgURL, advURL, startDate, endDate, isEvent, message);
 
-            GameObject gameEventObject = Instantiate(eventPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject gameEventObject = Instantiate(eventPrefab, Vector3.zero, Quaternion.identity);
             gameEventObject.transform.SetParent(eventContainer.transform);
             gameEventObject.GetComponent<menu_GameEventObject>().SetReference(this, gameEvent);
 

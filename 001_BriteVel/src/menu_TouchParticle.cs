@@ -68,7 +68,7 @@ public class menu_TouchParticle : MonoBehaviour
 		// Fixed z of 2 places particles at the same depth regardless of the camera's reported
 		// depth.
 		fingerPos = new Vector3(fingerPos.x, fingerPos.y, 2);
-		currentMovingParticleSystem = Instantiate(touchParticle, fingerPos, Quaternion.identity) as GameObject;
+		currentMovingParticleSystem = Instantiate(touchParticle, fingerPos, Quaternion.identity);
 	}
 	
 	private void OnClick() 

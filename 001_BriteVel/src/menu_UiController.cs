@@ -398,9 +398,9 @@ public class menu_UiController : MonoBehaviour {
       OnPromptCall = null;
 
       // Get screen ratio
-      float Height = Screen.width;
-      float Width = Screen.height;
-      Screenratio = Height / Width;
+      float Width = Screen.width;
+      float Height = Screen.height;
+      Screenratio = Width / Height;
     }
 
     public void SetRequestNotificationNumber (int requests) {
@@ -823,8 +823,8 @@ public class menu_UiController : MonoBehaviour {
 				// it, so on later openings indexes 0 to 19 refer to the first entries. When pool 4
 				// is empty, RankList[i] must already exist or it throws.
 				for(int i = 0; i<20; i++){
-					if(ObjPoolManager.Manager.objectPool.Count(4)>0){
-						RankList.Add(ObjPoolManager.Manager.objectPool.GetInstance(4).GetComponent<menu_LoadRank>());
+					if(ObjPoolManager.Manager.objectPool.Count((int)ObjectType.Ranking)>0){
+						RankList.Add(ObjPoolManager.Manager.objectPool.GetInstance((int)ObjectType.Ranking).GetComponent<menu_LoadRank>());
 						RankList[i].gameObject.transform.SetParent (RankParent, false);
 					}
 					RankList [i].Position = i + 1;
