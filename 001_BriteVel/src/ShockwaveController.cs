@@ -27,7 +27,7 @@ public class ShockwaveController : MonoBehaviour
     {
         for (int i = 0; i < objPoolNumber; i++)
         {
-            GameObject shockwaveCamObj = (GameObject)Instantiate(shockwaveCamPrefab);
+            GameObject shockwaveCamObj = Instantiate(shockwaveCamPrefab);
             RippleEffect shockwaveCamScript = shockwaveCamObj.GetComponent<RippleEffect>();
             // The ID is the pool size before this camera is added, so IDs run 0, 1, 2… and stay
             // unique. ShockwaveDone relies on this to find the camera.
@@ -72,7 +72,7 @@ public class ShockwaveController : MonoBehaviour
         // activated a few lines below.
         if (idleShockwaveCams.Count == 0)
         {
-            GameObject shockwaveCamObj = (GameObject)Instantiate(shockwaveCamPrefab);
+            GameObject shockwaveCamObj = Instantiate(shockwaveCamPrefab);
             RippleEffect shockwaveCamScript = shockwaveCamObj.GetComponent<RippleEffect>();
             shockwaveCamScript.SetID(idleShockwaveCams.Count + activeShockwaveCams.Count);
 

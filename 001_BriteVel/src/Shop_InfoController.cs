@@ -42,7 +42,7 @@ public class Shop_InfoController : MonoBehaviour
             for (int j = 0; j < list.Count; j++)
             {
 
-                tempitem = (GameObject)Instantiate(BuildingItem, gameObject.transform.position, gameObject.transform.rotation);
+                tempitem = Instantiate(BuildingItem, gameObject.transform.position, gameObject.transform.rotation);
                 // SetParent below keeps local values, so this world scale becomes the item's local
                 // scale under the panel.
                 tempitem.transform.localScale = gameObject.transform.lossyScale;
@@ -51,7 +51,7 @@ public class Shop_InfoController : MonoBehaviour
                 // tutorial step 5.
                 if(i == 0 && j == 0){
 
-                    if(all_ConnectionController.Connectioncontroller.tutorialFlag == 5){
+                    if(all_ConnectionController.Connectioncontroller.tutorialFlag == (int)Tutorial.ShopTutorial){
                         ShopTutorial.shopTutorial.cardSet = tempitem.GetComponent<Shop_ItemInfo>();
 
                     }

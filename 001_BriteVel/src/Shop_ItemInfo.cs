@@ -275,7 +275,7 @@ public class Shop_ItemInfo : MonoBehaviour
     /// </summary>
     public void OpenPrompt()
     {
-        target = (GameObject)Instantiate(PromptMssg);
+        target = Instantiate(PromptMssg);
         Shop_ItemDepth iDepthInfo;
         if (itemType == 1)
         {

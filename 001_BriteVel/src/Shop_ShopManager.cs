@@ -270,7 +270,7 @@ public class Shop_ShopManager : MonoBehaviour {
     /// </summary>
     public string GetRarestCardID()
     {
-        object valuess = null;
+        object value = null;
         string cardid = string.Empty;
 
         int rarity = 0;
@@ -278,26 +278,26 @@ public class Shop_ShopManager : MonoBehaviour {
 
         foreach (Dictionary<string, object> cardInfo in listOfItemsOnCards)
         {
-            if (cardInfo.TryGetValue("rarity", out valuess))
+            if (cardInfo.TryGetValue("rarity", out value))
             {
-                if (System.Convert.ToInt32(valuess.ToString()) > rarity)
+                if (System.Convert.ToInt32(value.ToString()) > rarity)
                 {
-                    rarity = System.Convert.ToInt32(valuess.ToString());
+                    rarity = System.Convert.ToInt32(value.ToString());
 
-                    if (cardInfo.TryGetValue("card_id", out valuess))
+                    if (cardInfo.TryGetValue("card_id", out value))
                     {
-                        cardid = valuess.ToString();
+                        cardid = value.ToString();
                     }
 
-                    if (cardInfo.TryGetValue("cost", out valuess))
+                    if (cardInfo.TryGetValue("cost", out value))
                     {
-                        if (System.Convert.ToInt32(valuess.ToString()) > cost)
+                        if (System.Convert.ToInt32(value.ToString()) > cost)
                         {
-                            cost = System.Convert.ToInt32(valuess.ToString());
+                            cost = System.Convert.ToInt32(value.ToString());
 
-                            if (cardInfo.TryGetValue("card_id", out valuess))
+                            if (cardInfo.TryGetValue("card_id", out value))
                             {
-                                cardid = valuess.ToString();
+                                cardid = value.ToString();
                             }
                         }
                     }

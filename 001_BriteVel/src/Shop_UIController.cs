@@ -102,8 +102,7 @@ public class Shop_UIController : MonoBehaviour
 
     public void GobackMainMenu()
     {
-		GameObject temp = GameObject.Find ("MainShop");
-		Destroy (temp);
+		Destroy (GameObject.Find ("MainShop"));
         menu_UiController.UIController.ClosedMenu();
         menu_UiController.UIController.PreviousMenu(true);
     }
@@ -126,8 +125,8 @@ public class Shop_UIController : MonoBehaviour
 
     public void OpenPrompt(int promptindex)
     {
-        GameObject targetpooup = Instantiate(PromptMssg[promptindex]);
-        targetpooup.transform.SetParent(FrontPanel, false);
+        GameObject targetPopup = Instantiate(PromptMssg[promptindex]);
+        targetPopup.transform.SetParent(FrontPanel, false);
 
     }
 
@@ -153,8 +152,7 @@ public class Shop_UIController : MonoBehaviour
     {
         menu_UiController.UIController.ClosedMenu();
         menu_UiController.UIController.GotoMainMenu();
-		GameObject temp = GameObject.Find ("MainShop");
-		Destroy (temp);
+		Destroy (GameObject.Find ("MainShop"));
     }
 
 	public void SetNumberOfPacksToOpen(int numberOfPacks){
@@ -183,7 +181,7 @@ public class Shop_UIController : MonoBehaviour
 		if (numberOfPacksToOpen > 1) {
 			OpenPack ();
 			numberOfPacksToOpen--;					
-		}else if(all_ConnectionController.Connectioncontroller.tutorialFlag > 6){
+		}else if(all_ConnectionController.Connectioncontroller.tutorialFlag > (int)Tutorial.DeckTutorial){
 			targetprompt.SetActive(true);
 		}
 	}

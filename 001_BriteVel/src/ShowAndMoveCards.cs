@@ -115,7 +115,7 @@ public class ShowAndMoveCards : MonoBehaviour {
             DestroyPack();
             counter++;
             // During the shop tutorial (tutorialFlag 5), it is advanced through BuySetDone.
-            if (all_ConnectionController.Connectioncontroller.tutorialFlag == 5)
+            if (all_ConnectionController.Connectioncontroller.tutorialFlag == (int)Tutorial.ShopTutorial)
             {
                 ShopTutorial.shopTutorial.BuySetDone();
             }
@@ -143,7 +143,7 @@ public class ShowAndMoveCards : MonoBehaviour {
             // example, n = 3 keeps 10 to 14.
             if (i < ((5 * Shop_UIController.UIController.GetNumberOfPacksToOpen() )) && i >= ((Shop_UIController.UIController.GetNumberOfPacksToOpen()-1)*5))
             {
-                string cardt = card.Value as string;
+                string cardt = card.Value;
                 Debug.Log("CARD ID: " + cardt);
                 cardid = cardt.ToString();
                 NewCards[y].GetComponentInChildren<deck_CardInfo>().Setup(all_CardManager.Cardmanager.GetCard(cardt));

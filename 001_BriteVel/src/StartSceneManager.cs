@@ -142,7 +142,7 @@ public class StartSceneManager : MonoBehaviour
     {
         // Only one registration canvas is tracked; calling this again leaves the previous instance
         // alive.
-        registerCanvas = (GameObject)Instantiate(RegistrationPrefab);
+        registerCanvas = Instantiate(RegistrationPrefab);
         switchCanvas.SetActive(false);
         switchDecisionCanvas.SetActive(false);
     }

@@ -265,7 +265,7 @@ public class Tutorial_BattleManager : MonoBehaviour
 		tapAllowed = false;
 		yield return new WaitForSeconds(2);
 		all_SoundController.SoundController.PlayRandomPlaceCardSound();
-		GameObject card = Instantiate(Tutorial_FieldController.fieldController.AiTutorialBattleCard, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+		GameObject card = Instantiate(Tutorial_FieldController.fieldController.AiTutorialBattleCard, new Vector3(0, 0, 0), Quaternion.identity);
 		Tutorial_FieldController.fieldController.tutorialGameFields[4].SetFieldColor(all_PlayerController.PlayerController.clientColor);
 
 		card.transform.position = Tutorial_FieldController.fieldController.tutorialGameFields[4].gameObject.transform.position;
@@ -282,7 +282,7 @@ public class Tutorial_BattleManager : MonoBehaviour
 		tapAllowed = false;
 		yield return new WaitForSeconds(2);
 		all_SoundController.SoundController.PlayRandomPlaceCardSound();
-		GameObject card = Instantiate(Tutorial_FieldController.fieldController.AiTutorialBattleCard, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+		GameObject card = Instantiate(Tutorial_FieldController.fieldController.AiTutorialBattleCard, new Vector3(0, 0, 0), Quaternion.identity);
 		// The field that gets colored is 4, while the card is placed on field 6.
 		Tutorial_FieldController.fieldController.tutorialGameFields[4].SetFieldColor(all_PlayerController.PlayerController.clientColor);
 
@@ -305,7 +305,7 @@ public class Tutorial_BattleManager : MonoBehaviour
 	{
 		yield return new WaitForSeconds(3);
 		all_SoundController.SoundController.PlaySfx(SFX.PlaceSkill, false);
-		GameObject sniperSkill = Instantiate(Tutorial_FieldController.fieldController.SniperSkill, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+		GameObject sniperSkill = Instantiate(Tutorial_FieldController.fieldController.SniperSkill, new Vector3(0, 0, 0), Quaternion.identity);
 		snipserSkillImage = sniperSkill.GetComponentInChildren<Image>();
 		sniperSkill.transform.position = Tutorial_FieldController.fieldController.listOfEnemySkillFields[0].gameObject.transform.position;
 
@@ -321,7 +321,7 @@ public class Tutorial_BattleManager : MonoBehaviour
 		tapAllowed = false;
         yield return new WaitForSeconds(2);
         all_SoundController.SoundController.PlayRandomPlaceCardSound();
-        GameObject card = Instantiate(Tutorial_FieldController.fieldController.AiLongRangeBattleCard, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+        GameObject card = Instantiate(Tutorial_FieldController.fieldController.AiLongRangeBattleCard, new Vector3(0,0,0), Quaternion.identity);
 
         Tutorial_FieldController.fieldController.tutorialGameFields[1].SetFieldColor(all_PlayerController.PlayerController.clientColor);
 
@@ -338,7 +338,7 @@ public class Tutorial_BattleManager : MonoBehaviour
 		tapAllowed = false;
         yield return new WaitForSeconds(2);
         all_SoundController.SoundController.PlayRandomPlaceCardSound();
-        GameObject card = Instantiate(Tutorial_FieldController.fieldController.AiTutorialBattleCard, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+        GameObject card = Instantiate(Tutorial_FieldController.fieldController.AiTutorialBattleCard, new Vector3(0, 0, 0), Quaternion.identity);
         Tutorial_FieldController.fieldController.tutorialGameFields[5].SetFieldColor(all_PlayerController.PlayerController.clientColor);
 
         card.transform.position = Tutorial_FieldController.fieldController.tutorialGameFields[5].gameObject.transform.position;

@@ -136,10 +136,10 @@ public class Tutorial_CardSkill : MonoBehaviour {
 			
 			if (Tutorial_BattleManager.tutorialBattleManager.GetAllowedAction().Contains(AllowedAction.DragSkill))
 			{
-				int expiredItem = TryGetTargetID(Tutorial_BattleManager.tutorialBattleManager.GetCurrentTargetID());
-				Debug.Log("Allowed ID: "+Tutorial_BattleManager.tutorialBattleManager.GetCurrentTargetID()+" itemID: "+ expiredItem);
+				int matchedTargetID = TryGetTargetID(Tutorial_BattleManager.tutorialBattleManager.GetCurrentTargetID());
+				Debug.Log("Allowed ID: "+Tutorial_BattleManager.tutorialBattleManager.GetCurrentTargetID()+" itemID: "+ matchedTargetID);
 
-				if (expiredItem != -999)
+				if (matchedTargetID != -999)
 				{
 					Debug.Log("right ID");
 
@@ -147,7 +147,7 @@ public class Tutorial_CardSkill : MonoBehaviour {
 						{
 							Tutorial_FieldController.fieldController.longRangeCard.EnableTargetLayer();
 							Debug.Log($"current selected: {this.gameObject}");
-							GameObject go = Instantiate (draggableIcon, transform.position, Quaternion.identity) as GameObject;
+							GameObject go = Instantiate (draggableIcon, transform.position, Quaternion.identity);
 							all_TouchController.TouchController.SetObjectToDrag(go);
 							ClickedOnSkill ();
 						}

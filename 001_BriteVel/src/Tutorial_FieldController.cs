@@ -71,17 +71,17 @@ public class Tutorial_FieldController : MonoBehaviour {
 			
 			if(task != null){
 				all_SoundController.SoundController.PlaySfx(SFX.SuperRare, false);
-				GameObject e = Instantiate(tutorialBattleCardPrefab, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+				GameObject battleCard = Instantiate(tutorialBattleCardPrefab, new Vector3(0,0,0), Quaternion.identity);
 				
 				if(all_PlayerController.PlayerController != null){
 					// Field index 7 is where the player's card lands in this script, so it is
 					// tinted in the client colour; reordering tutorialGameFields breaks this.
 					tutorialGameFields[7].SetFieldColor(all_PlayerController.PlayerController.clientColor);
 				}
-				Tutorial_BattleManager.tutorialBattleManager.astroCard = e.GetComponent<Tutorial_CardBattle>();
+				Tutorial_BattleManager.tutorialBattleManager.astroCard = battleCard.GetComponent<Tutorial_CardBattle>();
 				Tutorial_BattleManager.tutorialBattleManager.astroCard.SetIsDisable(true);
 				Tutorial_BattleManager.tutorialBattleManager.astroCard.SetAsNotReady();
-				e.transform.position = field.transform.position;
+				battleCard.transform.position = field.transform.position;
 			}
 		} 
 		}
@@ -96,7 +96,7 @@ public class Tutorial_FieldController : MonoBehaviour {
 					// freeze skill; a third drop instantiates another freeze card and overwrites
 					// freezeSkill.
 					if(skillsPlaced == 0){
-						GameObject skill = Instantiate(tutorialMortarSkillCardPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+						GameObject skill = Instantiate(tutorialMortarSkillCardPrefab, Vector3.zero, Quaternion.identity);
 						
 						skill.GetComponent<Tutorial_CardSkill>().isSelected = false;
 						
@@ -107,7 +107,7 @@ public class Tutorial_FieldController : MonoBehaviour {
 						skillsPlaced++;
 						
 					}else{
-						GameObject skill = Instantiate(tutorialFreezeSkillCardPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+						GameObject skill = Instantiate(tutorialFreezeSkillCardPrefab, Vector3.zero, Quaternion.identity);
 						
 						skill.GetComponent<Tutorial_CardSkill>().isSelected = false;
 						

@@ -20,8 +20,8 @@ public class Tutorial_GameField : MonoBehaviour {
 	match_HiddenSkillCard hiddenSkillCardReference;
 	public AreaType fieldType;
 
-	Color _all_PlayerColor;
-	Color _all_PlayerColorAlphaDown;
+	Color _playerColor;
+	Color _playerColorAlphaDown;
 	#endregion
 
 	#region Images&visuals
@@ -166,15 +166,15 @@ public class Tutorial_GameField : MonoBehaviour {
 
 		if(crackImage != null)
 			crackImage.CrossFadeAlpha(0,0,true);
-		StartCoroutine(Njiappa());
+		StartCoroutine(MoveCardRefToField());
 	}
 
 
 
-	public void SetFieldColor(Color all_PlayerColor)
+	public void SetFieldColor(Color playerColor)
 	{
-		_all_PlayerColor = all_PlayerColor;
-		_all_PlayerColorAlphaDown = new Color(_all_PlayerColor.r, _all_PlayerColor.g,_all_PlayerColor.b,0.8f);
+		_playerColor = playerColor;
+		_playerColorAlphaDown = new Color(_playerColor.r, _playerColor.g,_playerColor.b,0.8f);
 		StartCoroutine(IESetFieldColor());
 	}
 
@@ -191,10 +191,10 @@ public class Tutorial_GameField : MonoBehaviour {
 	/// </summary>
 	IEnumerator IESetFieldColor(){
 		yield return StartCoroutine(IETurnLightOn());
-		StartCoroutine(IELightToall_PlayerColor());
+		StartCoroutine(IELightToPlayerColor());
 		yield return new WaitForSeconds (0.1f);
-		yield return StartCoroutine(IEChangeFieldColor(_all_PlayerColor,0.5f));
-		yield return  StartCoroutine(IEChangeFieldColor(_all_PlayerColorAlphaDown, 0.3f));
+		yield return StartCoroutine(IEChangeFieldColor(_playerColor,0.5f));
+		yield return  StartCoroutine(IEChangeFieldColor(_playerColorAlphaDown, 0.3f));
 		
 		StartCoroutine(RandomTimeColorFlickering());
 	}
@@ -305,7 +305,7 @@ public class Tutorial_GameField : MonoBehaviour {
 	void TurnLightOff(){ fieldLights.color = new Color(255,255,255,0);}
 	void TurnLightOn(){ fieldLights.color = Color.white;}
 
-	IEnumerator IELightToall_PlayerColor(){
+	IEnumerator IELightToPlayerColor(){
 		
 		float elapsedTime = 0.0f;
 		Color startingColor = fieldLights.color;
@@ -315,11 +315,11 @@ public class Tutorial_GameField : MonoBehaviour {
 			// Divides by flickTime (0.3 after IETurnLightOn) while looping for 0.5 s, so the
 			// colour reaches its target early and clamps.
 			float fraction = (elapsedTime / flickTime);
-			fieldLights.color = Color.Lerp (startingColor, _all_PlayerColorAlphaDown, fraction);
+			fieldLights.color = Color.Lerp (startingColor, _playerColorAlphaDown, fraction);
 			elapsedTime += Time.deltaTime;
 			yield return null;
 		}
-		fieldLights.color = _all_PlayerColorAlphaDown;
+		fieldLights.color = _playerColorAlphaDown;
 		yield return null;
 	}
 
@@ -347,7 +347,7 @@ public class Tutorial_GameField : MonoBehaviour {
 		targetLayer.SetActive(false);
 	}
 
-	IEnumerator Njiappa(){
+	IEnumerator MoveCardRefToField(){
 		// Waits a frame end so layout has positioned this field before the card is moved onto it.
 		yield return new WaitForEndOfFrame();
 		if(cardRef != null){

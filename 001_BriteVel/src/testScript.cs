@@ -123,8 +123,8 @@ public class testScript : MonoBehaviour {
         positions.Clear();
         // The count is 5 to 14, since the upper bound of the integer Range is exclusive. Each
         // point has integer x and y in -30..29 and a fixed z of 10.
-        int randCant = Random.Range(5, 15);
-        for (int i = 0; i < randCant; i++)
+        int pointCount = Random.Range(5, 15);
+        for (int i = 0; i < pointCount; i++)
             positions.Add(new Vector3(Random.Range(-30, 30), Random.Range(-30, 30), 10));
 
         roadMap.AddLine(positions,lineRenderMat);
@@ -136,7 +136,7 @@ public class testScript : MonoBehaviour {
         {
             for (int i = 0; i < 5; i++)
             {
-                GameObject currCard = Instantiate(cardPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject currCard = Instantiate(cardPrefab, Vector3.zero, Quaternion.identity);
                 currCard.GetComponent<testSceneHandCard>().reference = this;
                 listOfCardsInHand.Add(currCard);
             }

@@ -809,11 +809,11 @@ public class tutorial_ConversationController : MonoBehaviour
         {
             mapTutorialS.ShowTutorialBattleStage();
         }
-        else if (all_ConnectionController.Connectioncontroller.tutorialFlag == 5)
+        else if (all_ConnectionController.Connectioncontroller.tutorialFlag == (int)Tutorial.ShopTutorial)
         {
             Debug.Log("showShopppp!!!");
         }
-        else if (all_ConnectionController.Connectioncontroller.tutorialFlag == 6)
+        else if (all_ConnectionController.Connectioncontroller.tutorialFlag == (int)Tutorial.DeckTutorial)
         {
             ShowDeckButton();
         }
