@@ -234,9 +234,9 @@ public class ActionController
 		}
 	}
 
-	public void AddDestroyAtCurrent(List<UserAction> temp)
+	public void AddDestroyAtCurrent(List<UserAction> destroyActions)
 	{
-		currentActionList.InsertRange(0,temp);
+		currentActionList.InsertRange(0,destroyActions);
 	}
 
 	/// <summary>

@@ -383,11 +383,11 @@ public class BfCardContainer : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
         // order cards in cards as before, because adding newly
         // placed card end of array might place it first index in array
-        GameObject[] cardsss = cardsInBf.ToArray();
+        GameObject[] cardsArray = cardsInBf.ToArray();
         // Sorting by current x position gives the left-to-right slot order; a newly added card
         // sits where it was dropped, so its x decides which slot it lands in even though it was
         // appended at the end of cardsInBf.
-        GameObject[] ordered = cardsss.OrderBy(cards => cards.transform.position.x).ToArray();
+        GameObject[] ordered = cardsArray.OrderBy(cards => cards.transform.position.x).ToArray();
 
         // only reorder existing cards
         if(newCards == null){

@@ -207,11 +207,11 @@ public class all_CardManager : MonoBehaviour {
 			// sec_card_id holds a 36-character security part followed by the six-character card
 			// id, so the id is the tail and the security part the first 36 characters.
 			cardID = sec_id.ToString().Substring(sec_id.ToString().Length - 6, 6);
-			string secrityID = sec_id.ToString().Substring(0, 36);
+			string securityID = sec_id.ToString().Substring(0, 36);
 			// Adding card_id throws if the dictionary already carries that key, so a record must
 			// come with sec_card_id or card_id, not both.
 			cardInfo.Add("card_id", cardID);
-			cardSecurityID.Add(new KeyValuePair<string, string>(cardID,secrityID));
+			cardSecurityID.Add(new KeyValuePair<string, string>(cardID,securityID));
 		}
 		if (allowed) {
 			foreach (Dictionary<string,object> dic in listOfCards) {
@@ -244,7 +244,7 @@ public class all_CardManager : MonoBehaviour {
 	}
 
 	public GameObject GetCardObjectByInstanceID(int instanceID) {
-		return (GameObject)cardMaster[instanceID];
+		return cardMaster[instanceID];
 	}
 
 	public GameObject GetCardObjectByCardObjectID(int cardObjectID) {
@@ -263,8 +263,7 @@ public class all_CardManager : MonoBehaviour {
 
 	public Dictionary<string, object> GetDeckInfo (int userID)
 	{
-		Dictionary<string, object> DeckData = new Dictionary<string, object> ();
-		return DeckData;
+		return new Dictionary<string, object> ();
 	}
 
 	public List<Dictionary<string,object>> GetDeckInfo () {
@@ -508,7 +507,7 @@ public class all_CardManager : MonoBehaviour {
 		int rarity = 0;
 		switch (cardType) {
 		case Card.CardType.HandCard:
-			card = Instantiate(handCardPrefab,new Vector3(500,500,0),Quaternion.identity) as GameObject;
+			card = Instantiate(handCardPrefab,new Vector3(500,500,0),Quaternion.identity);
 			cardMaster.Add(card.GetInstanceID(),card);
 			card.GetComponent<match_CardHand>().SetupCard(userID, GetCardInformation(cardID));
 			break;
@@ -517,13 +516,13 @@ public class all_CardManager : MonoBehaviour {
 			// card null and the next line throws.
 			rarity = GetRarity(cardID);
 			if(rarity == 3) {
-				card = Instantiate(battlefieldCardDefensePlatinum, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				card = Instantiate(battlefieldCardDefensePlatinum, new Vector3(0, 0, 0), Quaternion.identity);
 			} else if(rarity == 2) {
-				card = Instantiate(battlefieldCardDefenseGolden, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				card = Instantiate(battlefieldCardDefenseGolden, new Vector3(0, 0, 0), Quaternion.identity);
 			} else if(rarity == 1) {
-				card = Instantiate(battlefieldCardDefenseSilver, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				card = Instantiate(battlefieldCardDefenseSilver, new Vector3(0, 0, 0), Quaternion.identity);
 			} else if(rarity == 0) {
-				card = Instantiate(battlefieldCardDefenseNormal, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				card = Instantiate(battlefieldCardDefenseNormal, new Vector3(0, 0, 0), Quaternion.identity);
 			}
 			// Every spawned card is registered by instance id so GetCardObjectByInstanceID can
 			// find it; the entry is never removed here.
@@ -562,13 +561,13 @@ public class all_CardManager : MonoBehaviour {
 		case Card.CardType.Attacker:
 			rarity = GetRarity(cardID);
 			if(rarity == 3) {
-				card = Instantiate(battlefieldCardAttackPlatinum, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				card = Instantiate(battlefieldCardAttackPlatinum, new Vector3(0, 0, 0), Quaternion.identity);
 			} else if(rarity == 2) {
-				card = Instantiate(battlefieldCardAttackGolden, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				card = Instantiate(battlefieldCardAttackGolden, new Vector3(0, 0, 0), Quaternion.identity);
 			} else if(rarity == 1) {
-				card = Instantiate(battlefieldCardAttackSilver, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				card = Instantiate(battlefieldCardAttackSilver, new Vector3(0, 0, 0), Quaternion.identity);
 			} else if(rarity == 0) {
-				card = Instantiate(battlefieldCardAttackNormal, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+				card = Instantiate(battlefieldCardAttackNormal, new Vector3(0, 0, 0), Quaternion.identity);
 			}
 			cardMaster.Add(card.GetInstanceID(),card);
 			card.SetActive(false);
@@ -600,7 +599,7 @@ public class all_CardManager : MonoBehaviour {
 				// Only one detail view exists at a time; the previous clone is found by its
 				// default clone name.
 				Destroy(GameObject.Find ("Card_Detailed(Clone)"));
-				card = Instantiate(detailedPrefab, new Vector3(0, -600, 0), Quaternion.identity) as GameObject;
+				card = Instantiate(detailedPrefab, new Vector3(0, -600, 0), Quaternion.identity);
 				card.GetComponent<match_CardDetailed>().SetupCard(GetCardInformation(cardID));
 				card.GetComponent<match_CardDetailed>().StartCoroutine(card.GetComponent<match_CardDetailed>().ShowDetailed());
 			}

@@ -141,13 +141,13 @@ public class all_GameConstants : MonoBehaviour
         }
         else if (RanksRequest.text != string.Empty)
         {
-            BuildRankConstans(RanksRequest.text);
+            BuildRankConstants(RanksRequest.text);
         }
 
         yield return null;
     }
 
-    void BuildRankConstans(string response)
+    void BuildRankConstants(string response)
     {
         // Json Pack
         var jsonPack = (List<object>)Json.Deserialize(response);

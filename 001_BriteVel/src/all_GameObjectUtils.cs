@@ -330,13 +330,13 @@ public class all_GameObjectUtils : MonoBehaviour
         // Setting the flag here lets the loop run when started from code with the inspector flag
         // off.
         pingPongColor = true;
-        float startTime = 0;
+        float elapsedTime = 0;
         while (pingPongColor)
         {
-            startTime += Time.deltaTime;
+            elapsedTime += Time.deltaTime;
             // PingPong bounces 0 to 1 and back. With colorLerpSpeed 1, start to end to start takes
             // 2s, and at 1.5s the colour is halfway.
-            image.color = Color.Lerp(startColor, endColor, Mathf.PingPong(startTime * colorLerpSpeed, 1));
+            image.color = Color.Lerp(startColor, endColor, Mathf.PingPong(elapsedTime * colorLerpSpeed, 1));
             yield return null;
         }
         image.color = startColor;
@@ -346,11 +346,11 @@ public class all_GameObjectUtils : MonoBehaviour
     IEnumerator PingPongColorTextIE()
     {
         pingPongColorText = true;
-        float startTime = 0;
+        float elapsedTime = 0;
         while (pingPongColorText)
         {
-            startTime += Time.deltaTime;
-            text.color = Color.Lerp(startColor, endColor, Mathf.PingPong(startTime * colorLerpSpeed, 1));
+            elapsedTime += Time.deltaTime;
+            text.color = Color.Lerp(startColor, endColor, Mathf.PingPong(elapsedTime * colorLerpSpeed, 1));
             yield return null;
         }
         text.color = startColor;

@@ -262,22 +262,22 @@ public class all_GameSaveController : MonoBehaviour
 
         if (tempList.Count != 0)
         {
-            foreach (New nLocal in newsList)
+            foreach (New serverNews in newsList)
             {
                 bool alreadyExist = false;
-                foreach (New nNew in tempList)
+                foreach (New localNews in tempList)
                 {
-                    if (nLocal.id == nNew.id)
+                    if (serverNews.id == localNews.id)
                     {
-                        nNew.title = nLocal.title;
-                        nNew.body = nLocal.body;
-                        nNew.unlocked_by = nLocal.unlocked_by;
+                        localNews.title = serverNews.title;
+                        localNews.body = serverNews.body;
+                        localNews.unlocked_by = serverNews.unlocked_by;
                         alreadyExist = true;
                         break;
                     }
                 }
                 if (!alreadyExist)
-                    tempList.Add(nLocal);
+                    tempList.Add(serverNews);
             }
             newsList = tempList;
         }

@@ -271,7 +271,7 @@ public class all_MapController : MonoBehaviour
         if(all_ConnectionController.Connectioncontroller.tutorialFlag > 6 || levelInfo.stageID == 0)
         {
             GameObject levelObject;
-            int locationID = levelInfo.GetStageID();
+            int stageID = levelInfo.GetStageID();
             levelObject = Instantiate(Level_gmobj);
             // The marker prefab is expected to have at most three children: index 1 is the button
             // image and index 2 is hidden for uncleared non-station levels.

@@ -137,8 +137,7 @@ public class all_PhotonController : LoadBalancingClient
     {
         get
         {
-            RaiseEventOptions options = new RaiseEventOptions { Receivers = ReceiverGroup.Others, CachingOption = EventCaching.DoNotCache, TargetActors = new int[1] };
-            return options;
+            return new RaiseEventOptions { Receivers = ReceiverGroup.Others, CachingOption = EventCaching.DoNotCache, TargetActors = new int[1] };
         }
     }
 
@@ -285,13 +284,13 @@ public class all_PhotonController : LoadBalancingClient
                 DeserializeResult deserialized = Protocol.Deserialize(operationResponse.Parameters);
                 long id = deserialized.id;
 
-                TezukaProtocol.Request.IRequest a;
+                TezukaProtocol.Request.IRequest pendingRequest;
                 // Same matching rule as in OnEvent: the id arrives as a long and is cast to int to
                 // look up the pending request, which is removed before HandleResponse runs.
-                if (this.userRequests.TryGetValue((int) id, out a))
+                if (this.userRequests.TryGetValue((int) id, out pendingRequest))
                 {
                     this.userRequests.Remove((int) id);
-                    a.HandleResponse(deserialized.data);
+                    pendingRequest.HandleResponse(deserialized.data);
                 }
                 break;
             case -1:
@@ -356,7 +355,7 @@ public class all_PhotonController : LoadBalancingClient
             }
             else if (deserialized.evOrigin == TezukaEvents.EventOrigin.Client)
             {
-                TezukaProtocol.Request.IRequest a;
+                TezukaProtocol.Request.IRequest pendingRequest;
 
                 if (all_GameSettings.GameSettings.debug)
                     UnityEngine.Debug.Log(this.userRequests.Count + " user requests");
@@ -365,10 +364,10 @@ public class all_PhotonController : LoadBalancingClient
 
                 // Each pending request is answered at most once: its entry is removed before its
                 // handler runs, and an id with no pending entry is ignored.
-                if (this.userRequests.TryGetValue((int)id, out a))
+                if (this.userRequests.TryGetValue((int)id, out pendingRequest))
                 {
                     this.userRequests.Remove((int)id);
-                    a.HandleResponse(deserialized.data);
+                    pendingRequest.HandleResponse(deserialized.data);
                 }
             }
         }
@@ -666,7 +665,7 @@ public class all_PhotonController : LoadBalancingClient
         SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), phaseDone);
 
         userRequests.Add(requestID, phaseDone);
-        return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
+        return OpRaiseEvent(TezukaCustomEvent, serialized.dictionary, false, eventOptions);
     }
 
     private bool MatchDataRequest()
@@ -679,7 +678,7 @@ public class all_PhotonController : LoadBalancingClient
         SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), setUser);
 
         userRequests.Add(requestID, setUser);
-        return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
+        return OpRaiseEvent(TezukaCustomEvent, serialized.dictionary, false, eventOptions);
     }
 
     private bool OpponentInfoRequest()
@@ -695,7 +694,7 @@ public class all_PhotonController : LoadBalancingClient
         SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID(), oppInfo);
 
         userRequests.Add(requestID, oppInfo);
-        return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
+        return OpRaiseEvent(TezukaCustomEvent, serialized.dictionary, false, eventOptions);
     }
 
     private bool EndTurnRequest()
@@ -711,7 +710,7 @@ public class all_PhotonController : LoadBalancingClient
         UnityEngine.Debug.Log("Return end turn request");
 
         userRequests.Add(requestID, endTurn);
-        return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
+        return OpRaiseEvent(TezukaCustomEvent, serialized.dictionary, false, eventOptions);
     }
 
     private bool MulliganRequest(List<NorriFen.Card> mulliganCards)
@@ -734,7 +733,7 @@ public class all_PhotonController : LoadBalancingClient
         SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), mull);
 
         userRequests.Add(requestID, mull);
-        return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
+        return OpRaiseEvent(TezukaCustomEvent, serialized.dictionary, false, eventOptions);
     }
 
     private bool PlaceCardRequest(UserAction placeCardAction)
@@ -748,7 +747,7 @@ public class all_PhotonController : LoadBalancingClient
         SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), placeCard);
 
         userRequests.Add(requestID, placeCard);
-        return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
+        return OpRaiseEvent(TezukaCustomEvent, serialized.dictionary, false, eventOptions);
     }
 
     private bool UseSkillRequest(UserAction action)
@@ -767,7 +766,7 @@ public class all_PhotonController : LoadBalancingClient
         SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), useSkill);
 
         userRequests.Add(requestID, useSkill);
-        return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
+        return OpRaiseEvent(TezukaCustomEvent, serialized.dictionary, false, eventOptions);
     }
 
     private bool DrawCardRequest()
@@ -782,7 +781,7 @@ public class all_PhotonController : LoadBalancingClient
         SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), card);
 
         userRequests.Add(requestID, card);
-        return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
+        return OpRaiseEvent(TezukaCustomEvent, serialized.dictionary, false, eventOptions);
     }
 
     private bool StartGameRequest()
@@ -798,7 +797,7 @@ public class all_PhotonController : LoadBalancingClient
         SerializeResult serialized = Protocol.Serialize(TezukaEvents.EventOrigin.Client, requestID, all_PlayerController.localPlayer.GetUserID().ToString(), startGame);
 
         userRequests.Add(requestID, startGame);
-        return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
+        return OpRaiseEvent(TezukaCustomEvent, serialized.dictionary, false, eventOptions);
     }
 
     private bool PrepareMatchRequest()
@@ -818,7 +817,7 @@ public class all_PhotonController : LoadBalancingClient
             UnityEngine.Debug.Log("serialized key: " + item.Key + " serialized value: " + item.Value);
         }
         userRequests.Add(requestID, prepareMatch);
-        return OpRaiseEvent((byte)TezukaCustomEvent, serialized.dictionary, false, eventOptions);
+        return OpRaiseEvent(TezukaCustomEvent, serialized.dictionary, false, eventOptions);
     }
 
     #endregion

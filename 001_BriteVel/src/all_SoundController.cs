@@ -188,7 +188,7 @@ public class all_SoundController : MonoBehaviour
         // LoadSfxFromBundle writes to this source, so it must exist before any bundle is loaded.
         if (loopingSfxSource == null)
         {
-            loopingSfxSource = this.gameObject.AddComponent<AudioSource>() as AudioSource;
+            loopingSfxSource = this.gameObject.AddComponent<AudioSource>();
         }
     }
 
@@ -1096,7 +1096,7 @@ public class all_SoundController : MonoBehaviour
                 // source is swept on the next cleanup.
                 delay = sfx.length;
             }
-            AudioSource tempSource = (AudioSource)this.gameObject.AddComponent<AudioSource>();
+            AudioSource tempSource = this.gameObject.AddComponent<AudioSource>();
             tempSource.loop = loop;
             tempSource.clip = sfx;
             // A volume of exactly 1 means "use the sound setting". Full volume therefore cannot be
@@ -1115,7 +1115,7 @@ public class all_SoundController : MonoBehaviour
             }
             else
             {
-                loopingSoundSource.Add(new KeyValuePair<AudioClip, AudioSource>(sfx, (AudioSource)tempSource));
+                loopingSoundSource.Add(new KeyValuePair<AudioClip, AudioSource>(sfx, tempSource));
             }
         }
     }

@@ -220,7 +220,7 @@ public class all_StageDataController : MonoBehaviour {
 	{
 		foreach(UserStageInfo serverStageInfo in newUserStageInfoList)
 		{
-			bool added = false;
+			bool unchanged = false;
 			// A server stage counts as unchanged only when both ID and status match a local entry.
 			// A new ID or a changed status is queued for animation, so a stage whose status
 			// changed gets animated again.
@@ -232,12 +232,12 @@ public class all_StageDataController : MonoBehaviour {
                     {
                         if (all_GameSettings.GameSettings.debug)
                             Debug.Log("no change in stageID: "+serverStageInfo.stageID);
-						added = true;
+						unchanged = true;
 					}
 					break;
 				}
 			}
-			if(!added)
+			if(!unchanged)
 			{
 				// stagesToAnim is never cleared in this class, so repeated calls keep adding to
 				// it.
@@ -255,18 +255,18 @@ public class all_StageDataController : MonoBehaviour {
 	{
 		foreach(UserLocationInfo serverLocationInfo in newUserLocationInfoList)
 		{
-			bool added = false;
+			bool known = false;
 			foreach(UserLocationInfo localLocationInfo in userLocationInfoList)
 			{				
 				// Locations are compared by ID alone. A status change on a known location is never
 				// queued.
 				if(serverLocationInfo.locationID == localLocationInfo.locationID)
 				{
-                    added = true;
+                    known = true;
 					break;
 				}
 			}
-			if(added == false)
+			if(known == false)
 			{
 				locationsToAnim.Add(serverLocationInfo);
 			}
@@ -282,7 +282,7 @@ public class all_StageDataController : MonoBehaviour {
 		if(all_GameSettings.GameSettings.debug)
 			Debug.Log("stage Data controller location passed: "+location);
 
-		Stage highestStageId = null;
+		Stage highestClearedStage = null;
 		
 		foreach (Stage currentStage in allStagesData)
 		{
@@ -298,14 +298,14 @@ public class all_StageDataController : MonoBehaviour {
 				// 5:1} give stage 5.
 				if(currentStage.status == 1)
 				{
-					if (highestStageId != null){
-						if(currentStage.stageID > highestStageId.stageID)
+					if (highestClearedStage != null){
+						if(currentStage.stageID > highestClearedStage.stageID)
 						{
-							highestStageId = currentStage;
+							highestClearedStage = currentStage;
 						}
 					}
 					else{
-						highestStageId = currentStage;
+						highestClearedStage = currentStage;
 					}
 				}
 				else if(currentStage.status == 0)
@@ -317,7 +317,7 @@ public class all_StageDataController : MonoBehaviour {
 		
 		if(all_GameSettings.GameSettings.debug)
 			Debug.Log("didnt found proper stage for locationID "+location.location_id);
-		return highestStageId;     
+		return highestClearedStage;     
 	}
 
 
@@ -640,11 +640,11 @@ public class all_StageDataController : MonoBehaviour {
 
     public void SetNewAsUnlocked(int stageID)
     {
-        foreach (New _propio in newsList)
+        foreach (New newsItem in newsList)
         {
-            if (_propio.unlocked_by == stageID)
+            if (newsItem.unlocked_by == stageID)
             {
-                _propio.unlocked = true;
+                newsItem.unlocked = true;
                 break;
             }
         }
@@ -652,11 +652,11 @@ public class all_StageDataController : MonoBehaviour {
 		
 	public void SetNewAsRead(string newID)
 	{
-		foreach(New _propio in newsList)
+		foreach(New newsItem in newsList)
 		{
-			if(_propio.id == newID)
+			if(newsItem.id == newID)
 			{
-				_propio.read = true;
+				newsItem.read = true;
 				break;
 			}
 		}

@@ -430,7 +430,7 @@ namespace BriteVel
 		{
 			Stack<Preset> presetStack = new Stack<Preset>();
 
-			List<Preset> temp = new List<Preset>(text.Length);
+			List<Preset> presets = new List<Preset>(text.Length);
 
 			StringBuilder textCut = new StringBuilder(text.Length);
 
@@ -605,13 +605,13 @@ namespace BriteVel
 						break;
 				}
 
-				temp.Add(presetActive);
+				presets.Add(presetActive);
 				textCut.Append(c);
 			}
 
 			text = textCut.ToString();
 
-			return temp;
+			return presets;
 		}
 
 		[Serializable]
