@@ -468,9 +468,7 @@ namespace DorvaTor
 		/// Always returns an empty list regardless of arguments.
 		/// </summary>
 		public List<Card> GetCardOfType(Card.RaceType raceType, Player ofPlayer){
-			var temp = new List<Card>();
-		
-			return temp;
+			return new List<Card>();
 		}
 
 		/// <summary>

@@ -285,13 +285,13 @@ namespace NorriFen
             switch (equality)
             {
                 case Card.Equality.Equals:
-                    queryResult = deck.Where(cardHand => cardHand.GetBaseValue(filterType) == value);
+                    queryResult = deck.Where(deckCard => deckCard.GetBaseValue(filterType) == value);
                     break;
                 case Card.Equality.Greater:
-                    queryResult = deck.Where(cardHand => cardHand.GetBaseValue(filterType) > value);
+                    queryResult = deck.Where(deckCard => deckCard.GetBaseValue(filterType) > value);
                     break;
                 case Card.Equality.Less:
-                    queryResult = deck.Where(cardHand => cardHand.GetBaseValue(filterType) < value);
+                    queryResult = deck.Where(deckCard => deckCard.GetBaseValue(filterType) < value);
                     break;
             }
             this.queryResult = new List<Card>();
@@ -309,7 +309,7 @@ namespace NorriFen
         /// </summary>
         public List<Card> GetCardsFromDeckByFaction(Card.Faction faction)
         {
-            var queryResult = deck.Where(cardHand => cardHand.faction == faction);
+            var queryResult = deck.Where(deckCard => deckCard.faction == faction);
             this.queryResult = new List<Card>();
             foreach (var queryCard in queryResult)
             {
@@ -336,7 +336,7 @@ namespace NorriFen
         /// </summary>
         public List<Card> GetCardsFromDeckByRace(Card.RaceType race)
         {
-            var queryResult = deck.Where(cardHand => cardHand.race == race);
+            var queryResult = deck.Where(deckCard => deckCard.race == race);
             this.queryResult = new List<Card>();
             foreach (var queryCard in queryResult)
             {

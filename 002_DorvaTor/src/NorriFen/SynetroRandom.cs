@@ -62,8 +62,7 @@ namespace NorriFen
                 // characters of basics.
                 bucket[i] = basics[(int)(randValue % (uint)basics.Length)];
             }
-            string result = new string(bucket);
-            return result;
+            return new string(bucket);
         }
     }
 }
