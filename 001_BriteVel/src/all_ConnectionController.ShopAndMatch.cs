@@ -8,7 +8,7 @@ using MiniJSON;
 using UnityEngine;
 
 /// <summary>
-/// Fourth part: the running-request count behind the loading panel, user info, the shop,
+/// The running-request count behind the loading panel, user info, the shop,
 /// matchmaking rooms and the results sent at the end of a match.
 /// </summary>
 public partial class all_ConnectionController : MonoBehaviour {
