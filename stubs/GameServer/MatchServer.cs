@@ -1,9 +1,9 @@
 // Stand-in for the game's match server (not rebuilt): the server side (actor 0) of the rooms the
-// room server stand-in keeps. It answers the match protocol (003) with the battle-rules library
-// (002) doing every rule: the players and their active decks come from the backend's accounts,
-// NorriFen sessions deal, draw and hold the quantum, DorvaTor's field controller places, its battle
-// logic attacks and deals direct damage, its state machine says whose turn it is, and BribeRo's
-// skill controller builds the skills it covers. 002's controllers are static, so one match is
+// room server stand-in keeps. It answers the match protocol (TezukaProtocol) with the battle-rules
+// library (DorvaTor) doing every rule: the players and their active decks come from the backend's
+// accounts, NorriFen sessions deal, draw and hold the quantum, DorvaTor's field controller places,
+// its battle logic attacks and deals direct damage, its state machine says whose turn it is, and
+// BribeRo's skill controller builds the skills it covers. DorvaTor's controllers are static, so one match is
 // played at a time: a room that fills starts a new one.
 using System;
 using System.Collections.Generic;
@@ -243,7 +243,7 @@ namespace GameServer
                 }
                 catch (Exception e)
                 {
-                    // A skill that 002 cannot build from what was asked is refused as well.
+                    // A skill that DorvaTor cannot build from what was asked is refused as well.
                     Console.Error.WriteLine("MatchServer: skill " + asked.skillID + " not built: " + e.Message);
                 }
                 action.actionValid = made != null && made.valid;

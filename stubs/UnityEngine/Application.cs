@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Application, PlayerPrefs (kept in a file under
-// persistentDataPath), Resources (text files from 001_BriteVel/Resources, blank placeholders for
+// persistentDataPath), Resources (text files from BriteVel/Resources, blank placeholders for
 // art, audio and prefabs) and the device values the scripts read.
 using System;
 using System.Collections.Generic;

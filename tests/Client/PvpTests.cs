@@ -39,7 +39,7 @@ namespace BriteVel.Tests.Client
             get { return all_PlayerController.localPlayer.GetSessionInfo(); }
         }
 
-        /// <summary>The match server's record of a player (002's state).</summary>
+        /// <summary>The match server's record of a player (DorvaTor's state).</summary>
         private static NorriFen.Session Served(string userId)
         {
             return Rules.controller.GetPlayerByUserID(userId).GetSession();
@@ -183,7 +183,7 @@ namespace BriteVel.Tests.Client
         }
 
         /// <summary>
-        /// With FE0085 in place of FE0013 in the starter deck: its heal, which 002 does not build,
+        /// With FE0085 in place of FE0013 in the starter deck: its heal, which DorvaTor does not build,
         /// dropped on a unit is refused, the card goes back to the hand with the quantum kept, and
         /// the match goes on to its end with health alike on both sides.
         /// </summary>
