@@ -3,8 +3,8 @@
 // library (DorvaTor) doing every rule: the players and their active decks come from the backend's
 // accounts, NorriFen sessions deal, draw and hold the quantum, DorvaTor's field controller places,
 // its battle logic attacks and deals direct damage, its state machine says whose turn it is, and
-// BribeRo's skill controller builds the skills it covers. DorvaTor's controllers are static, so one match is
-// played at a time: a room that fills starts a new one.
+// BribeRo's skill controller builds the skills it covers. DorvaTor's controllers are static, so one
+// match is played at a time: a room that fills starts a new one.
 using System;
 using System.Collections.Generic;
 using System.Linq;

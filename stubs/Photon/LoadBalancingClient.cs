@@ -35,7 +35,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
         public const byte JoinGame = WireMessage.OpJoinGame;
     }
 
-    /// <summary>The return code of an operation that succeeded; any other is an error code.</summary>
+    /// <summary>The return code of a successful operation; any other is an error code.</summary>
     public static class ErrorCode
     {
         public const short Ok = 0;

@@ -114,7 +114,7 @@ namespace BriteVel.Tests.Client
             Game.Type("all_ConnectionController.GetDailyReward");
             Assert.Equal("1050", Menu.Account("c_value"));
 
-            // An advert marked not to be shown again stays marked when the app starts again that day.
+            // An advert marked not to be shown again stays marked when the app starts again.
             Game.Type("GameEventManager.DontShowAgain");
             string marked = PlayerPrefs.GetString("dontAdv");
             Assert.NotEqual("", marked);

@@ -183,9 +183,9 @@ namespace BriteVel.Tests.Client
         }
 
         /// <summary>
-        /// With FE0085 in place of FE0013 in the starter deck: its heal, which DorvaTor does not build,
-        /// dropped on a unit is refused, the card goes back to the hand with the quantum kept, and
-        /// the match goes on to its end with health alike on both sides.
+        /// With FE0085 in place of FE0013 in the starter deck: its heal, which DorvaTor does not
+        /// build, dropped on a unit is refused, the card goes back to the hand with the quantum kept,
+        /// and the match goes on to its end with health alike on both sides.
         /// </summary>
         [Fact]
         public void ASkillCardTheMatchServerRefusesGoesBackToTheHandAndTheMatchGoesOnToItsEnd()
