@@ -852,7 +852,7 @@ public class BfCardContainer : MonoBehaviour, IPointerEnterHandler, IPointerExit
                     // get index in ordered array to get handle for current position
                     int nIndex = ordered.ToList().IndexOf(newCards[0]);
                     // Four new cards in five: index 0 keeps the existing card at the right in
-                    // pos8. Note that ordered[3] is also snapped to pos8 below.
+                    // pos8.
                     if(nIndex == 0){
 
                         // animate existing card
@@ -863,10 +863,10 @@ public class BfCardContainer : MonoBehaviour, IPointerEnterHandler, IPointerExit
                         yield return new WaitForSeconds(preMoveTime);
 
                         // animate existing cards
-                        AnimNewCard(pos9, ordered[0]);
-                        AnimNewCard(pos3, ordered[1]);
-                        AnimNewCard(pos10, ordered[2]);
-                        AnimNewCard(pos8, ordered[3]);
+                        AnimNewCard(pos7, ordered[0]);
+                        AnimNewCard(pos9, ordered[1]);
+                        AnimNewCard(pos3, ordered[2]);
+                        AnimNewCard(pos10, ordered[3]);
 
 
                     }else{

@@ -240,7 +240,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 			if(all_GameSettings.GameSettings.debug){Debug.Log("Timeout: Couldn't reach server.");}
 			ShowError(Errors.GetError(ErrorCodes.ErrorTimeOut), Errors.GetError(ErrorCodes.ErrorTicket) + "\nPlease try again.");
         }
-		if(getTicketsRequest.text == string.Empty){
+		else if(getTicketsRequest.text == string.Empty){
 			ShowError(Errors.GetError(ErrorCodes.ErrorServerTimeOut), Errors.GetError(ErrorCodes.ErrorTicket), string.Empty, false);
 		}
         DoneRunning();

@@ -212,6 +212,8 @@ public class all_CardManager : MonoBehaviour {
 			// come with sec_card_id or card_id, not both.
 			cardInfo.Add("card_id", cardID);
 			cardSecurityID.Add(new KeyValuePair<string, string>(cardID,securityID));
+		} else if (cardInfo.TryGetValue("card_id", out sec_id)) {
+			cardID = sec_id.ToString();
 		}
 		if (allowed) {
 			foreach (Dictionary<string,object> dic in listOfCards) {
@@ -470,8 +472,7 @@ public class all_CardManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Despite the name, each match overwrites the result, so only the last of the first count
-	/// copies is returned, as "security + id + ,".
+	/// Returns the first count copies of this id, each as "security + id + ,".
 	/// </summary>
 	public string GetCardSecurityID(string cardID, int count, bool getall)
 	{
@@ -479,7 +480,7 @@ public class all_CardManager : MonoBehaviour {
 		int i = 0;
 		foreach (KeyValuePair<string,string> pair in cardSecurityID) {
 			if(pair.Key == cardID && i < count){
-				list = pair.Value + cardID + ",";
+				list += pair.Value + cardID + ",";
 				i++;
 			}
 		}

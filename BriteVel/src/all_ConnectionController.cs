@@ -281,6 +281,7 @@ public partial class all_ConnectionController : MonoBehaviour {
             ShowError(WelriBex.Errors.GetError(WelriBex.ErrorCodes.ErrorTimeOut),
                       WelriBex.Errors.GetError(WelriBex.ErrorCodes.ErrorDeleteAcc),
                       "\nPlease try again.");
+            yield break;
         }
 
         string response = Regex.Replace(DisableAccountRequest.text, @"\s+", string.Empty);

@@ -33,13 +33,14 @@ public class all_LocalizationController : MonoBehaviour
 
 		Localizationcontroller = this;
 		DontDestroyOnLoad (gameObject);
+
+		// Loaded here, so texts that localize in their own Awake or OnEnable find the lines.
+		LocalizefromLocalText ();
 	}
 
 	// Use this for initialization
 	void Start ()
 	{
-		LocalizefromLocalText ();
-
     if (Application.systemLanguage == SystemLanguage.English)
     {
       CurrentLanguage = Language.English;
@@ -97,33 +98,30 @@ public class all_LocalizationController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Strips everything up to and including the first ';' and writes the result back into the
-	/// array, so a second call for the same line strips again from the already-trimmed text. A line
-	/// with no ';' gives IndexOf -1 and is returned whole.
+	/// Strips everything up to and including the first ';' from the stored line, which stays as it
+	/// is, so repeated calls return the same text. A line with no ';' gives IndexOf -1 and is
+	/// returned whole.
 	/// </summary>
 	public string GetJpText (int value)
 	{
 		int index = japaneseText [value].IndexOf (';');
-		japaneseText [value] = japaneseText [value].Remove (0, (index + 1));
-		return japaneseText [value];
+		return japaneseText [value].Remove (0, (index + 1));
 	}
 
 	public string GetEnText (int value)
 	{
         int index = englishText [value].IndexOf (';');
-        englishText [value] = englishText [value].Remove (0, (index + 1));
-            return englishText [value];
+            return englishText [value].Remove (0, (index + 1));
         }
         public string GetDeText(int value)
         {
             // German lines are cut at ':' rather than ';'.
             int index = germanText [value].IndexOf (':');
-            germanText [value] = germanText [value].Remove (0, (index + 1));
-            return germanText [value];
+            return germanText [value].Remove (0, (index + 1));
         }
 
 	/// <summary>
-	/// Unlike the Get*Text methods this does not modify the stored line, so repeated calls return
+	/// Like the Get*Text methods this does not modify the stored line, so repeated calls return
 	/// the same text. Example: "12;Start" gives "Start".
 	/// </summary>
 	public string GetText (int value, TextType Text)

@@ -255,13 +255,10 @@ public partial class all_SkillController : MonoBehaviour
                     if (selectedSkillToExecute != null)
                     {
                         // Only when the finished skill is this unit's own Ex skill is its gauge
-                        // reset.
+                        // reset; the action is released once, at the end of this method.
                         if (selectedSkillGameObjectToExecute.GetComponent<match_CardBattlefield>().card.GetCardSkill(Card.CardSkillType.Support).skillID == selectedSkillToExecute.GetSkillID())
                         {
                             selectedSkillGameObjectToExecute.GetComponent<match_CardBattlefield>().ResetGauge();
-                            // The action is released here and again at the end of this method, so
-                            // SetSkillActionDone can run twice for one skill.
-                            SetSkillActionDone();
                         }
                     }
                 }

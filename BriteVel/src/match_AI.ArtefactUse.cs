@@ -366,11 +366,12 @@ public partial class match_AI : all_Player
 				}
 				
 				// When the local player's deck has 4 or fewer cards, one of the player's cards is
-				// targeted; otherwise one of the AI's own cards is. This branch always returns
-				// true.
-				if(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount() <= 4) SetTargetCard( TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget).gameObject, artefactToUse, skill );
-				else				SetTargetCard( TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget).gameObject, artefactToUse, skill );
-				return true;
+				// targeted; otherwise one of the AI's own cards is. Without a card of 2 health there
+				// the gear is not used.
+				match_CardBattlefield bestUnitToTarget = null;
+				if(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount() <= 4) bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget);
+				else				bestUnitToTarget = TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget);
+				if(bestUnitToTarget != null) { SetTargetCard( bestUnitToTarget.gameObject, artefactToUse, skill ); return true; }
 			}
 			else if(skill.GetSkillID() == 64)	// Boiler devastator
 			{
@@ -817,9 +818,10 @@ public partial class match_AI : all_Player
 					break;
 				}
 				
-				if(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount() <= 4) SetTargetCard( TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget).gameObject, artefactToUse, skill );
-				else				SetTargetCard( TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget).gameObject, artefactToUse, skill );
-				return true;
+				match_CardBattlefield bestUnitToTarget = null;
+				if(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount() <= 4) bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget);
+				else				bestUnitToTarget = TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget);
+				if(bestUnitToTarget != null) { SetTargetCard( bestUnitToTarget.gameObject, artefactToUse, skill ); return true; }
 			}
 			else if(skill.GetSkillID() == 64)	// Boiler devastator
 			{
@@ -1236,9 +1238,10 @@ public partial class match_AI : all_Player
 					break;
 				}
 				
-				if(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount() <= 4) SetTargetCard( TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget).gameObject, artefactToUse, skill );
-				else				SetTargetCard( TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget).gameObject, artefactToUse, skill );
-				return true;
+				match_CardBattlefield bestUnitToTarget = null;
+				if(all_PlayerController.localPlayer.GetSessionInfo().GetDeckCount() <= 4) bestUnitToTarget = TryFindPlayerCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget);
+				else				bestUnitToTarget = TryFindAiCardWithMatchingValue(2, FilterTypes.HP, Equality.Equals, cardToTarget);
+				if(bestUnitToTarget != null) { SetTargetCard( bestUnitToTarget.gameObject, artefactToUse, skill ); return true; }
 			}
 			else if(skill.GetSkillID() == 64)	// Boiler devastator
 			{

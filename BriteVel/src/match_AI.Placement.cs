@@ -36,8 +36,8 @@ public partial class match_AI : all_Player
         bool hadSummonEffect = false;
         all_Skill summonSkill = null;
         bool playedArtefact = false;
-        // Set only after a shot at the alpha companion. It is the one condition that lets the
-        // outer loop run another round.
+        // Set only after a shot at the alpha companion in this round. It is the one condition
+        // that lets the outer loop run another round.
         bool actionAgainstAlpha = false;
         // Counts passes across both loops and is never reset, so it caps the total work done by
         // this routine.
@@ -51,6 +51,8 @@ public partial class match_AI : all_Player
         // ends the inner loop with an empty usable list, so it needs its own way back in.
         do
         {
+            actionAgainstAlpha = false;
+
             // The inner loop repeats while the last pass placed something and cards were still
             // usable. A "continue" jumps straight to this condition, using the usable list built
             // in that same pass.
@@ -275,7 +277,7 @@ public partial class match_AI : all_Player
                             }
                             else if (match_FieldController.fieldController.enemyAttackerLine.GetCards().Count > match_FieldController.fieldController.enemySupporterLine.GetCards().Count)
                             {
-                                target = match_FieldController.fieldController.enemyAttackerLine.gameObject;
+                                target = match_FieldController.fieldController.enemySupporterLine.gameObject;
                                 tempStruct.objectiveObjectID = (int)SkillObjective.TARGETLINE_SUPPORTERENEMY;
                             }
                             else
@@ -287,7 +289,7 @@ public partial class match_AI : all_Player
                                 }
                                 else
                                 {
-                                    target = match_FieldController.fieldController.enemyAttackerLine.gameObject;
+                                    target = match_FieldController.fieldController.enemySupporterLine.gameObject;
                                     tempStruct.objectiveObjectID = (int)SkillObjective.TARGETLINE_SUPPORTERENEMY;
                                 }
                             }
@@ -1991,7 +1993,7 @@ public partial class match_AI : all_Player
                     Debug.Log("(AI) End of PlaceCard while >> usable cards count: " + useableCards.Count + " placed a card: " + placedCard + " used gear: " + usedGear);
                 }
             } while (useableCards.Count > 0 && placedCard);
-        } while (!leavePlacing && useableCards.Count > 0 && actionAgainstAlpha);
+        } while (!leavePlacing && actionAgainstAlpha);
 
         if (all_GameSettings.GameSettings.debugAI)
         {

@@ -687,39 +687,39 @@ public partial class match_AI : all_Player
                     case Equality.Equals:
                         if(container.GetCards()[i].card.GetCurrentValue(filterType) == value)
                         {
-                            // When a second filter is given, its value is compared against the
-                            // same value argument. If optEquality is NONE, the first card that
+                            // When a second filter is given, its value is compared against
+                            // optValue. If optEquality is NONE, the first card that
                             // passes the main test ends the search with null.
                             if(optFilter != FilterTypes.Invalid)
                             {
                                 switch(optEquality)
                                 {
                                     case Equality.Equals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) == value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) == optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.Greater:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) > value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) > optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.GreaterEquals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.Less:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) < value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) < optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.LessEquals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
@@ -742,31 +742,31 @@ public partial class match_AI : all_Player
                                 switch(optEquality)
                                 {
                                     case Equality.Equals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) == value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) == optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.Greater:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) > value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) > optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.GreaterEquals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.Less:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) < value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) < optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.LessEquals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
@@ -789,31 +789,31 @@ public partial class match_AI : all_Player
                                 switch(optEquality)
                                 {
                                     case Equality.Equals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) == value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) == optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.Greater:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) > value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) > optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.GreaterEquals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.Less:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) < value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) < optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.LessEquals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
@@ -836,31 +836,31 @@ public partial class match_AI : all_Player
                                 switch(optEquality)
                                 {
                                     case Equality.Equals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) == value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) == optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.Greater:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) > value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) > optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.GreaterEquals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.Less:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) < value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) < optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.LessEquals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
@@ -883,31 +883,31 @@ public partial class match_AI : all_Player
                                 switch(optEquality)
                                 {
                                     case Equality.Equals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) == value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) == optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.Greater:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) > value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) > optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.GreaterEquals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) >= optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.Less:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) < value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) < optValue)
                                         {
                                             return container.GetCards()[i];
                                         }
                                         break;
                                     case Equality.LessEquals:
-                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
+                                        if(container.GetCards()[i].card.GetCurrentValue(optFilter) <= optValue)
                                         {
                                             return container.GetCards()[i];
                                         }

@@ -37,7 +37,7 @@ public partial class match_AI : all_Player
                                     {
                                         case Equality.Equals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -45,7 +45,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.Greater:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -53,7 +53,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.GreaterEquals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -61,7 +61,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.Less:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -69,7 +69,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.LessEquals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -98,7 +98,7 @@ public partial class match_AI : all_Player
                                     {
                                         case Equality.Equals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -106,7 +106,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.Greater:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -114,7 +114,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.GreaterEquals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -122,7 +122,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.Less:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -130,7 +130,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.LessEquals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -157,7 +157,7 @@ public partial class match_AI : all_Player
                                     {
                                         case Equality.Equals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -165,7 +165,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.Greater:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -173,7 +173,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.GreaterEquals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -181,7 +181,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.Less:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -189,7 +189,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.LessEquals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -216,7 +216,7 @@ public partial class match_AI : all_Player
                                     {
                                         case Equality.Equals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -224,7 +224,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.Greater:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -232,7 +232,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.GreaterEquals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -240,7 +240,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.Less:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -248,7 +248,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.LessEquals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -275,7 +275,7 @@ public partial class match_AI : all_Player
                                     {
                                         case Equality.Equals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) == optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -283,7 +283,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.Greater:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) > optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -291,7 +291,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.GreaterEquals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) >= optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -299,7 +299,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.Less:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) < optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -307,7 +307,7 @@ public partial class match_AI : all_Player
                                             }
                                         case Equality.LessEquals:
                                             {
-                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= value)
+                                                if (cardContainer.GetCards()[i].card.GetCurrentValue(optFilter) <= optValue)
                                                 {
                                                     return cardContainer.GetCards()[i];
                                                 }
@@ -644,7 +644,7 @@ public partial class match_AI : all_Player
 
         for (int i = 0; i < attackerCards.Count; i++)
         {
-            if ((attackerCards[i].card.currentMaxHealth - attackerCards[i].card.currentHealth) <= healValue)
+            if (attackerCards[i].card.currentHealth < attackerCards[i].card.currentMaxHealth && (attackerCards[i].card.currentMaxHealth - attackerCards[i].card.currentHealth) <= healValue)
             {
                 attackerF.Add(attackerCards[i]);
             }

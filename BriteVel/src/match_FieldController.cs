@@ -378,8 +378,7 @@ public class match_FieldController : MonoBehaviour {
 
                 if (!area.IsFull(copyNumber))
                 {
-                    // Unlike the Joint branch, nothing here destroys newCard when the row is full,
-                    // so the object created above stays in the scene.
+                    // As in the Joint branch, a full row destroys newCard.
                     newCard.transform.position = dropPosition + Vector3.right * 0.1f;
 
 					List<GameObject> newCards = new List<GameObject>();
@@ -387,6 +386,10 @@ public class match_FieldController : MonoBehaviour {
 
                     area.PlaceCards(dropPosition, newCards);
                     match_GameStateMachine.currentActivePlayer.GetSessionInfo().SetCurrentSelectedCard(null);
+                }
+                else
+                {
+                    Destroy(newCard);
                 }
             }
             else
@@ -399,6 +402,10 @@ public class match_FieldController : MonoBehaviour {
                     newCards.Add(newCard);
 
                     area.PlaceCards(dropPosition, newCards);
+                }
+                else
+                {
+                    Destroy(newCard);
                 }
             }
         }

@@ -249,6 +249,16 @@ namespace BriteVel.Tests.Client
             Assert.Same(Resources.Load<Sprite>("Localization/Sprites/jp/title_jp"), picture.GetComponent<Image>().sprite);
             Assert.Equal("日本語", menu_UiController.UIController.CurLang_Phone.text);
             Assert.Equal("今は何もできない。", all_LocalizationController.Localizationcontroller.GetText(0, TextType.Chat));
+
+            // A text in the controller's own scene localizes as it wakes, beside the controller.
+            Engine.Reset();
+            GameObject bootLabel = new GameObject("BootLabel");
+            Engine.LoadSceneScripts(new List<KeyValuePair<GameObject, Type>>
+            {
+                new KeyValuePair<GameObject, Type>(new GameObject("Localization"), typeof(all_LocalizationController)),
+                new KeyValuePair<GameObject, Type>(bootLabel, typeof(all_LocalizeTextSprite))
+            }, () => bootLabel.GetComponent<all_LocalizeTextSprite>().Key = "43");
+            Assert.Equal("English", bootLabel.GetComponent<Text>().text);
         }
 
         [Fact]

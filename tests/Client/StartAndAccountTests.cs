@@ -142,6 +142,20 @@ namespace BriteVel.Tests.Client
             Game.Settle();
             Assert.False(all_ConnectionController.Connectioncontroller.upToDate);
             Assert.StartsWith("Error 150", Game.Prompt());
+
+            // A backend that takes the calls and never answers: each call that times out shows
+            // its time-out and no second error over it.
+            System.Net.Sockets.TcpListener silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            silent.Start();
+            Game.Boot("http://127.0.0.1:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port + "/nogrid/");
+            Assert.True(Game.Until(() => Game.Prompt() != null, 700));
+            foreach (string call in new[] { "GetTickets", "DeleteAccount" })
+            {
+                BriteVel.Start.Commands.Run("all_ConnectionController." + call);
+                string timedOut = WelriBex.Errors.GetError(WelriBex.ErrorCodes.ErrorTimeOut) + " / " + WelriBex.Errors.GetError(call == "GetTickets" ? WelriBex.ErrorCodes.ErrorTicket : WelriBex.ErrorCodes.ErrorDeleteAcc);
+                Assert.True(Game.Until(() => (Game.Prompt() ?? "").StartsWith(timedOut), 700), Game.Prompt());
+            }
+            silent.Stop();
         }
     }
 }
