@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.IO;
 using MiniJSON;
 using System.Collections.Generic;
+using System.Globalization;
 using WelriBex;
 
 /// <summary>
@@ -304,12 +305,12 @@ public partial class all_ConnectionController : MonoBehaviour {
     	switch(datatype){
     		case "app":{
     			if(!PlayerPrefs.HasKey(datatype)){
-					PlayerPrefs.SetString(datatype, (string.Empty + float.Parse(controlParam)));
+					PlayerPrefs.SetString(datatype, float.Parse(controlParam, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
 				}
-				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
+				if(float.Parse(PlayerPrefs.GetString(datatype), CultureInfo.InvariantCulture) < float.Parse(controlParam, CultureInfo.InvariantCulture)){
 					if(all_GameSettings.GameSettings.debug){Debug.Log("Application is not the latest version. Please update the application via GooglePlaystore or Github!!!");}
 					ShowDecision("Please update the application. (Will update automatically later, we promise!)", null, QuitGame);
-					PlayerPrefs.SetString(datatype, (string.Empty + float.Parse(controlParam)));
+					PlayerPrefs.SetString(datatype, float.Parse(controlParam, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
 				}else{
 					if(all_GameSettings.GameSettings.debug){Debug.Log("Application is the latest version.");}
 				}
@@ -319,7 +320,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 					PlayerPrefs.SetString(datatype, "0");
 				}
 				Debug.Log("<color=#ff0000>Cards version: v"+float.Parse(PlayerPrefs.GetString(datatype))+"</color>");
-				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
+				if(float.Parse(PlayerPrefs.GetString(datatype), CultureInfo.InvariantCulture) < float.Parse(controlParam, CultureInfo.InvariantCulture)){
 						GetAllCardLibrary();
 						if(all_GameSettings.GameSettings.debug){Debug.Log("card version not right, download again");}
 					}else if(!PlayerPrefs.HasKey(datatype)){
@@ -334,7 +335,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 				if(!PlayerPrefs.HasKey(datatype)){
 					PlayerPrefs.SetString(datatype, "0");
 				}
-				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
+				if(float.Parse(PlayerPrefs.GetString(datatype), CultureInfo.InvariantCulture) < float.Parse(controlParam, CultureInfo.InvariantCulture)){
 						GetAllSkills();
 						if(all_GameSettings.GameSettings.debug){Debug.Log("skill version not right, download again");}
 					}else if(!PlayerPrefs.HasKey(datatype)){
@@ -349,7 +350,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 				if(!PlayerPrefs.HasKey(datatype)){
 					PlayerPrefs.SetString(datatype, "0");
 				}
-				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
+				if(float.Parse(PlayerPrefs.GetString(datatype), CultureInfo.InvariantCulture) < float.Parse(controlParam, CultureInfo.InvariantCulture)){
 						GetAllAI();
 						if(all_GameSettings.GameSettings.debug){Debug.Log("AI version not right, download again");}
 					}else if(!File.Exists(Application.persistentDataPath + "/AI.agm")){
@@ -364,7 +365,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 				if(!PlayerPrefs.HasKey(datatype)){
 					PlayerPrefs.SetString(datatype, "0");
 				}
-				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
+				if(float.Parse(PlayerPrefs.GetString(datatype), CultureInfo.InvariantCulture) < float.Parse(controlParam, CultureInfo.InvariantCulture)){
 						GetLocationData();
 					}else{
 						all_StageDataController.StageDataController.SetLocationData(all_GameSaveController.GameSavemanager.GetLocationData());
@@ -374,7 +375,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 				if(!PlayerPrefs.HasKey(datatype)){
 					PlayerPrefs.SetString(datatype, "0");
 				}
-				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
+				if(float.Parse(PlayerPrefs.GetString(datatype), CultureInfo.InvariantCulture) < float.Parse(controlParam, CultureInfo.InvariantCulture)){
 						GetStageData();
 						if(all_GameSettings.GameSettings.debug){Debug.Log("Stage version not right, download again");}
 					}else if(!File.Exists(Application.persistentDataPath + "/Stage.agm")){
@@ -388,7 +389,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 				if(!PlayerPrefs.HasKey(datatype)){
 					PlayerPrefs.SetString(datatype, "0");
 				}
-				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
+				if(float.Parse(PlayerPrefs.GetString(datatype), CultureInfo.InvariantCulture) < float.Parse(controlParam, CultureInfo.InvariantCulture)){
 						GetStageDialogues();
 						if(all_GameSettings.GameSettings.debug){Debug.Log("Dialogues version not right, download again");}
 					}else if(!File.Exists(Application.persistentDataPath + "/Dialogues.agm")){
@@ -425,7 +426,7 @@ public partial class all_ConnectionController : MonoBehaviour {
 				if(!PlayerPrefs.HasKey(datatype)){
 					PlayerPrefs.SetString(datatype, "0");
 				}
-				if(float.Parse(PlayerPrefs.GetString(datatype)) < float.Parse(controlParam)){
+				if(float.Parse(PlayerPrefs.GetString(datatype), CultureInfo.InvariantCulture) < float.Parse(controlParam, CultureInfo.InvariantCulture)){
 						GetAllNews();
 						if(all_GameSettings.GameSettings.debug){Debug.Log("Dialogues version not right, download again");}
 					}else if(!File.Exists(Application.persistentDataPath + "/News.agm")){

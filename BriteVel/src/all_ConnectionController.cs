@@ -471,7 +471,7 @@ public partial class all_ConnectionController : MonoBehaviour {
                 PlayerPrefs.DeleteKey("Pw");
             } else if (loginRequest.text != null) {
                 //philadelphia is success
-                userID = loginRequest.text;
+                userID = response;
                 if (userID == "-1") {
                     if (all_GameSettings.GameSettings.debug)
                         Debug.LogWarning("Username was wrong.");

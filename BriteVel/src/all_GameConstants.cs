@@ -190,10 +190,10 @@ public class all_GameConstants : MonoBehaviour
         while (currentPoints >= rankinkLimits[rank])
         {
             rank++;
-            // Passing every limit returns rank - 2, the second-to-last index. With limits
-            // 0,100,300 and 500 points the loop reaches 3 and returns 1.
+            // Passing every limit returns the top rank. With limits 0,100,300 and 500 points the
+            // loop reaches 3 and returns 2.
             if (rank == rankinkLimits.Count)
-                return rank - 2;
+                return rank - 1;
         }
 
         rank -= 1;

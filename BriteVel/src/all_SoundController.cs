@@ -524,8 +524,8 @@ public class all_SoundController : MonoBehaviour
                 PlaySfx(Card_Mulligan4);
                 break;
             case SFX.HoldCard:
-                // The hold sound loops. If the shared UI source is busy, it goes to a new looping
-                // source, and only one such source is created per clip.
+                // The hold sound loops on a new looping source, and only one such source is
+                // created per clip.
                 PlaySfx(GetClip("sfx01", "CardHold" + audioExtension),true);
                 break;
             case SFX.Destroyed1:
@@ -1039,18 +1039,18 @@ public class all_SoundController : MonoBehaviour
 
     /// <summary>
     /// This uses the shared UI source when it is idle. While it is busy, each extra effect gets its
-    /// own temporary source, so overlapping effects do not cut each other off. Nothing plays while
-    /// sound is off.
+    /// own temporary source, so overlapping effects do not cut each other off. A looping effect
+    /// always gets its own source, which RemoveLoopingSoundSource stops. Nothing plays while sound
+    /// is off.
     /// </summary>
     public void PlaySfx(AudioClip clip, bool loop = false)
     {
 
         if (all_GameSettings.GameSettings.IsSoundOn())
         {
-            if (!uiSoundSource.isPlaying)
+            if (!uiSoundSource.isPlaying && !loop)
             {
-                // Loop is set on every use, so a looping effect does not leave the shared source
-                // looping for the next clip.
+                // Loop is set on every use, so the shared source never keeps looping.
                 uiSoundSource.loop = loop;
                 uiSoundSource.clip = clip;
                 uiSoundSource.Play();
@@ -1166,6 +1166,10 @@ public class all_SoundController : MonoBehaviour
         if (soundsfx == SFX.Stun)
         {
             soundClip = Stun_Skill;
+        }
+        else if (soundsfx == SFX.HoldCard)
+        {
+            soundClip = GetClip("sfx01", "CardHold" + audioExtension);
         }
 
         // The loop iterates over a copy, so removing entries inside the loop does not invalidate

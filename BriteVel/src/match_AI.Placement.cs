@@ -461,10 +461,15 @@ public partial class match_AI : all_Player
                         {
                             if (summonSkill.GetSkillID() == 32)
                             {
+                                while (all_SkillController.Skillcontroller.selectedSkillGameObject == null)
+                                {
+                                    yield return null;
+                                }
+
                                 Debug.Log("Skill 32");
-                                // ShouldStun must return a card here, because its gameObject is
-                                // read without a check.
-                                SetTargetCard(ShouldStun().gameObject, all_SkillController.Skillcontroller.selectedSkillGameObject.GetComponent<match_Card>(), summonSkill);
+                                // Without a card to stun, no target is set.
+                                match_CardBattlefield stunTarget = ShouldStun();
+                                SetTargetCard(stunTarget != null ? stunTarget.gameObject : null, all_SkillController.Skillcontroller.selectedSkillGameObject.GetComponent<match_Card>(), summonSkill);
                             }
 
                             placedCard = true;
@@ -801,21 +806,20 @@ public partial class match_AI : all_Player
                     // check for kobold first
                     for (int i = 0; i < GetSessionInfo().listOfCardsInHand.Count; i++)
                     {
-                        // FE0101 is played first only if the quantum left after paying for it
-                        // still covers the first usable card, and the supporter line has room. It
-                        // indexes useableCards[0], so that list must not be empty at this point.
-                        if (GetSessionInfo().listOfCardsInHand[i].card.GetCardID() == "FE0101" && GetSessionInfo().GetQuantum() - GetSessionInfo().listOfCardsInHand[i].card.currentCost >= useableCards[0].card.currentCost && !match_FieldController.fieldController.enemySupporterLine.IsFull())
+                        // FE0101 is played first only if there is a usable card, the quantum
+                        // left after paying for it still covers the first usable card, and the
+                        // supporter line has room.
+                        if (GetSessionInfo().listOfCardsInHand[i].card.GetCardID() == "FE0101" && useableCards.Count > 0 && GetSessionInfo().GetQuantum() - GetSessionInfo().listOfCardsInHand[i].card.currentCost >= useableCards[0].card.currentCost && !match_FieldController.fieldController.enemySupporterLine.IsFull())
                         {
-                            GetSessionInfo().SetCurrentSelectedCard(GetSessionInfo().listOfCardsInHand[i].gameObject);
+                            match_CardHand kobold = GetSessionInfo().listOfCardsInHand[i];
+                            GetSessionInfo().SetCurrentSelectedCard(kobold.gameObject);
                             match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);
 
                             // summon skill?
-                            if (useableCards[0].card.HasCardSkill(CardSkillType.Summon))
+                            if (kobold.card.HasCardSkill(CardSkillType.Summon))
                             {
-                                // The summon flag is taken from useableCards[0], not from the
-                                // FE0101 card that was just placed.
                                 hadSummonEffect = true;
-                                summonSkill = all_SkillController.Skillcontroller.GetSkill(useableCards[0].card.GetCardSkill(CardSkillType.Summon).skillID);
+                                summonSkill = all_SkillController.Skillcontroller.GetSkill(kobold.card.GetCardSkill(CardSkillType.Summon).skillID);
                             }
 
                             placedCard = true;
@@ -1575,7 +1579,7 @@ public partial class match_AI : all_Player
 
                                             continue;
                                         }
-                                        else if (useableCards[0].card.currentAttack == 0)
+                                        else if (useableCards[0].card.currentAttack == 0 && !match_FieldController.fieldController.enemySupporterLine.IsFull())
                                         {
                                             GetSessionInfo().SetCurrentSelectedCard(useableCards[0].gameObject);
                                             match_FieldController.fieldController.PlaceBattlefieldCard(aiSupporterAreaPos, match_FieldController.fieldController.enemySupporterLine);

@@ -597,7 +597,9 @@ public class match_CardBattlefield : match_Card {
         }
         else if (!cardState.IsStunned() && card.IsStunned())
         {
+            card.RevertStunned();
             RemoveEffectOnGameObject(ObjectType.FX_Stun);
+            stunAnim = null;
         }
 
         UpdateAttackValueVisual();

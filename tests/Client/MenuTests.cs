@@ -90,6 +90,7 @@ namespace BriteVel.Tests.Client
             Assert.Equal("0M 0W 0L", profile.WinLoseStats.text);
             Assert.Equal("0%", profile.WinLoseRatio.text);
             Assert.Equal("Rank_0", profile.Rank.sprite.name);
+            Assert.Equal(9, all_GameConstants.GameConstants.GetRankFromPoints(1600));
 
             Game.Type("menu_AvatarContainer.GetAllUserCards");
             menu_AvatarContainer avatars = UnityEngine.Object.FindObjectOfType<menu_AvatarContainer>();

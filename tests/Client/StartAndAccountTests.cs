@@ -39,6 +39,22 @@ namespace BriteVel.Tests.Client
             Assert.NotNull(all_SkillController.Skillcontroller.GetSkill(0));
             Assert.NotEmpty(all_GameSaveController.LoadAIData());
             Assert.NotEmpty(all_GameSaveController.GameSavemanager.GetStageData());
+
+            // A device that writes decimals with a comma keeps the backend's dotted version.
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                using (Game.ServeData("versions.json", versions => versions.Replace("\"10\"", "\"10.5\"")))
+                {
+                    Game.BootUpToDate();
+                    Assert.Equal("10.5", PlayerPrefs.GetString("app"));
+                }
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -156,6 +172,29 @@ namespace BriteVel.Tests.Client
                 Assert.True(Game.Until(() => (Game.Prompt() ?? "").StartsWith(timedOut), 700), Game.Prompt());
             }
             silent.Stop();
+
+            // A backend whose script ends its answer with a line break still refuses the login.
+            using (System.Net.HttpListener answering = new System.Net.HttpListener())
+            {
+                string url = "http://127.0.0.1:" + GameServer.Server.FreePort() + "/nogrid/";
+                answering.Prefixes.Add(url);
+                answering.Start();
+                System.Threading.Tasks.Task.Run(async () =>
+                {
+                    while (answering.IsListening)
+                    {
+                        System.Net.HttpListenerContext call = await answering.GetContextAsync();
+                        call.Response.OutputStream.Write(System.Text.Encoding.ASCII.GetBytes("-2\n"));
+                        call.Response.Close();
+                    }
+                });
+                Game.Boot(url);
+                Game.Settle();
+                Game.Type("StartSceneManager.SetUsername " + taken);
+                Game.Type("StartSceneManager.SetPassword wrong");
+                Game.Type("StartSceneManager.SwitchLogin");
+                Assert.True(Game.Until(() => Game.Prompt() == "Wrong password.", 700), Game.Prompt());
+            }
         }
     }
 }

@@ -236,6 +236,7 @@ namespace BriteVel.Tests.Library
             Assert.Equal(0, a.currentHealth);
             Assert.Equal(2, b.currentHealth);
             Assert.Equal(6, safe.currentHealth);
+            Assert.Null(FieldController.controller.GetRandomCardWithHealth(1, two));
         }
 
         [Fact]

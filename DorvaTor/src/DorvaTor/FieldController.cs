@@ -137,9 +137,8 @@ namespace DorvaTor
 				temp.AddRange (playerOneAttackZone.GetCards ());
 
 				for (int j = temp.Count-1; j > -1; j--) {
-					// Unlike the attack variant, health alone decides, so defeated cards with
-					// health at or below the limit remain candidates.
-					if(temp[j].currentHealth > health){
+					// As in the attack variant, defeated cards are no candidates.
+					if(temp[j].currentHealth <= 0 || temp[j].currentHealth > health){
 						temp.Remove(temp[j]);
 					}
 				}
@@ -153,7 +152,7 @@ namespace DorvaTor
 				temp.AddRange (playerTwoSupportZone.GetCards ());
 
 				for (int j = temp.Count-1; j > -1; j--) {
-					if(temp[j].currentHealth > health){
+					if(temp[j].currentHealth <= 0 || temp[j].currentHealth > health){
 						temp.Remove(temp[j]);
 					}
 				}
